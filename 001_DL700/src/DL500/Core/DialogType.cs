@@ -1,0 +1,8 @@
+namespace LORRIRIA
+{
+    public enum DialogType
+    {
+        AlarmRules,
+        RealtimeStart
+    }
+}

@@ -1,0 +1,9 @@
+namespace LORRIRIA
+{
+    public enum SaveDecision
+    {
+        NoSave,
+        SaveToDB,
+        SaveToFile
+    }
+}

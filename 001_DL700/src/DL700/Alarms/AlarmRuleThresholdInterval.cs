@@ -1,0 +1,11 @@
+namespace LORRIRIA.Alarming
+{
+    public enum AlarmRuleThresholdInterval
+    {
+        Hours,
+        Minutes,
+        Seconds,
+
+        Readings
+    }
+}

@@ -1,0 +1,7 @@
+using LORRIRIA.Reports;
+
+namespace LORRIRIA.DirectoryClasses
+{
+    public delegate void ExplorerDragImportEventHandler(DirectoryTreeView sender, ExplorerDragImportEventArgs e);
+
+}

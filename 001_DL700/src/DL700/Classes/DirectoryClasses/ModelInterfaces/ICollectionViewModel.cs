@@ -1,0 +1,9 @@
+using LORRIRIA.Reports;
+
+namespace LORRIRIA.DirectoryClasses
+{
+    public interface ICollectionViewModel
+    {
+        MTReportCollection Collection { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace LORRIRIA.PreferenceUI
+{
+    public abstract class PrefsVM : MTCommon.NotifyPropertyChangedBase
+    {
+        public abstract void SaveChanges();
+        public abstract void LoadSettings();
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using VelleNix;
+using System.Threading;
+using MTCommon.Extensions;
+using ObdaLio.Helpers;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.PrivateLabel;
+
+namespace LORRIRIA
+{
+    public class MTDeviceError : MTError
+    {
+        Device cad;
+        public Device DeviceClone
+        {
+            get
+            {
+                return this.cad;
+            }
+            private set
+            {
+                cad = value;
+            }
+        }
+
+        public override string HelpTopic
+        {
+            get
+            {
+                if( this.Exception is ConfigurationUpdateTimeoutException )
+                {
+                    return "Errors#ConfigTimeout";
+                }
+                else if( this.Exception is System.TimeoutException )
+                {
+                    return "Errors#Timeout";
+                }
+
+                return null;
+            }
+            protected set
+            {
+            }
+        }
+
+        protected override string GetCustomisedString()
+        {
+            return this.DeviceClone.ModelInfo.ToDebugString16W() + "\r\nConfig:\r\n" + this.DeviceClone.Configuration.ToDebugString16W();
+        }
+    }
+}

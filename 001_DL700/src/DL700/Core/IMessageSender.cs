@@ -1,0 +1,6 @@
+using System;
+
+internal interface IMessageSender : IDisposable
+{
+    void Send(OutgoingMessage message);
+}

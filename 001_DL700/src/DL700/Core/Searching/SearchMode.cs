@@ -1,0 +1,8 @@
+namespace LORRIRIA
+{
+    public enum SearchMode
+    {
+        Instant,
+        Delayed
+    }
+}

@@ -1,0 +1,13 @@
+using ObdaLio;
+using System.Windows.Input;
+
+namespace LORRIRIA.Workflows.UI
+{
+    public partial class EditWorkFlowDialog : IconlessWindow
+    {
+        protected void SelectCurrentItem(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            ((System.Windows.Controls.ListBoxItem)sender).IsSelected = true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using ObdaLio;
+
+namespace LORRIRIA.Workflows.UI
+{
+    public partial class WorkflowManagementDialog : IconlessWindow
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+namespace LORRIRIA.Reports.Alarms
+{
+    [Flags]
+    public enum AlarmTypes
+    {
+        None = 0,
+        High = 1,
+        Low = 2
+    }
+}

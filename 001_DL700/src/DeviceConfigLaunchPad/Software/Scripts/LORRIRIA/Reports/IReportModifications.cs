@@ -1,0 +1,7 @@
+namespace LORRIRIA.Reports
+{
+    public interface IReportModifications
+    {
+        bool Modified { get; }
+    }
+}

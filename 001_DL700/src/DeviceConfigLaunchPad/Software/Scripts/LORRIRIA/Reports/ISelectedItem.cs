@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+namespace LORRIRIA.Reports
+{
+    public interface ISelectedItem<T> where T : class
+    {
+        T SelectedItem { get; set; }
+
+        ObservableCollection<T> Items { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LORRIRIA.Reports
+{
+    public enum SaveDestination
+    {
+        Database,
+        File,
+        Collection
+    }
+}

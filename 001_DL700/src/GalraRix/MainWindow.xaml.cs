@@ -1,0 +1,162 @@
+using ActiproSoftware.Windows.Controls.Ribbon;
+using ActiproSoftware.Windows.Themes;
+using ActiproSoftware.Windows.Themes.Office2010;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data.Entity;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using VelleNix;
+using PRIRONOR.Cloud.Common;
+using PRIRONOR.Cloud.Common.DB.ModelDefs;
+using PRIRONOR.Cloud.Common.Responses;
+using PRIRONOR.Cloud.DB.API;
+using PRIRONOR.Cloud.DB.Sync;
+using LORRIRIA.Cloud;
+using LORRIRIA.Cloud.Common.Responses;
+using LORRIRIA.Cloud.Payloads;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Helper_Classes.Backup;
+using LORRIRIA.Helper_Classes.Download;
+using LORRIRIA.Helper_Classes.DownloadComplete;
+using LORRIRIA.Helper_Classes.Enum;
+using LORRIRIA.Helper_Classes.Exceptions;
+using LORRIRIA.Helper_Classes.Export;
+using LORRIRIA.Properties;
+using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
+using LORRIRIA.Resources.Icons.Flags;
+using LORRIRIA.SystemCheck;
+using LORRIRIA.UserAuthorization;
+using LORRIRIA.UserDirectories;
+using LORRIRIA.UserManagement;
+using myKayfunHelpers;
+using WPFLocalizeExtension.Engine;
+using ShowDataDialog = LORRIRIA.Reports.ShowDataDialog;
+
+namespace LORRIRIA
+{
+    #region Enums
+
+    /// <summary>
+    /// An Enum that shows project options
+    /// </summary>
+    public enum ProjectOptions
+    {
+        None, //0
+        InProcess, //1
+        Completed,  //2
+        MTCloud //3
+    }
+
+    /// <summary>
+    /// An Enum that shows the Report menu options
+    /// </summary>
+    public enum ReportOptions
+    {
+        None, // 0
+        ProjectReportList,  // 1
+        Graph, // 2
+        GraphList, // 3
+        Summary, // 4
+        SummaryList, // 5
+        Pdf // 6
+    }
+
+    /// <summary>
+    /// an Enum that shows the options on the devices menu.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(EnumDescriptionTypeConverter))]
+    public enum RefreshStates
+    {
+        None,
+        ActiveScan,
+        PassiveScan
+    }
+    #endregion
+
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : RibbonWindow
+    {
+        #region Private Methods
+
+        private void CheckForLoggerSeriesStart(IEnumerable<VelleNix.Dataset> downloadedData)
+        {
+            var reports = OpenReports.Where(a => a.Type == ReportType.Graph).Where(a => a.Children.Datasets.Any(b =>
+            {
+                return downloadedData.Any(c => c.Device.Equals(b.Device) && c.Device.StartDate == b.Device.StartDate);
+            }));
+
+            foreach (var report in reports)
+            {
+                var children = report.Children;
+
+                children.Datasets.Where(a => downloadedData.Any(b => a.Device.Equals(b.Device) && a.Device.StartDate == b.Device.StartDate) == false).ToArray().ForEach(a => children.RemoveChild(children.GetChild(a)));
+            }
+        }
+
+        private void Device_LoggerRemoved(Device device)
+        {
+            new Task(() =>
+            {
+                DebugOut.WriteLine(DebugOut.Loggers, "Device_LoggerRemoved() {0}", device.SerialNumber);
+                CloudManager.Manager.SetLoggerState(device, LoggerStates.Offline);
+            }).Start();
+        }
+
+        /// <summary>
+        /// Triggered when a device gets added. This will take it out of use mode if it is already in the system but not in use mode.
+        /// </summary>
+        /// <param name="device">The device that was added.</param>
+        private void Device_LoggerAttached(Device device)
+        {
+            new Task(() =>
+            {
+                DebugOut.WriteLine(DebugOut.Loggers, "Device_LoggerAttached() {0}", device.SerialNumber);
+                HandleGenericCloudResult(CloudManager.Manager.EndLoggerSeries(device));
+                DebugOut.WriteLine(DebugOut.Loggers, "Sending EndLoggerSeries for {0}", new object[] { device.SerialNumber });
+
+                HandleGenericCloudResult(CloudManager.Manager.UpdateLoggerInfo(device, true, true));
+            }).Start();
+        }
+
+        private void FtpFileClean(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ((BackgroundWorker)sender).Dispose();
+        }
+
+        private void FtpSendEmail(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ((BackgroundWorker)sender).Dispose();
+        }
+
+        private void VelleNixDevice_DatasetRead(object sender, DatasetReadEventArgs e)
+        {
+            Dataset dataset = e.Dataset;
+            Device device = dataset.Device;
+            if (dataset.Device is MiWiDevice)
+                if (dataset.Device.StartDate == device.StartDate)
+                    CheckForLoggerSeriesStart(new List<Dataset> { dataset });
+
+            if (OpenReports.Where(a => a.Type == ReportType.Graph).SelectMany(a => a.Children.Datasets).Any(a => a.Device.Equals(device)))
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => dataset.AddTo(RealtimeAlarming.RealtimeDatasets)));
+        }
+
+        private void PopulateBatchState()
+        {
+            var drawing = (Drawing)this.TryFindResource(DownloadedIcon);
+
+            if (UnviewedLatestProject != null)
+                drawing = (Drawing)this.TryFindResource(ArchiveWarningIcon);
+
+            this.batchState.Content = drawing;
+        }
+        #endregion
+    }
+}

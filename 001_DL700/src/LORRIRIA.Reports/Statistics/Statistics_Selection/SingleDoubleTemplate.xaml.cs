@@ -1,0 +1,45 @@
+using VelleNix.Units;
+using LORRIRIA.Code;
+using LORRIRIA.Reports.Statistics.StatTypes;
+using LORRIRIA.Reports.Statistics.Threshold_Range_Source;
+using LORRIRIA.Temperature.Units;
+using LORRIRIA.UI_Components.Popups.Threshold;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace LORRIRIA.Reports.Statistics.Statistics_Selection
+{
+    public partial class SingleDoubleTemplate : UserControl
+    {
+        #region Construction, Destruction
+        public SingleDoubleTemplate()
+        {
+            InitializeComponent();
+        }
+        #endregion
+
+        #region Dependency Properties
+        public static readonly DependencyProperty AvailableUnitsProperty = DependencyProperty.Register(
+            "AvailableUnits", typeof(ObservableCollection<Unit>), typeof(SingleDoubleTemplate),
+            new UIPropertyMetadata(null));
+
+        public ObservableCollection<Unit> AvailableUnits
+        {
+            get { return (ObservableCollection<Unit>)GetValue(AvailableUnitsProperty); }
+            set { SetValue(AvailableUnitsProperty, value); }
+        }
+        #endregion
+
+        #region Events
+        private void unitSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems != null && e.AddedItems.Count > 0)
+            {
+                ((DataContext as SingleUnitDoubleStatistic).Unit = e.AddedItems[0] as Unit);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+namespace LORRIRIA.Reports.Graph
+{
+    public enum GraphLineLabelPosition
+    {
+        /// <summary>
+        /// Top-Left
+        /// </summary>
+        TopLeft,
+        /// <summary>
+        /// Bottom-Right
+        /// </summary>
+        BottomRight
+    }
+}

@@ -1,0 +1,13 @@
+using ObdaLio.ViewModels;
+using LORRIRIA.Reports.Statistics.StatTypes;
+
+namespace LORRIRIA.Reports.Statistics
+{
+  public class StatisticVM : ViewModelBase<Statistic>
+  {
+    public override string ToString()
+    {
+      return Item.Name;
+    }
+  }
+}

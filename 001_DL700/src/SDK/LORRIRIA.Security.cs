@@ -1,0 +1,4 @@
+namespace LORRIRIA.Security
+{
+    internal enum LoginValidationResult { Valid, InvalidUsername, InvalidPassword, Deactivated }
+}

@@ -1,0 +1,28 @@
+using ObdaLio.Helpers;
+
+using LORRIRIA.DataLayerCore.Enumerations;
+using LORRIRIA.Reports.DSViewStates;
+using ObdaLio.ViewModels;
+
+namespace LORRIRIA.Reports.Graph
+{
+	public class SingleChannelSelectValueLineVM
+		: ChannelSelectValueLineVM
+	{
+		private SelectedItemVM2<DataGraphProvider> _selectedChannel;
+
+		public SelectedItemVM2<DataGraphProvider> SelectedChannel
+		{
+			get { return _selectedChannel; }
+			set
+			{
+				if (ReferenceEquals(_selectedChannel, value))
+				{ return; }
+
+				_selectedChannel = value;
+				(Item as SingleChannelCalculatedValueLine).Channel = _selectedChannel.Item;
+				OnPropertyChanged("SelectedChannel");
+			}
+		}
+	}
+}

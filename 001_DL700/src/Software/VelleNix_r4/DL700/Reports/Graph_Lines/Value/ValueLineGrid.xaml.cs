@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace LORRIRIA.Reports.Graph
+{
+    public partial class ValueLineGrid : UserControl
+    {
+        private void ValueLinesSource_Filter(object sender, FilterEventArgs e)
+        {
+            ValueLine valueLine = e.Item as ValueLine;
+
+            e.Accepted = valueLine?.IsVisible ?? false;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using LORRIRIA.Properties;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace LORRIRIA.Reports.Graph
+{
+	[Serializable]
+	public sealed class MinimumValueLine : MultiChannelCalculatedValueLine
+	{
+		public override string Name
+		{
+			get
+			{
+				return StatisticsRes.MinimumName;
+			}
+		}
+
+		public override string Description
+		{
+			get
+			{
+				return StatisticsRes.MinimumDesc;
+			}
+		}
+
+		protected override string DefaultDisplayLabel
+		{
+			get
+			{
+				return LineManagementRes.MinimumDefaultLabel;
+			}
+		}
+
+		protected override double GetCalculatedValueInternal(IEnumerable<DataGraphProvider> visibleChannelsWithData)
+		{
+			return visibleChannelsWithData.SelectMany(a => a.View.Values.Select(e => e.Value)).Min();
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace LORRIRIA.Reports
+{
+    /// <summary>
+    /// Interaction logic for TimeMarkerCollectionPropertyPanel.xaml
+    /// </summary>
+    public partial class TimeMarkerCollectionPropertyPanel : UserControl
+    {
+    }
+}

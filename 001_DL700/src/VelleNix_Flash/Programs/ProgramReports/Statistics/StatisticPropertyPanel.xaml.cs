@@ -1,0 +1,14 @@
+using VelleNix.Units;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Reports.ChartAnnotations.Controls;
+using LORRIRIA.Reports.DSViewStates;
+using LORRIRIA.Reports.Statistics.StatTypes;
+using System.Windows.Controls;
+using System.Windows;
+
+namespace LORRIRIA.Reports.Statistics
+{
+    public partial class StatisticPropertyPanel : UserControl
+    {
+    }
+}

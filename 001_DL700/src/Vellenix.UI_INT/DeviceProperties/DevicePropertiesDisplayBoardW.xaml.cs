@@ -1,0 +1,6 @@
+namespace LORRIRIA.Device_Properties_UI
+{
+    public partial class DevicePropertiesDisplayBoardW
+    {
+    }
+}

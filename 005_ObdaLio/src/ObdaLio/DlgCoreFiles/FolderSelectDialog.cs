@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace ObdaLio
+{
+    public class FolderSelectDialog
+    {
+        public FolderSelectDialog()
+        {
+            _ofd = new System.Windows.Forms.OpenFileDialog();
+            _ofd.Filter = ObdaLio.Properties.Resources.Folders + "|\n";
+            _ofd.AddExtension = false;
+            _ofd.CheckFileExists = false;
+            _ofd.DereferenceLinks = true;
+        }
+
+        public string InitialDirectory
+        {
+            get { return _ofd.InitialDirectory; }
+            set { _ofd.InitialDirectory = string.IsNullOrEmpty(value) ? Environment.CurrentDirectory : value; }
+        }
+
+        public string Title
+        {
+            get { return _ofd.Title; }
+            set { _ofd.Title = value ?? ObdaLio.Properties.Resources.SelectFolder; }
+        }
+
+        public bool Multiselect
+        {
+            get { return _ofd.Multiselect; }
+            set { _ofd.Multiselect = value; }
+        } 
+
+        public bool CheckPathExists
+        {
+            get { return _ofd.CheckPathExists; }
+            set { _ofd.CheckPathExists = value; }
+        }
+
+        public String FileName
+        {
+            get { return _ofd.FileName; }
+        }
+
+        public IEnumerable<String> FileNames
+        {
+            get { return _ofd.FileNames; }
+        }
+
+        public bool ShowDialog()
+        {
+            return ShowDialog(IntPtr.Zero);
+        }
+
+        public bool ShowDialog(IntPtr hWndOwner)
+        {
+            bool flag = false;
+
+            if (Environment.OSVersion.Version.Major >= 6)
+            {
+                var r = new Reflector("System.Windows.Forms");
+
+                uint num = 0;
+                Type typeIFileDialog = r.GetType("FileDialogNative.IFileDialog");
+                object dialog = r.Call(_ofd, "CreateVistaDialog");
+                r.Call(_ofd, "OnBeforeVistaDialog", dialog);
+
+                uint options = (uint)r.CallAs(typeof(FileDialog), _ofd, "GetOptions");
+                options |= (uint)r.GetEnum("FileDialogNative.FOS", "FOS_PICKFOLDERS");
+                r.CallAs(typeIFileDialog, dialog, "SetOptions", options);
+                
+                object pfde = r.New("FileDialog.VistaDialogEvents", _ofd);
+
+                object[] parameters = new object[] { pfde, num };
+                r.CallAs2(typeIFileDialog, dialog, "Advise", parameters);
+                
+                num = (uint)parameters[1];
+                try
+                {
+                    int num2 = (int)r.CallAs(typeIFileDialog, dialog, "Show", hWndOwner);
+                    flag = 0 == num2;
+                }
+                finally
+                {
+                    r.CallAs(typeIFileDialog, dialog, "Unadvise", num);
+                    GC.KeepAlive(pfde);
+                }
+            }
+            else
+            {
+                var fbd = new FolderBrowserDialog();
+                fbd.Description = Title;
+                fbd.SelectedPath = InitialDirectory;
+                fbd.ShowNewFolderButton = false;
+
+                if (fbd.ShowDialog(new WindowWrapper(hWndOwner)) != System.Windows.Forms.DialogResult.OK)
+                    return false;
+
+                _ofd.FileName = fbd.SelectedPath;
+                flag = true;
+            }
+            return flag;
+        }
+
+        private System.Windows.Forms.OpenFileDialog _ofd = null;
+    }
+
+    public class WindowWrapper : System.Windows.Forms.IWin32Window
+    {
+        private IntPtr _hwnd;
+
+        public WindowWrapper(IntPtr handle)
+        {
+            _hwnd = handle;
+        }
+
+        public IntPtr Handle
+        {
+            get { return _hwnd; }
+        }
+    }
+}

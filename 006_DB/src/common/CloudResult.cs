@@ -1,0 +1,72 @@
+using System;
+
+namespace PRIRONOR.Cloud.Common
+{
+	public enum CloudResult
+	{
+		Unknown = 0,
+		Success,
+		TwxError,
+		AnetError,
+		ServerCommunicationError,
+		/// <summary>
+		/// The http request timed out, the http service did not respond, 
+		/// the http request itself was invalid, or the http response
+		/// could not be parsed
+		/// </summary>
+		WebException,
+		XmlException,
+		Exception,
+		ForwardedException,
+		WrongApiClient,
+		UnknownApiFcn,
+		UnsupportedApiFcn,
+		MissingParam,
+		InvalidParam,
+		HelperFailed,
+		NoAuth,
+		AccountAlreadyExists,
+		UserAlreadyExists,
+		UserAlreadyExistsDifferentAccount,
+		UserAlreadyExistsUnverified,
+		UserAlreadyExistsUnverifiedDifferentAccount,
+		EmailFailed,
+		AccountNotVerified,
+		AccountInactive,
+		CCAuthDeclined,
+		MigrationAwaitingMT4,
+		MigrationNeedsPasswordReset,
+		MigrationProcessingPasswordReset,
+		PasswordResetNotRequired,
+		UserPasswordResetRequiredButNotInitiated,
+		UserPasswordResetRequiredButNotInitiatedDifferentAccount,
+		UserPasswordResetInProcess,
+		UserPasswordResetInProcessDifferentAccount,
+		InvalidPasswordResetToken,
+		BadDbAuth,
+		BadUserAuth,
+        EntityNotFound,
+        InvalidPassword,
+		UnexpectedServerResponse,
+		UnexpectedDatabaseValue,
+		AuthenticationFailed,
+		EntityAlreadyExists,
+		EntityInactive,
+		EntityNotOwned,
+		NoSeries,
+		DisallowedDuringSeries,
+		DbUpdateFailed,
+		TooMuchData,
+		InvalidDataFormat,
+		IncompatibleClientVersion,
+		OperationAborted,
+        LimitExceeded,
+		DeviceNotClaimed,
+		MissingXmlNode,
+		InvalidValue,
+        UnauthorizedFeature,
+        EntityAlreadyOwned,
+        EntityWrongOwner,
+        DbInsertFailed
+	}
+}

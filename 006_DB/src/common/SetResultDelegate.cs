@@ -1,0 +1,4 @@
+namespace PRIRONOR.Cloud.Common
+{
+	public delegate void SetResultDelegate(CloudResult result,string detail);
+}
