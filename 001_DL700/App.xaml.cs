@@ -1,0 +1,6 @@
+namespace LORRIRIA
+{
+    public partial class App : System.Windows.Application
+    {
+    }
+}
