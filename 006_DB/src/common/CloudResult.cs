@@ -67,6 +67,9 @@ namespace PRIRONOR.Cloud.Common
         UnauthorizedFeature,
         EntityAlreadyOwned,
         EntityWrongOwner,
-        DbInsertFailed
+        DbInsertFailed,
+        DbProblem,
+        NetworkIssues,
+        BadArgs
 	}
 }

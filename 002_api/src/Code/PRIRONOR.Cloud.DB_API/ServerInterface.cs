@@ -17,12 +17,13 @@ using VelleNix;
 using PRIRONOR.Cloud.AuditTrail.Entries;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.Common.DB;
-using PRIRONOR.Cloud.Common.Servers;
+using static PRIRONOR.Cloud.Common.Servers;
 using PRIRONOR.Cloud.DB.Device;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ApiDefXmlTags = PRIRONOR.Cloud.Common.DB.ApiDefs.Xml.Tags;
 using Environment = PRIRONOR.Cloud.Common.Servers.Environment;
+using ModelDefs = PRIRONOR.Cloud.Common.DB.ModelDefs;
 using UnitType = VelleNix.Units.UnitType;
 using ReadingValue = VelleNix.Device.ReadingValue;
 

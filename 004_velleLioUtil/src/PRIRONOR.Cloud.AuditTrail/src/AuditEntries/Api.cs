@@ -3,7 +3,7 @@ using System.Xml.Linq;
 using System.Collections.Generic;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.Common.DB;
-using PRIRONOR.Cloud.Common.DB.ApiDefs;
+using static PRIRONOR.Cloud.Common.DB.ApiDefs;
 using PRIRONOR.Cloud.Common.DB.ModelDefs;
 
 namespace PRIRONOR.Cloud.AuditTrail {
@@ -44,7 +44,7 @@ namespace PRIRONOR.Cloud.AuditTrail {
                     return s;
                 }
 
-                public Fcn(Fcns fcn, CloudResult apirslt, KeyValDictionary kvd) : base(Audit.EntryTypes.ClouldApiCmdExec) {
+                public Fcn(Fcns fcn, CloudResult apirslt, KeyValDictionary kvd) : base(Audit.EntryTypes.ApiFcn) {
                     List<XElement> l = new List<XElement>();
                     foreach (Keys key in kvd.Keys) {
                         if (key.IsAudited()) {
@@ -58,13 +58,13 @@ namespace PRIRONOR.Cloud.AuditTrail {
                             new XElement(XmlTags.RSLT, new XAttribute(XmlTags.V, apirslt.ToString()))),
                         new XElement(XmlTags.KVD, l)
                     };
-                    _xml = Helpers.CreateXml(Audit.EntryTypes.ClouldApiCmdExec, z);
+                    _xml = Helpers.CreateXml(Audit.EntryTypes.ApiFcn, z);
                 }
                 public override string ToXml() {
                     return (_xml);
                 }
 
-                public Fcn(FactoryParam f) : base(new Factory(Audit.EntryTypes.ClouldApiCmdExec, f, XmlTags.DBAPIR, XmlTags.KVD)) {
+                public Fcn(FactoryParam f) : base(new Factory(Audit.EntryTypes.ApiFcn, f, XmlTags.DBAPIR, XmlTags.KVD)) {
                 }
             }
         }

@@ -1,5 +1,5 @@
 using PRIRONOR.Cloud.Common;
-using PRIRONOR.Cloud.Common.DB.DbAuth;
+using static PRIRONOR.Cloud.Common.DB.DbAuth;
 using PRIRONOR.Cloud.Common.DB.ModelDefs;
 
 namespace PRIRONOR.Cloud.AuditTrail {
@@ -16,11 +16,11 @@ namespace PRIRONOR.Cloud.AuditTrail {
                     return (new RelayUpdated(new FactoryParam(xml)));
                 }
 
-                public RelayUpdated(FactoryParam f) : base(new Factory(Audit.EntryTypes.ClientRelayUpgrade, f, XmlTags.SERIAL, XmlTags.SVNVER)) {
+                public RelayUpdated(FactoryParam f) : base(new Factory(Audit.EntryTypes.RelayUpdated, f, XmlTags.SERIAL, XmlTags.SVNVER)) {
                 }
 
                 public RelayUpdated(Clients client, string relayserialnum, string svnver)
-                    : base(Audit.EntryTypes.ClientRelayUpgrade, client) {
+                    : base(Audit.EntryTypes.RelayUpdated, client) {
                     _fields.SafeSet(XmlTags.SERIAL, relayserialnum);
                     _fields.SafeSet(XmlTags.SVNVER, svnver);
                 }

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using PRIRONOR.Cloud.Common.DB;
-using PRIRONOR.Cloud.Common.DB.ApiDefs;
+using static PRIRONOR.Cloud.Common.DB.ApiDefs;
 
 namespace PRIRONOR.Cloud.Common.AspApi
 {
@@ -168,7 +168,7 @@ namespace PRIRONOR.Cloud.Common.AspApi
         public bool GetRequiredParams( IParamSource ps, DbAuth.Clients client, out KeyValDictionary kvd )
         {
             kvd = new KeyValDictionary();
-            Keys[] keys = fcn.GetCommonPlusClientKeys( client );
+            Keys[] keys = RequiredKeys.GetCommonPlusClientKeys( fcn, client );
             foreach( Keys k in keys )
             {
                 string val;
@@ -184,7 +184,7 @@ namespace PRIRONOR.Cloud.Common.AspApi
         public bool GetParams( IParamSource ps, DbAuth.Clients client, ServerLog log, out KeyValDictionary kvd )
         {
             kvd = new KeyValDictionary();
-            Keys[] keys = fcn.GetCommonPlusClientKeys( client );
+            Keys[] keys = RequiredKeys.GetCommonPlusClientKeys( fcn, client );
             for( int i = 0; i < ps.AllKeys.Length; i++ )
             {
                 string key = ps.AllKeys[ i ];

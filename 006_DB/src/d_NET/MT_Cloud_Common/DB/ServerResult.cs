@@ -1,4 +1,3 @@
-using MTDevices;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using PRIRONOR.Cloud.Common.DB;
-using PRIRONOR.Cloud.Common.DB.ApiDefs;
+using static PRIRONOR.Cloud.Common.DB.ApiDefs;
 using PRIRONOR.Cloud.Common.DB.ModelDefs;
 
 namespace PRIRONOR.Cloud.AuditTrail {

@@ -1,5 +1,5 @@
 using PRIRONOR.Cloud.Common;
-using PRIRONOR.Cloud.Common.DB.DbAuth;
+using static PRIRONOR.Cloud.Common.DB.DbAuth;
 using PRIRONOR.Cloud.Common.DB.ModelDefs;
 
 namespace PRIRONOR.Cloud.AuditTrail {

@@ -110,16 +110,16 @@ namespace PRIRONOR.Cloud.AuditTrail {
                     FactoryParam f = new FactoryParam(xml);
                     switch (et) {
                         // ALL OF THESE MUST BE IMPLEMENTED TO USE THIS METHOD!!!
-                        case Audit.EntryTypes.ClouldApiCmdExec: entry = new Api.Fcn(f); break;
+                        case Audit.EntryTypes.ApiFcn: entry = new Api.Fcn(f); break;
 
-                        case Audit.EntryTypes.DbOpAcctCreate: entry = new DbOp.Account.Create(f); break;
-                        case Audit.EntryTypes.DbOpAcctKill: entry = new DbOp.Account.Kill(f); break;
-                        case Audit.EntryTypes.DbOpAcctDeactivate: entry = new DbOp.Account.Deactivate(f); break;
-                        case Audit.EntryTypes.DbOpAcctBillingInfoUpdate: entry = new DbOp.Account.BillingInfoUpdate(f); break;
+                        case Audit.EntryTypes.AccountCreate: entry = new DbOp.Account.Create(f); break;
+                        case Audit.EntryTypes.AccountKill: entry = new DbOp.Account.Kill(f); break;
+                        case Audit.EntryTypes.AccountDeactivate: entry = new DbOp.Account.Deactivate(f); break;
+                        case Audit.EntryTypes.AccountBillingInfoUpdate: entry = new DbOp.Account.BillingInfoUpdate(f); break;
 
-                        case Audit.EntryTypes.DbOpUserCreate: entry = new DbOp.User.Create(f); break;
-                        case Audit.EntryTypes.DbOpUserKill: entry = new DbOp.User.Kill(f); break;
-                        case Audit.EntryTypes.DbOpUserMigrated: entry = new DbOp.User.Migration(f); break;
+                        case Audit.EntryTypes.UserCreate: entry = new DbOp.User.Create(f); break;
+                        case Audit.EntryTypes.UserKill: entry = new DbOp.User.Kill(f); break;
+                        case Audit.EntryTypes.UserMigration: entry = new DbOp.User.Migration(f); break;
 
                         case Audit.EntryTypes.AnetAuthorizeAndCapture: entry = new Anet.AuthorizeAndCapture(f); break;
                         case Audit.EntryTypes.AnetAuthorizeCard: entry = new Anet.AuthorizeCard(f); break;

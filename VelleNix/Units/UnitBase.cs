@@ -1,0 +1,55 @@
+namespace VelleNix.Units
+{
+    /// <summary>
+    /// Identifies each unit singleton (see <see cref="Unit.GetUnitFromBase"/>); stored in files and sent to the cloud as a number.
+    /// </summary>
+    public enum UnitBase
+    {
+        Undefined = 0,
+        Unknown,
+        BaseUnit,
+        DegreesC,
+        DegreesF,
+        Kelvin,
+        Rankine,
+        PercentRH,
+        DewPointC,
+        PSIA,
+        BarsA,
+        MillibarsA,
+        PascalsA,
+        KiloPascalsA,
+        MegaPascalsA,
+        inHg,
+        mmHg,
+        PSIG,
+        BarsG,
+        PascalsG,
+        KiloPascalsG,
+        MegaPascalsG,
+        PPM,
+        Amperes,
+        Milliamperes,
+        Volts,
+        Millivolts,
+        Pulses,
+        Off,
+        G,
+        PH,
+        PhMV,
+        FeetSea,
+        MetersSea,
+        Lethality,
+        PasteurizationUnits,
+        RSSI,
+        DBM,
+        Ohms,
+        Percent,
+        Seconds,
+        Engineering,
+        Derived,
+        Rate,
+        // kept for files of older versions
+        Temperature = DegreesC,
+    }
+}
