@@ -9,7 +9,6 @@ using System.Windows.Input;
 
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
-using AL.ADONET;
 
 using PRIRONOR.Cloud.Common;
 

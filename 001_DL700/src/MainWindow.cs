@@ -12,17 +12,12 @@ using System.Xml.Serialization;
 
 using ActiproSoftware.Windows.Controls.Docking;
 
-using AL.ADONET;
 
-using ATT.Model;
 
-using DeviceComm;
 
-using Hellang.JsonDateTime;
 
 using PRIRONOR.Cloud.Common;
 
-using MT.LDPS.API;
 
 using MTCommon;
 
@@ -34,7 +29,6 @@ using LORRIRIA.Reports;
 using LORRIRIA.Reports.Grid;
 using LORRIRIA.Security;
 
-using Xceed.Wpf.Toolkit;
 
 using ActiproWindow = ActiproSoftware.Windows.Controls.Ribbon.RibbonWindow;
 

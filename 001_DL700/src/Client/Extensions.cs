@@ -16,7 +16,6 @@ using System.Windows.Threading;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using DynamicDataDisplay.Navigation;
 using VelleNix;
 using VelleNix.API.CloudDB;
 using VelleNix.Models;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using ObdaLio;
 using MTCommon.Extensions;
 using LORRIRIA.Properties;
-using MT.APLS.Common.Security;
 
 namespace LORRIRIA.Security
 {

@@ -1,8 +1,6 @@
 using ActiproSoftware.DataGrid.Contrib.Wpf;
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using DataVisualization.Charting;
-using Microsoft.Exchange.WebServices.Data;
 using PRIRONOR.Cloud.Common;
 using LORRIRIA.Cloud;
 using LORRIRIA.Cloud.SDK.Logger.Web2.Api;

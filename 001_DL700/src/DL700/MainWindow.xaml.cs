@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using VelleNix;
 using VelleNix.Helpers;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.DB.API;
 using LORRIRIA.AboutUI;

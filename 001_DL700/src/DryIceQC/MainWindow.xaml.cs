@@ -12,8 +12,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Data.GridHelpers;
-using UsageStats;
 using VelleNix;
 using System.IO.Compression;
 using System.Collections.ObjectModel;
@@ -21,7 +19,6 @@ using LORRIRIA.Cloud;
 using LORRIRIA.ContainerFiles;
 using LORRIRIA.Devices;
 using LORRIRIA.Helper_Classes;
-using GeneralUtilities;
 using System.Windows.Forms;
 using System.Printing;
 using System.ComponentModel.Design;
@@ -37,11 +34,6 @@ using LORRIRIA.UsageStatistics;
 using LORRIRIA.UsageStatistics.HTML_Templates;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Is_Classes;
-using DeviceCommunicator;
-using DeviceCommunicator.DeviceInterfaces;
-using DeviceCommunicator.Exceptions;
-using DeviceCommunicator.Models;
-using DeviceCommunicator.Models.Factories;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using LORRIRIA.CommandLine;
 using LORRIRIA.Data_Classes;
@@ -72,7 +64,6 @@ using ProgressBar = System.Windows.Controls.ProgressBar;
 using Timer = System.Timers.Timer;
 using VelleNix.MetaData.NTEP_API.Contracts;
 #if LORRIRIA_NTEP
-using Microsoft.Practices.ServiceLocation;
 #endif
 using LORRIRIA.Helper_Classes.Printing.Mapper;
 using LORRIRIA.Intelligent_Charting.Classes;
@@ -91,20 +82,14 @@ using LORRIRIA.User_Controls.Ribbon_Controls;
 using LORRIRIA.Virtual_Devices;
 using ActiveMenuItem = DeviceCommunicator.DeviceMenus.ActiveMenuItem;
 using MenuWindow = System.Windows.Window;
-using DeviceCommunicator.Lantronix.Local;
 #if LORRIRIA_USB_EMULATION
-using DeviceCommunicator.EmulatedUsbDevice;
 #endif
 
 using LORRIRIA.Views;
-using DeviceCommunicator.Exceptions.Nexus;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using DeviceCommunicator.Bluetooth;
 using ActiproSoftware.Windows.Controls.Editors;
-using DeviceCommunicator.Bluetooth.VelleNix;
 
 using LORRIRIA.GoodDistributionPractice;
-using DeviceCommunicator.WirelessComm.VelleNix;
 using LORRIRIA.UserControls.Panels;
 
 namespace LORRIRIA

@@ -34,7 +34,6 @@ using LORRIRIA.SystemCheck;
 using LORRIRIA.UserAuthorization;
 using LORRIRIA.UserDirectories;
 using LORRIRIA.UserManagement;
-using myKayfunHelpers;
 using WPFLocalizeExtension.Engine;
 using ShowDataDialog = LORRIRIA.Reports.ShowDataDialog;
 

@@ -1,5 +1,4 @@
 using ActiproSoftware.Windows.Controls.DataGrid;
-using DL.Classes;
 using ObdaLio;
 using System;
 using System.Collections;

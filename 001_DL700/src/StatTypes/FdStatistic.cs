@@ -1,5 +1,4 @@
 using System;
-using Prism.Commands;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;

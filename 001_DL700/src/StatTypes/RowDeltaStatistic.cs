@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Prism.Commands;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;

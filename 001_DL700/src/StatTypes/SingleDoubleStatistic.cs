@@ -2,7 +2,6 @@ using VelleNix.Units;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports.DSViewStates;
-using Prism.Commands;
 using System;
 using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;

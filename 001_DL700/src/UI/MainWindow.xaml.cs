@@ -61,7 +61,6 @@ using Path = System.IO.Path;
 using VelleNix.Collections;
 using WPFLocalizeExtension.Engine;
 using Utils = VelleNix.Utils;
-using Microsoft.Exchange.WebServices.Data;
 using LORRIRIA.Get_iButton;
 using LORRIRIA.Reports.Autoclave;
 using LORRIRIA.Reports.Incubation;

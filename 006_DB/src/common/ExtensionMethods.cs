@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -72,6 +73,46 @@ namespace PRIRONOR.Cloud.Common {
         public static string SafeInnerText(this XmlNode node, string childName) {
             XmlNode child = (node == null) ? null : node[childName];
             return (child == null) ? null : child.InnerText;
+        }
+
+        public static double ToDouble(this string s, double defaultValue) {
+            double v;
+            return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
+        }
+
+        // value of key, or null when it is absent
+        public static string SafeVal(this Dictionary<string, string> d, string key) {
+            string v;
+            return d.TryGetValue(key, out v) ? v : null;
+        }
+
+        // adds or replaces
+        public static void SafeSet(this Dictionary<string, string> d, string key, string val) {
+            d[key] = val;
+        }
+
+        public static void Append(this Dictionary<string, string> d, Dictionary<string, string> other) {
+            foreach (KeyValuePair<string, string> kv in other) d.SafeSet(kv.Key, kv.Value);
+        }
+
+        // ticks of 1970-01-01 (DateTime ticks minus this = ticks since the JS epoch)
+        public const long EpochTicks = 621355968000000000L;
+
+        // "0A1B..." : two upper-case hex digits a byte, no dashes
+        public static string ToHexString(this byte[] b) {
+            return BitConverter.ToString(b).Replace("-", "");
+        }
+
+        // back from ToHexString
+        public static byte[] ToByteArray(this string hex) {
+            byte[] b = new byte[hex.Length / 2];
+            for (int i = 0; i < b.Length; i++) b[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            return b;
+        }
+
+        // the key's [Audited(bool)] attribute
+        public static bool IsAudited(this DB.ApiDefs.Keys key) {
+            return DB.ApiDefs.Audited.IsAudited(key);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using DataMate;
 using VelleNix;
 using VelleNix.Device;
 using VelleNix.Units;

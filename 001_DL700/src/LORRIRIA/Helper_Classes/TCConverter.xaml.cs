@@ -3,7 +3,6 @@ using System.Linq;
 using VelleNix.Units;
 using System.Windows;
 using VelleNix.Configuration;
-using SyleLio;
 using ObdaLio.Helpers;
 using System.Collections.ObjectModel;
 using System.Text;

@@ -1,16 +1,10 @@
 using System;
 using System.Windows.Data;
 using System.Windows;
-using LORRIRIAData;
 using LORRIRIA.DatabaseMaterialProperties;
 using System.Globalization;
 using Microsoft.Win32;
 using LORRIRIA.Resources;
-using MT.AnalyzerUtilities;
-using LORRIRIAPlotTool;
-using DataTransfer;
-using CustomEquip.TransducerCharts;
-using LORRIRIAFileLib;
 using MTCommon;
 using LORRIRIA.Properties;
 using LORRIRIA.Reporting.LORRIRIAReports;

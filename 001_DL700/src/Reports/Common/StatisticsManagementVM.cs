@@ -1,4 +1,3 @@
-using MTGraphicalAnalysis.ViewModel;
 using LORRIRIA.Helper_Classes;
 using VelleNix.Units;
 using LORRIRIA.Reports.DSViewStates;
@@ -6,8 +5,6 @@ using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using ObdaLio.ViewModels;
 using System.Collections.Generic;
-using MTGraphicalAnalysis.Common.SettingsSavers;
-using MTGraphicalAnalysis.Interfaces;
 using System;
 using System.Linq;
 using System.Collections.ObjectModel;

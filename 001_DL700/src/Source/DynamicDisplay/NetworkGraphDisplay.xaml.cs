@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using CircularDependencyTool;
 using VelleNix.Communications;
 using VelleNix.Communications.MiWi;
 using Microsoft.Win32;

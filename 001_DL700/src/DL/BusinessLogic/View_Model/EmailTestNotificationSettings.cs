@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using CircularDependencyTool;
 using LORRIRIA.Email;
 
 namespace LORRIRIA.Email

@@ -13,7 +13,6 @@ namespace LORRIRIA.Reports.Graph
     using VelleNix.Units;
     using Microsoft.Research.DynamicDataDisplay;
     using Microsoft.Research.DynamicDataDisplay.Charts;
-    using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
     using Microsoft.Research.DynamicDataDisplay.Navigation;
     using LORRIRIA.Controls.ExtendedDataGrid;
     using LORRIRIA.Properties;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 
 using Microsoft.Research.DynamicDataDisplay;
-using Microsoft.Research.DynamicDataDisplay.Math;
 
 using MTCommon;
 using MTCommon.Extensions;

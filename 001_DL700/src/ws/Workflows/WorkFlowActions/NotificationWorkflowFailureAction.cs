@@ -1,7 +1,6 @@
 using System.Windows;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
-using MTInterface.Classes.Interface;
 
 namespace LORRIRIA.Workflows.WorkFlowActions
 {

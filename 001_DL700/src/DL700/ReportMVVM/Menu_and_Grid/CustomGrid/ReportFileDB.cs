@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
-using DeviceCommDAL.DataDownload.Archive;
 using LORRIRIA.Common.FilterGrid;
 using LORRIRIA.Database;
 using MTCommon;

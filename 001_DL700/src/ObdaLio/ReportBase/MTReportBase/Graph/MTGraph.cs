@@ -9,8 +9,6 @@ using System.Runtime.Serialization;
 using System.Windows.Controls.Primitives;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
-using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Microsoft.Research.DynamicDataDisplay.ViewportConstraints;
 using LORRIRIA.Reports.DSViewStates;
 using System.Windows.Controls;

@@ -9,7 +9,6 @@ using System.Windows;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Database;
 using MTCommon;
-using MTFiscal;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Helper_Classes;
 

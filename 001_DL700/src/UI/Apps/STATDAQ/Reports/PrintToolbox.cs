@@ -5,7 +5,6 @@ using System.Printing;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Exchange.WebServices.Data;
 using LORRIRIA.Database;
 using MTCommon;
 using LORRIRIA.Security;

@@ -58,8 +58,8 @@ namespace PRIRONOR.Cloud.AuditTrail {
             public IEnumerable<KeyValuePair<string, string>> Fields { get { return _fields; } }
 
             protected string _usernameFieldValue { get { return _fields.SafeVal(XmlTags.USERNAME); } }
-            protected int _useridFieldValue { get { return _fields.SafeVal(XmlTags.USERID).ToInt(); } }
-            protected int _accountidFieldValue { get { return _fields.SafeVal(XmlTags.ACCTID).ToInt(); } }
+            protected int _useridFieldValue { get { return _fields.SafeVal(XmlTags.USERID).ToInt(0); } }
+            protected int _accountidFieldValue { get { return _fields.SafeVal(XmlTags.ACCTID).ToInt(0); } }
 
             public EntryBase(Audit.EntryTypes entType) {
                 EntryType = entType;

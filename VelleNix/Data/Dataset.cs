@@ -1,0 +1,154 @@
+namespace VelleNix
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Runtime.Serialization;
+
+    /// <summary>An object stored in the program's database under a key.</summary>
+    public interface IHaveDatabaseKey
+    {
+        long DatabaseKey { get; set; }
+    }
+
+    /// <summary>Readings added to a dataset (realtime).</summary>
+    public class DataPointsAddedEventArgs : EventArgs
+    {
+        public DataPointsAddedEventArgs(IList<Device.ReadingValue> readings)
+        {
+            Readings = readings;
+        }
+
+        public IList<Device.ReadingValue> Readings { get; }
+    }
+
+    /// <summary>
+    /// The readings of one logger run: the logger (its configuration at the time, channels and units), the reading rate,
+    /// and the readings in time order. Downloaded datasets keep the logger's raw data too (<see cref="GetData"/>).
+    /// </summary>
+    [Serializable]
+    public class Dataset : IHaveDatabaseKey, ISerializable
+    {
+        public enum DatasetStatus
+        {
+            Running,
+            Stopped,
+        }
+
+        readonly List<Device.ReadingValue> readings = new List<Device.ReadingValue>();
+        byte[] data;
+        DateTime? startTime;
+
+        public Dataset(Device device, Device.ReadingRateInfo readingRate, bool isRealtime)
+        {
+            Device = device;
+            ReadingRate = readingRate;
+            IsRealtime = isRealtime;
+            DownloadTime = DateTime.Now;
+            DatabaseKey = -1;
+        }
+
+        public Dataset(Device device, Device.ReadingRateInfo readingRate, IList<Device.ReadingValue> readings, bool isRealtime) : this(device, readingRate, isRealtime)
+        {
+            foreach (var reading in readings)
+                Add(reading);
+        }
+
+        /// <summary>Reads a dataset written by <see cref="GetObjectData"/>.</summary>
+        public static Dataset Create(SerializationInfo info, StreamingContext context)
+        {
+            var dataset = new Dataset((Device)info.GetValue("Device", typeof(Device)), new Device.ReadingRateInfo(info.GetDouble("ReadingRate")),
+                (Device.ReadingValue[])info.GetValue("Data", typeof(Device.ReadingValue[])), info.GetBoolean("IsRealtime"));
+            dataset.StartTime = info.GetDateTime("StartTime").ToLocalTime();
+            dataset.DownloadTime = info.GetDateTime("DownloadTime").ToLocalTime();
+            return dataset;
+        }
+
+        public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Data", readings.ToArray());
+            info.AddValue("Device", Device);
+            info.AddValue("ReadingRate", ReadingRate.Seconds);
+            info.AddValue("StartTime", StartTime.ToUniversalTime());
+            info.AddValue("DownloadTime", DownloadTime.ToUniversalTime());
+            info.AddValue("IsRealtime", IsRealtime);
+        }
+
+        /// <summary>Loads a dataset from the program's database; the program sets <see cref="FetchFromDatabase"/> at start.</summary>
+        public static Dataset Fetch(long databaseKey) => FetchFromDatabase(databaseKey);
+
+        public static Func<long, Dataset> FetchFromDatabase { get; set; }
+
+        [field: NonSerialized]
+        public event EventHandler<DataPointsAddedEventArgs> DataPointsAdded;
+
+        public long DatabaseKey { get; set; }
+
+        public Device Device { get; }
+
+        public Device.ReadingRateInfo ReadingRate { get; }
+
+        public bool IsRealtime { get; }
+
+        public DatasetStatus Status { get; set; }
+
+        /// <summary>The readings in time order.</summary>
+        public IList<Device.ReadingValue> Readings => readings;
+
+        /// <summary>The readings' times, by reading index.</summary>
+        public IReadOnlyList<DateTime> Time => new TimeList(readings);
+
+        sealed class TimeList : IReadOnlyList<DateTime>
+        {
+            readonly List<Device.ReadingValue> readings;
+
+            public TimeList(List<Device.ReadingValue> readings)
+            {
+                this.readings = readings;
+            }
+
+            public DateTime this[int index] => readings[index].TimeStamp;
+
+            public int Count => readings.Count;
+
+            public IEnumerator<DateTime> GetEnumerator() => readings.Select(a => a.TimeStamp).GetEnumerator();
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
+        /// <summary>When the logger started: the first reading's time unless set.</summary>
+        public DateTime StartTime
+        {
+            get => startTime ?? (readings.Count > 0 ? readings[0].TimeStamp : DownloadTime);
+            set => startTime = value;
+        }
+
+        /// <summary>The last reading's time (the start time while there is none).</summary>
+        public DateTime EndTime => readings.Count > 0 ? readings[readings.Count - 1].TimeStamp : StartTime;
+
+        public DateTime DownloadTime { get; private set; }
+
+        public void UpdateDownloadDate(DateTime downloadTime) => DownloadTime = downloadTime;
+
+        /// <summary>The raw data the logger sent, empty when the dataset was not downloaded.</summary>
+        public IEnumerable<byte> GetData() => data ?? new byte[0];
+
+        public void SetData(byte[] rawData) => data = rawData;
+
+        void Add(Device.ReadingValue reading)
+        {
+            readings.Add(reading);
+            reading.Number = readings.Count;
+        }
+
+        public void AddReading(Device.ReadingValue reading) => AddReadings(new[] { reading });
+
+        /// <summary>Appends readings (realtime) and tells the reports.</summary>
+        public void AddReadings(IList<Device.ReadingValue> newReadings)
+        {
+            foreach (var reading in newReadings)
+                Add(reading);
+            DataPointsAdded?.Invoke(this, new DataPointsAddedEventArgs(newReadings));
+        }
+    }
+}

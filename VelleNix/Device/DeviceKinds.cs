@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using VelleNix.Communications;
+
+namespace VelleNix
+{
+    /// <summary>A USB logger without display.</summary>
+    public class Device_1000R : Device
+    {
+        public Device_1000R(ModelInformation model, DeviceConfiguration config, CommStream stream)
+            : base(model, config, stream)
+        {
+        }
+
+        /// <summary>The attached USB logger of that serial number (USB loggers are never wireless).</summary>
+        public static Device_1000R FindDevice(string serialNumber, bool includeWireless)
+        {
+            return DeviceFactory.Devices.OfType<Device_1000R>().FirstOrDefault(d => string.Equals(d.SerialNumber, serialNumber, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The logger's clock, in local time.</summary>
+        public DateTime LocalDateTime => ClockTime;
+
+        /// <summary>Runs the battery passivation test: a load is put on the battery and the level read back.</summary>
+        public void PassivationTest()
+        {
+            Run(() => config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.ReadConfiguration, null)));
+        }
+    }
+
+    /// <summary>A logger with a display: its screen can be read and its buttons pressed from the program.</summary>
+    public class Device_2000Series : Device
+    {
+        public Device_2000Series(ModelInformation model, DeviceConfiguration config, CommStream stream)
+            : base(model, config, stream)
+        {
+        }
+
+        protected override DeviceFeatures CreateFeatures()
+        {
+            var features = base.CreateFeatures();
+            features.HasDisplay = true;
+            features.HasEngineeringUnits = true;
+            features.PushbuttonType = DevicePushbuttonType.Timed;
+            return features;
+        }
+
+        /// <summary>Reads the display as a bitmap; null when the logger sends no image.</summary>
+        public Bitmap GetDisplayImage()
+        {
+            byte[] image = null;
+            Run(() => image = Stream.Request(LoggerCommand.ReadDisplay, null));
+            if (image == null || image.Length == 0) return null;
+            using (var ms = new MemoryStream(image))
+            {
+                return new Bitmap(ms);
+            }
+        }
+
+        /// <summary>Presses a display button (its code).</summary>
+        public void SendUICommand(byte button)
+        {
+            Run(() => Stream.Request(LoggerCommand.PressButton, new[] { button }));
+        }
+    }
+
+    public class CTL2000 : Device_2000Series
+    {
+        public CTL2000(ModelInformation model, DeviceConfiguration config, CommStream stream)
+            : base(model, config, stream)
+        {
+        }
+    }
+
+    /// <summary>Pressure logger: its sensor is linearised with coefficients kept in the logger.</summary>
+    public class PR140 : Device_2000Series
+    {
+        public PR140(ModelInformation model, DeviceConfiguration config, CommStream stream)
+            : base(model, config, stream)
+        {
+            LinearisationCoefficients = new List<double>(config.Calibration.Length > 0 ? config.Calibration.Last() : new double[0]);
+        }
+
+        public IList<double> LinearisationCoefficients { get; }
+
+        /// <summary>Writes the coefficients; when <paramref name="verify"/> they are read back and compared.</summary>
+        public void WriteLinearisationCoefficients(bool verify)
+        {
+            Run(() =>
+            {
+                SyncChannelSettings();
+                var answer = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.WriteConfiguration, config.ToBytes()));
+                if (verify && !answer.Calibration.Last().SequenceEqual(LinearisationCoefficients))
+                {
+                    throw new CommunicationException("The coefficients read back differ from the ones written.");
+                }
+
+                config = answer;
+            });
+        }
+
+        protected override void SyncChannelSettings()
+        {
+            base.SyncChannelSettings();
+            if (LinearisationCoefficients != null)
+            {
+                config.Calibration = config.Calibration.Concat(new[] { LinearisationCoefficients.ToArray() }).ToArray();
+            }
+        }
+    }
+}

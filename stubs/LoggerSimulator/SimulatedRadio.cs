@@ -1,0 +1,81 @@
+// Stand-in for the RFC1000 radio interface (USB) and the wireless loggers in its range.
+// It answers the radio frames of VelleNix.Communications.MiWi.RadioFrame: who is in range, logger
+// commands passed on to a simulated logger, and radio messages (buzz, reset, ...) which it records.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using VelleNix.Communications;
+using VelleNix.Communications.MiWi;
+
+namespace VelleNix.Simulation
+{
+    public sealed class SimulatedRadio : ILoggerLink
+    {
+        private readonly Dictionary<ushort, SimulatedLogger> loggers = new Dictionary<ushort, SimulatedLogger>();
+
+        public SimulatedRadio(string portName, ulong longAddress)
+        {
+            PortName = portName;
+            LongAddress = longAddress;
+            IsConnected = true;
+        }
+
+        public string PortName { get; }
+
+        public ulong LongAddress { get; }
+
+        public bool IsConnected { get; set; }
+
+        /// <summary>The radio messages sent (address, message), newest last.</summary>
+        public List<Tuple<ushort, byte[]>> Messages { get; } = new List<Tuple<ushort, byte[]>>();
+
+        /// <summary>Brings a wireless logger into range at a short address.</summary>
+        public void Add(ushort address, SimulatedLogger logger)
+        {
+            lock (loggers) loggers[address] = logger;
+        }
+
+        public byte[] Exchange(LoggerCommand command, byte[] payload, Action<int> progress)
+        {
+            if (!IsConnected)
+            {
+                throw new IOException($"{PortName}: no radio interface.");
+            }
+
+            lock (loggers)
+            {
+                switch (command)
+                {
+                    case LoggerCommand.ReadModel:
+                        return new ModelInformation(Device.DeviceModel.RFC1000, 0, new Version(1, 0)).Bytes;
+                    case LoggerCommand.ReadConfiguration:
+                        return new DeviceConfiguration { Owner = LongAddress }.ToBytes();
+                    case LoggerCommand.RadioMessage:
+                        ushort address = BitConverter.ToUInt16(payload, 0);
+                        byte kind = payload[2];
+                        var body = payload.Skip(3).ToArray();
+                        if (kind == RadioFrame.Discover)
+                        {
+                            return loggers.Where(l => l.Value.IsConnected).SelectMany(l => BitConverter.GetBytes(l.Key)).ToArray();
+                        }
+
+                        if (kind == RadioFrame.Raw)
+                        {
+                            Messages.Add(Tuple.Create(address, body));
+                            return new byte[0];
+                        }
+
+                        if (!loggers.TryGetValue(address, out var logger) || !logger.IsConnected)
+                        {
+                            throw new IOException($"{PortName}: no answer from {address:X4}.");
+                        }
+
+                        return logger.Exchange((LoggerCommand)body[0], body.Skip(1).ToArray(), progress);
+                    default:
+                        return new byte[0];
+                }
+            }
+        }
+    }
+}
