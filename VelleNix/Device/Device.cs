@@ -57,7 +57,6 @@ namespace VelleNix
         private DeviceStatus status = DeviceStatus.Ready;
         private bool isBusy;
         private Timer realtimeTimer;
-        private DateTime lastRealtimeUtc;
         private readonly object busyLock = new object();
 
         protected Device(ModelInformation modelInformation, DeviceConfiguration configuration, CommStream stream)
@@ -67,6 +66,7 @@ namespace VelleNix
             Stream = stream;
             Features = CreateFeatures();
             Channels = new ObservableCollection<Channel>(CreateChannels());
+            ApplyChannelSettings();
         }
 
         #region Identity and model
@@ -123,9 +123,10 @@ namespace VelleNix
 
         public IEnumerable<ReadingRateInfo> SupportedReadingRates => StandardReadingRates;
 
-        public DateTime StartDate { get => config.StartDate.ToLocalTime(); set { config.StartDate = value.ToUniversalTime(); OnPropertyChanged(nameof(StartDate)); } }
+        public DateTime StartDate { get => ToLocal(config.StartDate); set { config.StartDate = ToUtc(value); OnPropertyChanged(nameof(StartDate)); } }
 
-        public DateTime StopDate { get => config.StopDate.ToLocalTime(); set { config.StopDate = value.ToUniversalTime(); OnPropertyChanged(nameof(StopDate)); } }
+        /// <summary>When logging stops; <see cref="DateTime.MinValue"/> (UTC) when it stops only by hand or on its stop reading.</summary>
+        public DateTime StopDate { get => ToLocal(config.StopDate); set { config.StopDate = ToUtc(value); OnPropertyChanged(nameof(StopDate)); } }
 
         public int StopReading { get => config.StopReading; set { config.StopReading = value; OnPropertyChanged(nameof(StopReading)); } }
 
@@ -138,7 +139,7 @@ namespace VelleNix
         /// <summary>Delay in seconds between the button press and the start, on loggers with a timed push-button.</summary>
         public void SetStartDelay(double seconds) => config.PushbuttonDelaySeconds = seconds;
 
-        public DateTime CalibrationDate { get => config.CalibrationDate.ToLocalTime(); set => config.CalibrationDate = value.ToUniversalTime(); }
+        public DateTime CalibrationDate { get => ToLocal(config.CalibrationDate); set => config.CalibrationDate = ToUtc(value); }
 
         public ThermocoupleTypes ThermocoupleType => (ThermocoupleTypes)config.ThermocoupleType;
 
@@ -241,6 +242,7 @@ namespace VelleNix
             Run(() =>
             {
                 var source = template ?? this;
+                source.SyncChannelSettings();
                 var cfg = source.config.Clone();
                 cfg.ID = config.ID;
                 cfg.Password = config.Password;
@@ -256,17 +258,20 @@ namespace VelleNix
                     throw new InvalidOperationException("The stop date is before the start date.");
                 }
 
-                if (Features.RequiresStopOnDownload || IsRunningOrArmed(this))
+                if (IsRunningOrArmed(this))
                 {
                     Stream.Request(LoggerCommand.Stop, null);
                 }
 
-                source.SyncChannelSettings();
                 Stream.Request(LoggerCommand.WriteConfiguration, cfg.ToBytes());
                 config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.Start, null));
                 OnPropertyChanged(null);
             });
             DeviceStarted?.Invoke(this, EventArgs.Empty);
+            if (Channels.Any(c => c.AlarmSettings != null && c.AlarmSettings.Status.IsEnabled))
+            {
+                AlarmArmed?.Invoke(this, new WirelessAlarmEventArgs(false, config.StartDate));
+            }
         }
 
         public void StartAsync() => StartAsync(false, null);
@@ -305,8 +310,11 @@ namespace VelleNix
 
         public Dataset Download() => Download(false);
 
-        /// <summary>Downloads the readings the logger recorded into a new <see cref="Dataset"/>.</summary>
-        public Dataset Download(bool all)
+        /// <summary>
+        /// Downloads the readings the logger recorded into a new <see cref="Dataset"/>, whatever <see cref="HasData"/> last said;
+        /// null when the logger holds no readings.
+        /// </summary>
+        public Dataset Download(bool downloadAll)
         {
             Dataset dataset = null;
             Run(() =>
@@ -320,16 +328,16 @@ namespace VelleNix
                 config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.ReadConfiguration, null));
                 dataset = TranslateDataToReading(data, false, null);
             });
-            return dataset;
+            return dataset.Readings.Count == 0 ? null : dataset;
         }
 
-        public void DownloadAsync(bool all = false)
+        public void DownloadAsync(bool downloadAll = false)
         {
             Task.Factory.StartNew(() =>
             {
                 Dataset result = null;
                 Exception error = null;
-                try { result = Download(all); }
+                try { result = Download(downloadAll); }
                 catch (Exception ex) { error = ex; }
                 DownloadCompleted?.Invoke(this, new DownloadCompletedEventArgs(result, error, false, null));
             });
@@ -353,7 +361,12 @@ namespace VelleNix
         }
 
         /// <summary>Turns the raw bytes of one realtime reading back into the reading.</summary>
-        public ReadingValue TranslateRealTimeReading(byte[] data) => ReadingBlock.FromBytes(data).ToReadingValues(this, config)[0];
+        public ReadingValue TranslateRealTimeReading(byte[] data)
+        {
+            var reading = ReadingBlock.FromBytes(data).ToReadingValues(this, config)[0];
+            reading.Data = data;
+            return reading;
+        }
 
         /// <summary>Starts realtime reading: the logger is polled at the rate and each new reading is raised.</summary>
         public void StartRealtime(ReadingRateInfo readingRate) => StartRealtime(readingRate, DateTime.Now, DateTime.MinValue);
@@ -363,7 +376,6 @@ namespace VelleNix
         public void StartRealtime(ReadingRateInfo readingRate, DateTime startDate, DateTime endDate)
         {
             StopRealtime();
-            lastRealtimeUtc = DateTime.UtcNow;
             var period = TimeSpan.FromSeconds(Math.Max(0.01, readingRate.Seconds));
             var endUtc = endDate == DateTime.MinValue ? DateTime.MaxValue : endDate.ToUniversalTime();
             var delay = startDate.ToUniversalTime() - DateTime.UtcNow;
@@ -418,7 +430,7 @@ namespace VelleNix
 
             Run(() =>
             {
-                config.CalibrationDate = calibrationDate.ToUniversalTime();
+                config.CalibrationDate = ToUtc(calibrationDate);
                 WriteConfiguration();
             });
         }
@@ -534,10 +546,9 @@ namespace VelleNix
 
         #region Helpers
 
-        /// <summary>Raises <see cref="DeviceInitialized"/> and takes the channel settings from the configuration.</summary>
+        /// <summary>Raises <see cref="DeviceInitialized"/> once the logger's model and configuration are read.</summary>
         protected internal void Initialize()
         {
-            ApplyChannelSettings();
             DeviceInitialized?.Invoke(this);
         }
 
@@ -684,7 +695,10 @@ namespace VelleNix
 
         protected void RaiseDeviceAlarm(WirelessAlarmEventArgs e) => DeviceAlarm?.Invoke(this, e);
 
-        protected void RaiseAlarmArmed(WirelessAlarmEventArgs e) => AlarmArmed?.Invoke(this, e);
+        /// <summary>Dates are kept in UTC; the unset date (MinValue) stays MinValue either way.</summary>
+        private static DateTime ToLocal(DateTime utc) => utc == DateTime.MinValue ? DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc) : utc.ToLocalTime();
+
+        private static DateTime ToUtc(DateTime value) => value == DateTime.MinValue ? DateTime.MinValue : value.ToUniversalTime();
 
         protected void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 

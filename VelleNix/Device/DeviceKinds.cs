@@ -75,40 +75,44 @@ namespace VelleNix
         }
     }
 
-    /// <summary>Pressure logger: its sensor is linearised with coefficients kept in the logger.</summary>
+    /// <summary>Pressure logger: its sensor is linearised with coefficients kept in the logger (a block of doubles).</summary>
     public class PR140 : Device_2000Series
     {
+        private const int LinearisationBlock = 0x140;
+
         public PR140(ModelInformation model, DeviceConfiguration config, CommStream stream)
             : base(model, config, stream)
         {
-            LinearisationCoefficients = new List<double>(config.Calibration.Length > 0 ? config.Calibration.Last() : new double[0]);
         }
 
-        public IList<double> LinearisationCoefficients { get; }
+        public IList<double> LinearisationCoefficients { get; private set; } = new List<double>();
 
         /// <summary>Writes the coefficients; when <paramref name="verify"/> they are read back and compared.</summary>
         public void WriteLinearisationCoefficients(bool verify)
         {
             Run(() =>
             {
-                SyncChannelSettings();
-                var answer = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.WriteConfiguration, config.ToBytes()));
-                if (verify && !answer.Calibration.Last().SequenceEqual(LinearisationCoefficients))
+                var written = LinearisationCoefficients.ToArray();
+                WriteConfiguration();
+                if (verify && !LinearisationCoefficients.SequenceEqual(written))
                 {
                     throw new CommunicationException("The coefficients read back differ from the ones written.");
                 }
-
-                config = answer;
             });
+        }
+
+        protected override void ApplyChannelSettings()
+        {
+            base.ApplyChannelSettings();
+            LinearisationCoefficients = config.Blocks.TryGetValue(LinearisationBlock, out var block)
+                ? Enumerable.Range(0, block.Length / 8).Select(i => BitConverter.ToDouble(block, i * 8)).ToList()
+                : new List<double>();
         }
 
         protected override void SyncChannelSettings()
         {
             base.SyncChannelSettings();
-            if (LinearisationCoefficients != null)
-            {
-                config.Calibration = config.Calibration.Concat(new[] { LinearisationCoefficients.ToArray() }).ToArray();
-            }
+            config.Blocks[LinearisationBlock] = LinearisationCoefficients.SelectMany(BitConverter.GetBytes).ToArray();
         }
     }
 }

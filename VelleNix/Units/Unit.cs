@@ -72,10 +72,10 @@ namespace VelleNix.Units
         public virtual IEnumerable<Unit> AllConversions => AllUnits.Where(a => ConversionTypes.Contains(a.Type));
 
         /// <summary>Converts a value of this unit into the reference unit of its type.</summary>
-        public virtual double ToReference(double value, params object[] args) => value * ReferenceGain + ReferenceOffset;
+        protected internal virtual double ToReference(double value, params object[] args) => value * ReferenceGain + ReferenceOffset;
 
         /// <summary>Converts a value of the reference unit of this type into this unit.</summary>
-        public virtual double FromReference(double value, params object[] args) => (value - ReferenceOffset) / ReferenceGain;
+        protected internal virtual double FromReference(double value, params object[] args) => (value - ReferenceOffset) / ReferenceGain;
 
         /// <summary>
         /// Converts <paramref name="value"/> from this unit into <paramref name="to"/>. Units of different types
@@ -107,7 +107,7 @@ namespace VelleNix.Units
         }
 
         /// <summary>One standard atmosphere in pascals.</summary>
-        public const double StandardAtmosphere = 101325.0;
+        internal const double StandardAtmosphere = 101325.0;
 
         /// <summary>How much one step of this unit is in <paramref name="to"/> (used to carry a channel's resolution over).</summary>
         public virtual double GetRelativeGain(Unit to, params object[] args) => Math.Abs(Convert(1, to, args) - Convert(0, to, args));

@@ -34,6 +34,7 @@ namespace VelleNix.Units
         Milliamperes,
         Volts,
         Millivolts,
+        TCMillivolts,
         Pulses,
         Off,
         G,
@@ -51,7 +52,7 @@ namespace VelleNix.Units
         Engineering,
         Derived,
         Rate,
-        // kept for files of older versions
-        Temperature = DegreesC,
+        // older versions' name for a temperature unit of no given scale
+        Temperature,
     }
 }

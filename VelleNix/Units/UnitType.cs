@@ -1,11 +1,14 @@
 namespace VelleNix.Units
 {
+    using System.ComponentModel;
+
     /// <summary>
     /// The kind of quantity a unit measures. Units of one type convert into each other.
     /// </summary>
     public enum UnitType
     {
         Undefined = 0,
+        [Description("Temperature")]
         Temperature,
         Temperature2,
         TemperatureResistance,
@@ -20,9 +23,12 @@ namespace VelleNix.Units
         Pressure,
         Gauge,
         CO2,
+        [Description("Current")]
         Current,
+        [Description("Voltage")]
         Voltage,
         PotentialDifference,
+        [Description("Pulses")]
         Pulses,
         State,
         Boolean,
@@ -50,10 +56,14 @@ namespace VelleNix.Units
         Lethality,
         Time,
         RSSI,
-        // names older versions use for the same kinds
+        // names older versions use for the same kinds (described alike, so the unit preferences find them)
+        [Description("Temperature")]
         Temp = Temperature,
+        [Description("Voltage")]
         Volt = Voltage,
+        [Description("Pulses")]
         Pulse = Pulses,
+        [Description("Current")]
         ElectricalCurrent = Current,
     }
 }

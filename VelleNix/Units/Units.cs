@@ -76,7 +76,7 @@ namespace VelleNix.Units
         }
     }
 
-    [Serializable] public sealed class TCMillivolts : VoltageTC { public static readonly TCMillivolts Instance = new TCMillivolts(); TCMillivolts() : base(UnitBase.Millivolts, "mV", "Thermocouple millivolts", 0.001) { } }
+    [Serializable] public sealed class TCMillivolts : VoltageTC { public static readonly TCMillivolts Instance = new TCMillivolts(); TCMillivolts() : base(UnitBase.TCMillivolts, "mV", "Thermocouple millivolts", 0.001) { } }
 
     [Serializable] public sealed class HumidityRH : Unit { public static readonly HumidityRH Instance = new HumidityRH(); HumidityRH() : base(UnitBase.PercentRH, UnitType.Humidity, "%RH", "Relative Humidity", roundDigits: 1) { } }
 

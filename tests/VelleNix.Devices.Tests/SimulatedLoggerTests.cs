@@ -59,7 +59,8 @@ namespace VelleNix.Devices.Tests
             Thread.Sleep(300);
 
             Assert.True(device.IsArmed);
-            Assert.Empty(device.Download().Readings);
+            Assert.False(device.HasData);
+            Assert.Null(device.Download());
         }
 
         [Fact]

@@ -14,7 +14,7 @@ using System.Web.Http;
 using System.Xml;
 using System.Xml.Linq;
 using VelleNix;
-using PRIRONOR.Cloud.AuditTrail.Entries;
+using static PRIRONOR.Cloud.AuditTrail.Entries;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.Common.DB;
 using static PRIRONOR.Cloud.Common.Servers;

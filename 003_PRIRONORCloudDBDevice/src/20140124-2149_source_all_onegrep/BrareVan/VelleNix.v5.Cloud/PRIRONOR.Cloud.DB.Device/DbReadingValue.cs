@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using PRIRONOR.Cloud.Common;
-using VelleNix.Device;
+using static VelleNix.Device;
 
 namespace PRIRONOR.Cloud.DB.Device
 {
