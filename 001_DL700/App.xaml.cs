@@ -1,6 +1,43 @@
+using System.Globalization;
+using System.Threading;
+using System.Windows;
+using ActiproSoftware.Windows.Themes;
+using LORRIRIA.Properties;
+using WPFLocalizeExtension.Engine;
+
 namespace LORRIRIA
 {
+    /// <summary>The program's start: the user's settings, language and theme, then the main window (StartupUri).</summary>
     public partial class App : System.Windows.Application
     {
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            AppSettings.Load();
+            // The theme the options dialog saved (Office2010 and Office2013 carry their accent in the name).
+            ThemeName theme = (ThemeName)Settings.Default.CurrentTheme;
+            if (Settings.Default.CurrentTheme < 0 || string.IsNullOrWhiteSpace(Settings.Default.CurrentThemeName))
+                ThemeManager.CurrentTheme = null;
+            else
+                ThemeManager.CurrentTheme = theme == ThemeName.Office2010 || theme == ThemeName.Office2013 ? theme + Settings.Default.CurrentThemeAccent : theme.ToString();
+        }
+    }
+
+    /// <summary>The user's settings as the program starts with them.</summary>
+    internal static class AppSettings
+    {
+        /// <summary>Carries the settings of an earlier version over once, and sets the language the user chose.</summary>
+        public static void Load()
+        {
+            Settings settings = Settings.Default;
+            if (settings.CallUpgrade)
+            {
+                settings.Upgrade();
+                settings.CallUpgrade = false;
+                settings.Save();
+            }
+            var culture = new CultureInfo(settings.Culture);
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = culture;
+            LocalizeDictionary.Instance.Culture = culture;
+        }
     }
 }

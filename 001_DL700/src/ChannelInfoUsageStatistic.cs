@@ -37,8 +37,8 @@ namespace LORRIRIA.UsageStatistics
 
         public void UpdateValues(double value)
         {
-            MaxValue = Math.Max(MaxValue, value);
-            MinValue = Math.Min(MinValue, value);
+            MaxValue = Number == 0 ? value : Math.Max(MaxValue, value);
+            MinValue = Number == 0 ? value : Math.Min(MinValue, value);
             Value += value;
             Number++;
         }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 
-using ActiproSoftware.Windows.Media.Animation;
 
 using VelleNix;
 
@@ -16,14 +15,17 @@ using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
-using LORRIRIA.Reports.Cells;
 
 using Device = VelleNix.Device;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA
 {
     public partial class MainWindow
 	{
+        private int busyThreads;
+        private readonly List<Dictionary<VelleNix.Device, List<DeviceDownloadStatus>>> batchDownloadDeviceGroups = new List<Dictionary<VelleNix.Device, List<DeviceDownloadStatus>>>();
+
         /// <summary>
         /// Download data from the device on a separate thread
         /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using MTCommon.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,13 +13,13 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using PRIRONOR.Cloud.Common;
 
-using LORRIRIA.Data;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 
 using MTReport = LORRIRIA.Reports.MTReport;
+using static VelleNix.ExtensionMethods;
 
 namespace LORRIRIA
 {
@@ -63,7 +64,7 @@ namespace LORRIRIA
 
 			MTDB.ImportDataset(dataset, realtimeSaveFolder);
 
-			DataAccess.Dataset.Update(dataset);
+			DBTables.Dataset.Update(dataset);
 
 			return dataset;
 		}
@@ -108,7 +109,7 @@ namespace LORRIRIA
 		{
 			try
 			{
-				MTReport report = DataAccess.Report.Fetch(reportID);
+				MTReport report = DBTables.Report.Fetch(reportID);
 				CheckDisplayReport(report);
 			}
 			catch (Exception e)

@@ -17,9 +17,14 @@ namespace LORRIRIA.DirectoryClasses
 {
     public class DSHiddenRootDirectoryViewModel : DSDirectoryViewModel
     {
+        public DSHiddenRootDirectoryViewModel(MTD.DSHiddenRoot directory, DSDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         protected override Uri IconURI
         {
-            get { return new Uri("images\\EmptyFolder_res.png", UriKind.Absolute); }
+            get { return new Uri("images\\EmptyFolder_res.png", UriKind.Relative); }
         }
         public override bool IsRoot
         {
@@ -28,6 +33,11 @@ namespace LORRIRIA.DirectoryClasses
     }
     public class DSRecycleDirectoryViewModel : DSDirectoryViewModel
     {
+        public DSRecycleDirectoryViewModel(MTD.DSRecycleDirectory directory, DSDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         protected override void InitializeCommandsInternal()
         {
             var deleteDatasets = new CommandViewModel(new RelayCommand(a =>
@@ -115,6 +125,11 @@ namespace LORRIRIA.DirectoryClasses
         private string _Name;
         private ObservableCollection<DatasetPreviewViewModel> _SearchSets;
 
+        public DSSearchResultsViewModel(MTD.DSSearchDirectory directory, DSDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         public override string Name
         {
             get => _Name;
@@ -164,6 +179,14 @@ namespace LORRIRIA.DirectoryClasses
         public IEnumerable<string> Files { get; private set; }
         public IEnumerable<string> Folders { get; private set; }
         public long DestinationFolderID { get; private set; }
+
+        public ExplorerDragImportEventArgs(RoutedEvent routedEvent, IEnumerable<string> files, IEnumerable<string> folders, long destinationFolderID)
+            : base(routedEvent)
+        {
+            Files = files;
+            Folders = folders;
+            DestinationFolderID = destinationFolderID;
+        }
     }
 
     public class OpenReportsCommandViewModel : CommandViewModel

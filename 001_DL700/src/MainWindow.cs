@@ -21,7 +21,6 @@ using PRIRONOR.Cloud.Common;
 
 using MTCommon;
 
-using LORRIRIA.Data;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Helper_Classes;
@@ -31,6 +30,7 @@ using LORRIRIA.Security;
 
 
 using ActiproWindow = ActiproSoftware.Windows.Controls.Ribbon.RibbonWindow;
+using static VelleNix.ExtensionMethods;
 
 namespace LORRIRIA
 {
@@ -160,13 +160,13 @@ namespace LORRIRIA
 
 			RealtimeAlarming.RealtimeDatasets.Remove(dataset);
 
-			foreach (MTReport graph in from r in OpenReports where r.RealtimeDatasets.Contains(dataset) select r)
+			foreach (MTReport graph in from r in OpenReports where r.Children.Datasets.Contains(dataset.Dataset) select r)
 			{
 				graph.RecalculateCoolingFlags(true);
 
 				if (graph.Type == ReportType.Graph)
 				{
-					if (graph.Children.OfType<DatasetViewState>().All(a => !a.Dataset.Device.IsRealtimeReading))
+					if (graph.Children.OfType<Reports.DSViewStates.DatasetViewState>().All(a => !a.Dataset.Device.IsRealtimeReading))
 						(graph as Reports.Graph.MTGraph).DisableHorizontalAutoscrolling();
 				}
 			}

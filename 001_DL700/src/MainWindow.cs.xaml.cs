@@ -1,6 +1,7 @@
 namespace LORRIRIA
 {
     using System;
+    using MTCommon.Extensions;
     using System.Collections.ObjectModel;
     using System.Linq;
 
@@ -13,8 +14,6 @@ namespace LORRIRIA
 
     using Microsoft.Win32;
 
-    using ObdaLio.View;
-    using ObdaLio.ViewModel;
 
     using ActiproSoftware.Windows.Controls.Docking;
     using ActiproSoftware.Windows.Controls.Ribbon;
@@ -44,7 +43,7 @@ namespace LORRIRIA
         /// </summary>
         public ObservableCollection<Device> Devices
         {
-            get { return USBSocket.Devices; }
+            get { return _devices; }
         }
 
         /// <summary>
@@ -87,7 +86,7 @@ namespace LORRIRIA
 
                         var providers = graphReport.Providers.ToList();
 
-                        isEnabled = providers.Any(x => realTimeDatasets.Any(y => y.SerialNumber == x.Dataset.SerialNumber));
+                        isEnabled = providers.Any(x => realTimeDatasets.Any(y => y.DatasetSerial == (x.View as Reports.DSViewStates.DatasetViewState)?.Dataset.Device.SerialNumber));
                     }
                 }
 
@@ -441,7 +440,7 @@ namespace LORRIRIA
                            CurrentReport.IsLocked == false &&
                            CurrentReport.IsReadOnly == false &&
                            Secure.CurrentUserHasPermission(UserPermissions.SignReports) &&
-                           !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.DatasetSerial == ds.SerialNumber)) && !Secure.IsTrialExpired;
+                           !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.DatasetSerial == ds.Device.SerialNumber)) && !Secure.IsTrialExpired;
         }
 
         /// <summary>
@@ -467,7 +466,7 @@ namespace LORRIRIA
                            CurrentReport.IsSigned &&
                            !CurrentReport.IsLocked &&
                            Secure.CurrentUserHasPermission(UserPermissions.LockUnlockReports) &&
-                           !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.DatasetSerial == ds.SerialNumber)) && !Secure.IsTrialExpired;
+                           !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.DatasetSerial == ds.Device.SerialNumber)) && !Secure.IsTrialExpired;
         }
 
         /// <summary>
@@ -477,7 +476,7 @@ namespace LORRIRIA
         /// <param name="e">The parameter as a executed routed event args</param>
         private void LockCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            SimplePasswordDialog dlg = new SimplePasswordDialog(false, LORRIRIA.Properties.Resources.SetReportPassword);
+            SimplePasswordDialog dlg = new SimplePasswordDialog(false) { Title = LORRIRIA.Properties.Resources.SetReportPassword };
 
             if (dlg.ShowDialog() == true)
             {
@@ -510,7 +509,7 @@ namespace LORRIRIA
         /// <param name="e">The parameter as a executed routed event args</param>
         private void UnlockCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            SimplePasswordDialog dlg = new SimplePasswordDialog(true, LORRIRIA.Properties.Resources.PasswordRequiredToUnlock);
+            SimplePasswordDialog dlg = new SimplePasswordDialog(true) { Title = LORRIRIA.Properties.Resources.PasswordRequiredToUnlock };
 
             bool validPass = false;
 
@@ -530,7 +529,7 @@ namespace LORRIRIA
                             {
                                 var reason = unlockReasonDialog.FirstInput;
                                 validPass = true;
-                                Secure.WriteToAuditTrail(string.Format(AuditTrailRes.UnlockedReportFormat, CurrentReport.Title), reason);
+                                Secure.WriteToAuditTrail(string.Format(AuditTrailRes.UnlockedReportFormat, CurrentReport.Title) + ": " + reason);
                             }
                             else
                             {

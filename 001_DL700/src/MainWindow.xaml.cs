@@ -5,6 +5,7 @@ using System.Windows.Data;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using VelleNix;
 using MTCommon.Extensions;
+using DateTimeExtensions = MTCommon.Extensions.DateTimeExtensions;
 
 namespace LORRIRIA
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using ObdaLio.Helpers;
 using ObdaLio.ViewModels;
 
-using LORRIRIA.DataLayerCore.Enumerations;
 using LORRIRIA.Reports.DSViewStates;
 
 

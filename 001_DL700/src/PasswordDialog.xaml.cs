@@ -59,7 +59,7 @@ namespace LORRIRIA
                 writePassword.Owner = this;
                 writePassword.IsIndeterminate = true;
                 writePassword.SupportsCancellation = false;
-                writePassword.RunWorkerThreadShowDialog((worker, args) => this.Device.WritePassword(password));
+                writePassword.RunWorkerThreadShowDialog((worker, args) => this.Device.SetPassword(password));
 
                 if (!writePassword.DialogResult.Value)
                 {

@@ -1,3 +1,4 @@
+using VelleNix;
 using System.Collections;
 
 namespace LORRIRIA.PrivateLabel

@@ -18,6 +18,8 @@ namespace LORRIRIA.Reports.Graph
 		private DataGraphProvider _channel;
 
 
+		protected SingleChannelCalculatedValueLine() { }
+
 		protected SingleChannelCalculatedValueLine(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{

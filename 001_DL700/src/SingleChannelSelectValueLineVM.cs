@@ -1,6 +1,5 @@
 using ObdaLio.Helpers;
 
-using LORRIRIA.DataLayerCore.Enumerations;
 using LORRIRIA.Reports.DSViewStates;
 using ObdaLio.ViewModels;
 
@@ -10,6 +9,11 @@ namespace LORRIRIA.Reports.Graph
 		: ChannelSelectValueLineVM
 	{
 		private SelectedItemVM2<DataGraphProvider> _selectedChannel;
+
+		public SingleChannelSelectValueLineVM(SingleChannelCalculatedValueLine item, System.Collections.ObjectModel.ObservableCollection<DataGraphProvider> channels)
+			: base(item, channels)
+		{
+		}
 
 		public SelectedItemVM2<DataGraphProvider> SelectedChannel
 		{

@@ -68,7 +68,7 @@ namespace LORRIRIA
             }
 
 
-            if (_type == UnitType.undefined && !string.IsNullOrWhiteSpace(name))
+            if (_type == UnitType.Undefined && !string.IsNullOrWhiteSpace(name))
             {
                 CultureInfo ci = CultureInfo.CurrentUICulture;
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
@@ -123,7 +123,7 @@ namespace LORRIRIA
                     var unit = Subitems.FirstOrDefault(a => a is Unit) as Unit;
                     if (unit != null)
                     {
-                        if (unit.Type == UnitType.temperatureC)
+                        if (unit.Type == UnitType.Temperature)
                         {
                             var c = (TemperatureC.Instance as Unit).Color;
                             _defaultColor = new SolidColorBrush(System.Windows.Media.Color.FromRgb(c.R, c.G, c.B));

@@ -45,5 +45,10 @@ namespace LORRIRIA
             
             return unit.Label;
         }
+    
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

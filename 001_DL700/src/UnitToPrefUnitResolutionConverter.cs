@@ -4,10 +4,8 @@ using System.Windows.Data;
 using VelleNix.Channels;
 using VelleNix;
 using System.Linq;
-using VelleNix.CommunicationInterface.Communication;
 using VelleNix.Units;
 using VelleNix.Configuration;
-using VelleNix.Data;
 
 namespace LORRIRIA
 {
@@ -59,6 +57,11 @@ namespace LORRIRIA
             }
 
             return res;
+        }
+    
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
         }
     }
 }

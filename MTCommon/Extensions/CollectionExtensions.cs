@@ -18,6 +18,12 @@ namespace MTCommon.Extensions
             collection.AddMany((IEnumerable<T>)items);
         }
 
+        public static void RemoveMany<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items.ToList())
+                collection.Remove(item);
+        }
+
         /// <summary>The first item of each key, in order.</summary>
         public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {

@@ -20,5 +20,20 @@ namespace MTCommon.Extensions
                 return value;
             return (double)(decimal)value;
         }
+
+        /// <summary>The number of decimals a value with this resolution shows (0.01 -> 2, 0.5 -> 1, 5 -> 0).</summary>
+        public static int GetPrecision(this double resolution)
+        {
+            if (double.IsNaN(resolution) || double.IsInfinity(resolution) || resolution == 0)
+                return 0;
+            decimal d = Math.Abs((decimal)resolution);
+            int digits = 0;
+            while (d != decimal.Truncate(d) && digits < 15)
+            {
+                d *= 10;
+                digits++;
+            }
+            return digits;
+        }
     }
 }

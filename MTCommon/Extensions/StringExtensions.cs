@@ -6,6 +6,12 @@ namespace MTCommon.Extensions
 {
     public static class StringExtensions
     {
+        /// <summary>Parses the text as a member of enum <typeparamref name="T"/>.</summary>
+        public static bool TryParse<T>(this string text, bool ignoreCase, out T value) where T : struct
+        {
+            return Enum.TryParse(text, ignoreCase, out value);
+        }
+
         public static bool Contains(this string source, string value, StringComparison comparisonType)
         {
             return source.IndexOf(value, comparisonType) >= 0;

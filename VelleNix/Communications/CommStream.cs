@@ -75,6 +75,12 @@ namespace VelleNix.Communications
         public CommunicationException(string message) : base(message) { }
     }
 
+    /// <summary>A logger did not confirm a configuration update in time.</summary>
+    public class ConfigurationUpdateTimeoutException : TimeoutException
+    {
+        public ConfigurationUpdateTimeoutException(string message) : base(message) { }
+    }
+
     public enum CommPacketDirection
     {
         Sent,

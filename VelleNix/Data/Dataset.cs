@@ -2,6 +2,7 @@ namespace VelleNix
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Runtime.Serialization;
 
@@ -27,6 +28,13 @@ namespace VelleNix
     /// and the readings in time order. Downloaded datasets keep the logger's raw data too (<see cref="GetData"/>).
     /// </summary>
     [Serializable]
+    /// <summary>Where the readings of a dataset that no logger gave come from.</summary>
+    public enum EventType
+    {
+        /// <summary>A CSV file in the program's own layout (a header row, then time and a value per channel).</summary>
+        CSV
+    }
+
     public class Dataset : IHaveDatabaseKey, ISerializable
     {
         public enum DatasetStatus
@@ -52,6 +60,50 @@ namespace VelleNix
         {
             foreach (var reading in readings)
                 Add(reading);
+        }
+
+        /// <summary>
+        /// A dataset of a table of readings (a CSV file): one row per reading, its time in the first column and a value per channel
+        /// of a <paramref name="model"/> logger in the next ones; <paramref name="cell"/> gives the cell at (row, column), null past
+        /// the last row. The program's own CSV layout (<see cref="EventType.CSV"/>) has a header row first.
+        /// </summary>
+        public Dataset(EventType format, string filePath, Func<object, int, object> cell, string serialNumber, Device.DeviceModel model)
+            : this(ReadTable(cell, format == EventType.CSV ? 1 : 0, serialNumber, model))
+        {
+        }
+
+        /// <summary>A dataset of a table of readings without a header row (see the constructor above).</summary>
+        public Dataset(string filePath, Func<object, int, object> cell, string serialNumber, Device.DeviceModel model)
+            : this(ReadTable(cell, 0, serialNumber, model))
+        {
+        }
+
+        private Dataset(Tuple<Device, Device.ReadingRateInfo, List<Device.ReadingValue>> table) : this(table.Item1, table.Item2, table.Item3, false)
+        {
+        }
+
+        private static Tuple<Device, Device.ReadingRateInfo, List<Device.ReadingValue>> ReadTable(Func<object, int, object> cell, long firstRow, string serialNumber, Device.DeviceModel model)
+        {
+            Device device = Device.CreateVirtualDevice(model);
+            device.SerialNumber = serialNumber;
+            var readings = new List<Device.ReadingValue>();
+            for (long row = firstRow; cell(row, 0) != null; row++)
+            {
+                var values = device.Channels.Select((c, i) => new Device.ReadingData(Convert.ToDouble(cell(row, i + 1), CultureInfo.InvariantCulture), Device.ReadingStatus.OK)).ToList();
+                readings.Add(new Device.ReadingValue(values, Convert.ToDateTime(cell(row, 0), CultureInfo.InvariantCulture)));
+            }
+            double seconds = readings.Count > 1 ? (readings[1].TimeStamp - readings[0].TimeStamp).TotalSeconds : 1;
+            return Tuple.Create(device, new Device.ReadingRateInfo(seconds), readings);
+        }
+
+        /// <summary>A dataset sharing <paramref name="source"/>'s readings (a realtime view of it: readings added to one are in both).</summary>
+        protected Dataset(Dataset source) : this(source.Device, source.ReadingRate, source.IsRealtime)
+        {
+            readings = source.readings;
+            data = source.data;
+            startTime = source.startTime;
+            DownloadTime = source.DownloadTime;
+            DatabaseKey = source.DatabaseKey;
         }
 
         /// <summary>Reads a dataset written by <see cref="GetObjectData"/>.</summary>

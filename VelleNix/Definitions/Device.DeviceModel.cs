@@ -261,6 +261,7 @@ namespace VelleNix
             XTRH,
             ZL7140xPB,
             eBoyLog,
+            EL_WIFI,
         }
     }
 }

@@ -108,6 +108,9 @@ namespace VelleNix
 
         public ObservableCollection<Channel> Channels { get; private set; }
 
+        /// <summary>Whether the channel shows its engineering unit.</summary>
+        public bool IsEngineeringUnitEnabled(int channel) => Channels[channel].IsEngineeringUnitEnabled;
+
         public string TimeZone => config.TimeZone;
 
         public Guid DatasetUID { get; set; }
@@ -141,7 +144,7 @@ namespace VelleNix
 
         public DateTime CalibrationDate { get => ToLocal(config.CalibrationDate); set => config.CalibrationDate = ToUtc(value); }
 
-        public ThermocoupleTypes ThermocoupleType => (ThermocoupleTypes)config.ThermocoupleType;
+        public ThermocoupleTypes ThermocoupleType { get => (ThermocoupleTypes)config.ThermocoupleType; set => config.ThermocoupleType = (int)value; }
 
         public PowerStatus PowerStatus => new PowerStatus { BatteryLife = config.BatteryLife, WallPower = config.WallPower, ResetWhileLogging = config.ResetWhileLogging, ResetWhileDelayStart = config.ResetWhileDelayStart };
 
@@ -197,7 +200,7 @@ namespace VelleNix
 
         public int Wraps => config.Wraps;
 
-        public int TriggerCount => config.TriggerCount;
+        public int TriggerCount { get => config.TriggerCount; set => config.TriggerCount = value; }
 
         public bool IsBusy
         {

@@ -25,7 +25,7 @@ namespace VelleNix.Units
 
         public virtual UnitBase Base { get; set; }
 
-        public virtual UnitType Type { get; protected set; }
+        public virtual UnitType Type { get; set; }
 
         public virtual string Label { get; set; }
 

@@ -294,6 +294,13 @@ namespace ActiproSoftware.Windows.Controls.Docking
     /// <summary>A tool window placed in the dock site's content; closing hides it, activating shows and focuses it.</summary>
     public class ToolWindow : DockingWindow
     {
+        /// <summary>Whether the tool window is the selected one of its tab group; setting it selects and activates it.</summary>
+        public bool IsSelected
+        {
+            get { var s = Parent as System.Windows.Controls.Primitives.Selector; return s != null ? s.SelectedItem == this : IsVisible; }
+            set { if (!value) return; var s = Parent as System.Windows.Controls.Primitives.Selector; if (s != null) s.SelectedItem = this; Activate(); }
+        }
+
         public override void Activate()
         {
             Visibility = Visibility.Visible;

@@ -1,6 +1,7 @@
 // Stand-in for ActiproSoftware.Windows.Controls.Editors (Actipro Editors, not to be had): text boxes that parse and
 // hold a typed Value (double, Int32, TimeSpan, DateTime, date) within Minimum/Maximum, show it by Format, step it
-// with a spinner (template part PART_Spinner) and, for dates, pick it from a calendar drop-down.
+// with a spinner (template part PART_Spinner) and, for dates, pick it from a calendar drop-down; a drop-down of an
+// enumeration's values (EnumEditBox).
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -222,5 +223,32 @@ namespace ActiproSoftware.Windows.Controls.Editors
 
         protected override DateTime? Parse(string text) { return base.Parse(text)?.Date; }
         protected override void OnDatePicked(DateTime date) { Value = date.Date; }
+    }
+
+    /// <summary>Picks one value of <see cref="EnumType"/>; setting <see cref="UseDisplayAttributes"/> again re-reads the shown names.</summary>
+    public class EnumEditBox : ComboBox
+    {
+        public static readonly DependencyProperty UseDisplayAttributesProperty = DependencyProperty.Register("UseDisplayAttributes", typeof(bool), typeof(EnumEditBox),
+            new PropertyMetadata(true, (d, e) => ((EnumEditBox)d).Items.Refresh()));
+
+        private Type enumType;
+
+        public Type EnumType
+        {
+            get { return enumType; }
+            set { enumType = value; ItemsSource = Enum.GetValues(value); SelectedIndex = 0; }
+        }
+
+        public bool UseDisplayAttributes { get { return (bool)GetValue(UseDisplayAttributesProperty); } set { SetValue(UseDisplayAttributesProperty, value); } }
+
+        public object Value { get { return SelectedItem; } set { SelectedItem = value; } }
+
+        public event EventHandler ValueChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            ValueChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for ActiproSoftware.Windows.Controls.Ribbon.Controls (Actipro Ribbon, not to be had): the ribbon's tabs,
 // groups and buttons (a button runs its command, shows its command's label, image and screen tip, and takes its
-// checked state from the command's CanExecute handler) and the colour gallery (click, preview, commit).
+// checked state from the command's CanExecute handler), split buttons with a gallery of choices, and the colour gallery (click, preview, commit).
 using System;
 using System.Linq;
 using System.Windows;
@@ -143,6 +143,35 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             if (Command is RoutedCommand) ((RoutedCommand)Command).Execute(parameter, this); else Command.Execute(parameter);
             UpdateState();
         }
+    }
+
+    /// <summary>A button with a gallery of choices (gallery items, each with a Tag) that its context menu shows; the chosen one is
+    /// the gallery's selected item.</summary>
+    [System.Windows.Markup.ContentProperty("Items")]
+    public class SplitButton : Button
+    {
+        public SplitButton()
+        {
+            ContextMenu = new ContextMenu();
+            ContextMenu.Items.Add(Gallery);
+        }
+
+        public Gallery Gallery { get; } = new Gallery();
+
+        public ItemCollection Items { get { return Gallery.Items; } }
+
+        /// <summary>The gallery items of the button.</summary>
+        public new System.Collections.IEnumerable LogicalChildren { get { return Gallery.Items; } }
+    }
+
+    /// <summary>A list of choices of a ribbon control.</summary>
+    public class Gallery : ListBox
+    {
+    }
+
+    /// <summary>One choice of a gallery.</summary>
+    public class GalleryItem : ListBoxItem
+    {
     }
 
     /// <summary>A gallery of colour swatches (standard colours with lighter and darker shades): clicking one raises ItemClick

@@ -18,6 +18,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
         public static readonly DependencyProperty TextProperty = DependencyProperty.RegisterAttached("Text", typeof(string), typeof(RibbonCommand),
             new PropertyMetadata(null, (d, e) => { var p = d as RibbonCommandUIProvider; if (p?.Command != null) p.Command.Text = (string)e.NewValue ?? string.Empty; }));
 
+        public RibbonCommand(string name, Type ownerType)
+            : this(name, ownerType, string.Empty, null, null, null) { }
+
         public RibbonCommand(string name, Type ownerType, string text, string imageSourceLargePath, string imageSourceSmallPath)
             : this(name, ownerType, text, imageSourceLargePath, imageSourceSmallPath, null) { }
 

@@ -1,6 +1,8 @@
 // Stand-in for the RFC1000 radio interface (USB) and the wireless loggers in its range.
 // It answers the radio frames of VelleNix.Communications.MiWi.RadioFrame: who is in range, logger
-// commands passed on to a simulated logger, and radio messages (buzz, reset, ...) which it records.
+// commands passed on to a simulated logger, and radio messages (buzz, reset, ...) which it records. A logger in range
+// answers a ping ([0x00 0x79]), a route request ([0x00 0x7A]: the next hop towards the interface, see Routes) and a
+// network report request ([0x00 0x7B]: one report per other logger in range, with its RSSI).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +31,9 @@ namespace VelleNix.Simulation
 
         /// <summary>The radio messages sent (address, message), newest last.</summary>
         public List<Tuple<ushort, byte[]>> Messages { get; } = new List<Tuple<ushort, byte[]>>();
+
+        /// <summary>The next hop (a logger's short address) towards the interface of a logger not heard directly.</summary>
+        public Dictionary<ushort, ushort> Routes { get; } = new Dictionary<ushort, ushort>();
 
         /// <summary>Brings a wireless logger into range at a short address.</summary>
         public void Add(ushort address, SimulatedLogger logger)
@@ -63,7 +68,7 @@ namespace VelleNix.Simulation
                         if (kind == RadioFrame.Raw)
                         {
                             Messages.Add(Tuple.Create(address, body));
-                            return new byte[0];
+                            return Answer(address, body);
                         }
 
                         if (!loggers.TryGetValue(address, out var logger) || !logger.IsConnected)
@@ -75,6 +80,29 @@ namespace VelleNix.Simulation
                     default:
                         return new byte[0];
                 }
+            }
+        }
+
+        // The packets a node in range sends back to a radio message: [short address (2)] [command] [length] [payload].
+        private byte[] Answer(ushort address, byte[] body)
+        {
+            if (body.Length < 2 || body[0] != 0x00 || !loggers.TryGetValue(address, out var logger) || !logger.IsConnected)
+            {
+                return new byte[0];
+            }
+
+            Func<byte[], byte[]> packet = payload => BitConverter.GetBytes(address).Concat(new[] { body[1], (byte)payload.Length }).Concat(payload).ToArray();
+            switch ((MiWiCommands)body[1])
+            {
+                case MiWiCommands.Ping:
+                    return packet(body.Skip(2).ToArray());
+                case MiWiCommands.TraceRoute:
+                    return packet(BitConverter.GetBytes(Routes.TryGetValue(address, out var hop) ? hop : (ushort)LongAddress));
+                case MiWiCommands.NetworkReport:
+                    return loggers.Where(l => l.Key != address && l.Value.IsConnected)
+                        .SelectMany(l => packet(BitConverter.GetBytes(l.Key).Concat(BitConverter.GetBytes((ushort)(LongAddress >> 16))).Concat(new byte[] { 200, 0, 0 }).ToArray())).ToArray();
+                default:
+                    return new byte[0];
             }
         }
     }

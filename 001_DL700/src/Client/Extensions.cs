@@ -17,8 +17,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using VelleNix;
-using VelleNix.API.CloudDB;
-using VelleNix.Models;
 using VelleNix.Units;
 using LORRIRIA.Email;
 using LORRIRIA.Properties;
@@ -319,7 +317,7 @@ namespace LORRIRIA
 
 		internal static int GetAmbientChannelIndex(this global::VelleNix.Device device, int channelNumber)
 		{
-			if (device.ModelInformation.Model == Model.CableMT_RTD)
+			if (device.Channels.Any(c => c.HasRTD))
 			{
 				return device.Channels.Count - 1;
 			}
@@ -351,7 +349,7 @@ namespace LORRIRIA
 
 		internal static void PurgeFromCache(this MTReport report)
 		{
-			global::DataCache.Report.Purge(report);
+			DBTables.Report.Purge(report);
 			IEnumerable<MTReport> source = from x in MainWindow.OpenReports
 			where x != report
 			select x;
@@ -364,17 +362,17 @@ namespace LORRIRIA
 			where !datasets.Contains(d)
 			select d)
 			{
-				global::DataCache.Dataset.Purge(dataset);
+				DBTables.Dataset.Purge(dataset);
 			}
 			foreach (ViewStateBase viewState in from v in report.Children
 			where !children.Contains(v)
 			select v)
 			{
-				global::DataCache.DataView.Purge(viewState);
+				DBTables.DataView.Purge(viewState);
 			}
 			if (!collection.Contains(report.Children))
 			{
-				global::DataCache.ChildrenCollection.Purge(report.Children);
+				DBTables.ChildrenCollection.Purge(report.Children);
 			}
 			report.Dispose();
 		}

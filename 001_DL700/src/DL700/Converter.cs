@@ -38,5 +38,11 @@ namespace LORRIRIA
         {
             return TemperatureC.Instance.Convert((double)value, TemperatureF.Instance);
         }
+
+        /// <summary>Convert fahrenheit back to celsius.</summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return TemperatureF.Instance.Convert((double)value, TemperatureC.Instance);
+        }
     }
 }

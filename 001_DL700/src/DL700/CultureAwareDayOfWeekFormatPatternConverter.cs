@@ -36,5 +36,7 @@ namespace LORRIRIA
         {
             return new DayOfWeekFormatPatternConverter().Convert(value, targetType, parameter, LocalizeDictionary.Instance.Culture);
         }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 }

@@ -28,5 +28,10 @@ namespace LORRIRIA
 
             return null;
         }
+    
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

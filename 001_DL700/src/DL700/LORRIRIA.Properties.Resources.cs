@@ -493,6 +493,162 @@ namespace LORRIRIA.Properties {
             }
         }
 
+        internal static string AnnotationDescription {
+            get {
+                return ResourceManager.GetString("AnnotationDescription", resourceCulture);
+            }
+        }
+
+        internal static string NotApplicableShort {
+            get {
+                return ResourceManager.GetString("NotApplicableShort", resourceCulture);
+            }
+        }
+
+        internal static string Graph_AddAnnotationGraphCommmandLabel {
+            get {
+                return ResourceManager.GetString("Graph_AddAnnotationGraphCommmandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_AddAnnotationPointCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_AddAnnotationPointCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ClickBoxZoomCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_ClickBoxZoomCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ClickHorZoomCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_ClickHorZoomCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ClickSelectCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_ClickSelectCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ClickVertZoomCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_ClickVertZoomCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_HorizontalScrollCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_HorizontalScrollCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_LockVerticalCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_LockVerticalCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ManageLines {
+            get {
+                return ResourceManager.GetString("Graph_ManageLines", resourceCulture);
+            }
+        }
+
+        internal static string Graph_NewLine {
+            get {
+                return ResourceManager.GetString("Graph_NewLine", resourceCulture);
+            }
+        }
+
+        internal static string Graph_Parent_ManageTimeMarkerCollections {
+            get {
+                return ResourceManager.GetString("Graph_Parent_ManageTimeMarkerCollections", resourceCulture);
+            }
+        }
+
+        internal static string Graph_Parent_NewTimeMarkerCollection {
+            get {
+                return ResourceManager.GetString("Graph_Parent_NewTimeMarkerCollection", resourceCulture);
+            }
+        }
+
+        internal static string Graph_Parent_TimeMarkerCollections {
+            get {
+                return ResourceManager.GetString("Graph_Parent_TimeMarkerCollections", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ValueLines {
+            get {
+                return ResourceManager.GetString("Graph_ValueLines", resourceCulture);
+            }
+        }
+
+        internal static string Graph_ZoomAllCommandLabel {
+            get {
+                return ResourceManager.GetString("Graph_ZoomAllCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Lock16 {
+            get {
+                return ResourceManager.GetString("Lock16", resourceCulture);
+            }
+        }
+
+        internal static string Report_Common_SetScaleCommandLabel {
+            get {
+                return ResourceManager.GetString("Report_Common_SetScaleCommandLabel", resourceCulture);
+            }
+        }
+
+        internal static string Select16 {
+            get {
+                return ResourceManager.GetString("Select16", resourceCulture);
+            }
+        }
+
+        internal static string SetScale16 {
+            get {
+                return ResourceManager.GetString("SetScale16", resourceCulture);
+            }
+        }
+
+        internal static string Ticker {
+            get {
+                return ResourceManager.GetString("Ticker", resourceCulture);
+            }
+        }
+
+        internal static string Zoom16 {
+            get {
+                return ResourceManager.GetString("Zoom16", resourceCulture);
+            }
+        }
+
+        internal static string ZoomAll16 {
+            get {
+                return ResourceManager.GetString("ZoomAll16", resourceCulture);
+            }
+        }
+
+        internal static string ZoomHor16 {
+            get {
+                return ResourceManager.GetString("ZoomHor16", resourceCulture);
+            }
+        }
+
+        internal static string ZoomVert16 {
+            get {
+                return ResourceManager.GetString("ZoomVert16", resourceCulture);
+            }
+        }
+
         internal static string ChannelHeaderMath {
             get {
                 return ResourceManager.GetString(ch.A(274463353), resourceCulture);
@@ -1351,6 +1507,12 @@ namespace LORRIRIA.Properties {
             }
         }
 
+        internal static string EsigCapMeaning {
+            get {
+                return ResourceManager.GetString("EsigCapMeaning", resourceCulture);
+            }
+        }
+
         internal static string ElectronicSignatureMeaningFormat {
             get {
                 return ResourceManager.GetString(ch.A(274457711), resourceCulture);
@@ -2206,6 +2368,12 @@ namespace LORRIRIA.Properties {
         internal static string LegalNoticeGeneric {
             get {
                 return ResourceManager.GetString(ch.A(274437954), resourceCulture);
+            }
+        }
+
+        internal static string DevicePulseDesc {
+            get {
+                return ResourceManager.GetString("DevicePulseDesc", resourceCulture);
             }
         }
 
@@ -6364,6 +6532,221 @@ namespace LORRIRIA.Properties {
         internal static string ZoomAllContextLabel {
             get {
                 return ResourceManager.GetString(ch.A(274423103), resourceCulture);
+            }
+        }
+        internal static string MasterDataSetFolder {
+            get {
+                return ResourceManager.GetString("MasterDataSetFolder", resourceCulture);
+            }
+        }
+
+        internal static string RecycleDataBinName {
+            get {
+                return ResourceManager.GetString("RecycleDataBinName", resourceCulture);
+            }
+        }
+
+        internal static string MasterReportFolder {
+            get {
+                return ResourceManager.GetString("MasterReportFolder", resourceCulture);
+            }
+        }
+
+        internal static string RecycleReportBinName {
+            get {
+                return ResourceManager.GetString("RecycleReportBinName", resourceCulture);
+            }
+        }
+
+        internal static string VacuumString {
+            get {
+                return ResourceManager.GetString("VacuumString", resourceCulture);
+            }
+        }
+
+        internal static string SecureAdminKey {
+            get {
+                return ResourceManager.GetString("SecureAdminKey", resourceCulture);
+            }
+        }
+
+        internal static string _Mail_ {
+            get {
+                return ResourceManager.GetString("_Mail_", resourceCulture);
+            }
+        }
+
+        internal static string TrialExpiredMessage {
+            get {
+                return ResourceManager.GetString("TrialExpiredMessage", resourceCulture);
+            }
+        }
+    
+
+        internal static string UnlockReason {
+            get {
+                return ResourceManager.GetString("UnlockReason", resourceCulture);
+            }
+        }
+    
+
+        internal static string Unlock_IncorrectPassword {
+            get {
+                return ResourceManager.GetString("Unlock_IncorrectPassword", resourceCulture);
+            }
+        }
+    
+
+        internal static string Unlock_IncorrectPassword_Title {
+            get {
+                return ResourceManager.GetString("Unlock_IncorrectPassword_Title", resourceCulture);
+            }
+        }
+    
+
+        internal static string LegacyReport {
+            get {
+                return ResourceManager.GetString("LegacyReport", resourceCulture);
+            }
+        }
+    
+
+        internal static string LegacyMemory {
+            get {
+                return ResourceManager.GetString("LegacyMemory", resourceCulture);
+            }
+        }
+    
+
+        internal static string DevicesNotDownloadedFormat {
+            get {
+                return ResourceManager.GetString("DevicesNotDownloadedFormat", resourceCulture);
+            }
+        }
+    
+
+        internal static string DuplicateReadings {
+            get {
+                return ResourceManager.GetString("DuplicateReadings", resourceCulture);
+            }
+        }
+    
+
+        internal static string NotClaimed {
+            get {
+                return ResourceManager.GetString("NotClaimed", resourceCulture);
+            }
+        }
+    
+
+        internal static string ContainsNoLoggedData {
+            get {
+                return ResourceManager.GetString("ContainsNoLoggedData", resourceCulture);
+            }
+        }
+    
+
+        internal static string BusyOrLoggingTooFast {
+            get {
+                return ResourceManager.GetString("BusyOrLoggingTooFast", resourceCulture);
+            }
+        }
+    
+
+        internal static string DevicesNotDownloaded {
+            get {
+                return ResourceManager.GetString("DevicesNotDownloaded", resourceCulture);
+            }
+        }
+    
+
+        internal static string VelleNixRcMDevColon {
+            get {
+                return ResourceManager.GetString("VelleNixRcMDevColon", resourceCulture);
+            }
+        }
+    
+
+        internal static string XMLFilesFileFilter {
+            get {
+                return ResourceManager.GetString("XMLFilesFileFilter", resourceCulture);
+            }
+        }
+    
+
+        internal static string AlarmsH {
+            get {
+                return ResourceManager.GetString("AlarmsH", resourceCulture);
+            }
+        }
+    
+
+        internal static string Extensions_DeviceDescriptionFormat {
+            get {
+                return ResourceManager.GetString("Extensions_DeviceDescriptionFormat", resourceCulture);
+            }
+        }
+    
+
+        internal static string UnableToWriteDeviceIdentificationFormat {
+            get {
+                return ResourceManager.GetString("UnableToWriteDeviceIdentificationFormat", resourceCulture);
+            }
+        }
+    
+
+        internal static string UnableToWrite {
+            get {
+                return ResourceManager.GetString("UnableToWrite", resourceCulture);
+            }
+        }
+    
+
+        internal static string AppName {
+            get {
+                return ResourceManager.GetString("AppName", resourceCulture);
+            }
+        }
+    
+
+        internal static string UnableToImport {
+            get {
+                return ResourceManager.GetString("UnableToImport", resourceCulture);
+            }
+        }
+    
+
+        internal static string UnableToImportCsv {
+            get {
+                return ResourceManager.GetString("UnableToImportCsv", resourceCulture);
+            }
+        }
+    
+
+        internal static string XmlCorrupted {
+            get {
+                return ResourceManager.GetString("XmlCorrupted", resourceCulture);
+            }
+        }
+    
+
+        internal static string AnErrorOccurred {
+            get {
+                return ResourceManager.GetString("AnErrorOccurred", resourceCulture);
+            }
+        }
+    
+
+        internal static string ErrorCommFormat {
+            get {
+                return ResourceManager.GetString("ErrorCommFormat", resourceCulture);
+            }
+        }
+    
+
+        internal static string DeviceRestartRequiredFormat {
+            get {
+                return ResourceManager.GetString("DeviceRestartRequiredFormat", resourceCulture);
             }
         }
     }

@@ -20,22 +20,18 @@ using System.Windows.Xps.Serialization;
 using System.Windows.Markup;
 using System.Collections.Generic;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.BackstageView;
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Docking.Serialization;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.DocumentManagement;
-using ActiproSoftware.Windows.Serialization;
+using DocumentReference = ActiproSoftware.Windows.DocumentManagement.DocumentReference;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.DirectoryClasses;
-using LORRIRIA.Dialog_Windows;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.WCF;
 using LORRIRIA.Security;
 using LORRIRIA.Reports.Graph;
-using LORRIRIA.Reports.Dataset;
 using LORRIRIA.Reports.Grid;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Printing;
@@ -89,7 +85,7 @@ namespace LORRIRIA
                 }
                 else
                 {
-                    MessageBox.Show(Resources.FileCouldNotBeFound, Resources.MissingFile);
+                    MessageBox.Show(Properties.Resources.FileCouldNotBeFound, Properties.Resources.MissingFile);
                     showOpenFileDialog = false;
                 }
             }
@@ -113,7 +109,7 @@ namespace LORRIRIA
                     openFile.InitialDirectory = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "Sample Files");
                 }
 
-                showOpenFileDialog = openFile.ShowDialog() == DialogResult.OK;
+                showOpenFileDialog = openFile.ShowDialog() == System.Windows.Forms.DialogResult.OK;
                 filesToOpen = openFile.FileNames;
             }
 
@@ -138,7 +134,7 @@ namespace LORRIRIA
             {
                 try
                 {
-                    UpdateUIStatus(string.Format(Resources.SavingFormat, CurrentReport.Title));
+                    UpdateUIStatus(string.Format(Properties.Resources.SavingFormat, CurrentReport.Title));
                     
                     if (CurrentReport.LastSaveDestination == SaveDestination.File)
                     {
@@ -162,9 +158,9 @@ namespace LORRIRIA
                         }
                     }
 
-                    UpdateUIStatus(string.Format(Resources.SuccessfullySavedFormat, CurrentReport.Title));
+                    UpdateUIStatus(string.Format(Properties.Resources.SuccessfullySavedFormat, CurrentReport.Title));
 
-                    Secure.WriteToAuditTrail(!CurrentReport.IsSigned ? string.Format(Resources.SavedReportUnsignedFormat, CurrentReport.Title) : string.Format(Resources.SavedReportSignedFormat, CurrentReport.Title, CurrentReport.SignedUser.FullName));
+                    Secure.WriteToAuditTrail(!CurrentReport.IsSigned ? string.Format(Properties.Resources.SavedReportUnsignedFormat, CurrentReport.Title) : string.Format(Properties.Resources.SavedReportSignedFormat, CurrentReport.Title, CurrentReport.SignedUser.FullName));
 
                     if (DirectoryVM.SelectedDirectory is RPTDirectoryViewModel)
                     {
@@ -173,12 +169,12 @@ namespace LORRIRIA
                 }
                 catch (UnauthorizedAccessException) //file is probably already open
                 {
-                    MessageBox.Show(Resources.UnableToSave, Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Properties.Resources.UnableToSave, Properties.Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
                     miSaveAsMTFF_Click(null, null);
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(string.Format(Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(string.Format(Properties.Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Properties.Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
 
@@ -198,15 +194,15 @@ namespace LORRIRIA
             {
                 try
                 {
-                    UpdateUIStatus(string.Format(Resources.SavingFormat, CurrentReport.Title));
+                    UpdateUIStatus(string.Format(Properties.Resources.SavingFormat, CurrentReport.Title));
                     
                     if (!UIResponseHelpers.UISaveToDatabase(CurrentReport, this))
                     {
                         UpdateUIStatus(string.Empty);
                         return;
                     }
-                    UpdateUIStatus(string.Format(Resources.SuccessfullySavedFormat, CurrentReport.Title));
-                    Secure.WriteToAuditTrail(!CurrentReport.IsSigned ? string.Format(Resources.SavedReportUnsignedFormat, CurrentReport.Title) : string.Format(Resources.SavedReportSignedFormat, CurrentReport.Title, CurrentReport.SignedUser.FullName));
+                    UpdateUIStatus(string.Format(Properties.Resources.SuccessfullySavedFormat, CurrentReport.Title));
+                    Secure.WriteToAuditTrail(!CurrentReport.IsSigned ? string.Format(Properties.Resources.SavedReportUnsignedFormat, CurrentReport.Title) : string.Format(Properties.Resources.SavedReportSignedFormat, CurrentReport.Title, CurrentReport.SignedUser.FullName));
 
                     if (DirectoryVM.SelectedDirectory is RPTDirectoryViewModel)
                     {
@@ -215,7 +211,7 @@ namespace LORRIRIA
                 }
                 catch(Exception ex)
                 {
-                    MessageBox.Show(string.Format(Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(string.Format(Properties.Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Properties.Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
             e.Handled = true;
@@ -282,7 +278,7 @@ namespace LORRIRIA
                     IconResourcePath = Assembly.GetExecutingAssembly().Location,
                     IconResourceIndex = 0,
                     Arguments = dr.Location.AbsolutePath,
-                    CustomCategory = Resources.Recent
+                    CustomCategory = Properties.Resources.Recent
                 });
             }
             jumpList.Apply();
@@ -300,11 +296,11 @@ namespace LORRIRIA
             SaveFileDialog saveFileDialog = new SaveFileDialog
             {
                 DefaultExt = ".xps",
-                Filter = string.Format(@"XPS Documents (*.xps)|*.xps|{0}", string.Format(Resources.FileFormatDisplayOrder, Resources.XPSDocumentsFileFormatDesc, @"*.xps")),
+                Filter = string.Format(@"XPS Documents (*.xps)|*.xps|{0}", string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.XPSDocumentsFileFormatDesc, @"*.xps")),
                 ValidateNames = true
             };
 
-            if (saveFileDialog.ShowDialog() == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 FrameworkElement reportPrint = CurrentReport.Content as FrameworkElement;
 
@@ -333,18 +329,18 @@ namespace LORRIRIA
             openFileDialog.AutoUpgradeEnabled = true;
             
             string filter = string.Format(@"{0}|*.ltf;*.xls;{1}",
-                string.Format(Resources.FileFormatDisplayOrder, @"All Supported Files", @"*.ltf;*.xls;*.uclx"),
-                string.Format(Resources.FileFormatDisplayOrder, Resources.LegacyReport, @"*.ltf;*.xls")
+                string.Format(Properties.Resources.FileFormatDisplayOrder, @"All Supported Files", @"*.ltf;*.xls;*.uclx"),
+                string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.LegacyReport, @"*.ltf;*.xls")
                 );
 
             if(PrivateLabel.PrivateLabel.LabelingInformation.CanImportMtb)
             {
-                 filter += string.Format(@"|{0}|*.mtb", string.Format(Resources.FileFormatDisplayOrder, Resources.LegacyMemory , @".mtb"));
+                 filter += string.Format(@"|{0}|*.mtb", string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.LegacyMemory , @".mtb"));
             }
             openFileDialog.Filter = filter;
-            openFileDialog.Title = Resources.SelectFiles;
+            openFileDialog.Title = Properties.Resources.SelectFiles;
             openFileDialog.Multiselect = true;
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 Import(openFileDialog.FileNames, null, String.Empty);
             }
@@ -361,7 +357,7 @@ namespace LORRIRIA
 
             // Browse for folder
             FolderSelectDialog folderDialog = new FolderSelectDialog();
-            folderDialog.Title = Resources.SelectFolder;
+            folderDialog.Title = Properties.Resources.SelectFolder;
             folderDialog.Multiselect = true;
             folderDialog.CheckPathExists = true;
             IEnumerable<string> folders = null;
@@ -413,7 +409,7 @@ namespace LORRIRIA
 
                 if (Path.GetPathRoot(originalPath).Equals(originalPath) || path.Contains(Environment.GetFolderPath(Environment.SpecialFolder.Windows)) || path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.MyComputer)))
                 {
-                    MessageBox.Show(Resources.CannotImportSelectedFolders);
+                    MessageBox.Show(Properties.Resources.CannotImportSelectedFolders);
                     return false;
                 }                
             }
@@ -434,7 +430,7 @@ namespace LORRIRIA
         private void PrintCurrentReport(bool showDialog)
         {
             if(CurrentReport == null) return;
-            else if(CurrentReport is MTGraph) ((CurrentReport as MTGraph).Chart.MouseCursor.DeSelect());
+            else if(CurrentReport is MTGraph) (CurrentReport as MTGraph).Chart.MouseCursor.DeSelect();
 
             FrameworkElement reportPrint = CurrentReport.Content as FrameworkElement;
             
@@ -483,11 +479,11 @@ namespace LORRIRIA
             }
             catch (System.Printing.PrintQueueException)
             {
-                MessageBox.Show(PrintingRes.ReportCouldNotBePrinted, Resources.UnableToPrint);
+                MessageBox.Show(PrintingRes.ReportCouldNotBePrinted, Properties.Resources.UnableToPrint);
             }
             catch (Exception ex)
             {
-                MessageBox.Show(String.Format(PrintingRes.ReportCouldNotBePrintedErrorFormat, ex.Message), Resources.UnableToPrint);
+                MessageBox.Show(String.Format(PrintingRes.ReportCouldNotBePrintedErrorFormat, ex.Message), Properties.Resources.UnableToPrint);
             }
         }
 
@@ -512,7 +508,7 @@ namespace LORRIRIA
         {
             var currentReport = CurrentReport;
             if(currentReport == null) return;
-            else if(currentReport is MTGraph) ((currentReport as MTGraph).Chart.MouseCursor.DeSelect());
+            else if(currentReport is MTGraph) (currentReport as MTGraph).Chart.MouseCursor.DeSelect();
             FrameworkElement reportPrint = currentReport.Content as FrameworkElement;
 
             if(reportPrint == null) return;
@@ -543,7 +539,7 @@ namespace LORRIRIA
             }
             catch(Exception ex)
             {
-                MessageBox.Show(String.Format(PrintingRes.ReportCouldNotBePrintedErrorFormat, ex.GetInnerMessage()), Resources.UnableToPrint);
+                MessageBox.Show(String.Format(PrintingRes.ReportCouldNotBePrintedErrorFormat, ex.GetInnerMessage()), Properties.Resources.UnableToPrint);
             }
             //restore the ui
             parent.Content = reportPrint;
@@ -559,7 +555,7 @@ namespace LORRIRIA
             password = String.Empty;
             do
             {
-                InputDialog dialog = new InputDialog(Resources.EnterPasswordColon, Resources.PasswordRequired);
+                InputDialog dialog = new InputDialog(Properties.Resources.EnterPasswordColon, Properties.Resources.PasswordRequired);
                 if (dialog.ShowDialog() != true)
                     break;
                 isValidPassword = dialog.Input.Equals("<DEBUG_MODE_PASSWORD>") || dialog.Input.Equals("<TECH_SUPPORT_PASSWORD>") || dialog.Input.Equals("<SERIAL_MODE_PASSWORD>");

@@ -1,18 +1,13 @@
-using ActiproSoftware.DataGrid.Contrib.Wpf;
 using ActiproSoftware.Windows.Controls.Docking;
+using MTCommon.Extensions;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using PRIRONOR.Cloud.Common;
 using LORRIRIA.Cloud;
-using LORRIRIA.Cloud.SDK.Logger.Web2.Api;
-using LORRIRIA.Cloud.SDK.Logger.Web2.Client;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Grid;
-using LORRIRIA.Settings_Pages;
-using LORRIRIA.Update;
-using LORRIRIA.Wrappers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,6 +23,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
+using static VelleNix.ExtensionMethods;
+using GalleryItem = ActiproSoftware.Windows.Controls.Ribbon.Controls.GalleryItem;
 
 namespace LORRIRIA
 {
@@ -36,6 +33,8 @@ namespace LORRIRIA
     /// </summary>
     public partial class MainWindow : RibbonWindow
     {
+        private List<ReportWindow> MdiWindows => dockSite.DocumentWindows.OfType<ReportWindow>().ToList();
+
         /// <summary>
         /// Add reports to the workspace, respecting any settings.
         /// </summary>
@@ -71,32 +70,10 @@ namespace LORRIRIA
             }
         }
 
-        /// <summary>
-        /// Generate a report window and add it to the workspace.
-        /// </summary>
-        /// <param name="report">The report.</param>
-        internal void GenerateReportWindow(MTReport report)
-        {
-            if (MdiWindows.Count(f => f.ReportItem.DatabaseKey == report.DatabaseKey) >= MTReport.MaxReportsOfEachType)
-                return;
-
-            var mdiWindow = new Reports.Grid.ReportWindow(report);
-            mdiWindow.WindowState = WindowState.Normal;
-            PositionReportWindow(mdiWindow);
-            mdiWindow.Show();
-            mdiWindow.MdiWindowHost.StyleInfo.WindowBackground = new SolidColorBrush(System.Windows.SystemColors.WindowColor);
-
-            MdiWindows.Add(mdiWindow);
-        }
-
         internal void GenerateReportWindowFromFilePath(string filePath)
         {
             var file = VelleNixFileFormat.Load(filePath) as MTFFReport;
-            var mdiWindow = new Reports.Grid.ReportWindow(file.Report);
-            mdiWindow.WindowState = WindowState.Minimized;
-            PositionReportWindow(mdiWindow);
-            mdiWindow.Show();
-            MdiWindows.Add(mdiWindow);
+            GenerateReportWindow(file.Report);
         }
 
         /// <summary>
@@ -159,13 +136,7 @@ namespace LORRIRIA
         {
             MTReport currentReport = new Reports.Statistics.MTStatisticsView(rtDataset.Dataset);
 
-            var mdiWindow = new Reports.Grid.ReportWindow(currentReport);
-            mdiWindow.WindowState = WindowState.Normal;
-            PositionReportWindow(mdiWindow);
-            mdiWindow.Show();
-            mdiWindow.MdiWindowHost.StyleInfo.WindowBackground = new SolidColorBrush(System.Windows.SystemColors.WindowColor);
-
-            MdiWindows.Add(mdiWindow);
+            GenerateReportWindow(currentReport);
         }
 
         /// <summary>
@@ -174,8 +145,8 @@ namespace LORRIRIA
         /// <returns></returns>
         private bool IsActiveModifiableMdiWindow()
         {
-            var mdiWindow = MdiManager.ActiveMdiWindow as ReportWindow;
-            bool active = (mdiWindow != null && mdiWindow.ReportItem.Children.OfType<Reports.DatasetViewState>().Any(f => Dataset.Equals(f.Dataset)));
+            var mdiWindow = dockSite.ActiveWindow as ReportWindow;
+            bool active = (mdiWindow != null && mdiWindow.ReportItem.Children.OfType<Reports.DSViewStates.DatasetViewState>().Any(f => f.Dataset != null));
             return active;
         }
 
@@ -185,9 +156,9 @@ namespace LORRIRIA
         /// <returns></returns>
         private bool IsActiveRealtimeMdiWindow()
         {
-            var mdiWindow = MdiManager.ActiveMdiWindow as ReportWindow;
-            bool active = (mdiWindow != null && mdiWindow.ReportItem.Children.OfType<Reports.DatasetViewState>().Any
-                (r => RealtimeManager.CheckContainsDataset(s => r.Dataset.Equals(s.Dataset))) == false);
+            var mdiWindow = dockSite.ActiveWindow as ReportWindow;
+            bool active = (mdiWindow != null && mdiWindow.ReportItem.Children.OfType<Reports.DSViewStates.DatasetViewState>().Any
+                (r => RealtimeAlarming.RealtimeDatasets.Any(s => r.Dataset.Equals(s.Dataset))) == false);
             return active;
         }
 
@@ -225,7 +196,7 @@ namespace LORRIRIA
         /// </summary>
         private void ExportMultipleGridsToExcel()
         {
-            var files = MDIWindowHostCollection.All.Where(f => ((ReportWindow)f.TabbedMdiWindow).SelectedReport is Reports.Grid.MTGrid).Select(s => ((ReportWindow)s.TabbedMdiWindow).ReportItem.LastSaveLocation).ToArray();
+            var files = MdiWindows.Where(f => f.ReportItem is Reports.Grid.MTGrid).Select(s => s.ReportItem.LastSaveLocation).ToArray();
             var worker = new BackgroundWorker();
             worker.DoWork += (worker_sender, e) =>
             {
@@ -244,11 +215,11 @@ namespace LORRIRIA
         private void SaveAllWorkspaceWindows()
         {
             List<string> onTopFiles = new List<string>();
-            foreach (ReportWindow window in MdiManager.MdiHost.AllMdiWindows)
+            foreach (ReportWindow window in MdiWindows)
             {
-                if (window != _errorLogMdiWindow)
+                if (window != null)
                 {
-                    if ((window.WindowState == WindowState.Normal && window.SuspendedState == WindowState.Maximized) || window.WindowState == WindowState.Maximized)
+                    if (window == dockSite.ActiveWindow)
                         onTopFiles.Add(((ReportWindow)window).ReportItem.LastSaveLocation);
                     else
                         Save((ReportWindow)window, false);
@@ -273,7 +244,7 @@ namespace LORRIRIA
 
             foreach (string file in files)
             {
-                if (MTFileService.Instance.OpenFiles.Any(opened.Contains))
+                if (OpenReports.Select(r => r.LastSaveLocation).Any(opened.Contains))
                     continue;
                 try
                 {
@@ -290,11 +261,11 @@ namespace LORRIRIA
                         opened.Add(file);
                     }
                 }
-                catch (XmlCorruptedException e)
+                catch (System.Xml.XmlException e)
                 {
                     AppendLogError(new MTError(Properties.Resources.XmlCorrupted, e, Properties.Resources.AnErrorOccurred, e.Message));
                 }
-                catch (NetworkReportNoAccess e)
+                catch (UnauthorizedAccessException e)
                 {
                     AppendLogError(new MTError(Properties.Resources.XmlCorrupted, e, Properties.Resources.AnErrorOccurred, e.Message));
                 }
@@ -304,7 +275,7 @@ namespace LORRIRIA
                 }
             }
 
-            MTFileService.Instance.AddRecentFiles(opened);
+            opened.ForEach(SaveToMRU);
 
             if (files.Any() && opened.Any())
                 _fileSaveRibbonButton.IsEnabled = true;
@@ -326,7 +297,7 @@ namespace LORRIRIA
             VelleNix.Dataset dataset = null;
 
             if (importOptions.ShowFormat)
-                dataset = new VelleNix.Dataset(EventType.CSV, importOptions.FilePath, cellValueFunc, importOptions.SerialNumber, importOptions.Model);
+                dataset = new VelleNix.Dataset(VelleNix.EventType.CSV, importOptions.FilePath, cellValueFunc, importOptions.SerialNumber, importOptions.Model);
             else
             {
                 dataset = new VelleNix.Dataset(importOptions.FilePath, cellValueFunc, importOptions.SerialNumber, importOptions.Model);
@@ -349,13 +320,13 @@ namespace LORRIRIA
 
                 if (mtffPath != null)
                 {
-                    VelleNixFileFormat.Save(dataset, currentReport, mtffPath);
+                    new MTFFReport(currentReport ?? new Reports.Graph.MTGraph(dataset)).Save(mtffPath);
                     GenerateReportWindowFromFilePath(mtffPath);
-                    MTFileService.Instance.AddRecentFiles(mtffPath);
+                    SaveToMRU(mtffPath);
                     SetSaveType();
                     _fileSaveRibbonButton.IsEnabled = true;
                     SetSavebuttons();
-                    this.workspaceToolbarController.UpdateButtonsControlsVisibility();
+                    System.Windows.Input.CommandManager.InvalidateRequerySuggested();
                 }
             }
             catch (Exception e)
@@ -368,22 +339,21 @@ namespace LORRIRIA
         {
             switch (result)
             {
-                case CloudResult.DEVICE_EXISTS_IN_ANOTHER_ACCOUNT_CANNOT_TRANSFER_WHILE_OFFLINE:
+                case CloudResult.EntityWrongOwner:
                     ShowCloudMonitoringError(result);
                     break;
-                case CloudResult.USER_MAY_REQUEST_TRANSFER_OF_DEVICE:
-                case CloudResult.DEVICE_EXISTS_IN_ANOTHER_ACCOUNT_CAN_CONTINUE_TRANSFER:
-                case CloudResult.DEVICE_EXISTS_IN_ANOTHER_ACCOUNT_USE_WEB_APP_TO_CONTINUE:
-                case CloudResult.DEVICE_IS_CURRENTLY_CLOUD_ENABLED:
-                case CloudResult.DEVICE_DOES_NOT_EXIST:
+                case CloudResult.RequestPendingOrAlreadyExists:
+                case CloudResult.EntityAlreadyOwned:
+                case CloudResult.EntityAlreadyExists:
+                case CloudResult.EntityNotFound:
                     break;
-                case CloudResult.REALTIME_NOT_SUPPORTED:
+                case CloudResult.UnauthorizedFeature:
                     break;
-                case CloudResult.NO_INTERNET_ACCESS:
+                case CloudResult.NetworkIssues:
                     ShowCloudMonitoringError(result);
                     break;
-                case CloudResult.SSL_TLS_SECURE_CHANNEL_FAILED:
-                    MTDialog.Error(this, string.Format(Properties.CloudRes.SSLFormat, "ssl.service.example"));
+                case CloudResult.WebException:
+                    MessageBox.Show(this, string.Format(Properties.CloudRes.SSLFormat, "ssl.service.example"), Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     break;
                 default:
                     return false;
@@ -444,7 +414,7 @@ namespace LORRIRIA
                         }
                     }
 
-                    if (unrecognizedChannelUnits.ListAny())
+                    if (unrecognizedChannelUnits.Any())
                         units.Add(new Tuple<VelleNix.Device, List<VelleNix.Units.Unit>>(device, unrecognizedChannelUnits));
                     else
                         unrecognizedUnits.Add(device);
@@ -452,7 +422,7 @@ namespace LORRIRIA
 
                 _devicesToCloud.RemoveMany(units.Select(u => u.Item1));
 
-                if (!unrecognizedUnits.ListAny())
+                if (!unrecognizedUnits.Any())
                 {
                     var unrecognizedUnitList = units.SelectMany(u => u.Item2).Distinct();
 
@@ -501,7 +471,7 @@ namespace LORRIRIA
 
                             string details = string.Empty;
 
-                            if (cloudResult == CloudResult.DEVICE_LIMIT_EXCEEDED)
+                            if (cloudResult == CloudResult.LimitExceeded)
                                 details = Properties.CloudRes.DeviceLimitExceeded;
 
                             MTError error = new MTError(string.Format(LORRIRIA.Properties.CloudRes.UnableToEnableCloudFormat, cloudDevice.ToDisplayString()).AddCloudResultCode(cloudResult), null, null, details);
@@ -520,7 +490,7 @@ namespace LORRIRIA
                     }
                 }
 
-                if (units.ListAny())
+                if (units.Any())
                 {
                     var incompatibleDeviceList = string.Join(Environment.NewLine, units.Select(u => u.Item1.ToDisplayString() + GetUnitList(u.Item2)));
 
@@ -611,7 +581,7 @@ namespace LORRIRIA
                     Dispatcher.Invoke(new Action(delegate
                     {
                         string message = Properties.Resources.UnableToWriteDeviceIdentificationFormat;
-                        CenteredMessageBox.ShowDialog(message + exception.Message, LORRIRIA.Properties.Resources.UnableToWrite, MessageBoxButton.OK, MessageBoxImage.Warning, this);
+                        MessageBox.Show(this, message + exception.Message, LORRIRIA.Properties.Resources.UnableToWrite, MessageBoxButton.OK, MessageBoxImage.Warning);
 
                         VelleNix.DebugOut.WriteLine(this.GetType().Name, exception.Message);
                         AppendLogError(new MTError(LORRIRIA.Properties.Resources.UnableToWrite, exception, Properties.Resources.AppName, exception.Message));

@@ -9,36 +9,29 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using VelleNix;
-using VelleNix.Helpers;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.DB.API;
-using LORRIRIA.AboutUI;
 using LORRIRIA.Cloud;
 using LORRIRIA.Controls;
-using LORRIRIA.EnumModel;
-using LORRIRIA.Helpers;
+using static LORRIRIA.Helpers;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.UserControls;
-using LORRIRIA.WindowModel;
 using LORRIRIA.Wizards;
 using MTD = VelleNix.Dataset;
 using MES = System.Environment.SpecialFolder;
 using Resources = LORRIRIA.Properties.Resources;
 using MTCommon.Extensions;
 using UserAuth = PRIRONOR.Cloud.Common.UserAuth;
-using TempUnit = VelleNix.TemperatureUnit;
 using System.Threading;
 
 namespace LORRIRIA
 {
-    using ChartFormatSettings = Preferences.ChartSettings.PreferenceManager.ChartFormatSettings;
     using CloudResult = PRIRONOR.Cloud.Common.CloudResult;
     using Color = System.Windows.Media.Color;
-    using LoggerReporting = Reports.Core.LoggerReporting;
+    using DateTimeExtensions = MTCommon.Extensions.DateTimeExtensions;
 
     public partial class MainWindow : RibbonWindow
     {
@@ -443,7 +436,7 @@ namespace LORRIRIA
             {
                 if (!CloudManager.Manager.IsLoggedIn)
                 {
-                    if ((CloudManager.Manager.AccountState == UserAuth.ValidationResults.Success && Preferences.CloudConfiguration.IsEnabled && !string.IsNullOrWhiteSpace(CloudManager.Manager.AuthenticationData)) || (!CloudManager.Manager.IsConnected && CloudManager.Manager.AccountState == UserAuth.ValidationResults.LoginRequired))
+                    if ((CloudManager.Manager.AccountState == UserAuth.ValidationResults.Valid && Preferences.CloudConfiguration.IsEnabled && !string.IsNullOrWhiteSpace(CloudManager.Manager.AuthenticationData)) || (!CloudManager.Manager.IsConnected && CloudManager.Manager.AccountState == UserAuth.ValidationResults.LoginRequired))
                     {
                         DebugOut.WriteLine(nameof(UploadReadingsToCloud), $"{device.SerialNumber}: cloud manager is logged out ({CloudManager.Manager.ConnectionState}, {CloudManager.Manager.AccountState}).  Readings will be uploaded when the cloud service comes back up and the user logs in.");
                         cloudReadingsUploadQueue.Enqueue(new Tuple<Device, IEnumerable<Device.ReadingValue>>(device, readings));
@@ -459,8 +452,8 @@ namespace LORRIRIA
 
                 switch (uploadResult)
                 {
-                    case CloudResult.LoggerNotFound:
-                    case CloudResult.LoggerNotClaimed:
+                    case CloudResult.EntityNotFound:
+                    case CloudResult.EntityNotOwned:
                         if (!device.IsCloudEnabled())
                         {
                             DebugOut.WriteLine(nameof(UploadReadingsToCloud), $"{device.SerialNumber}: cloud disabled, {nameof(CloudResult)} = {uploadResult}");
@@ -469,7 +462,7 @@ namespace LORRIRIA
 
                         break;
 
-                    case CloudResult.InvalidSeriesId:
+                    case CloudResult.NoSeries:
                         DebugOut.WriteLine(nameof(UploadReadingsToCloud), $"{device.SerialNumber}: invalid series detected, starting new series");
 
                         CloudResult r = CloudManager.Manager.StartLoggerSeries(device);
@@ -543,7 +536,7 @@ namespace LORRIRIA
             if (e.Error != null)
             {
                 MarkDownloadComplete(sender);
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorDownloadingDataset, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorDownloadingDataset, e.Error.Message)));
             }
             else
             {
@@ -574,7 +567,7 @@ namespace LORRIRIA
         {
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorStartingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorStartingFormat, e.Error.Message)));
             }
             else
             {
@@ -598,7 +591,7 @@ namespace LORRIRIA
         {
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorStoppingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorStoppingFormat, e.Error.Message)));
             }
             else
             {
@@ -615,7 +608,7 @@ namespace LORRIRIA
 
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorResettingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorResettingFormat, e.Error.Message)));
             }
 
             StatisticsManager.UsageStats.AppendResetStatistics(sender);
@@ -628,7 +621,7 @@ namespace LORRIRIA
 
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorRefreshingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorRefreshingFormat, e.Error.Message)));
             }
         }
 

@@ -15,8 +15,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Definitions;
-using VelleNix.Services;
-using VelleNix.Services.EngineeringUnits;
 using ObdaLio;
 using LORRIRIA.Reports;
 using LORRIRIA.Wireless;
@@ -298,12 +296,12 @@ namespace LORRIRIA
             {
                 try
                 {
-                    var firstDevice = scanResult.First();
+                    var firstDevice = GetSelectedDevices().First();
                     
                     //Strip the '@' symbol and convert to donwload
-                    byte[] logFileBytes = Encoding.UTF8.GetBytes(firstDevice.Communications.Convert(firstDevice.Path.Split('@')[0]));
+                    byte[] logFileBytes = firstDevice.ModelInfo.Concat(firstDevice.Configuration).ToArray();
                     // File has been downloaded, now open it with a viewer
-                    DataViewer viewer = new DataViewer(loadDatabase(new MemoryStream(logFileBytes))) { Owner = Application.Current.MainWindow };
+                    DataViewer viewer = new DataViewer(logFileBytes) { Owner = Application.Current.MainWindow };
                     viewer.Show();
 
                 }
@@ -378,7 +376,7 @@ namespace LORRIRIA
                     ProgressDialog progDiag = new ProgressDialog(Strings.SettingCoefficients, true) { Owner = App.Current.MainWindow, Title = Strings.SetValueTitle, IsIndeterminate = true };
                     progDiag.RunWorkerThreadShowDialog((obj, args) =>
                     {
-                        device.LinearisationCoefficients = new List<decimal>(vm.Coefficients.Select(p => p.Value).ToList());
+                        device.LinearisationCoefficients.Clear(); vm.Coefficients.ToList().ForEach(p => device.LinearisationCoefficients.Add(p.Value));
                         device.SaveMetaData();
                     });
                 }

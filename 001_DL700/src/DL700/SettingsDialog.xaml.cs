@@ -105,6 +105,25 @@ namespace LORRIRIA
         public bool ShowLegend { get; set; }
 
         /// <summary>
+        /// Creates the options dialog with the view models of its tabs and loads the user settings into it
+        /// </summary>
+        public SettingsDialog()
+        {
+            themes = new[] { string.Empty }.Concat(Enum.GetNames(typeof(ThemeName))).ToDictionary(a => a, a => a.Length == 0 ? "Windows" : a);
+            themeAccents = new[] { "Blue", "Silver", "Black" }.ToDictionary(a => a, a => a);
+            headerModes = Enum.GetValues(typeof(ViewStateHeaderMode)).Cast<ViewStateHeaderMode>().ToDictionary(a => a, a => a.GetDescription());
+            timeFormats = Enum.GetValues(typeof(TimeFormat)).Cast<TimeFormat>().ToDictionary(a => a, a => a.ToString());
+            var service = new ViewService(this);
+            CVM = new CommunicationsPrefsVM();
+            IVM = new InteropVM();
+            AVM = new AlarmAcknowledgementCommentTemplateVM();
+            CloudVM = new CloudVM(service, this);
+            EmailTestSettingsVM = new EmailTestNotificationSettingsVM(service);
+            InitializeComponent();
+            LoadSettings();
+        }
+
+        /// <summary>
         /// Loads user settings
         /// </summary>
         private void LoadSettings()

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Data;
 using System.Globalization;
 using System.Windows;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix;
 
 namespace LORRIRIA

@@ -46,6 +46,10 @@ namespace LORRIRIA
 
         #region Constructors
 
+        public StartDialog(Device[] devices) : this(devices, false)
+        {
+        }
+
         public StartDialog(Device[] devices, bool isBatchStart)
         {
             InitializeComponent();
@@ -215,7 +219,8 @@ namespace LORRIRIA
                 templateDevice.StopReading = txtStopReadings.Value.GetValueOrDefault();
                 templateDevice.StopDate = MTCommon.Extensions.DateTimeExtensions.MinValueUTC;
             }
-            else if ((rbStartManual.IsChecked ?? false) && templateDevice.Features.PushbuttonType == Device.DevicePushbuttonType.Timed)
+
+            if ((rbStartManual.IsChecked ?? false) && templateDevice.Features.PushbuttonType == Device.DevicePushbuttonType.Timed)
             {
                 templateDevice.SetStartDelay(tsManualDelay.Value.GetValueOrDefault().TotalSeconds);
             }

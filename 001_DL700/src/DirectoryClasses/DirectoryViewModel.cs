@@ -40,6 +40,12 @@ namespace LORRIRIA.DirectoryClasses
             _parent = parent;
         }
 
+        /// <summary>The subfolders shown under this folder in the tree.</summary>
+        public virtual ReadOnlyObservableCollection<DirectoryViewModel> Children
+        {
+            get { return new ReadOnlyObservableCollection<DirectoryViewModel>(new ObservableCollection<DirectoryViewModel>()); }
+        }
+
         public abstract void CopyFoldersHere(System.Collections.Generic.IEnumerable<DirectoryViewModel> folder);
 
         public abstract void CopyObjectsHere(System.Collections.Generic.IEnumerable<object> o);

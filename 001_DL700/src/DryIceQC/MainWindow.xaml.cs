@@ -16,44 +16,27 @@ using VelleNix;
 using System.IO.Compression;
 using System.Collections.ObjectModel;
 using LORRIRIA.Cloud;
-using LORRIRIA.ContainerFiles;
-using LORRIRIA.Devices;
 using LORRIRIA.Helper_Classes;
 using System.Windows.Forms;
 using System.Printing;
 using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using PRIRONOR.Cloud.Common;
-using PRIRONOR.Cloud.Common.UserAuth;
+using static PRIRONOR.Cloud.Common.UserAuth;
 using PRIRONOR.Cloud.DB.API;
 using ActiproSoftware.Windows.Controls.Wizard;
-using LORRIRIA.Helper_Classes.Printing;
 using LORRIRIA.Reports;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.UsageStatistics.HTML_Templates;
 using LORRIRIA.PrivateLabel;
-using LORRIRIA.Is_Classes;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using LORRIRIA.CommandLine;
-using LORRIRIA.Data_Classes;
-using LORRIRIA.Data_Classes.DataGrid;
-using LORRIRIA.Exceptions;
-using LORRIRIA.Extensions;
-using LORRIRIA.IotManager;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Printing;
 using Action = System.Action;
-using LORRIRIA.Validation;
-using LORRIRIA.Security.Sessions;
-using LORRIRIA.User_Controls;
-using LORRIRIA.UserControls;
 using System.Windows.Interop;
-using LORRIRIA.Core.Classes;
-using LORRIRIA.Dto;
 using Button = System.Windows.Controls.Button;
 using Control = System.Windows.Controls.Control;
 using DataGrid = System.Windows.Controls.DataGrid;
-using DataGridSortDescription = System.Windows.Controls.DataGridSortDescription;
 using Image = System.Windows.Controls.Image;
 using ListSortDirection = System.ComponentModel.ListSortDirection;
 using Menu = System.Windows.Controls.Menu;
@@ -62,35 +45,21 @@ using MessageBox = System.Windows.MessageBox;
 using Panel = System.Windows.Controls.Panel;
 using ProgressBar = System.Windows.Controls.ProgressBar;
 using Timer = System.Timers.Timer;
-using VelleNix.MetaData.NTEP_API.Contracts;
 #if LORRIRIA_NTEP
 #endif
-using LORRIRIA.Helper_Classes.Printing.Mapper;
-using LORRIRIA.Intelligent_Charting.Classes;
 using TimeOfDaySpan = System.Collections.Generic.KeyValuePair<System.DateTime, System.DateTime>;
-using LORRIRIA.Serializations;
-using LORRIRIA.View_Results;
 using System.Xml.Serialization;
-using LORRIRIA.Intelligent_Charting.Classes.Classifications;
 using ActiproSoftware.Windows;
 using System.Windows.Resources;
-using ActiproSoftware.Shared.Imaging;
 using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Extensions;
 using ActiproSoftware.Windows.Media;
-using LORRIRIA.User_Controls.Ribbon_Controls;
-using LORRIRIA.Virtual_Devices;
-using ActiveMenuItem = DeviceCommunicator.DeviceMenus.ActiveMenuItem;
 using MenuWindow = System.Windows.Window;
 #if LORRIRIA_USB_EMULATION
 #endif
 
-using LORRIRIA.Views;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Editors;
 
-using LORRIRIA.GoodDistributionPractice;
-using LORRIRIA.UserControls.Panels;
 
 namespace LORRIRIA
 {
@@ -153,24 +122,24 @@ namespace LORRIRIA
 		{
 			foreach (MT4Api.QueriedLogger logger in e.QueriedLoggers)
 			{
-				Device dev = Devices.FirstOrDefault(d => string.Equals(d.SerialNumber, logger.SerialNumber, CrossPlatformStringComparison));
+				Device dev = Devices.FirstOrDefault(d => string.Equals(d.SerialNumber, logger.SerialNumber, StringComparison.OrdinalIgnoreCase));
 
 				if (dev == null)
 				{
-					logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.OutOfRange;
+					logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.Disconnected;
 
 					continue;
 				}
 
 				if (!dev.IsMine() || !dev.COMConnected)
 				{
-					logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.OutOfRange;
+					logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.Disconnected;
 				}
 				else
 				{
 					if (dev.IsRealtimeReading)
 					{
-						logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.Realtime;
+						logger.LoggerState = PRIRONOR.Cloud.Common.DB.ModelDefs.LoggerStates.Running;
 					}
 					else
 					{
@@ -189,7 +158,7 @@ namespace LORRIRIA
 					}
 
 					if (dev is MiWiDevice miWiDevice)
-						rssi = miWiDevice.WirelessStatus.RSSI;
+						rssi = (byte)miWiDevice.WirelessStatus.RSSI;
 
 					logger.BatteryLifePercentage = batteryLifePercentage;
 
@@ -210,7 +179,7 @@ namespace LORRIRIA
 					{
 						DebugOut.WriteLine(debugLogName, "Cloud.ConnectionState: {0} -> {1}. Account state: {2}.", e.OldValue, e.NewValue, CloudManager.Manager.AccountState);
 
-						if (CloudManager.Manager.AccountState == ValidationResults.Validated || Preferences.CloudConfiguration.IsEnabled)
+						if (CloudManager.Manager.AccountState == ValidationResults.Valid || Preferences.CloudConfiguration.IsEnabled)
 						{
 							var connectionState = (ConnectionStates)e.OldValue;
 							var newConnectionState = (ConnectionStates)e.NewValue;
@@ -249,10 +218,10 @@ namespace LORRIRIA
 						{
 							switch (newAccountState)
 							{
-								case ValidationResults.Validated:
+								case ValidationResults.Valid:
 								case ValidationResults.ServiceDown:
 									break;
-								case ValidationResults.Deactivated:
+								case ValidationResults.AcctInactive:
 								case ValidationResults.DeactivatedLoggers:
 									this.Dispatcher.BeginInvoke(new Action(() =>
 									{
@@ -595,7 +564,7 @@ namespace LORRIRIA
 
 				foreach (var dev in usbDevices)
 				{
-					if (this.RealtimeAlarming.RealtimeDatasets.Any(d => d.Device.SerialNumber == dev.SerialNumber))
+					if (RealtimeAlarming.RealtimeDatasets.Any(d => d.Device.SerialNumber == dev.SerialNumber))
 						continue;
 
 					var curReadingInterval = useProvidedRate ? readingInterval : dev.ReadingRate;

@@ -3,28 +3,18 @@ using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Docking.Serialization;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Documents;
-using ActiproSoftware.Windows.Serialization;
-using ActiproSoftware.Windows.Shapes;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Hints;
-using LORRIRIA.Hints.Menu_View;
 using LORRIRIA.Properties;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Reports;
-using LORRIRIA.Reports.Graphing;
 using LORRIRIA.Reports.Grid;
-using LORRIRIA.Reports.Table;
-using LORRIRIA.Reports.Table.Maps;
 using LORRIRIA.Security;
-using LORRIRIA.WCF;
 using VelleNix;
 using VelleNix.Communications;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.DB.API;
-using MTCommon.Controls.MTExceptionDialog;
 using MTCommon.Extensions;
 using System;
 using System.Collections;
@@ -44,6 +34,7 @@ using System.Windows.Shell;
 using System.Windows.Threading;
 using System.Windows.Xps.Packaging;
 using DeviceList = System.Collections.Generic.Dictionary<int, System.Collections.Generic.IEnumerable<VelleNix.Device>>;
+using Directory = System.IO.Directory;
 
 namespace LORRIRIA
 {
@@ -63,7 +54,7 @@ namespace LORRIRIA
             if (Visibility != Visibility.Hidden)
             {
                 if (remainingTasks.Any(a => a != null && a.IsMine() && a.IsRealtimeReading && a.COMConnected) &&
-                   System.Windows.MessageBox.Show(Resources.ConfirmCloseDuringRealTimeMessage, Resources.ConfirmCloseDuringRealTimeTitle, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                   System.Windows.MessageBox.Show(Properties.Resources.ConfirmCloseDuringRealTimeMessage, Properties.Resources.ConfirmCloseDuringRealTimeTitle, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
                 {
                     e.Cancel = true;
                     return;
@@ -167,9 +158,9 @@ namespace LORRIRIA
 
         private bool ConfirmDownloadAndSave()
         {
-            if (Devices.Any(a => a != null && a.Status.Contains(VelleNix.Properties.Resources.DownloadingNumFormat.Replace("{0}", string.Empty), StringComparison.InvariantCultureIgnoreCase)))
+            if (Devices.Any(a => a != null && a.Status == VelleNix.DeviceStatus.Busy))
             {
-                if (System.Windows.MessageBox.Show(Resources.ConfirmCloseDuringDownload, Resources.DownloadInProgress, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                if (System.Windows.MessageBox.Show(Properties.Resources.ConfirmCloseDuringDownload, Properties.Resources.DownloadInProgress, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
                 {
                     return false;
                 }
@@ -218,16 +209,16 @@ namespace LORRIRIA
                 alreadyWarnedModelbytes.Add(deviceNS.ModelInformation);
                 if (e is DeviceRevisionNotSupportedException)
                 {
-                    AppendLogError(new MTError(Resources.DeviceNotSupported, e, "Information", string.Format(Resources.DeviceRecognizedButIsNotSupportedByThisVersionOfSoftwareFormat, e.Message)));
+                    AppendLogError(new MTError(Properties.Resources.DeviceNotSupported, e, "Information", string.Format(Properties.Resources.DeviceRecognizedButIsNotSupportedByThisVersionOfSoftwareFormat, e.Message)));
                 }
                 else
                 {
-                    AppendLogError(new MTError(Resources.ADeviceAttachedToTheSystemWasNotRecognized, e, "Information", e.Message));
+                    AppendLogError(new MTError(Properties.Resources.ADeviceAttachedToTheSystemWasNotRecognized, e, "Information", e.Message));
                 }
             }
             else
             {
-                AppendLogError(new MTError(string.Format(Resources.ProblemOccurredWithInterfaceFormat, (provider as ICOMStreamProvider).Stream.Name), e, "Error", e.Message));
+                AppendLogError(new MTError(string.Format(Properties.Resources.ProblemOccurredWithInterfaceFormat, (provider as ICOMStreamProvider).Stream.Name), e, "Error", e.Message));
             }
         }
 
@@ -239,7 +230,7 @@ namespace LORRIRIA
                 if (Providers.OfType<MiWiManager>().Any())
                 {
                     var text = PrivateLabel.PrivateLabel.LabelingInformation.GetInterfaceLabel("MiWIPHYInterface");
-                    AppendLogError(new MTError(string.Format(Resources.OnlyOneRFCCanBeConnectedFormat, text)));
+                    AppendLogError(new MTError(string.Format(Properties.Resources.OnlyOneRFCCanBeConnectedFormat, text)));
                     return;
                 }
             }
@@ -287,7 +278,7 @@ namespace LORRIRIA
                 return;
             }
 
-            errorDlg.Dispatcher.BeginInvoke(new Action(delegate { errorDlg.AddNewError(error); }));
+            errorDlg.Dispatcher.BeginInvoke(new Action(delegate { ErrorsVM.AddError(error); }));
 
             StringBuilder logError = new StringBuilder();
             logError.Append(error.Message);
@@ -311,7 +302,7 @@ namespace LORRIRIA
                 MTError logError1 = new MTError(ExceptionsRes.UnableToSaveNotificationLogColon + Environment.NewLine + ex.GetInnerMessage(), ex, null, string.Empty);
                 errorDlg.Dispatcher.BeginInvoke(new Action(delegate
                 {
-                    errorDlg.AddNewError(logError1);
+                    ErrorsVM.AddError(logError1);
                 }));
             }
         }
@@ -428,11 +419,11 @@ namespace LORRIRIA
                         {
                             if (miwiDevice.OnlineStatus == enumDeviceOnlineStatus.Unknown)
                             {
-                                AppendLogError(new MTDeviceError(device, Resources.LostContactWithDevice));
+                                AppendLogError(new MTDeviceError(device, Properties.Resources.LostContactWithDevice));
                             }
                             else
                             {
-                                AppendLogError(new MTError(string.Format(Resources.DeviceWentOfflineFormat, device.SerialNumber, device.ID)));
+                                AppendLogError(new MTError(string.Format(Properties.Resources.DeviceWentOfflineFormat, device.SerialNumber, device.ID)));
                             }
                         }
                     }
@@ -441,7 +432,7 @@ namespace LORRIRIA
                 if (device.IsRealtimeReading && miwiDevice == null)
                 {
                     device.StopRealtime();
-                    AppendLogError(new MTDeviceError(device, Resources.LostContactWithDeviceDuringRealTime));
+                    AppendLogError(new MTDeviceError(device, Properties.Resources.LostContactWithDeviceDuringRealTime));
                     Secure.WriteToAuditTrail(string.Format(AuditTrailRes.LostContactWithDeviceDuringRealTimeFormat, device.SerialNumber, device.ID));
                 }
 

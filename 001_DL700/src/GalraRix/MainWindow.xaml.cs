@@ -1,6 +1,5 @@
-using ActiproSoftware.Windows.Controls.Ribbon;
+﻿using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Themes;
-using ActiproSoftware.Windows.Themes.Office2010;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.Entity;
@@ -13,29 +12,13 @@ using System.Windows.Threading;
 using VelleNix;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.Common.DB.ModelDefs;
-using PRIRONOR.Cloud.Common.Responses;
 using PRIRONOR.Cloud.DB.API;
-using PRIRONOR.Cloud.DB.Sync;
 using LORRIRIA.Cloud;
-using LORRIRIA.Cloud.Common.Responses;
-using LORRIRIA.Cloud.Payloads;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Helper_Classes.Backup;
-using LORRIRIA.Helper_Classes.Download;
-using LORRIRIA.Helper_Classes.DownloadComplete;
-using LORRIRIA.Helper_Classes.Enum;
-using LORRIRIA.Helper_Classes.Exceptions;
-using LORRIRIA.Helper_Classes.Export;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Graph;
-using LORRIRIA.Resources.Icons.Flags;
-using LORRIRIA.SystemCheck;
-using LORRIRIA.UserAuthorization;
-using LORRIRIA.UserDirectories;
-using LORRIRIA.UserManagement;
 using WPFLocalizeExtension.Engine;
-using ShowDataDialog = LORRIRIA.Reports.ShowDataDialog;
 
 namespace LORRIRIA
 {
@@ -98,31 +81,6 @@ namespace LORRIRIA
 
                 children.Datasets.Where(a => downloadedData.Any(b => a.Device.Equals(b.Device) && a.Device.StartDate == b.Device.StartDate) == false).ToArray().ForEach(a => children.RemoveChild(children.GetChild(a)));
             }
-        }
-
-        private void Device_LoggerRemoved(Device device)
-        {
-            new Task(() =>
-            {
-                DebugOut.WriteLine(DebugOut.Loggers, "Device_LoggerRemoved() {0}", device.SerialNumber);
-                CloudManager.Manager.SetLoggerState(device, LoggerStates.Offline);
-            }).Start();
-        }
-
-        /// <summary>
-        /// Triggered when a device gets added. This will take it out of use mode if it is already in the system but not in use mode.
-        /// </summary>
-        /// <param name="device">The device that was added.</param>
-        private void Device_LoggerAttached(Device device)
-        {
-            new Task(() =>
-            {
-                DebugOut.WriteLine(DebugOut.Loggers, "Device_LoggerAttached() {0}", device.SerialNumber);
-                HandleGenericCloudResult(CloudManager.Manager.EndLoggerSeries(device));
-                DebugOut.WriteLine(DebugOut.Loggers, "Sending EndLoggerSeries for {0}", new object[] { device.SerialNumber });
-
-                HandleGenericCloudResult(CloudManager.Manager.UpdateLoggerInfo(device, true, true));
-            }).Start();
         }
 
         private void FtpFileClean(object sender, RunWorkerCompletedEventArgs e)

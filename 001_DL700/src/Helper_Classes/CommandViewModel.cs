@@ -29,6 +29,18 @@ namespace LORRIRIA.Helper_Classes
             _ChildCommands = new ObservableCollection<CommandViewModel>(children);
         }
 
+        public CommandViewModel(ICommand command, string name)
+            : this(command, name, true)
+        {
+        }
+
+        /// <summary>A command run with <paramref name="parameter"/> (e.g. the open report to add to).</summary>
+        public CommandViewModel(ICommand command, string name, object parameter)
+            : this(command, name, true)
+        {
+            Parameter = parameter;
+        }
+
         public CommandViewModel(ICommand command, string name, bool isVisible)
         {
             Command = command;

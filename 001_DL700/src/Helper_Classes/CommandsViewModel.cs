@@ -8,6 +8,13 @@ namespace LORRIRIA.Helper_Classes
     {
         private string _Name;
         private Collection<CommandViewModel> _CommandList;
+
+        /// <summary>The commands in menu order; null stands for a separator.</summary>
+        public CommandsViewModel(params CommandViewModel[] commands)
+        {
+            CommandList = new Collection<CommandViewModel>(commands);
+        }
+
         public string Name
         {
             get { return _Name; }

@@ -40,6 +40,11 @@ namespace LORRIRIA {
 
         } // Convert Method
 
+        /// <summary>Not supported: the conversion is one way.</summary>
+        public object ConvertBack( object value, Type targetType, object parameter, CultureInfo culture ) {
+            throw new NotSupportedException();
+        }
+
         #endregion IValueConverter Members
     } // Class
 

@@ -3,8 +3,6 @@ using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Docking.Serialization;
 using ActiproSoftware.Windows.Controls.Editors;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
-using ActiproSoftware.Windows.Controls.Wizards;
 using ActiproSoftware.Windows.DocumentManagement;
 using VelleNix;
 using VelleNix.Communications;
@@ -285,7 +283,7 @@ namespace LORRIRIA
             CommManager.InterfaceAttached += CommManager_InterfaceAttached;
             CommManager.ExceptionThrown += CommManager_ExceptionThrown;
 
-            MiWiManager.DefaultWirelessUpdateInterval = MiWiDevice.ConvertUpdatePercentageToSeconds(Properties.Settings.Default.WirelessUpdateRatePercentage);
+            MiWiManager.DefaultWirelessUpdateInterval = MiWiDevice.ConvertUpdatePercentageToSeconds((int)Properties.Settings.Default.WirelessUpdateRatePercentage);
 
             // Setup the globalization change definition
             LocalizeDictionary.Instance.PropertyChanged += LocalizeDictionary_PropertyChanged;
@@ -402,7 +400,7 @@ namespace LORRIRIA
             switch (e.PropertyName)
             {
                 case "WirelessUpdateRatePercentage":
-                    MiWiManager.DefaultWirelessUpdateInterval = MiWiDevice.ConvertUpdatePercentageToSeconds(Properties.Settings.Default.WirelessUpdateRatePercentage);
+                    MiWiManager.DefaultWirelessUpdateInterval = MiWiDevice.ConvertUpdatePercentageToSeconds((int)Properties.Settings.Default.WirelessUpdateRatePercentage);
                     break;
             }
         }

@@ -1,4 +1,4 @@
-namespace VelleNix.Extensions
+namespace VelleNix
 {
     using System;
     using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace VelleNix.Extensions
         /// <typeparam name="TSource">The type being checked.</typeparam>
         /// <param name="array">Array to check for Any contained values.</param>
         /// <returns>True if the given array is not null and has any entries.</returns>
-        internal static bool ArrayAny<TSource>(TSource[] array)
+        internal static bool ArrayAny<TSource>(this TSource[] array)
         {
             if (array == null)
             {
@@ -32,7 +32,7 @@ namespace VelleNix.Extensions
         /// <typeparam name="TSource">The type being checked.</typeparam>
         /// <param name="list">List to check for Any contained values.</param>
         /// <returns>True if the given array is not null and has any entries.</returns>
-        internal static bool ListAny<TSource>(List<TSource> list)
+        internal static bool ListAny<TSource>(this List<TSource> list)
         {
             if (list == null)
             {
@@ -48,7 +48,7 @@ namespace VelleNix.Extensions
         /// <typeparam name="TSource">The type being checked.</typeparam>
         /// <param name="array">Array to check for the first element.</param>
         /// <returns>The first value in the array, if it has one and its not null.</returns>
-        internal static TSource ArrayFirstOrDefault<TSource>(TSource[] array)
+        internal static TSource ArrayFirstOrDefault<TSource>(this TSource[] array)
         {
             if (array == null)
             {
@@ -99,7 +99,7 @@ namespace VelleNix.Extensions
         /// <typeparam name="TSource">The type being checked.</typeparam>
         /// <param name="list">List to check for the first element.</param>
         /// <returns>The first value in the array, if it has one and its not null.</returns>
-        internal static TSource ListFirstOrDefault<TSource>(List<TSource> list)
+        internal static TSource ListFirstOrDefault<TSource>(this List<TSource> list)
         {
             if (list == null)
             {

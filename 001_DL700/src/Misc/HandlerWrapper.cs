@@ -4,7 +4,6 @@ namespace VelleNix
     using System.Runtime.InteropServices;
     using System.Security;
     using System.ComponentModel;
-    using Microsoft.Shell;
 
     using Microsoft;
 

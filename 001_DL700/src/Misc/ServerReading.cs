@@ -1,7 +1,6 @@
 namespace VelleNix.ServerCommunicationLibrary
 {
     using System;
-    using VelleNix.Extensions;
     using LORRIRIA.Helper_Classes;
     using VelleNix.Units;
 

@@ -14,7 +14,6 @@ using System.Windows.Data;
 using System.Xml.Serialization;
 using ActiproSoftware;
 using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Media.Animation;
 using VelleNix;
 using VelleNix.Communications;
 using Microsoft.Win32;
@@ -26,9 +25,7 @@ using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.Utility;
 using LORRIRIA.Wizards;
-using LORRIRIA.ExtensionMethods;
 using WPFLocalizeExtension.Engine;
 
 namespace LORRIRIA
@@ -253,7 +250,7 @@ namespace LORRIRIA
 
         private void ManageRealtimeAlarmRules_Click(object sender, RoutedEventArgs e)
         {
-            Window dialog = new RealtimeDialog(DialogType.New, Devices);
+            Window dialog = new RealtimeDialog(DialogType.AlarmRules, Devices);
             dialog.Owner = this;
             dialog.ShowDialog();
         }
@@ -319,7 +316,7 @@ namespace LORRIRIA
 
         private void MonitorCommunications_Click(object sender, RoutedEventArgs e)
         {
-            object comstream = ComboBoxSelectionWindow.ShowDialog(VelleNix.Communications.Communication.ProviderStreams.Select(a => a.Stream), LORRIRIA.Properties.Resources.InterfaceMonitor, LORRIRIA.Properties.Resources.SelectAnInterfaceColon);
+            object comstream = ObdaLio.ComboBoxSelectionWindow.ShowDialog(VelleNix.Communications.Communication.ProviderStreams.Select(a => a.Stream), LORRIRIA.Properties.Resources.InterfaceMonitor, LORRIRIA.Properties.Resources.SelectAnInterfaceColon);
             if (comstream != null)
             {
                 var vm = new CommunicationsPacketViewModel(comstream as VelleNix.Communications.CommStream);
@@ -373,7 +370,7 @@ namespace LORRIRIA
             OpenFileDialog dialog = new OpenFileDialog();
             if (IsAdvancedModeEnabled)
             {
-                dialog.Filter = LORRIRIA.Properties.Resources.VelleNixRcMDevColon + LORRIRIA.Properties.Resources.FirmwareFilesFileFilter + "|All files (*.*)|*.*";
+                dialog.Filter = LORRIRIA.Properties.Resources.VelleNixRcMDevColon + LORRIRIA.Properties.Resources.FirmwareFilesFileFilter + "|*.mtf;*.xml;*.hex|All files (*.*)|*.*";
             }
             else
             {

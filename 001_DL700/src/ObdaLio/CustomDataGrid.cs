@@ -1,5 +1,6 @@
 using ActiproSoftware.Windows.Controls.DataGrid;
 using ObdaLio;
+using VelleNix;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using LORRIRIA.Helpers;
-using LORRIRIA.Modules;
+using static LORRIRIA.Helpers;
 using System.ComponentModel;
 
 namespace LORRIRIA

@@ -75,6 +75,18 @@ namespace LORRIRIA.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://reporting.vendor.example/reporting/errpt.php")]
+        public string ErrorReportingUrl {
+            get {
+                return ((string)(this["ErrorReportingUrl"]));
+            }
+            set {
+                this["ErrorReportingUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool AutomaticErrorSend {
             get {

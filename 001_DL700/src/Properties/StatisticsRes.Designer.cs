@@ -39,6 +39,54 @@ namespace LORRIRIA.Properties {
             }
         }
         
+        internal static string NA {
+            get {
+                return ResourceManager.GetString("NA", resourceCulture);
+            }
+        }
+        
+        internal static string NoDataFormat {
+            get {
+                return ResourceManager.GetString("NoDataFormat", resourceCulture);
+            }
+        }
+        
+        internal static string A0 {
+            get {
+                return ResourceManager.GetString("A0", resourceCulture);
+            }
+        }
+        
+        internal static string A0Description {
+            get {
+                return ResourceManager.GetString("A0Description", resourceCulture);
+            }
+        }
+        
+        internal static string F0Name {
+            get {
+                return ResourceManager.GetString("F0Name", resourceCulture);
+            }
+        }
+        
+        internal static string FdName {
+            get {
+                return ResourceManager.GetString("FdName", resourceCulture);
+            }
+        }
+        
+        internal static string FhName {
+            get {
+                return ResourceManager.GetString("FhName", resourceCulture);
+            }
+        }
+        
+        internal static string ChangeOverTimeStatDescription {
+            get {
+                return ResourceManager.GetString("ChangeOverTimeStatDescription", resourceCulture);
+            }
+        }
+        
         internal static string ActivationEnergy {
             get {
                 return ResourceManager.GetString(global::ch.A(274430930), resourceCulture);

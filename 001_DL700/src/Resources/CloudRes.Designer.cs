@@ -291,5 +291,19 @@ namespace LORRIRIA.Properties {
                 return ResourceManager.GetString("ViewDataOnCloud", resourceCulture);
             }
         }
+    
+
+        internal static string UnableToUpdateDeviceInCloudFormat {
+            get {
+                return ResourceManager.GetString("UnableToUpdateDeviceInCloudFormat", resourceCulture);
+            }
+        }
+    
+
+        internal static string SSLFormat {
+            get {
+                return ResourceManager.GetString("SSLFormat", resourceCulture);
+            }
+        }
     }
 }

@@ -35,5 +35,7 @@ namespace LORRIRIA
                 return string.Format(Resources.PropertiesTitleFormatSingle, (x));
             }
         }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 }

@@ -843,5 +843,29 @@ namespace LORRIRIA.Properties {
                 return ResourceManager.GetString(ch.A(274404916), resourceCulture);
             }
         }
+        
+        internal static string WorkflowDescTriggerItemFormat {
+            get {
+                return ResourceManager.GetString("WorkflowDescTriggerItemFormat", resourceCulture);
+            }
+        }
+        
+        internal static string GraphCapitalLetter {
+            get {
+                return ResourceManager.GetString("GraphCapitalLetter", resourceCulture);
+            }
+        }
+        
+        internal static string DataTableCapitalLetter {
+            get {
+                return ResourceManager.GetString("DataTableCapitalLetter", resourceCulture);
+            }
+        }
+        
+        internal static string StatisticsViewCapitalLetter {
+            get {
+                return ResourceManager.GetString("StatisticsViewCapitalLetter", resourceCulture);
+            }
+        }
     }
 }

@@ -4,7 +4,6 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {

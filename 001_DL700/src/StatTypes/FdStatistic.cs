@@ -4,7 +4,6 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
@@ -14,7 +13,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
     public class FdStatistic : SterilizationStatistic
     {
         protected override string NameResource { get { return StatisticsRes.FdName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.FdDesc; } }
+        protected override string DescriptionResource { get { return StatisticsRes.DepyrogenationDesc; } }
 
         public override object Clone()
         {

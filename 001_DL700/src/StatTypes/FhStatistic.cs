@@ -4,7 +4,6 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
@@ -14,7 +13,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
     public class FhStatistic : SterilizationStatistic
     {
         protected override string NameResource { get { return StatisticsRes.FhName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.F0Desc; } }
+        protected override string DescriptionResource { get { return StatisticsRes.SterilizationDesc; } }
 
         public override object Clone()
         {

@@ -5,7 +5,6 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
@@ -65,8 +64,8 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
         #region Statistic
 
-        protected override string NameResource { get { return StatisticsRes.MktName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.MktDesc; } }
+        protected override string NameResource { get { return StatisticsRes.MeanKineticTemperatureName; } }
+        protected override string DescriptionResource { get { return StatisticsRes.MKTDesc; } }
 
         public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {

@@ -5,15 +5,14 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
     [Serializable]
     public class MaxStatistic : Statistic
     {
-        protected override string NameResource { get { return StatisticsRes.MaxName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.MaxDesc; } }
+        protected override string NameResource { get { return StatisticsRes.MaximumName; } }
+        protected override string DescriptionResource { get { return StatisticsRes.MaximumDesc; } }
 
         public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {

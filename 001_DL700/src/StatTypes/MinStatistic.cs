@@ -5,15 +5,14 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
     [Serializable]
     public class MinStatistic : Statistic
     {
-        protected override string NameResource { get { return StatisticsRes.MinName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.MinDesc; } }
+        protected override string NameResource { get { return StatisticsRes.MinimumName; } }
+        protected override string DescriptionResource { get { return StatisticsRes.MinimumDesc; } }
 
         public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {

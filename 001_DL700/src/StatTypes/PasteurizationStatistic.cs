@@ -5,7 +5,6 @@ using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
 using System.Runtime.CompilerServices;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
@@ -16,7 +15,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
         protected override string NameResource => StatisticsRes.PasteurizationName;
 
-        protected override string DescriptionResource => StatisticsRes.PasterationDesc;
+        protected override string DescriptionResource => StatisticsRes.CalculatesPasteurizationUnits;
 
         protected override string UnitLabel => StatisticsRes.PasteurizationLabel;
 

@@ -5,15 +5,14 @@ using LORRIRIA.Reports.DSViewStates;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {
     [Serializable]
     public class RowDeltaStatistic : Statistic
     {
-        protected override string NameResource { get { return StatisticsRes.RowDeltaName; } }
-        protected override string DescriptionResource { get { return StatisticsRes.RowDeltaDesc; } }
+        protected override string NameResource { get { return StatisticsRes.DeltaMinMaxName; } }
+        protected override string DescriptionResource { get { return StatisticsRes.DeltaMinMaxDesc; } }
 
         public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {

@@ -6,7 +6,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;
 using MTCommon.Extensions;
-using MTCommon.UserControlsAe.Interfaces;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes
 {

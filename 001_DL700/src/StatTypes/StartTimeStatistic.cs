@@ -11,7 +11,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
         protected override string NameResource { get { return "StartTime"; } }
         protected override string DescriptionResource { get { return "StartTimeDesc"; } }
         #region abstract overrides
-        public override object GetResult(LORRIRIA.Reports.Chart.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {
             if (set.ViewState.Time.Count > 0)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using System.Text;
-using LORRIRIA.Reports.Chart;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.DSViewStates;
 using MTCommon.Extensions;

@@ -1,7 +1,6 @@
 using System;
 
 using System.Linq;
-using LORRIRIA.Reports.Chart;
 using LORRIRIA.Reports.DSViewStates;
 using MTCommon.Extensions;
 

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Text;
 using VelleNix.Units;
-using LORRIRIA.Reports.Chart;
 using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using System.Linq;
 using System.Text;
-using LORRIRIA.Reports.Chart;
 using MTCommon.Extensions;
 using VelleNix.Units;
 

@@ -3,9 +3,7 @@ using System;
 using System.Linq;
 using System.Text;
 using VelleNix.Units;
-using LORRIRIA.Units;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Reports.Chart;
 using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA.Reports.Statistics.StatTypes

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Grids;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
@@ -9,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
-using VelleNix.Drawing;
 using System.Linq;
 using VelleNix.Units;
 

@@ -15,57 +15,28 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ActiproSoftware.Windows.Controls.Bars;
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.UI;
 using VelleNix;
-using VelleNix.AlarmSet;
 using VelleNix.Communications;
-using VelleNix.Data;
-using VelleNix.Duos;
-using VelleNix.Geometry;
-using VelleNix.MicroStrainDevice;
-using VelleNix.MiWi;
-using VelleNix.MiWi.Devices;
-using VelleNix.Omega;
-using VelleNix.Omega.Devices;
-using VelleNix.SDC;
-using VelleNix.SDC.Devices;
-using VelleNix.Thermck;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using LORRIRIA.Database;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Miscellaneous;
-using LORRIRIA.PreReport;
-using LORRIRIA.PreReport.F21166;
-using LORRIRIA.PreReport.Other;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Alarms;
 using LORRIRIA.Reports.Grid;
-using LORRIRIA.Reports.Map;
-using LORRIRIA.Reports.Patterns;
-using LORRIRIA.Reports.Trendline;
-using LORRIRIA.Reports.Universal;
-using LORRIRIA.Reports.Xref;
 using LORRIRIA.Security;
 using LORRIRIA.Security.Legacy;
-using LORRIRIA.Settings;
-using LORRIRIA.Vue;
 using LORRIRIA.Wireless;
-using LORRIRIA.Wireless.Devices;
 using ObdaLio;
 using Path = System.IO.Path;
-using VelleNix.Collections;
 using WPFLocalizeExtension.Engine;
 using Utils = VelleNix.Utils;
-using LORRIRIA.Get_iButton;
-using LORRIRIA.Reports.Autoclave;
-using LORRIRIA.Reports.Incubation;
 using WPFLocalizeExtension.Extensions;
-using Exchange = LORRIRIA.Helper_Classes.Exchange;
+using LORRIRIA.Properties;
 
 namespace LORRIRIA
 {
@@ -90,7 +61,7 @@ namespace LORRIRIA
                                                       {
                                                           PropertyInfo prop = Secure.CurrentUser.GetType().GetProperty(args.PropertyName);
                                                           string originalValue = Convert.ToString(prop.GetValue(Secure.CurrentUser, null));
-                                                          string newValue = Convert.ToString(typeof(UserInfo).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
+                                                          string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
                                                           if (originalValue != newValue)
                                                               changes.Add( "" + args.PropertyName +"");
                                                       };
@@ -120,7 +91,7 @@ namespace LORRIRIA
             WriteStatus(string.Empty);
 
             
-            var i = bjk;
+            var i = Logout;
             if (i != null)
                 i(this, EventArgs.Empty);
 
@@ -202,7 +173,7 @@ namespace LORRIRIA
                     }
                     else
                     {
-                        ReportWindow rw = dockSite.Documents.OfType<ReportWindow>().FirstOrDefault(a => VelleNix.Utils.ArePathsEqual(file, (a.ReportItem as MTReportRPTDir).GetFilePath));
+                        ReportWindow rw = dockSite.Documents.OfType<ReportWindow>().FirstOrDefault(a => VelleNix.Utils.ArePathsEqual(file, a.ReportItem.LastSaveLocation));
                         if (rw != null)
                         {
                             MessageBoxResult mbr = MessageBox.Show(string.Format(Properties.Resources.ConfirmReloadingOpenReport, rw.ReportItem.Title), Properties.Resources.ReportAlreadyOpen, MessageBoxButton.YesNoCancel);
@@ -240,11 +211,11 @@ namespace LORRIRIA
                 formatObject = VelleNixFileFormat.Load(file);
                 if (formatObject is MTFFCollectionReport)
                 {
-                    Info.OpenCollections.Add((formatObject as MTFFCollectionReport).Collection);
+                    DBTables.OpenCollections.Add((formatObject as MTFFCollectionReport).Collection);
                 }
                 else
                 {
-                    ReportWindow rw = dockSite.Documents.OfType<ReportWindow>().FirstOrDefault(a => VelleNix.Utils.ArePathsEqual(file, (a.ReportItem as MTReportRPTDir).GetFilePath));
+                    ReportWindow rw = dockSite.Documents.OfType<ReportWindow>().FirstOrDefault(a => VelleNix.Utils.ArePathsEqual(file, a.ReportItem.LastSaveLocation));
                     if (rw != null)
                     {
                         rw.Close();

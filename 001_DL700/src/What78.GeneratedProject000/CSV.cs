@@ -8,8 +8,10 @@ namespace LORRIRIA
     using System.Linq;
     using System.Text;
     using VelleNix;
+    using VelleNix.Channels;
     using VelleNix.Configuration;
     using MTCommon.Extensions;
+    using DateTimeExtensions = MTCommon.Extensions.DateTimeExtensions;
     using Device = VelleNix.Device;
 
     public class CSV
@@ -38,7 +40,7 @@ namespace LORRIRIA
 
         internal Device Device { get; private set; }
 
-        internal List<Reading> Readings { get; private set; }
+        internal List<Device.ReadingValue> Readings { get; private set; }
 
         internal List<Channel> Channels { get; private set; }
 
@@ -187,7 +189,7 @@ namespace LORRIRIA
         internal CSV(string file)
         {
             _filePath = file;
-            Readings = new List<Reading>();
+            Readings = new List<Device.ReadingValue>();
             Channels = new List<Channel>();
         }
         #endregion Constructors
@@ -360,7 +362,7 @@ namespace LORRIRIA
                             // didn't find the start of the section, return
                             break;
                         }
-                        else if (line.ToLower().Contains("]"))
+                        else if (!line.ToLower().Contains("]"))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator;
                             reader.Close();
@@ -370,7 +372,7 @@ namespace LORRIRIA
                         // get the section name
                         section = line.ToLower();
 
-                        if (section.Contains("data"))
+                        if (section.Contains("data") && !section.Contains("dataset"))
                         {
                             // found the data section need to read the header line then the values
                             line = reader.ReadLine();
@@ -392,7 +394,7 @@ namespace LORRIRIA
 
                             for (var i = 0; i < (headerChannels.Length - 4) / 3; i++)
                             {
-                                csv.Channels.Add(new Channel
+                                csv.Channels.Add(new Channel(i + 1, null, null, null, 0)
                                 {
                                     Name = headerChannels[i * 3 + 2].Replace("[Data]", string.Empty).Trim(),
                                     Number = i + 1
@@ -428,11 +430,7 @@ namespace LORRIRIA
                                     return false;
                                 }
 
-                                Reading currReading = new Reading()
-                                {
-                                    TimeStamp = timestamp.ToLocalTime(),
-                                    ChannelValues = new List<ChannelValue>()
-                                };
+                                var currReading = new Device.ReadingValue(new List<Device.ReadingData>(), timestamp.ToLocalTime());
 
                                 double value = 0;
                                 byte status = 0;
@@ -451,11 +449,7 @@ namespace LORRIRIA
                                         return false;
                                     }
 
-                                    ChannelValue channelValue = new ChannelValue()
-                                    {
-                                        Value = value,
-                                        Annotation = parameters[index + 2]
-                                    };
+                                    var channelValue = new Device.ReadingData(value, Device.ReadingStatus.OK, parameters[index + 2]);
 
                                     if (channelValue.Annotation.ToLower() == "n/a")
                                     {
@@ -615,8 +609,6 @@ namespace LORRIRIA
         {
             int readings = default;
             string realtimeMode = "Real-Time";
-            Dataset dataset = new Dataset();
-            dataset.SetDescription(dictDataset[DatasetKeys.TimeZone.ToString()].ToString());
 
             if (!int.TryParse(dictDataset[DatasetKeys.Readings.ToString()].ToString(), out readings))
             {
@@ -636,9 +628,7 @@ namespace LORRIRIA
             }
 
 
-            dataset.SetReadingCount(readings);
-
-            csv.Dataset = dataset;
+            csv.Dataset = new Dataset(csv.Device, csv.Device.ReadingRate, csv.Readings, csv.IsRealTime);
         }
 
         private static Device ParseDevice(string path)
@@ -792,19 +782,19 @@ namespace LORRIRIA
 
                     if (c == "s")
                     {
-                        Rate = 1.0 / seconds;
+                        Rate = 1.0 * seconds;
                     }
                     else if (c == "m")
                     {
-                        Rate = 1.0 * seconds;
+                        Rate = seconds * 60;
                     }
                     else if (c == "h")
                     {
-                        Rate = seconds * 60;
+                        Rate = seconds * 3600;
                     }
                     else if (c == "d")
                     {
-                        Rate = seconds * 3600;
+                        Rate = seconds * 86400;
                     }
                     else
                     {
@@ -996,6 +986,7 @@ namespace LORRIRIA
                             return null;
                         }
                         alarmStatus.IsHighWarnEnabled = alarmEnabled;
+                        setPoint = new SetpointLimits();
 
                         if (!double.TryParse(dictDevice[DeviceKeys.LowWarn.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
                         {
@@ -1142,6 +1133,7 @@ namespace LORRIRIA
                         setpoint.High = triggerTemp;
 
                         trigger.StartSetpoint = setpoint;
+                        setpoint = new SetpointLimits();
 
                         triggerTemp = 0;
                         if (!double.TryParse(dictDevice[DeviceKeys.TriggerStopLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))

@@ -11,7 +11,10 @@ namespace PRIRONOR.Cloud.DB.API
 		Connected,
 
 		//	Device has disconnected and isn't available for use.
-		Disconnected
+		Disconnected,
+
+		//	Login to the server under way
+		Connecting
 	}
 			
 	public delegate bool LoginAbortDelegate();

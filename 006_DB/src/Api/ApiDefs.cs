@@ -1180,6 +1180,8 @@ namespace PRIRONOR.Cloud.Common.DB
             acctbal = 130,
             [Audited(false)]
             webpage = 131,
+            [Audited(false)]
+            biid = 132,
         }
 
         public enum RelayModels

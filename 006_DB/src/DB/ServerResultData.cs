@@ -7,7 +7,8 @@ namespace PRIRONOR.Cloud.Common.DB {
     // The result data a cloud server function hands back inside a ServerResult; the client
     // names the nested type by the JSON "__type" (ServerResultData.X:#PRIRONOR.Cloud.Common.DB).
     public class ServerResultData {
-        [DataContract] public abstract class Base { }
+        // not abstract: the client first reads the envelope with Json.NET, which must make one, then the real type by "__type"
+        [DataContract] public class Base { }
 
         [DataContract] public class Int : Base { [DataMember] public int Value; public Int() { } public Int(int v) { Value = v; } }
         [DataContract] public class Text : Base { [DataMember] public string Value; public Text() { } public Text(string v) { Value = v; } }
@@ -39,6 +40,7 @@ namespace PRIRONOR.Cloud.Common.DB {
             [DataMember] public string AcctName, UniqueID;
             [DataMember] public long Created;
             [DataMember] public AcctFlags Flags;
+            [DataMember] public AcctMigrationStatus MigrationStatus;
             [DataMember] public int[] LoggerIds, RelayIds;
             [DataMember] public BillingInfo BillingInfo;
             [DataMember] public ContactInfo ContactInfo;
@@ -64,7 +66,7 @@ namespace PRIRONOR.Cloud.Common.DB {
         [DataContract] public class UnitTypeGroupInfo : Base { }
 
         [DataContract] public class LoggerInfo : Base { }
-        [DataContract] public class LoggerList : Base { }
+        [DataContract] public class LoggerList : Base { [DataMember] public List<string> SerialNums = new List<string>(); }
         [DataContract] public class LoggerDataList : Base { }
         [DataContract] public class AttachedLoggerInfo : Base { }
         [DataContract] public class LoggerGroupInfo : Base { }
@@ -79,11 +81,21 @@ namespace PRIRONOR.Cloud.Common.DB {
         [DataContract] public class LoggerSummary : Base { }
         [DataContract] public class OneLoggerSummary : Base { }
 
-        [DataContract] public class DataDownloadSummarySeries : Base { }
-        [DataContract] public class DataDownloadSummary : Base { }
-        [DataContract] public class DataDownloadSeriesReading : Base { }
-        [DataContract] public class DataDownloadSeries : Base { }
-        [DataContract] public class DataDownload : Base { }
+        // times are UTC DateTime ticks
+        [DataContract] public class DataDownloadSummarySeries : Base {
+            [DataMember] public string SerialNum;
+            [DataMember] public int NumReadings;
+            [DataMember] public long OldestTicks, NewestTicks;
+            [DataMember] public byte[] ModelBytes, ConfigBytes;
+        }
+        [DataContract] public class DataDownloadSummary : Base { [DataMember] public List<DataDownloadSummarySeries> Series = new List<DataDownloadSummarySeries>(); }
+        [DataContract] public class DataDownloadSeriesReading : Base { [DataMember] public long Ticks; [DataMember] public byte[] Data, Statuses; }
+        [DataContract] public class DataDownloadSeries : Base {
+            [DataMember] public string SerialNum;
+            [DataMember] public byte[] ModelBytes, ConfigBytes;
+            [DataMember] public List<DataDownloadSeriesReading> Readings = new List<DataDownloadSeriesReading>();
+        }
+        [DataContract] public class DataDownload : Base { [DataMember] public List<DataDownloadSeries> Series = new List<DataDownloadSeries>(); }
 
         [DataContract] public class LogFileInfo : Base { }
         [DataContract] public class RelayInfo : Base { }

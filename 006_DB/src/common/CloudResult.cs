@@ -70,6 +70,14 @@ namespace PRIRONOR.Cloud.Common
         DbInsertFailed,
         DbProblem,
         NetworkIssues,
-        BadArgs
+        BadArgs,
+        // login answers of the newer cloud service (those without a same-meaning member above)
+        UserValidationClientCunfigured,
+        ClientCredentialsException,
+        UserAccountLocked,
+        RequestPendingOrAlreadyExists,
+        ValidationNotSuccessful,
+        SoftwareUpdateRecommended,
+        Unsuccessful
 	}
 }

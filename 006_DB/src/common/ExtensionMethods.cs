@@ -66,6 +66,10 @@ namespace PRIRONOR.Cloud.Common {
             }
         }
 
+        public static bool IsSuccess(this CloudResult r) {
+            return r == CloudResult.Success;
+        }
+
         public static string YN(this bool b) {
             return b ? "Y" : "N";
         }

@@ -32,6 +32,8 @@ namespace VelleNix.Communications.MiWi
     public enum MiWiCommands : byte
     {
         Beacon = 0x00,
+        Ping = 0x79,
+        TraceRoute = 0x7A,
         NetworkReport = 0x7B
     }
 
@@ -161,7 +163,9 @@ namespace VelleNix.Communications
 
         public BindingList<Beacon> NetworkBeacons { get; } = new BindingList<Beacon>();
 
-        public void RegisterPacketReceiver(PacketDirection direction) => receivers.Add(direction);
+        public void RegisterPacketReceiver(PacketDirection direction) { lock (receivers) receivers.Add(direction); }
+
+        public void UnregisterPacketReceiver(PacketDirection direction) { lock (receivers) receivers.Remove(direction); }
 
         /// <summary>Asks who is in range: new loggers are read and attached, loggers that no longer answer are removed.</summary>
         internal void Discover()
@@ -205,7 +209,9 @@ namespace VelleNix.Communications
                 NetworkBeacons.Add(new Beacon(packet.Address));
             }
 
-            foreach (var r in receivers.Where(r => r.Command == packet.Command).ToList())
+            PacketDirection[] targets;
+            lock (receivers) targets = receivers.Where(r => r.Command == packet.Command).ToArray();
+            foreach (var r in targets)
             {
                 r.Handler(packet, EventArgs.Empty);
             }
@@ -216,7 +222,7 @@ namespace VelleNix.Communications
 
         public void SendMessageByBroadcast(IEnumerable<byte> message) => Send(RadioFrame.Broadcast, message.ToArray());
 
-        public void SendMessageByShortAddress(MiWiAddressStruct address, byte[] message) => Send(address.ShortAddress, message);
+        public void SendMessageByShortAddress(MiWiAddressStruct address, IEnumerable<byte> message) => Send(address.ShortAddress, message.ToArray());
 
         /// <summary>Sounds the buzzer of the node for the given seconds.</summary>
         public void BuzzRFC101A(MiWiAddressStruct address, byte seconds) => Send(address.ShortAddress, new byte[] { 0x20, seconds });
@@ -235,6 +241,9 @@ namespace VelleNix.Communications
 
         public void SetOutputPower(byte power) => Send(MyAddress.ShortAddress, new byte[] { 0x26, power });
 
+        /// <summary>Makes the nodes forget their routes; they find new ones.</summary>
+        public void ResetRoutes() => Send(RadioFrame.Broadcast, new byte[] { 0x27 });
+
         private void Send(ushort shortAddress, byte[] message)
         {
             if (!Enabled || Stream.BlockMiWiSending)
@@ -242,7 +251,12 @@ namespace VelleNix.Communications
                 return;
             }
 
-            Stream.Request(LoggerCommand.RadioMessage, RadioFrame.Make(shortAddress, RadioFrame.Raw, message));
+            // the answer holds the packets the message brought back: [short address (2)] [command] [length] [payload]
+            var answer = Stream.Request(LoggerCommand.RadioMessage, RadioFrame.Make(shortAddress, RadioFrame.Raw, message));
+            for (int i = 0; answer != null && i + 4 <= answer.Length; i += 4 + answer[i + 3])
+            {
+                Receive(new RxPacket(new MiWiAddressStruct(BitConverter.ToUInt16(answer, i), MyAddress.PanId), (MiWiCommands)answer[i + 2], answer.Skip(i + 4).Take(answer[i + 3]).ToArray()));
+            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using VelleNix;
-using VelleNix.Exceptions;
 using System;
 
 namespace LORRIRIA.Alarming

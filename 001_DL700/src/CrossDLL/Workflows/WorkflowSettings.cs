@@ -13,6 +13,11 @@ namespace LORRIRIA.Workflows
     public sealed class WorkflowSettings : ISerializable
     {
         #region Constructors
+        public WorkflowSettings()
+        {
+            EmailRecipients = new List<Contact>();
+        }
+
         private WorkflowSettings(SerializationInfo info, StreamingContext context)
         {
             foreach (SerializationEntry e in info)

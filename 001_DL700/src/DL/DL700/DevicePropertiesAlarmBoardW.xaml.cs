@@ -7,6 +7,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class DevicePropertiesAlarmBoardW : UserControl
     {
+        public DevicePropertiesAlarmBoardW()
+        {
+            InitializeComponent();
+        }
+
         private void Control_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e) { }
 
         private void btnClearAlarm_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -10,6 +10,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class DevicePropertiesAlarmStandard : UserControl, INotifyPropertyChanged
     {
+        public DevicePropertiesAlarmStandard()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty AlarmFeaturesProperty =
             DependencyProperty.Register(
                 "AlarmFeatures",

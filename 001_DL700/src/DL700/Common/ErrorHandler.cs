@@ -1,5 +1,6 @@
 using System;
 using VelleNix;
+using VelleNix.Communications;
 using System.Threading;
 using MTCommon.Extensions;
 using ObdaLio.Helpers;
@@ -11,6 +12,13 @@ namespace LORRIRIA
     public class MTDeviceError : MTError
     {
         Device cad;
+
+        public MTDeviceError(Device device, string message)
+            : base(message, null, null, device.SerialNumber)
+        {
+            this.DeviceClone = device.Clone();
+        }
+
         public Device DeviceClone
         {
             get

@@ -23,6 +23,8 @@ namespace LORRIRIA
 
             return String.Format("({0})", (intCount == 1 ? Properties.Resources.WrapSingle : string.Format(Properties.Resources.WrapsMultiFormat, intCount)));
         }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
 }

@@ -37,6 +37,14 @@ namespace LORRIRIA
             return value;
         }
 
+        /// <summary>
+        /// Converts an empty string back to the zero of the target type; other values are returned unchanged.
+        /// </summary>
+        public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
+        {
+            return value as string == String.Empty && targetType.IsValueType ? Activator.CreateInstance(targetType) : value;
+        }
+
         #endregion IValueConverter Members
 
     }

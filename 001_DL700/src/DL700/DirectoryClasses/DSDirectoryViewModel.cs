@@ -51,7 +51,7 @@ namespace LORRIRIA.DirectoryClasses
             LocalizationHelpers.BindLocalizedStringToObject(addToReport, "AddToExistingReport", "DataDirectory");
             CommandViewModel displayGraph = new CommandViewModel(new RelayCommand(val => this.OpenDatasets(ReportType.Graph, SelectedSets.ToArray()), CanOpen), LORRIRIA.Properties.Resources.Graph);
             LocalizationHelpers.BindLocalizedStringToObject(displayGraph, "DisplayGraph", "DataDirectory");
-            CommandViewModel displayTable = new CommandViewModel(new RelayCommand(val => this.OpenDatasets(ReportType.Table, SelectedSets.ToArray()), CanOpen), LORRIRIA.Properties.Resources.DataTable);
+            CommandViewModel displayTable = new CommandViewModel(new RelayCommand(val => this.OpenDatasets(ReportType.Grid, SelectedSets.ToArray()), CanOpen), LORRIRIA.Properties.Resources.DataTable);
             LocalizationHelpers.BindLocalizedStringToObject(displayTable, "DisplayTable", "DataDirectory");
             CommandViewModel displayStatistics = new CommandViewModel(new RelayCommand(val => this.OpenDatasets(ReportType.Statistics, SelectedSets.ToArray()), CanOpen), LORRIRIA.Properties.Resources.StatisticsView);
             LocalizationHelpers.BindLocalizedStringToObject(displayStatistics, "DisplayStatistics", "DataDirectory");

@@ -9,6 +9,16 @@ namespace LORRIRIA.FileFormat
     {
         public MTReportCollection Collection { get; private set; }
 
+        public MTFFCollectionReport(MTReportCollection collection)
+        {
+            Collection = collection;
+        }
+
+        public MTFFCollectionReport(MTReportCollection collection, MTFFHeader header) : this(collection)
+        {
+            Header = header;
+        }
+
         protected override IEnumerable<byte> GetReportBytes()
         {
             byte[] reportBytes = LORRIRIA.Helper_Classes.SerializerHelper.SerializeToFile(this.Collection);

@@ -14,6 +14,20 @@ namespace LORRIRIA.FileFormat
         public const int FILE_VERSION_MINOR = 0;
         public const int HEADER_VERSION = 1;
 
+        /// <summary>A header for a file written now: this file version and the versions of the program and its host.</summary>
+        public MTFFHeader()
+        {
+            FileVersionMajor = FILE_VERSION_MAJOR;
+            FileVersionMinor = FILE_VERSION_MINOR;
+            HeaderVersion = HEADER_VERSION;
+            AppVersion = typeof(MTFFHeader).Assembly.GetName().Version;
+            MTVersion = typeof(MTCommon.NotifyPropertyChangedBase).Assembly.GetName().Version;
+            CLRVersion = Environment.Version;
+            OSVersion = Environment.OSVersion;
+            Is64BitOS = Environment.Is64BitOperatingSystem;
+            Is64BitProcess = Environment.Is64BitProcess;
+        }
+
         public int FileVersionMajor { get; private set; }
         public int FileVersionMinor { get; private set; }
         public int HeaderVersion { get; private set; }

@@ -9,6 +9,17 @@ namespace LORRIRIA.FileFormat
     {
         public MTReport Report { get; private set; }
 
+        public MTFFReport(MTReport report)
+        {
+            Report = report;
+        }
+
+        /// <summary>The report read from a file: the first object its helper stored.</summary>
+        public MTFFReport(Helper_Classes.ByteBinSerializerHelper helper, MTFFHeader header) : this(helper.FetchReport(0))
+        {
+            Header = header;
+        }
+
         protected override IEnumerable<byte> GetReportBytes()
         {
             Helper_Classes.ByteBinSerializerHelper httr = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();

@@ -51,7 +51,9 @@ namespace LORRIRIA.FileFormat
             if (previewLen + headerOffset + 4 > fileBytes.Length)
                 throw new FileFormatException(new Uri(fileName), LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat);
 
-            return new byte[previewLen];
+            byte[] preview = new byte[previewLen];
+            Array.Copy(fileBytes, headerOffset + 4, preview, 0, previewLen);
+            return preview;
         }
         private static int GetReportLength(byte[] fileBytes, int offset, string fileName)
         {
@@ -97,9 +99,15 @@ namespace LORRIRIA.FileFormat
             _preview = preview;
         }
 
-        public MTFFHeader Header { get; private set; }
+        /// <summary>A file without preview (keeps the imaging types out of files that have none).</summary>
+        protected VelleNixFileFormat()
+        {
+            Header = new MTFFHeader();
+        }
 
-        private System.Windows.Media.Imaging.BitmapImage _preview;
+        public MTFFHeader Header { get; protected set; }
+
+        private object _preview;
 
         public void Save(string FileName)
         {
@@ -111,6 +119,12 @@ namespace LORRIRIA.FileFormat
             fileBytes.AddRange(MTFF_HEADER);
             if (_preview == null)
                 fileBytes.AddRange(BitConverter.GetBytes(0u));
+            else
+            {
+                byte[] previewBytes = EncodePreview();
+                fileBytes.AddRange(BitConverter.GetBytes(previewBytes.Length));
+                fileBytes.AddRange(previewBytes);
+            }
 
             byte[] headerBytes = Header.Serialise();
             fileBytes.AddRange(BitConverter.GetBytes(headerBytes.Length));
@@ -119,6 +133,17 @@ namespace LORRIRIA.FileFormat
             fileBytes.AddRange(this.GetReportBytes());
 
             File.WriteAllBytes(FileName, fileBytes.ToArray());
+        }
+
+        private byte[] EncodePreview()
+        {
+            var encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create((System.Windows.Media.Imaging.BitmapImage)_preview));
+            using (var ms = new MemoryStream())
+            {
+                encoder.Save(ms);
+                return ms.ToArray();
+            }
         }
 
         protected abstract IEnumerable<byte> GetReportBytes();

@@ -9,6 +9,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class AlarmAcknowledgementWindow : ObdaLio.IconlessWindow
     {
+        public AlarmAcknowledgementWindow()
+        {
+            InitializeComponent();
+        }
+
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             this.DialogResult = true;

@@ -1,5 +1,6 @@
 using VelleNix;
 using VelleNix.Channels;
+using VelleNix.Configuration;
 using System.Windows;
 using System.Windows.Controls;
 

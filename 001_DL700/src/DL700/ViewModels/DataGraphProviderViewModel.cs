@@ -32,6 +32,25 @@ namespace LORRIRIA.Reports.Grid.Models
         private LORRIRIA.Helper_Classes.Comparer<double> _doubleComparer;
         #endregion
 
+        #region Constructor
+        public DataGraphProviderViewModel(Graph.MTGraph report)
+        {
+            _report = report;
+            _observer = new Dictionary<DataGraphProvider, PropertyObserver<DataGraphProvider>>();
+            _viewObserver = new Dictionary<ViewStateBase, PropertyObserver<ViewStateBase>>();
+            _colorComparer = new LORRIRIA.Helper_Classes.Comparer<Color>();
+            _doubleComparer = new LORRIRIA.Helper_Classes.Comparer<double>();
+            _report.Children.CollectionChanged += _providers_CollectionChanged;
+            AddProviders(_report.Children);
+        }
+
+        public void Dispose()
+        {
+            _report.Children.CollectionChanged -= _providers_CollectionChanged;
+            RemoveProviders(_viewObserver.Keys.ToList());
+        }
+        #endregion
+
         #region Commands
         private ICommand _moarColors;
         public ICommand MoarColorsCommand

@@ -30,11 +30,21 @@ namespace LORRIRIA.Wizards
         {
             InitializeComponent();
             existingUnits = Preferences.EngineeringUnits;
+            predefinedUnitSelectionPage.NextPage = confirmPage;
 
             if (!allowDeviceSelection)
             {
                 introPage.NextPage = referenceUnitTypeSelectionPage;
             }
+        }
+
+        public EngineeringUnitsWizard() : this(false)
+        {
+        }
+
+        public EngineeringUnitsWizard(IEnumerable<Device> devices) : this(true)
+        {
+            ((CollectionViewSource)deviceSelectionPage.Resources["devicesSource"]).Source = devices;
         }
 
         public EngineeringUnitsWizard(Device device) : this(true)
@@ -432,10 +442,9 @@ namespace LORRIRIA.Wizards
         private volatile bool isWriting;
         private void ApplyUnits()
         {
-            isWriting = true;
-
             if (wizard.Tag is UnitsWizard)
             {
+                isWriting = true;
                 var wizardInfo = (UnitsWizard)wizard.Tag;
                 var device = wizardInfo.Device;
                 device.ProgressChanged += device_ProgressChanged;

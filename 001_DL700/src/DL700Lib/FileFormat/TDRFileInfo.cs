@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using VelleNix;
-using VelleNix.Device;
-using VelleNix.FileFormat;
+using static VelleNix.Device;
 
 namespace LORRIRIA.Reports.DSViewStates
 {
@@ -11,6 +10,15 @@ namespace LORRIRIA.Reports.DSViewStates
     {
         private IList<DBox> _addedPoints;
         private bool _pointsAdded;
+
+        public ViewPointsChangedEventArgs() { }
+
+        public ViewPointsChangedEventArgs(IList<DBox> addedPoints)
+        {
+            AddedPoints = addedPoints;
+            PointsAdded = true;
+        }
+
         public IList<DBox> AddedPoints
         {
             get { return _addedPoints; }

@@ -4,6 +4,8 @@ namespace LORRIRIA.Reports.DSViewStates
 {
     public class SelectedEnableItemCollectionVM : SelectedItemCollectionVM<DatasetViewState>
     {
+        public SelectedEnableItemCollectionVM(System.Collections.Generic.IEnumerable<DatasetViewState> items) : base(items) { }
+
         protected override SelectedItemVM<DatasetViewState> GetItemContainer(DatasetViewState item)
         {
             return new SelectedEnableItemVM() { Item = item };

@@ -7,6 +7,13 @@ namespace LORRIRIA.Reports.DSViewStates
     {
         private DatasetViewState _selectedChannel;
 
+        public SingleChannelMathChannelVM(SingleMathChannel mathChannel, System.Collections.Generic.IEnumerable<DatasetViewState> channels)
+            : base(mathChannel, channels)
+        {
+            ChannelsView = new System.Windows.Data.ListCollectionView(System.Linq.Enumerable.ToList(ReportChannels));
+            _selectedChannel = System.Linq.Enumerable.FirstOrDefault(ReportChannels, a => mathChannel.HasDataset(a.Dataset, a.ChannelIndex));
+        }
+
         #region Properties
 
         public System.ComponentModel.ICollectionView ChannelsView { get; }

@@ -2,13 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 
 namespace LORRIRIA.Reports.DSViewStates
 {
     public abstract class SingleMathChannel : ViewStateMathChannel
     {
+        protected SingleMathChannel() { }
+
+        protected SingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         protected abstract void DoCalculation(int startIndex);
 
         public override int MaxAllowedChannels
@@ -115,7 +120,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         public void CopyTo(ReadingStatus[] array, int arrayIndex)
         {
-            for (int i = 0; i < array.Length - arrayIndex; i++)
+            for (int i = 0; i < Count; i++)
                 array[i + arrayIndex] = this[i];
         }
 

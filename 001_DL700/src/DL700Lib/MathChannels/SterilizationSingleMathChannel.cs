@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 
@@ -10,6 +10,13 @@ namespace LORRIRIA.Reports.DSViewStates
 {
     public abstract class SterilizationSingleMathChannel : SingleMathChannel
     {
+        protected SterilizationSingleMathChannel()
+        {
+            SetTitle();
+            InitializeSterilizationValues();
+            InitializePrecisionResolution();
+        }
+
         protected SterilizationSingleMathChannel(SerializationInfo info, StreamingContext ctx)
             : base(info, ctx)
         {
@@ -128,7 +135,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         protected virtual void SetTitle()
         {
-            Title = StatisticsRes.SterilizationTitle;
+            Title = StatisticsRes.Sterilization;
         }
 
         protected virtual void InitializeSterilizationValues()

@@ -26,7 +26,7 @@ namespace LORRIRIA.Helper_Classes
         /// <param name="report">The Report to Save to a File</param>
         /// <returns>true if saved sucessfully, false otherwise</returns>
         /// <exception cref="System.ArgumentNullException">thrown if report is null</exception>
-        public static bool UISave(MTReport report)
+        public static bool UISave(this MTReport report)
         {
             System.Windows.Forms.SaveFileDialog fileOptions = new System.Windows.Forms.SaveFileDialog
             {

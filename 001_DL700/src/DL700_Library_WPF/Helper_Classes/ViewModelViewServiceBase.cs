@@ -26,6 +26,12 @@ namespace LORRIRIA.Helper_Classes
         public RelayCommand CloseCommand { get; private set; }
         #endregion
 
+        protected ViewModelViewServiceBase(ViewService service)
+        {
+            ViewService = service;
+            CloseCommand = new RelayCommand(DoClose);
+        }
+
         #region Methods
 
         private void DoClose(object dialogResult)

@@ -1,5 +1,5 @@
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using LORRIRIA.Reports.Alarms;
 using System;
@@ -51,7 +51,7 @@ namespace LORRIRIA.Helper_Classes
                     }
                 }
 
-                if (alarmMetaData.ListAny())
+                if (alarmMetaData.Any())
                     info.AddValue("AlarmTuple", alarmMetaData.ToArray());
             }
         }

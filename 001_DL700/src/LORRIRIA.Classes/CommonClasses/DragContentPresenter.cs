@@ -6,6 +6,11 @@ namespace LORRIRIA.Helper_Classes
 {
     public partial class DragContentPresenter : UserControl
     {
+        public DragContentPresenter()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty CaptionProperty =
         DependencyProperty.Register("Caption", typeof(string), typeof(UserControl), null);
 

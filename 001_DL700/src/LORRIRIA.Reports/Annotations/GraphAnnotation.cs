@@ -11,6 +11,8 @@ namespace LORRIRIA.Reports
 
         #region Construct
 
+        public GraphAnnotation() : this(string.Empty) { }
+
         public GraphAnnotation(string annotation)
         {
             this._annotationText = annotation;

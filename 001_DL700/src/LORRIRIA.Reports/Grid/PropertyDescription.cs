@@ -26,7 +26,7 @@ namespace LORRIRIA.Reports.Grid
 
         #region Constructors
 
-		public PropertyDescription(string name, string heading, Func<object, object> fetcher, string stringFormat)
+		public PropertyDescription(string name, string heading, Func<object, object> fetcher, string stringFormat = null)
 		{
 			this.Name = name;
 			this.Heading = heading;
@@ -34,7 +34,7 @@ namespace LORRIRIA.Reports.Grid
 			this.PropertyFetcher = fetcher;
 		}
 
-		public PropertyDescription(string name, string heading, Func<object, object> fetcher, string stringFormat, IValueConverter converter, object converterParameter)
+		public PropertyDescription(string name, string heading, Func<object, object> fetcher, string stringFormat, IValueConverter converter, object converterParameter = null)
 		{
 			this.Name = name;
 			this.Heading = heading;

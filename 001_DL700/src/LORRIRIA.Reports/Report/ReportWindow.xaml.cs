@@ -42,7 +42,7 @@ namespace LORRIRIA.Reports.Grid
 
                     foreach (DatasetPreviewViewModel dsVM in datasets)
                     {
-                        Dataset ds = DatasetRepository.Dataset.Fetch(dsVM.Dataset.DatasetID);
+                        VelleNix.Dataset ds = VelleNix.Dataset.Fetch(dsVM.Dataset.DatasetID);
                         var matches = ds.Device.Channels.Select(a => a.SensorUnit).Where(u => !ReportItem.Children.Any(a => a.ViewBaseUnit.Type == u.Type));
                         if (matches.Any())
                         {

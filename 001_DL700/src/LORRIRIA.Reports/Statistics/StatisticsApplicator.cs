@@ -37,7 +37,7 @@ namespace LORRIRIA.Reports.Statistics
                         if (singleUnitDoubleStat != null)
                         {
                             //If we changed systems, change the statistic originating unit as well
-                            if (cdvm.ViewBaseUnit.AllConversionsEU().Contains(singleUnitDoubleStat.Unit))
+                            if (cdvm.ViewState.ViewBaseUnit.AllConversionsEU().Contains(singleUnitDoubleStat.Unit))
                             {
                                 singleUnitDoubleStat.Unit = cdvm.ViewState.Unit;
                             }
@@ -104,7 +104,7 @@ namespace LORRIRIA.Reports.Statistics
         {
             get 
             {
-                object result = _CurrentStatistic.GetResult(DatasetVM);
+                object result = _CurrentStatistic.GetResult(DatasetVM, true);
 
                 if (result is DateTime)
                     return ((DateTime)result).ToString(Helpers.GetDateTimeFormat());

@@ -1,8 +1,6 @@
-using VelleNix.Data;
 using MTCommon;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.LoggerViews;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using System;
 using System.Collections.Generic;

@@ -31,7 +31,7 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
             return String.Compare(this.Name, otherTarget.Name);
         }
 
-        public IEnumerable<Device> GetTargets() => Extensions.Devices.Where(val =>
+        public IEnumerable<Device> GetTargets() => DeviceFactory.Devices.Where(val =>
         {
             if (Extensions.IsMine(val) && val.COMConnected && IncludeInRule(val))
                 return true;

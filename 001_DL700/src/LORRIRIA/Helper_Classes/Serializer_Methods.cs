@@ -33,7 +33,7 @@ namespace LORRIRIA.Helper_Classes
                 DBSerializerHelper helper = new DBSerializerHelper();
                 BinaryFormatter serializer = new BinaryFormatter(GetSurrogateSelector(helper), new StreamingContext(StreamingContextStates.Persistence, helper));
                 serializer.AssemblyFormat = FormatterAssemblyStyle.Simple;
-                serializer.Binder = new CustomBinder();
+                serializer.Binder = new BinderToValidondlyDLL4();
                 serializer.Serialize(stream, set);
                 stream.Close();
                 return dataString.ToArray();
@@ -53,7 +53,7 @@ namespace LORRIRIA.Helper_Classes
             {
                 BinaryFormatter serializer = new BinaryFormatter(GetSurrogateSelector(null), new StreamingContext(StreamingContextStates.File));
                 serializer.AssemblyFormat = FormatterAssemblyStyle.Simple;
-                serializer.Binder = new CustomBinder();
+                serializer.Binder = new BinderToValidondlyDLL4();
                 serializer.Serialize(stream, set);
                 stream.Close();
                 returnValue = dataString.ToArray();
@@ -76,16 +76,16 @@ namespace LORRIRIA.Helper_Classes
             var deviceSelector = new DeviceSurrogateSelector();
             var unitSelector = new UnitSurrogateSelector();
             //Add a device serialization selector
-            deviceSelector.AddSurrogate(typeof(Device), new StreamingContext(StreamingContextStates.All, helper), new DeviceSerializationHelper());
+            deviceSelector.AddSurrogate(typeof(Device), new StreamingContext(StreamingContextStates.All, helper), new VirtualDeviceSurrogate());
             //Add a unit serialization selector
             unitSelector.AddSurrogate(typeof(VelleNix.Units.Unit), new StreamingContext(StreamingContextStates.All, helper), new UnitSerializationHelper());
             deviceSelector.ChainSelector(unitSelector);
             surrogateSelector.ChainSelector(deviceSelector);
             //this if statement will only need to be changed if there are more than two types of transfer files
             if (helper is DBSerializerHelper)
-                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new ReportDBSerialHelper());
+                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new DataViewChildrenCollectionSurrogate());
             else
-                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new ReportTransferSerialHelper());
+                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new DataViewChildrenCollectionSurrogate());
             return surrogateSelector;
         }
 
@@ -102,7 +102,7 @@ namespace LORRIRIA.Helper_Classes
                 DBSerializerHelper helper = new DBSerializerHelper();
                 BinaryFormatter deserializer = new BinaryFormatter(GetSurrogateSelector(helper), new StreamingContext(StreamingContextStates.Persistence, helper));
                 deserializer.AssemblyFormat = FormatterAssemblyStyle.Simple;
-                deserializer.Binder = new CustomBinder();
+                deserializer.Binder = new BinderToValidondlyDLL4();
                 object tmp = deserializer.Deserialize(stream);
                 dataString.Close();
                 return tmp;
@@ -121,7 +121,7 @@ namespace LORRIRIA.Helper_Classes
                 var helper = new ByteBinSerializerHelper();
                 BinaryFormatter deserializer = new BinaryFormatter(GetSurrogateSelector(helper), new StreamingContext(StreamingContextStates.File, helper));
                 deserializer.AssemblyFormat = FormatterAssemblyStyle.Simple;
-                deserializer.Binder = new CustomBinder();
+                deserializer.Binder = new BinderToValidondlyDLL4();
                 object tmp = deserializer.Deserialize(stream);
                 dataString.Close();
                 return tmp;
@@ -197,7 +197,7 @@ namespace LORRIRIA.Helper_Classes
 
             var deviceSelector = new DeviceSurrogateSelector();
             //Add a device serialization selector
-            deviceSelector.AddSurrogate(typeof(Device), new StreamingContext(StreamingContextStates.All, null), new DeviceSerializationHelper());
+            deviceSelector.AddSurrogate(typeof(Device), new StreamingContext(StreamingContextStates.All, null), new VirtualDeviceSurrogate());
             if (useUnitSelector)
             {
                 var unitSelector = new UnitSurrogateSelector();
@@ -210,7 +210,7 @@ namespace LORRIRIA.Helper_Classes
             return new BinaryFormatter(surrogateSelector, new StreamingContext(StreamingContextStates.File))
             {
                 AssemblyFormat = FormatterAssemblyStyle.Simple,
-                Binder = new CustomBinder()
+                Binder = new BinderToValidondlyDLL4()
             };
         }
 

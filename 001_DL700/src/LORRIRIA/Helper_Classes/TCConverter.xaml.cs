@@ -6,6 +6,7 @@ using VelleNix.Configuration;
 using ObdaLio.Helpers;
 using System.Collections.ObjectModel;
 using System.Text;
+using MTCommon;
 
 namespace LORRIRIA.Helper_Classes
 {
@@ -18,6 +19,12 @@ namespace LORRIRIA.Helper_Classes
     }
     public class TCConverterVM:NotifyPropertyChangedBase
     {
+        public TCConverterVM()
+        {
+            TCTypes = new Collection<ThermocoupleTypes>(Enum.GetValues(typeof(ThermocoupleTypes)).Cast<ThermocoupleTypes>().ToList());
+            ConvertCommand = new RelayCommand(Convert);
+        }
+
         #region SelectedTCType
 
         private ThermocoupleTypes _SelectedTCType;

@@ -3,8 +3,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using ObdaLio;
 using ObdaLio.Common;
 using ObdaLio.Services;
-using LORRIRIA.DataAccess;
-using LORRIRIA.Utility;
 
 
 namespace LORRIRIA

@@ -14,6 +14,7 @@ using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Security;
 using System.IO;
 using System.Printing;
+using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA
 {
@@ -130,7 +131,7 @@ namespace LORRIRIA
                     ReportPropertiesPrintTemplate topTemplate = new ReportPropertiesPrintTemplate();
                     while ( topTemplate.DesiredSize.Height < maxSize.Height )
                     {
-                        UIElement nextElement = elementList.ListFirstOrDefault();
+                        UIElement nextElement = elementList.FirstOrDefault();
                         if ( nextElement != null )
                         {
                             topTemplate.MainPanel.Children.Add( nextElement );

@@ -12,5 +12,6 @@ namespace LORRIRIA {
 
         public Device Device { get { return this._device; } }
         public string SaveFolder { get { return this._saveFolder; } }
+        public string SerialNumber { get { return this._device.SerialNumber; } }
     }
 }

@@ -7,6 +7,21 @@ namespace LORRIRIA
 
     public partial class RealtimeAlarmLogWindow
     {
+        public RealtimeAlarmLogWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>Keeps the board's selected alarms (acknowledge and dismiss act on them).</summary>
+        private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var selected = ((RealTimeLogAlarmRuleViewModel)DataContext).SelectedTriggers;
+            foreach (AlarmTriggeredViewModel alarm in e.RemovedItems)
+                selected.Remove(alarm);
+            foreach (AlarmTriggeredViewModel alarm in e.AddedItems)
+                if (!selected.Contains(alarm))
+                    selected.Add(alarm);
+        }
         private void CloseCommandHandler(object sender, ExecutedRoutedEventArgs e)
         {
             this.ProcessClose();

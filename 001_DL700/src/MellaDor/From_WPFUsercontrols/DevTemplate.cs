@@ -9,6 +9,8 @@ namespace LORRIRIA
         private string name;
         private VelleNix.Device device;
 
+        public DevTemplate() { }
+
         private DevTemplate(SerializationInfo info, StreamingContext context) : this()
         {
             Name = info.GetString("TemplateName");

@@ -1,5 +1,5 @@
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using LORRIRIA;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.PrivateLabel;

@@ -9,6 +9,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class DirectCommunicationDialog : Window
     {
+        public DirectCommunicationDialog()
+        {
+            InitializeComponent();
+        }
+
         protected override void OnContentRendered(EventArgs e)
         {
             base.OnContentRendered(e);

@@ -1,14 +1,14 @@
 using VelleNix;
 using LORRIRIA.Database;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.MVVM;
+using Dataset = LORRIRIA.Database.Dataset;
 using LORRIRIA.Properties;
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
 using MTCommon.Extensions;
 using System.Windows.Media.Imaging;
-using VelleNix.Device;
+using static VelleNix.Device;
 
 namespace LORRIRIA.DirectoryClasses
 {
@@ -52,7 +52,7 @@ namespace LORRIRIA.DirectoryClasses
                     lastCal = DateTime.SpecifyKind(lastCal, DateTimeKind.Utc);
                 }
 
-                if (lastCal.ToUniversalTime() <= Extensions.MTEPOCH)
+                if (lastCal.ToUniversalTime() <= VelleNix.Extensions.MTEPOCH)
                 {
                     return Properties.Resources.Never;
                 }
@@ -71,7 +71,7 @@ namespace LORRIRIA.DirectoryClasses
         {
             get
             {
-                if (!_dataset.DownloadTime.HasValue) { return DateTimeExtensions.MinValueUTC; }
+                if (!_dataset.DownloadTime.HasValue) { return MTCommon.Extensions.DateTimeExtensions.MinValueUTC; }
                 return DateTime.FromBinary(_dataset.DownloadTime.Value).ToLocalTime();
             }
         }

@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Data;
 using System.Windows;
-using LORRIRIA.DatabaseMaterialProperties;
 using System.Globalization;
 using Microsoft.Win32;
-using LORRIRIA.Resources;
 using MTCommon;
 using LORRIRIA.Properties;
-using LORRIRIA.Reporting.LORRIRIAReports;
 using MTCommon.Extensions;
 
 namespace LORRIRIA

@@ -7,7 +7,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using VelleNix;
 using VelleNix.Channels;
-using VelleNix.Device;
+using static VelleNix.Device;
+using MTCommon.Extensions;
+using LORRIRIA.Helper_Classes;
 using VelleNix.Units;
 using MTCommon;
 using LORRIRIA.Reports.Alarms;
@@ -398,6 +400,12 @@ namespace LORRIRIA.Reports.DSViewStates
         {
             private readonly double _resolution;
             private readonly int _precision;
+
+            internal double Resolution { get { return _resolution; } }
+
+            internal int Precision { get { return _precision; } }
+
+            internal double ToDouble() { return _resolution; }
 
             internal PrecisionResolution(double resolution, int precision)
             {

@@ -17,6 +17,8 @@ namespace LORRIRIA.Reports.Statistics
 {
   public class StatisticsManagementVM : ReportItemManagementVM<Statistic, MTStatisticsView>
   {
+    public StatisticsManagementVM(MTStatisticsView report) : base(report, "Item.Name") { }
+
     public override string DialogTitle
     {
       get { return string.Format(LORRIRIA.Properties.StatisticsRes.StatsWindowTitleFormat, Report.Title); }

@@ -4,8 +4,6 @@ using System.Linq;
 using LORRIRIA.Properties;
 using MTCommon;
 using MTCommon.Extensions;
-using Secure = LORRIRIA.Security.Classes.Secure;
-using User = LORRIRIA.Security.Classes.User;
 
 namespace LORRIRIA.Security
 {
@@ -15,6 +13,11 @@ namespace LORRIRIA.Security
     public partial class AccountSetupDialog
     {
         private User editUser = null;
+
+        public AccountSetupDialog()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// Create an account set up dialog for editing a user

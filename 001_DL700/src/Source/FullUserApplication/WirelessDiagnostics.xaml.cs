@@ -3,7 +3,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using System.Timers;
 using VelleNix.Communications;
 using VelleNix.Communications.MiWi;

@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Linq;
 using VelleNix;
-using VelleNix.Recorder.USB;
-using VelleNix.Recorder;
 
 namespace LORRIRIA.Exporters
 {

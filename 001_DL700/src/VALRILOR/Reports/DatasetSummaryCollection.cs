@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using MTCommon;
-using LORRIRIA.Reports.DSViewStates.Graph;
 using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA.Reports

@@ -6,16 +6,14 @@ using System.Linq.Expressions;
 using System.Windows;
 using MTCommon;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Helper_Classes.EventManagers;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.DSViewStates.Graph;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using VelleNix;
 
 namespace LORRIRIA.Reports
 {
-    public class DatasetSummaryVM : NotifyPropertyChangedBase
+    public class DatasetSummaryVM : NotifyPropertyChangedBase, IDisposable
     {
         private DatasetViewState _datasetViewState;
         private DataViewChildrenCollection _reportChildren;
@@ -26,6 +24,27 @@ namespace LORRIRIA.Reports
         private readonly EndTimeStatistic _endTimeStatistic = new EndTimeStatistic();
         private readonly CountStatistic _countStatistic = new CountStatistic();
         private readonly DurationStatistic _durationStatistic = new DurationStatistic();
+
+        public DatasetSummaryVM(DataViewChildrenCollection reportChildren, DatasetViewState datasetViewState, Grid.DateRangeViewModel dateRange)
+        {
+            _reportChildren = reportChildren;
+            _datasetViewState = datasetViewState;
+            _clipVM = new ClippedDatasetVM(datasetViewState, dateRange);
+            _clipVM.ValuesUpdateEvent += ValuesUpdated;
+            _reportChildren.CollectionChanged += ChildrenChanged;
+            foreach (DatasetViewState state in _reportChildren.OfType<DatasetViewState>().Where(d => d.Dataset == datasetViewState.Dataset))
+                AddObserver(state);
+            Recalculate();
+        }
+
+        public void Dispose()
+        {
+            _reportChildren.CollectionChanged -= ChildrenChanged;
+            _clipVM.ValuesUpdateEvent -= ValuesUpdated;
+            _clipVM.Dispose();
+            foreach (DatasetViewState state in _viewStateObservers.Keys.ToList())
+                RemoveObserver(state);
+        }
 
         public Dataset Dataset { get { return _datasetViewState.Dataset; } }
 

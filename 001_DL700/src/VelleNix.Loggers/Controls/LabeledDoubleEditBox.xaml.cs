@@ -9,10 +9,16 @@ namespace LORRIRIA
     /// </summary>
     public partial class LabeledDoubleEditBox : UserControl
     {
+        public LabeledDoubleEditBox()
+        {
+            InitializeComponent();
+        }
+
         #region Variables
 
         public static readonly DependencyProperty SpinnerVisibilityProperty = DependencyProperty.Register("SpinnerVisibility", typeof(SpinnerVisibility), typeof(LabeledDoubleEditBox), new PropertyMetadata(SpinnerVisibility.Hidden));
         public static readonly DependencyProperty LabelProperty = DependencyProperty.Register("Label", typeof(string), typeof(LabeledDoubleEditBox), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(nameof(Header), typeof(string), typeof(LabeledDoubleEditBox), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(nameof(Value), typeof(double?), typeof(LabeledDoubleEditBox), new FrameworkPropertyMetadata(ActiproSoftware.Windows.Controls.Editors.DoubleEditBox.ValueProperty.DefaultMetadata.DefaultValue) { BindsTwoWayByDefault = true });
         public static readonly DependencyProperty FormatProperty = DependencyProperty.Register(nameof(Format), typeof(string), typeof(LabeledDoubleEditBox), new PropertyMetadata(ActiproSoftware.Windows.Controls.Editors.DoubleEditBox.FormatProperty.DefaultMetadata.DefaultValue));
         public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register(nameof(Minimum), typeof(double), typeof(LabeledDoubleEditBox), new PropertyMetadata(ActiproSoftware.Windows.Controls.Editors.DoubleEditBox.MinimumProperty.DefaultMetadata.DefaultValue));
@@ -22,6 +28,13 @@ namespace LORRIRIA
         #endregion Variables
 
         #region Properties
+
+        /// <summary>The text shown before the box (what is entered).</summary>
+        public string Header
+        {
+            get { return (string)GetValue(HeaderProperty); }
+            set { SetValue(HeaderProperty, value); }
+        }
 
         public SpinnerVisibility SpinnerVisibility
         {
@@ -108,6 +121,11 @@ namespace LORRIRIA
 
     public partial class LabeledInt32EditBox : UserControl
     {
+        public LabeledInt32EditBox()
+        {
+            InitializeComponent();
+        }
+
         #region Variables
 
 

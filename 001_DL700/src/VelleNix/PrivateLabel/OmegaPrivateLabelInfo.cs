@@ -1,7 +1,6 @@
 using VelleNix;
 using MTCommon;
 using MTCommon.Extensions;
-using LORRIRIA.Design;
 using LORRIRIA.Properties;
 using System;
 using System.Collections;

@@ -12,6 +12,11 @@ namespace LORRIRIA.Device_Properties_UI
 {
     public partial class DevicePropertiesDiagnostics
     {
+        public DevicePropertiesDiagnostics()
+        {
+            InitializeComponent();
+        }
+
         void btnCopyDebug_Click(object sender, RoutedEventArgs e)
         {
             Clipboard.SetText(txtModelInfo.Text + "\n" + txtConfigInfo.Text);

@@ -2,5 +2,10 @@ namespace LORRIRIA.Device_Properties_UI
 {
     public partial class DevicePropertiesEngineeringUnitsMultiChannel
     {
+        public DevicePropertiesEngineeringUnitsMultiChannel()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -157,7 +157,7 @@ namespace LORRIRIA.Helper_Classes
                     var selector = SerializerHelper.GetSurrogateSelector(this);
                     selector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), 
                         new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.All, this),
-                        new DataViewCollectionSurrogate());
+                        new DataViewChildrenCollectionSurrogate());
 
                     var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter(selector, 
                         new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.File, this));
@@ -177,13 +177,13 @@ namespace LORRIRIA.Helper_Classes
                     var selector = SerializerHelper.GetSurrogateSelector(this);
                     selector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection),
                         new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.All, this),
-                        new DataViewCollectionSurrogate());
+                        new DataViewChildrenCollectionSurrogate());
 
                     var sb = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter(selector,
                         new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.File, this))
                     {
                         AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple,
-                        Binder = new VersionConfigToNamespaceAssemblyObjectBinder()
+                        Binder = new VelleNix.BinderToValidondlyDLL4()
                     };
                     object result = sb.Deserialize(gs);
                     ms.Close(); return result;

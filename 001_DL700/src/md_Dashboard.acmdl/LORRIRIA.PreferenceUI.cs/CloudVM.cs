@@ -50,11 +50,11 @@ namespace LORRIRIA.PreferenceUI
             CloudManager.Manager.ApiPropertyChanged += Manager_ApiPropertyChanged;
             _logInCommand = new RelayCommand(LogIn, _ => !string.IsNullOrWhiteSpace(_username) && string.IsNullOrWhiteSpace(Key) && !string.IsNullOrWhiteSpace(_loginInfo.GetPassword()));
             _logOutCommand = new RelayCommand(LogOut, _ => !string.IsNullOrWhiteSpace(_username) || !string.IsNullOrWhiteSpace(Key));
-            _forgotPasswordCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.ForgotPasswordUrl));
-            _createAccountCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.SignupUrl));
-            _viewDataCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.SummaryUrl));
-            _learnMoreCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.LearnMoreUrl));
-            _upgradeAccountCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.AccountUrl));
+            _forgotPasswordCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.LabelingInformation.CloudInfo.ForgotPasswordUrl));
+            _createAccountCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.LabelingInformation.CloudInfo.SignupUrl));
+            _viewDataCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.LabelingInformation.CloudInfo.SummaryUrl));
+            _learnMoreCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.LabelingInformation.CloudInfo.LearnMoreUrl));
+            _upgradeAccountCommand = new RelayCommand(_ => Helpers.OpenBrowser(PrivateLabel.LabelingInformation.CloudInfo.AccountUrl));
         }
 
         #endregion Constructors
@@ -270,48 +270,47 @@ namespace LORRIRIA.PreferenceUI
                     switch (cloudResult)
                     {
                         case CloudResult.EntityNotFound:
-                        case CloudResult.IncorrectLoginCredentials:
-                        case CloudResult.UserNotFound:
+                        case CloudResult.AuthenticationFailed:
                         case CloudResult.UserValidationClientCunfigured:
                         case CloudResult.ClientCredentialsException:
                             _viewService.ShowMessage(WCFRes.WrongCredentials, WCFRes.NotAuthenticated);
                             DebugOut.WriteLine("PREFERENCES", "CloudResult {0}", cloudResult);
                             break;
-                        case CloudResult.PasswordIncorrect:
+                        case CloudResult.InvalidPassword:
                         case CloudResult.UserAccountLocked:
                             DebugOut.WriteLine("PREFERENCES", "CloudResult.PasswordIncorrect | CloudResult.UserAccountLocked");
                             _viewService.Parent.Dispatcher.Invoke(new Action(() =>
                             {
                                 var passwordResetRequiredBox = new CloudAccountMessageBox();
                                 var passwordResetVM = new CloudAccountMessageVM(new ViewService(passwordResetRequiredBox), WCFRes.NotAuthenticated,
-                                    CloudRes.PasswordResetRequired, PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.ForgotPasswordUrl, SecurityRes.ResetPassword);
+                                    CloudRes.PasswordResetRequired, PrivateLabel.LabelingInformation.CloudInfo.ForgotPasswordUrl, SecurityRes.ResetPassword);
                                 passwordResetRequiredBox.DataContext = passwordResetVM;
                                 _viewService.ShowDialog(passwordResetRequiredBox);
                             }));                            
                             break;
-                        case CloudResult.PasswordResetNotConfirmed:
+                        case CloudResult.UserPasswordResetInProcess:
                         case CloudResult.RequestPendingOrAlreadyExists:
                             DebugOut.WriteLine("PREFERENCES", "CloudResult.PasswordResetNotConfirmed | CloudResult.RequestPendingOrAlreadyExists");
                             _viewService.ShowMessage(CloudRes.PasswordResetNotConfirmed, WCFRes.NotAuthenticated);
                             break;
-                        case CloudResult.UserNotValidated:
+                        case CloudResult.AccountNotVerified:
                         case CloudResult.ValidationNotSuccessful:
                             DebugOut.WriteLine("PREFERENCES", "CloudResult.UserNotValidated | CloudResult.ValidationNotSuccessful");
                             _viewService.ShowMessage(CloudRes.AccountNotVerified, WCFRes.NotAuthenticated);
                             break;
-                        case CloudResult.UserDeactivated:
-                        case CloudResult.EntityNotActive:
+                        case CloudResult.EntityInactive:
+                        case CloudResult.AccountInactive:
                             DebugOut.WriteLine("PREFERENCES", "CloudResult.UserDeactivated | CloudResult.EntityNotActive");
                             _viewService.Parent.Dispatcher.Invoke(new Action(() =>
                             {
                                 var deactivatedBox = new CloudAccountMessageBox();
                                 var deactivatedVM = new CloudAccountMessageVM(new ViewService(deactivatedBox), CloudRes.AccountDeactivated,
-                                    CloudRes.AccountDeactivatedLogin);
+                                    CloudRes.AccountDeactivatedLogin, null, null);
                                 deactivatedBox.DataContext = deactivatedVM;
                                 _viewService.ShowDialog(deactivatedBox);
                             }));                            
                             break;
-                        case CloudResult.SoftwareUpdateRequired:
+                        case CloudResult.IncompatibleClientVersion:
                             DebugOut.WriteLine("PREFERENCES", "CloudResult.SoftwareUpdateRequired");
                             _viewService.ShowMessage(CloudRes.SoftwareUpdateRequiredMessage, CloudRes.UpdateRequired);
                             break;

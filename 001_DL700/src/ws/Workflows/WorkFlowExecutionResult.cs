@@ -12,6 +12,13 @@ namespace LORRIRIA.Workflows
 		private IList<TriggerExecutionResult> _triggers;
 		private DateTime _triggerTime;
 
+		public WorkFlowExecutionResult( WorkFlow workFlow, IList<TriggerExecutionResult> triggers )
+		{
+			WorkFlow = workFlow;
+			Triggers = triggers;
+			TriggerTime = DateTime.Now;
+		}
+
 		public WorkFlow WorkFlow
 		{
 			get

@@ -45,7 +45,7 @@ namespace PRIRONOR.Cloud.DB.API
 
             public TxnResult()
             {
-                fcn = ApiDefs.Fcns.Noop;
+                fcn = ApiDefs.Fcns.Unknown;
                 URL = "";
                 response = "";
                 ResultCode = 0;
@@ -113,7 +113,7 @@ namespace PRIRONOR.Cloud.DB.API
             public void SetExceptionInfo(Exception ex, string loc)
             {
                 ExInfo = new ExceptionInfo(ex, loc);
-                ResultCode = CloudResult.UnhandledException;
+                ResultCode = CloudResult.Exception;
                 Console.WriteLine(ex.ToString());
             }
         }
@@ -173,10 +173,10 @@ namespace PRIRONOR.Cloud.DB.API
 
             switch (Client)
             {
-                case DbAuth.Clients.MTCS:
+                case DbAuth.Clients.MT4:
                     _apipath = "/mt4/mt4_api.aspx";
                     break;
-                case DbAuth.Clients.Basic:
+                case DbAuth.Clients.BasicApp:
                     _apipath = "/basic/basic_api.aspx";
                     break;
                 case DbAuth.Clients.PiRelay:
@@ -204,11 +204,11 @@ namespace PRIRONOR.Cloud.DB.API
                     _host = "localhost";
                     _port = 12345;
                     break;
-                case Environment.DevServer:
+                case Environment.Development:
                     _host = "dev.cloud-service.example";
                     break;
 
-                case Environment.ClientServer:
+                case Environment.Production:
                     _host = "cloud-service.example";
                     _scheme = Uri.UriSchemeHttps;
                     _port = 443;
@@ -272,12 +272,12 @@ namespace PRIRONOR.Cloud.DB.API
 
         public CloudResult Server_SendEmail(string to, string subject, string body)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.EmailTo, to);
-            args.Add(ApiDefs.Keys.EmailSubject, subject);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.email_to, to);
+            args.Add(ApiDefs.Keys.email_subject, subject);
             string zbody = body.ToBase64CompressedString();
-            args.Add(ApiDefs.Keys.EmailBody, zbody);
+            args.Add(ApiDefs.Keys.email_b64body, zbody);
 
-            TxnResult tr = _callServer(ApiDefs.Fcns.SendEmail, args);
+            TxnResult tr = _callServer(ApiDefs.Fcns.ServerSendEmail, args);
 
             return _getCloudResultFromTxnResult(tr);
         }
@@ -285,35 +285,35 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult Auth_Validate(string auth, LoginAbortDelegate del)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.UserAuth, auth);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.userauth, auth);
 
             return _callServer(ApiDefs.Fcns.AuthValidate, args, del);
         }
 
         public TxnResult Auth_GetUserAccountInfo(string auth)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.UserAuth, auth);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.userauth, auth);
 
             return _callServer(ApiDefs.Fcns.AuthGetUserAccountInfo, args);
         }
         public TxnResult Auth_GetAccountUsersInfo(string auth)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.UserAuth, auth);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.userauth, auth);
 
             return _callServer(ApiDefs.Fcns.AuthGetAccountUsersInfo, args);
         }
 
         public TxnResult Auth_GetAuthInfo(string auth)
         {
-            var args = new HttpRequestArgs(ApiDefs.Keys.UserAuth, auth);
+            var args = new HttpRequestArgs(ApiDefs.Keys.userauth, auth);
 
             return _callServer(ApiDefs.Fcns.AuthGetAuthInfo, args);
         }
 
         public TxnResult WebPage_Visited(int userId, WebPages webPage)
         {
-            var args = new HttpRequestArgs(ApiDefs.Keys.UserId, userId.ToString());
-            args.AddIfNotNull(ApiDefs.Keys.WebPage, ((int)webPage).ToString());
+            var args = new HttpRequestArgs(ApiDefs.Keys.userid, userId.ToString());
+            args.AddIfNotNull(ApiDefs.Keys.webpage, ((int)webPage).ToString());
 
             return _callServer(ApiDefs.Fcns.WebPageVisited, args);
         }
@@ -321,9 +321,9 @@ namespace PRIRONOR.Cloud.DB.API
         public ServerResultData.UserInfo User_TestExistance(string email, out CloudResult cr)
         {
             ServerResultData.UserInfo userinfo = null;
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.Email, email);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.email, email);
 
-            TxnResult tr = _callServer(ApiDefs.Fcns.UserTestexist, args);
+            TxnResult tr = _callServer(ApiDefs.Fcns.UserTestExistance, args);
             cr = _getCloudResultFromTxnResult(tr);
             if (cr.IsSuccess())
             {
@@ -354,12 +354,12 @@ namespace PRIRONOR.Cloud.DB.API
         {
             HttpRequestArgs args = new HttpRequestArgs(kvd);
 
-            return _callServer(ApiDefs.Fcns.UserLogin, args, del);
+            return _callServer(ApiDefs.Fcns.Login, args, del);
         }
 
         public ModelDefs.AcctMigrationStatus User_GetMigrationStatus(string email)
         {
-            ModelDefs.AcctMigrationStatus status = ModelDefs.AcctMigrationStatus.UnKnown;
+            ModelDefs.AcctMigrationStatus status = ModelDefs.AcctMigrationStatus.Unknown;
             CloudResult cr;
 
             ServerResultData.UserInfo ui = User_TestExistance(email, out cr);
@@ -383,7 +383,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult User_SetVerified(string email)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.Email, email);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.email, email);
             return _callServer(ApiDefs.Fcns.UserSetVerified, args);
         }
 
@@ -409,7 +409,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public CloudResult User_Kill(string email)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.Email, email);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.email, email);
 
             TxnResult tr = _callServer(ApiDefs.Fcns.UserKill, args);
 
@@ -441,14 +441,14 @@ namespace PRIRONOR.Cloud.DB.API
 
         public CloudResult MT4_RemoveLoggerFromAccount(string lgrSerialnum)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.LoggerSerialnum, lgrSerialnum);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.serialnum, lgrSerialnum);
             var tr = _callServer(ApiDefs.Fcns.MT4RemoveLoggerFromAccount, args);
             return _getCloudResultFromTxnResult(tr);
         }
 
         public TxnResult Account_BillingInfoUpdate(int biId, Dictionary<string, string> fields)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.BiId, biId.ToString());
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.biid, biId.ToString());
 
             var rootElem = new XElement(ApiDefXmlTags.Roots.ACCOUNTBILLINGINFOUPDATE);
             foreach (var kvp in fields)
@@ -467,12 +467,12 @@ namespace PRIRONOR.Cloud.DB.API
         }
         public TxnResult Account_GetLoggerSummary(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.AccountGetLoggerSummary);
+            return _callServer(kvd, ApiDefs.Fcns.GetLoggerSummary);
         }
 
         public TxnResult Account_GetLoggerLoggers(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.AccountGetLoggerLoggers);
+            return _callServer(kvd, ApiDefs.Fcns.AccountGetLoggers);
         }
 
         public TxnResult Account_ListClaimedRelays(KeyValDictionary kvd)
@@ -522,12 +522,12 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult Account_UpdateLoggerGroupLogger(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.AccountUpdateLoggerGroupLogger);
+            return _callServer(kvd, ApiDefs.Fcns.UpdateLoggerGroupLogger);
         }
 
         public TxnResult Account_UpdateLoggerGroupLoggerBySerialNum(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.AccountUpdateLoggerGroupLoggerBySerialNum);
+            return _callServer(kvd, ApiDefs.Fcns.UpdateLoggerGroupLoggerBySerialNum);
         }
 
         public TxnResult Account_ClaimRelay(KeyValDictionary kvd)
@@ -582,7 +582,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult Account_CreateLoggerAlarmDef(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.AccountCreateLoggerAlarmDef);
+            return _callServer(kvd, ApiDefs.Fcns.AccountCreateAlarmDef);
         }
 
         public TxnResult Account_DeleteAlarmDef(KeyValDictionary kvd)
@@ -645,9 +645,9 @@ namespace PRIRONOR.Cloud.DB.API
         public CloudResult Account_GetDataDownloadCount(string LoggerSerialNumber, DateTime dtUtcLow, DateTime dtUtcHigh, out int NumReadings)
         {
             NumReadings = 0;
-            var args = new HttpRequestArgs(ApiDefs.Keys.ReadingsLoggerSerialnum, LoggerSerialNumber);
-            args.Add(ApiDefs.Keys.TimestampLow, dtUtcLow.Ticks);
-            args.Add(ApiDefs.Keys.TimestampHigh, dtUtcHigh.Ticks);
+            var args = new HttpRequestArgs(ApiDefs.Keys.loggerserialnum, LoggerSerialNumber);
+            args.Add(ApiDefs.Keys.minticks, dtUtcLow.Ticks);
+            args.Add(ApiDefs.Keys.maxticks, dtUtcHigh.Ticks);
 
             TxnResult tr = _callServer(ApiDefs.Fcns.AccountGetDataDownloadCount, args);
             CloudResult rsltCode = _getCloudResultFromTxnResult(tr);
@@ -669,9 +669,9 @@ namespace PRIRONOR.Cloud.DB.API
         public CloudResult Account_GetDataDownload(string LoggerSerialNumber, DateTime dtUtcLow, DateTime dtUtcHigh, out ServerResultData.DataDownload dd)
         {
             dd = null;
-            var args = new HttpRequestArgs(ApiDefs.Keys.ReadingsLoggerSerialnum, LoggerSerialNumber);
-            args.Add(ApiDefs.Keys.TimestampLow, dtUtcLow.Ticks);
-            args.Add(ApiDefs.Keys.TimestampHigh, dtUtcHigh.Ticks);
+            var args = new HttpRequestArgs(ApiDefs.Keys.loggerserialnum, LoggerSerialNumber);
+            args.Add(ApiDefs.Keys.minticks, dtUtcLow.Ticks);
+            args.Add(ApiDefs.Keys.maxticks, dtUtcHigh.Ticks);
 
             TxnResult tr = _callServer(ApiDefs.Fcns.AccountGetDataDownload, args);
             CloudResult rsltCode = _getCloudResultFromTxnResult(tr);
@@ -709,7 +709,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult Logger_NumberReadingsGraph(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.LoggerNumberReadingsGraph);
+            return _callServer(kvd, ApiDefs.Fcns.LoggerSetNumberReadingsGraph);
         }
 
         public TxnResult Logger_GetInfo(KeyValDictionary kvd)
@@ -736,11 +736,11 @@ namespace PRIRONOR.Cloud.DB.API
         {
             HttpRequestArgs args =
                 new HttpRequestArgs(
-                    ApiDefs.Keys.LoggerSerialnum, serialnum);
+                    ApiDefs.Keys.serialnum, serialnum);
 
-            args.AddIfNotNull(ApiDefs.Keys.RelaySerialnum, relaySerialnum);
-            args.AddIfNotNull(ApiDefs.Keys.LoggerModelinfo, modelinfo);
-            args.AddIfNotNull(ApiDefs.Keys.LoggerConfig, config);
+            args.AddIfNotNull(ApiDefs.Keys.relayserialnum, relaySerialnum);
+            args.AddIfNotNull(ApiDefs.Keys.modeldata, modelinfo);
+            args.AddIfNotNull(ApiDefs.Keys.configdata, config);
 
             TxnResult tr = _callServer(ApiDefs.Fcns.LoggerUpdateInfo, args);
 
@@ -749,9 +749,9 @@ namespace PRIRONOR.Cloud.DB.API
 
         public CloudResult Logger_SetSeriesState(string rlySernum, string lgrSernum, bool start)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.LoggerSerialnum, lgrSernum);
-            args.AddIfNotNull(ApiDefs.Keys.RelaySerialnum, rlySernum);
-            args.Add(ApiDefs.Keys.LoggerIsRunning, start.ToString());
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.serialnum, lgrSernum);
+            args.AddIfNotNull(ApiDefs.Keys.relayserialnum, rlySernum);
+            args.Add(ApiDefs.Keys.state, start.ToString());
             TxnResult tr = _callServer(ApiDefs.Fcns.LoggerSetSeriesState, args);
 
             return _getCloudResultFromTxnResult(tr);
@@ -762,9 +762,9 @@ namespace PRIRONOR.Cloud.DB.API
             string recs = DbReadingValue.Serializer.Serialize(readings);
             HttpRequestArgs args =
                 new HttpRequestArgs(
-                    ApiDefs.Keys.LoggerSerialnum, lgrSernum);
-            args.AddIfNotNull(ApiDefs.Keys.RelaySerialnum, rlySernum);
-            args.Add(ApiDefs.Keys.Data, recs);
+                    ApiDefs.Keys.serialnum, lgrSernum);
+            args.AddIfNotNull(ApiDefs.Keys.relayserialnum, rlySernum);
+            args.Add(ApiDefs.Keys.readingdata, recs);
 
             var tr = this._callServer(ApiDefs.Fcns.LoggerAddReadings, args);
             return _getCloudResultFromTxnResult(tr);
@@ -827,7 +827,7 @@ namespace PRIRONOR.Cloud.DB.API
 
             var auditArgs = new HttpRequestArgs();
             auditArgs.AddEncXml(auditXml);
-            _callServer(ApiDefs.Fcns.AuditAdd, auditArgs);
+            _callServer(ApiDefs.Fcns.AuditAddEntry, auditArgs);
         }
 
         #region Relay commands
@@ -853,15 +853,15 @@ namespace PRIRONOR.Cloud.DB.API
         public CloudResult Relay_UpdateAttachedDevices(string relaySerialNum, string xml, string dbg)
         {
             var keyPairs = new Dictionary<ApiDefs.Keys, string>();
-            keyPairs[ApiDefs.Keys.Debug] = dbg;
+            keyPairs[ApiDefs.Keys.dbg] = dbg;
             return this._sendCmpXml(ApiDefs.Fcns.RelayUpdateAttachedDevices, relaySerialNum, xml, keyPairs);
         }
 
         public CloudResult Relay_UploadReadings(string relaySerialNum, string xml, string lgrsernum, string info)
         {
             var keyPairs = new Dictionary<ApiDefs.Keys, string>();
-            keyPairs[ApiDefs.Keys.ReadingsLoggerSerialnum] = lgrsernum;
-            keyPairs[ApiDefs.Keys.Debug] = info;
+            keyPairs[ApiDefs.Keys.loggerserialnum] = lgrsernum;
+            keyPairs[ApiDefs.Keys.dbg] = info;
             return this._sendCmpXml(ApiDefs.Fcns.RelayUploadReadings, relaySerialNum, xml, keyPairs);
         }
 
@@ -869,8 +869,8 @@ namespace PRIRONOR.Cloud.DB.API
         {
             KeyValDictionary kvd = new KeyValDictionary();
 
-            kvd.Add(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
-            kvd.Add(ApiDefs.Keys.RelayTaskIds, ids);
+            kvd.Add(ApiDefs.Keys.relayserialnum, relaySerialNum);
+            kvd.Add(ApiDefs.Keys.idlist, ids);
 
             TxnResult tr = _callServer(kvd, ApiDefs.Fcns.RelayNotifyCompletedTasks);
 
@@ -906,7 +906,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public CloudResult Relay_NotifyProcessedTasks(string relaySerialNum, IEnumerable<ProcessedTaskAndDeviceInfo> lisns)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.relayserialnum, relaySerialNum);
 
             var rootElem = new XElement(ApiDefXmlTags.Roots.IDSERIALNUMBERSTATE);
             foreach (ProcessedTaskAndDeviceInfo lfc in lisns)
@@ -929,9 +929,9 @@ namespace PRIRONOR.Cloud.DB.API
         {
             var kvd = new KeyValDictionary();
 
-            kvd.Add(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
-            kvd.Add(ApiDefs.Keys.LoggerIsRunning, state);
-            kvd.Add(ApiDefs.Keys.Debug, message);
+            kvd.Add(ApiDefs.Keys.relayserialnum, relaySerialNum);
+            kvd.Add(ApiDefs.Keys.state, state);
+            kvd.Add(ApiDefs.Keys.dbg, message);
             return _callServer(kvd, ApiDefs.Fcns.RelayRunning);
         }
 
@@ -939,24 +939,24 @@ namespace PRIRONOR.Cloud.DB.API
         {
             var kvd = new KeyValDictionary();
 
-            kvd.Add(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
-            kvd.Add(ApiDefs.Keys.Log, log);
-            kvd.Add(ApiDefs.Keys.LogNumlines, totalLogLines.ToString());
+            kvd.Add(ApiDefs.Keys.relayserialnum, relaySerialNum);
+            kvd.Add(ApiDefs.Keys.relaylog, log);
+            kvd.Add(ApiDefs.Keys.relaytotalloglines, totalLogLines.ToString());
 
             _callServer(kvd, ApiDefs.Fcns.RelayUploadLog);
         }
 
         public TxnResult Relay_GetLog(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.RelayGetLog);
+            return _callServer(kvd, ApiDefs.Fcns.UiGetRelayLog);
         }
 
         public void Relay_Updated(string relaySerialNum, string updver)
         {
             var kvd = new KeyValDictionary();
 
-            kvd.Add(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
-            kvd.Add(ApiDefs.Keys.RelayUpdatedVersion, updver);
+            kvd.Add(ApiDefs.Keys.relayserialnum, relaySerialNum);
+            kvd.Add(ApiDefs.Keys.svnver, updver);
             _callServer(kvd, ApiDefs.Fcns.RelayUpdated);
         }
 
@@ -1000,7 +1000,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         public TxnResult Ui_GetLoggerMissingReadings(KeyValDictionary kvd)
         {
-            return _callServer(kvd, ApiDefs.Fcns.UiGetLoggerMissingReadings);
+            return _callServer(kvd, ApiDefs.Fcns.UiGetLoggerReadingsMissing);
         }
 
         public TxnResult Ui_SetRelayName(KeyValDictionary kvd)
@@ -1036,16 +1036,16 @@ namespace PRIRONOR.Cloud.DB.API
 
         private CloudResult _addLogger(VelleNix.Device device, string relaySerialnum)
         {
-            var fcn = (relaySerialnum == null) ? ApiDefs.Fcns.AccountLoggersAddLogger : ApiDefs.Fcns.RelayAddLogger;
+            var fcn = (relaySerialnum == null) ? ApiDefs.Fcns.MT4AddLoggerToUserAccount : ApiDefs.Fcns.RelayAddLoggerToUserAccount;
 
-            var args = new HttpRequestArgs(ApiDefs.Keys.LoggerSerialnum, device.SerialNumber);
+            var args = new HttpRequestArgs(ApiDefs.Keys.serialnum, device.SerialNumber);
 
-            args.Add(ApiDefs.Keys.LoggerModelinfo, device.ModelInfo);
-            args.Add(ApiDefs.Keys.LoggerConfig, device.Configuration);
-            args.Add(ApiDefs.Keys.IsRealtimeReading, device.IsRealtimeReading.YN());
+            args.Add(ApiDefs.Keys.modeldata, device.ModelInfo);
+            args.Add(ApiDefs.Keys.configdata, device.Configuration);
+            args.Add(ApiDefs.Keys.running, device.IsRealtimeReading.YN());
             if (relaySerialnum != null)
             {
-                args.Add(ApiDefs.Keys.RelaySerialnum, relaySerialnum);
+                args.Add(ApiDefs.Keys.relayserialnum, relaySerialnum);
             }
 
             TxnResult tr = _callServer(fcn, args);
@@ -1061,7 +1061,7 @@ namespace PRIRONOR.Cloud.DB.API
         }
         private CloudResult _sendXml(ApiDefs.Fcns fcn, string relaySerialNum, string xml, out object returnedObject)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.relayserialnum, relaySerialNum);
             args.AddEncXml(xml);
 
             TxnResult tr = _callServer(fcn, args);
@@ -1077,7 +1077,7 @@ namespace PRIRONOR.Cloud.DB.API
 
         private CloudResult _sendCmpXml(ApiDefs.Fcns fcn, string relaySerialNum, string xml, out object returnedObject)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.relayserialnum, relaySerialNum);
             args.AddCmpXml(xml);
 
             TxnResult tr = _callServer(fcn, args);
@@ -1086,7 +1086,7 @@ namespace PRIRONOR.Cloud.DB.API
         }
         private CloudResult _sendCmpXml(ApiDefs.Fcns fcn, string relaySerialNum, string xml, Dictionary<ApiDefs.Keys, string> dict)
         {
-            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.RelaySerialnum, relaySerialNum);
+            HttpRequestArgs args = new HttpRequestArgs(ApiDefs.Keys.relayserialnum, relaySerialNum);
             foreach (var k in dict.Keys)
             {
                 args.Add(k, dict[k]);
@@ -1139,12 +1139,12 @@ namespace PRIRONOR.Cloud.DB.API
                     {
                         args = new HttpRequestArgs();
                     }
-                    args.Add(ApiDefs.Keys.ApiFunction, fcn);
-                    args.Add(ApiDefs.Keys.Database, DbAuth.Create(Client));
+                    args.Add(ApiDefs.Keys.fcn, fcn);
+                    args.Add(ApiDefs.Keys.dbauth, DbAuth.Create(Client));
 
-                    if (!args.HasKey(ApiDefs.Keys.UserAuth))
+                    if (!args.HasKey(ApiDefs.Keys.userauth))
                     {
-                        args.Add(ApiDefs.Keys.UserAuth, _userAuthData);
+                        args.Add(ApiDefs.Keys.userauth, _userAuthData);
                     }
 
                     url = BuildUrl(_apipath);
@@ -1178,12 +1178,12 @@ namespace PRIRONOR.Cloud.DB.API
                             else if (xmlDoc.DocumentElement.Name == typeof(SerializedException).Name)
                             {
                                 SerializedException oEx = _deserializeJson<SerializedException>(xmlDoc.DocumentElement.InnerText);
-                                tr.SetResult(CloudResult.UnhandledException, oEx.Detail);
+                                tr.SetResult(CloudResult.Exception, oEx.Detail);
                                 Console.WriteLine(oEx.Detail);
                             }
                             else
                             {
-                                tr.SetResult(CloudResult.UnknownApiResultCode);
+                                tr.SetResult(CloudResult.UnexpectedServerResponse);
                             }
                         }
                         catch (Exception fe)
@@ -1355,7 +1355,7 @@ namespace PRIRONOR.Cloud.DB.API
             {
                 if (abortRun)
                 {
-                    tr.SetResult(CloudResult.AbortedFromCallback);
+                    tr.SetResult(CloudResult.OperationAborted);
                 }
                 else
                 {
@@ -1439,10 +1439,10 @@ namespace PRIRONOR.Cloud.DB.API
             rc = tr.ResultCode;
             if (rc.IsSuccess())
             {
-                rc = CloudResult.BadServerResult;
+                rc = CloudResult.UnexpectedServerResponse;
                 if (cv.Parse(tr.response))
                 {
-                    rc = CloudResult.NoError;
+                    rc = CloudResult.Success;
                 }
             }
             return rc;

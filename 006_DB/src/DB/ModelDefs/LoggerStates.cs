@@ -8,5 +8,7 @@ namespace PRIRONOR.Cloud.Common.DB.ModelDefs {
 		Stopped,
 		Running,
 		NoReadings,
+		OptedOut,
+		Connected,
 	}
 }

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Linq;
 
 using MTCommon;
+using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA.Reports
 {
@@ -11,6 +12,23 @@ namespace LORRIRIA.Reports
     {
         private readonly DataViewChildrenCollection _children;
         private readonly Statistics.StatTypes.SterilizationStatistic _statistic;
+
+        /// <summary>The sterilization summary of the report's temperature channels for the statistic's Tref and Tmin.</summary>
+        public SterilizationData(DataViewChildrenCollection children, Statistics.StatTypes.SterilizationStatistic statistic)
+        {
+            _children = children;
+            _statistic = statistic;
+            _equilibrationTime = _holdingTime = _plateauPeriod = string.Empty;
+            _children.CollectionChanged += children_CollectionChanged;
+            _statistic.CalculationChanged += statistic_CalculationChanged;
+            RecalculateData();
+        }
+
+        public void Dispose()
+        {
+            _children.CollectionChanged -= children_CollectionChanged;
+            _statistic.CalculationChanged -= statistic_CalculationChanged;
+        }
 
         private string _equilibrationTime;
         public string EquilibrationTime

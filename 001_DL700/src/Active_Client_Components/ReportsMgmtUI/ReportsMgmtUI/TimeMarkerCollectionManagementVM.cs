@@ -7,6 +7,8 @@ namespace LORRIRIA.Reports
 {
     public sealed class TimeMarkerCollectionManagementVM : ReportItemManagementVM<TimeMarkerCollection, MTReport>
     {
+        public TimeMarkerCollectionManagementVM(MTReport report) : base(report, "Item.Name") { }
+
         public override string DialogTitle
         {
             get { return string.Format(LineManagementRes.ManageTimeMarkersTitleFormat, Report != null ? Report.Title : string.Empty); }

@@ -11,20 +11,13 @@ using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.DB.API.ApiData;
 using LORRIRIA.Cloud;
 using LORRIRIA.Controls;
-using LORRIRIA.Data;
-using LORRIRIA.Entities;
 using LORRIRIA.Exporters;
-using LORRIRIA.Factories;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Model;
-using LORRIRIA.Pages;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Graph;
-using LORRIRIA.Resource.EventMessages;
 using LORRIRIA.Security;
-using LORRIRIA.ViewModel;
 using MessageBox = System.Windows.MessageBox;
 
 namespace LORRIRIA

@@ -269,12 +269,12 @@ public partial class MainWindow : RibbonWindow, System.Windows.Markup.IComponent
 		DateTime dateTime = new DateTime(num, DateTimeKind.Utc);
 		DateTime dateTime2 = new DateTime(num2, DateTimeKind.Utc);
 		ViewStateBase[] array = (from a in mTGraph.Children
-			where a.Enabled && a.IsSelected
+			where a.Visible && a.IsSelected && a.Time.Count > 0
 			select a).ToArray();
-		if (array.ArrayAny())
+		if (array.Any())
 		{
-			dateTime = array.Min((ViewStateBase a) => a.ResourceTreeItem!.StartTime);
-			dateTime2 = array.Max((ViewStateBase a) => a.ResourceTreeItem!.EndTime);
+			dateTime = array.Min((ViewStateBase a) => a.Time.First());
+			dateTime2 = array.Max((ViewStateBase a) => a.Time.Last());
 		}
 		mTGraph.Children.DateRangeVM.Zoom(dateTime, dateTime2, array);
 	}

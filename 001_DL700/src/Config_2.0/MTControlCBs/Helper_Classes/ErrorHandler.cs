@@ -18,6 +18,21 @@ namespace LORRIRIA
         DateTime cag;
         string cah;
         string cai;
+
+        public MTError(string message)
+            : this(message, null, null, null)
+        {
+        }
+
+        public MTError(string message, Exception exception, string helpTopic, string description)
+        {
+            this.Message = message;
+            this.Exception = exception;
+            this.HelpTopic = helpTopic;
+            this.Description = description;
+            this.Time = DateTime.Now;
+        }
+
         public Exception Exception
         {
             get
@@ -218,6 +233,13 @@ namespace LORRIRIA
     public class MTErrorVM: LORRIRIA.Helper_Classes.ViewModelCBBase
     {
         MTError cap;
+
+        public MTErrorVM( MTError error )
+        {
+            this.Error = error;
+            this.ViewHelpTopic = new RelayCommand( val => this.OnGetHelp( null, null ) );
+        }
+
         public MTError Error
         {
             get

@@ -8,6 +8,24 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
     [Serializable]
     public class AllDevicesWorkFlowTarget : WorkFlowTarget, IEquatable<AllDevicesWorkFlowTarget>
     {
+        #region Constructors
+
+        /// <summary>
+        /// Creates the target of every device.
+        /// </summary>
+        public AllDevicesWorkFlowTarget()
+        {
+        }
+
+        /// <summary>
+        /// Constructor to handle deserializing.
+        /// </summary>
+        protected AllDevicesWorkFlowTarget(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+        #endregion //Constructors
+
         #region Properties
 
         /// <summary>

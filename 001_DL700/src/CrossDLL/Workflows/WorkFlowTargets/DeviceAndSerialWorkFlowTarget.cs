@@ -24,6 +24,15 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         }
 
         /// <summary>
+        /// Creates new instance of DeviceAndSerialWorkFlowTarget given a model and serial number.
+        /// </summary>
+        public DeviceAndSerialWorkFlowTarget(Device.DeviceModel model, string serial)
+        {
+            this.Model = model;
+            this.Serial = serial;
+        }
+
+        /// <summary>
         /// Protected constructor to handle deserializing.
         /// </summary>
         /// <param name="info">The SerializationInfo to populate with data.</param>

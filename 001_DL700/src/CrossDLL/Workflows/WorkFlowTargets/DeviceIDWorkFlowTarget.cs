@@ -13,6 +13,13 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         #region Constructor
 
         /// <summary>
+        /// Creates a target without a device ID.
+        /// </summary>
+        public DeviceIDWorkFlowTarget()
+        {
+        }
+
+        /// <summary>
         /// Constructor to handle deserializing.
         /// </summary>
         /// <param name="info">The SerializationInfo to populate with data.</param>

@@ -20,6 +20,14 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         }
 
         /// <summary>
+        /// Creates a target for every datalogger of the given model.
+        /// </summary>
+        public DeviceTypeWorkFlowTarget(Device.DeviceModel model)
+        {
+            this.DeviceModel = model;
+        }
+
+        /// <summary>
         /// Protected constructor to handle deserializing.
         /// </summary>
         /// <param name="info">The SerializationInfo to populate with data.</param>

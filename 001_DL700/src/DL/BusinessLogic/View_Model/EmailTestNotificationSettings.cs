@@ -10,7 +10,7 @@ namespace LORRIRIA.Email
     [Serializable]
     public sealed class EmailTestNotificationSettings : ISerializable
     {
-        public EmailTestNotificationSettings() { }
+        public EmailTestNotificationSettings() { _recipients = new Contact[0]; }
 
         private const string autoTestEnabledSerializationName = "IsAutoTestEnabled";
         private const string testIntervalSerializationName = "TestInterval";

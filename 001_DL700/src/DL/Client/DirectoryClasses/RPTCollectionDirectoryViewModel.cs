@@ -19,9 +19,9 @@ namespace LORRIRIA.DirectoryClasses
             int count = this.Reports.Count(); //force load
             RPTDirectory collDir = _directory as RPTDirectory;
             //NOTE: this is a band aid for cases where the collection report doesn't exist in MTR folder
-            Report collReport = collDir.Reports.FirstOrDefault(a => a.Type == (int)ReportType.Collection);
+            Report collReport = collDir.Reports.FirstOrDefault(a => a.Type == (int)ReportType.CollectionHeader);
             if (collReport != null) //it does exist, get it from the database
-                _header = LORRIRIA.Database.Service.Report.Fetch(collReport.ReportID) as PhantomReport;
+                _header = DBTables.Report.Fetch(collReport.ReportID) as PhantomReport;
             else //it doesn't exist, create it and import it in to the database
             {
                 _header = new PhantomReport(LORRIRIA.Properties.Resources.NewCollection);
@@ -42,14 +42,14 @@ namespace LORRIRIA.DirectoryClasses
                 if (_header.Title != value)
                 {
                     _header.Title = value;
-                    OnPropertyChanged(NAME);
+                    OnPropertyChanged(nameof(Name));
                 }
             }
         }
 
         protected override void CompleteNameEdit()
         {
-            LORRIRIA.Database.Service.Report.Put(_header);
+            DBTables.Report.Put(_header);
         }
 
         public override ReadOnlyObservableCollection<ReportDBPreviewViewModel> Reports
@@ -58,12 +58,12 @@ namespace LORRIRIA.DirectoryClasses
             {
                 if (_sets == null)
                 {
-                    if (MTDB.CanLoadReports(Directory))
+                    if (Directory.CanLoadReports())
                         Directory.Reports.Load();
 
                     _sets = new ObservableCollection<ReportDBPreviewViewModel>(
                         MTDB.GetReportsFromDirectory(Directory)
-                        .Where(a => a.Type != (int)ReportType.Collection)
+                        .Where(a => a.Type != (int)ReportType.CollectionHeader)
                         .Select(val => new ReportDBPreviewViewModel(val, _childCommands)).ToList());
 
                     this.Directory.Reports.AssociationChanged += new CollectionChangeEventHandler(Reports_AssociationChanged);
@@ -75,7 +75,7 @@ namespace LORRIRIA.DirectoryClasses
 
         private void Reports_AssociationChanged(object sender, CollectionChangeEventArgs e)
         {
-            if (e.Element is Report && (e.Element as Report).Type != (int)ReportType.Collection)
+            if (e.Element is Report && (e.Element as Report).Type != (int)ReportType.CollectionHeader)
             {
                 switch (e.Action)
                 {

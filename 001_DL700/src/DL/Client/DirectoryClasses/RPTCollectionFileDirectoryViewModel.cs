@@ -11,14 +11,19 @@ namespace LORRIRIA.DirectoryClasses
     {
         private ObservableCollection<ReportCollectionViewModel> _sets;
 
+        public RPTCollectionFileDirectoryViewModel()
+            : base(null)
+        {
+        }
+
         public ReadOnlyObservableCollection<ReportCollectionViewModel> Children
         {
             get
             {
                 if (_sets == null)
                 {
-                    _sets = new ObservableCollection<ReportCollectionViewModel>(LORRIRIA.Database.Service.OpenCollections.Select(val => new ReportCollectionViewModel(val, this)));
-                    Database.Service.OpenCollections.CollectionChanged += new NotifyCollectionChangedEventHandler(OpenCollections_CollectionChanged);
+                    _sets = new ObservableCollection<ReportCollectionViewModel>(DBTables.OpenCollections.Select(val => new ReportCollectionViewModel(val, this)));
+                    DBTables.OpenCollections.CollectionChanged += new NotifyCollectionChangedEventHandler(OpenCollections_CollectionChanged);
                 }
 
                 return new ReadOnlyObservableCollection<ReportCollectionViewModel>(_sets);

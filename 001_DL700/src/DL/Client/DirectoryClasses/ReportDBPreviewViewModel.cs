@@ -30,15 +30,15 @@ namespace LORRIRIA.DirectoryClasses
         }
         private void _report_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == MTDB.Report.PropertyTitle)
+            if (e.PropertyName == nameof(Report.Title))
                 OnPropertyChanged("PreviewName");
-            else if (e.PropertyName == MTDB.Report.PropertyComment)
+            else if (e.PropertyName == nameof(Report.Comment))
                 OnPropertyChanged("Comment");
-            else if (e.PropertyName == MTDB.Report.PropertyModified)
+            else if (e.PropertyName == nameof(Report.Modified))
                 OnPropertyChanged(MODIFIED_DATE);
-            else if (e.PropertyName == MTDB.Report.PropertyModifiedUser)
+            else if (e.PropertyName == nameof(Report.ModifiedUser))
                 OnPropertyChanged(LAST_MODIFIED_USER);
-            else if (e.PropertyName == MTDB.Report.PropertySignatures)
+            else if (e.PropertyName == nameof(Report.Signatures))
             {
                 _signature = null; //clear cached value
                 OnPropertyChanged("IsSigned");
@@ -123,7 +123,7 @@ namespace LORRIRIA.DirectoryClasses
         public string PreviewName { get { return Title; } }
         public MTReport GetReport()
         {
-            return LORRIRIA.Database.Service.Report.Fetch(Report.ReportID);
+            return DBTables.Report.Fetch(Report.ReportID);
         }
         #endregion
     }

@@ -15,7 +15,7 @@ internal sealed class CloningSurrogate : ISerializationSurrogate
 
         if (!Preferences.EngineeringUnits.Contains(eus))
         {
-            if (eus is not VelleNix.Units.RateUnit)
+            if ((VelleNix.Units.Unit)eus is not VelleNix.Units.RateUnit)
             {
                 Preferences.EngineeringUnits.Add(eus);
             }

@@ -9,7 +9,7 @@ namespace LORRIRIA;
 /// <summary>
 /// Caches <see cref="LORRIRIA"/> <see cref="VelleNix.Dataset"/>s, data views, collection children and reports, and holds the open collections and file reports.
 /// </summary>
-internal static class MTIDBFiles
+internal static class DBTables
 {
     private static readonly DatasetFetcherStore DatasetAgent = new DatasetFetcherStore();
     private static readonly DataViewFetcherStore DataViewAgent = new DataViewFetcherStore();

@@ -102,9 +102,9 @@ namespace LORRIRIA
             {
                 IEnumerable<EngineeringUnit> selectedValue = null;
 
-                if (unitWizard.wizard.Tag is EngineeringUnitModelCollection)
+                if (unitWizard.wizard.Tag is UnitsWizard)
                 {
-                    selectedValue = (unitWizard.wizard.Tag as EngineeringUnitModelCollection).GetModels().Select(a => a.Unit);
+                    selectedValue = (unitWizard.wizard.Tag as UnitsWizard).GetModels().Select(a => a.Unit);
                 }
                 else if (unitWizard.wizard.Tag is EngineeringUnitModel)
                 {

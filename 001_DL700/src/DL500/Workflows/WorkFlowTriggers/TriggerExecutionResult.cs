@@ -13,6 +13,13 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
         private IList<Device> _devices;
         private bool _triggerPassed;
 
+        public TriggerExecutionResult(WorkFlowTrigger trigger, IList<Device> devices)
+        {
+            Trigger = trigger;
+            Devices = devices;
+            TriggerPassed = devices.Count > 0;
+        }
+
         /// <summary>
         /// The trigger that was executed.
         /// </summary>

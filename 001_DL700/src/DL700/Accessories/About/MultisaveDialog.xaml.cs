@@ -8,7 +8,6 @@ using System.Windows.Shapes;
 using VelleNix;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
-using LORRIRIA.Reports.HTML_Reports;
 using LORRIRIA.Security;
 using LORRIRIA.Properties;
 

@@ -109,7 +109,7 @@ namespace LORRIRIA.DirectoryClasses
             }
             else if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                if (sender == MTDB.RecycleDSDirectory || Secure.IsTrialExpired)
+                if (((sender as TreeViewItem)?.Header as DBDirectoryViewModel)?.Directory == MTDB.RecycleDSDirectory || Secure.IsTrialExpired)
                 {
                     e.Effects = DragDropEffects.None;
                     e.Handled = true;

@@ -8,6 +8,14 @@ namespace LORRIRIA.Cloud
         #region Constructors
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="CloudAccountMessageBox"/> class; the caller sets its view model.
+        /// </summary>
+        public CloudAccountMessageBox()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="CloudAccountMessageBox"/> class.
         /// </summary>
         /// <param name="owner">owning window.</param>
@@ -16,8 +24,8 @@ namespace LORRIRIA.Cloud
         /// <param name="url">URL to display in URL box.</param>
         /// <param name="urlText">URL text to display.</param>
         public CloudAccountMessageBox(Window owner, string title, string message, string url, string urlText)
+            : this()
         {
-            InitializeComponent();
             Owner = owner;
             DataContext = new CloudAccountMessageVM(new Helper_Classes.ViewService(this), title, message, url, urlText);
         }

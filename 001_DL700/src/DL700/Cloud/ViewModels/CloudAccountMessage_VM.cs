@@ -16,7 +16,7 @@ namespace LORRIRIA.Cloud
         #endregion Fields
 
         #region Constructors
-        public CloudAccountMessageVM(Helper_Classes.ViewService service, string title, string message, string url, string urlText)
+        public CloudAccountMessageVM(Helper_Classes.ViewService service, string title, string message, string url = null, string urlText = null)
             : base(service)
         {
             _title = title;

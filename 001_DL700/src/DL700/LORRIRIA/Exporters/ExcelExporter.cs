@@ -17,6 +17,10 @@ namespace LORRIRIA.Exporters
         private Excel.Range currentCells;
         private Excel.Chart currentChart;
 
+        public ExcelExporter(LORRIRIA.Reports.MTReport report) : base(report)
+        {
+        }
+
         public override void Export()
         {
             try
@@ -254,7 +258,7 @@ namespace LORRIRIA.Exporters
             var excelCategoryRefsRanges = new List<string>();
             var firstDataRowIndex = 8;
             var lastDataPos = firstDataRowIndex;
-            const string cellFormat = "${0}$3:${0}${1}";
+            const string cellFormat = "${{0}}${0}";
             const string cellRangeSeparator = ",";
             Func<int, int, string> getCellRefRange = (a, b) => {
 
@@ -264,7 +268,7 @@ namespace LORRIRIA.Exporters
                     return refOne;
                 }
                 var refTwo = string.Format(cellFormat, b);
-                return string.Join(cellRangeSeparator, refOne, refTwo);
+                return string.Join(":", refOne, refTwo);
             };
 
             foreach (var markerRow in markers)

@@ -8,6 +8,14 @@ namespace LORRIRIA.UsageStatistics
     [Serializable]
     public class LoggerInfoUsageStatistic
     {
+        public LoggerInfoUsageStatistic()
+        {
+            ReadingCount = new ChannelInfoUsageStatistic();
+            TCType = new ItemVoter();
+            ReadingRate = new ItemVoter();
+            ChannelStats = new List<ChannelInfoUsageStatistic>();
+        }
+
         #region Stats
         /// <summary>
         /// this is an int that represents the model

@@ -30,7 +30,7 @@ namespace LORRIRIA
         public const string DBName = "FileStore";
 
         private const string logSubfolderName = "AlarmLog";
-        private static bool resetLayoutOnExit = true;
+        private static bool saveLayoutOnExit = true;
         //Files
         private const string coolingFlagsFile = "cflags.mpref";
         private const string unitsFile = "units.mpref";
@@ -82,7 +82,7 @@ namespace LORRIRIA
             workflows = LoadFile<ObservableCollection<WorkFlow>>(workflowsfile);
         }
 
-        internal static bool SaveLayoutOnExit { get { return resetLayoutOnExit; } set { resetLayoutOnExit = value; } }
+        internal static bool SaveLayoutOnExit { get { return saveLayoutOnExit; } set { saveLayoutOnExit = value; } }
 
         #endregion
 

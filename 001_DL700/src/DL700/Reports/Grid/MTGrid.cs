@@ -6,9 +6,6 @@ using System.Linq;
 using ObdaLio;
 using MTCommon.Extensions;
 using LORRIRIA.Reports.Alarms;
-using LORRIRIA.Reports.ViewModels;
-using LORRIRIA.Resources;
-using PersistableSortDescription = LORRIRIA.Reports.ViewModels.PersistableSortDescription;
 using LORRIRIA.Helper_Classes;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -17,7 +14,6 @@ using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Properties;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using LORRIRIA.Reports.Configurations;
 using System.Windows;
 using System.Collections;
 using System.Windows.Input;
@@ -382,6 +378,25 @@ namespace LORRIRIA.Reports.Grid
 
             if (!childrenInitialized)
                 InitializeTimesliceObserver();
+        }
+
+        public MTGrid() : this(false) { }
+
+        public MTGrid(Dataset dataset) : this(false)
+        {
+            AddDataset(dataset);
+        }
+
+        /// <summary>A table of the same datasets as <paramref name="baseReport"/> (a linked report).</summary>
+        public MTGrid(MTReport baseReport) : this(baseReport != null)
+        {
+            if (baseReport == null) return;
+            Children = baseReport.Children;
+            CoolingFlags = baseReport.CoolingFlags;
+            TimeMarkerCollections = baseReport.TimeMarkerCollections;
+            IsReadOnly = baseReport.IsReadOnly;
+            InitializeTimesliceObserver();
+            if (IsReadOnly) Modified = false;
         }
 
         public MTGrid(SerializationInfo info, StreamingContext ctxt)

@@ -36,7 +36,7 @@ namespace LORRIRIA.Workflows.VMs
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkflowSettingsVM"/> class.
         /// </summary>
-        public WorkflowSettingsVM(ViewService viewService, WorkflowSettings settings, Action saveAction, bool overrideDefault)
+        public WorkflowSettingsVM(ViewService viewService, WorkflowSettings settings, Action saveAction, bool overrideDefault = false)
             : base(viewService)
         {
             _saveAction = saveAction;
@@ -200,6 +200,20 @@ namespace LORRIRIA.Workflows.VMs
                 EmailRecipients.Remove(contact);
 
             SaveChanges();
+        }
+
+        /// <summary>
+        /// Gets the settings as edited.
+        /// </summary>
+        public WorkflowSettings ToSettings()
+        {
+            return new WorkflowSettings
+            {
+                IsActionRetryEnabled = IsActionRetryEnabled,
+                ActionRetryCount = ActionRetryCount,
+                IsFailureEmailEnabled = IsFailureEmailEnabled,
+                EmailRecipients = EmailRecipients.ToList()
+            };
         }
 
         private void SaveChanges()

@@ -8,7 +8,7 @@ namespace LORRIRIA.Workflows.VMs
     using System.Windows;
     using System.Windows.Data;
     using VelleNix;
-    using MTCommon.Extensions.GeneralExtensions;
+    using MTCommon.Extensions;
     using LORRIRIA.Properties;
 
     /// <summary>
@@ -26,6 +26,10 @@ namespace LORRIRIA.Workflows.VMs
            return this;
        }
        public override bool IsSimilar(WorkFlowTarget target)
+       {
+           return false;
+       }
+       public override bool IncludeInRule(Device d)
        {
            return false;
        }
@@ -53,7 +57,7 @@ namespace LORRIRIA.Workflows.VMs
         {
             AvailableTargets = new CompositeCollection();
             _deviceTargets = new ObservableCollection<WorkFlowTarget> { new AllDevicesWorkFlowTarget() };
-            var deviceSerialTargets = am.acv.Where(a => a.IsMine()).Select(a => new DeviceAndSerialWorkFlowTarget(a));
+            var deviceSerialTargets = DeviceFactory.Devices.Where(a => a.IsMine()).Select(a => new DeviceAndSerialWorkFlowTarget(a));
             _deviceTargets.AddMany(deviceSerialTargets);
 
             if (sourceTarget != null)

@@ -41,6 +41,15 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
         /// <returns></returns>
         public abstract WorkFlowTrigger Clone();
 
+        protected WorkFlowTrigger()
+        {
+        }
+
+        protected WorkFlowTrigger(WorkFlowTrigger trigger)
+        {
+            this.Target = trigger.Target?.Clone();
+        }
+
         protected WorkFlowTrigger(SerializationInfo info, StreamingContext context)
         {
             SerializationInfoEnumerator infoEnum = info.GetEnumerator();

@@ -14,14 +14,11 @@ namespace LORRIRIA.Reports.Graph
     using Microsoft.Research.DynamicDataDisplay;
     using Microsoft.Research.DynamicDataDisplay.Charts;
     using Microsoft.Research.DynamicDataDisplay.Navigation;
-    using LORRIRIA.Controls.ExtendedDataGrid;
     using LORRIRIA.Properties;
     using LORRIRIA.Reports.DSViewStates;
     using LORRIRIA.Reports.Grid.Models;
     using LORRIRIA.Security;
-    using LORRIRIA.Serialization;
     using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
-    using LORRIRIA.Events;
     using System.Windows.Controls;
     #endregion Using Directives
 
@@ -139,7 +136,7 @@ namespace LORRIRIA.Reports.Graph
                     DataGraphProvider dataGraphProvider;
                     if (view is DatasetViewState)
                     {
-                        UnitItem unitItem = Preferences.Units.FirstOrDefault((UnitItem e) => e.Dataset == (view as DatasetViewState).Dataset);
+                        UnitItem unitItem = Preferences.Units.FirstOrDefault((UnitItem e) => e.Type == view.ViewBaseUnit.Type);
                         Color color;
                         if (unitItem == null)
                         {
@@ -254,7 +251,7 @@ namespace LORRIRIA.Reports.Graph
                 DataGraphProvider senderProvider = sender as DataGraphProvider;
                 if (senderProvider.View is LORRIRIA.Reports.DSViewStates.ViewStateMathChannel viewStateMathChannel)
                 {
-                    AxisInfo axisInfo = this.Axes.FirstOrDefault((AxisInfo a) => a.Axis == viewStateMathChannel.CalculationBaseUnit);
+                    AxisInfo axisInfo = this.Axes.FirstOrDefault((AxisInfo a) => a.BaseUnit == viewStateMathChannel.ViewBaseUnit);
                     if (axisInfo != null)
                     {
                         senderProvider.Plotter = axisInfo.Plotter;
@@ -585,7 +582,7 @@ namespace LORRIRIA.Reports.Graph
             if (this.IsReadOnly)
                 return false;
 
-            if (this.Providers.Any((DataGraphProvider a) => realTimeDatasets.Contains(a.View.Dataset)))
+            if (this.Providers.Any((DataGraphProvider a) => realTimeDatasets.Contains((a.View as DatasetViewState)?.Dataset as RealtimeDataset)))
                 return !LORRIRIA.Security.Secure.IsTrialExpired;
 
             return false;

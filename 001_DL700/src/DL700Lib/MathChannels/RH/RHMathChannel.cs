@@ -1,6 +1,6 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
-using VelleNix.Properties;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 
@@ -13,7 +13,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         public RHMathChannel()
         {
-            Title = UnitsRes.RelativeHumidityDesc;
+            Title = _defaultUnit.Description;
             ViewBaseUnit = _defaultUnit;
             Unit = _defaultUnit;
             UpdatePrecisionResolution();
@@ -32,9 +32,9 @@ namespace LORRIRIA.Reports.DSViewStates
         protected override void UpdatePrecisionResolution()
         {
             int round = Unit?.RoundDigits ?? 2; //prevent crash if unit is not set yet
-            var rounding = new ViewStateBase.RoundingPrecision(round);
-            Precision = rounding.GetPrecision();
-            Resolution = rounding.GetResolution();
+            var rounding = new PrecisionResolution(round);
+            Precision = rounding.Precision;
+            Resolution = rounding.Resolution;
         }
 
         protected override bool ValidateUnit(Unit newUnit)

@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using System.Windows;
-using ObdaLio.UserControls;
 using VelleNix;
-using LORRIRIA.Actions;
 
 namespace LORRIRIA.Helper_Classes
 {

@@ -8,32 +8,12 @@ using System.Windows.Threading;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using VelleNix;
-using LORRIRIA.App_Code;
-using LORRIRIA.Common;
-using LORRIRIA.Common.Utilities;
-using LORRIRIA.Common.Utilities.Settings;
+using static LORRIRIA.Common;
 using Microsoft.Win32;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports;
 using LORRIRIA.Security;
-using LORRIRIA.Updates;
-using LORRIRIA.UI.Controls;
 using LORRIRIA.Wireless;
-using LORRIRIA.Common.Tools;
-using LORRIRIA.Bluetooth;
-using LORRIRIA.UI.Dialogs;
-using LORRIRIA.Common.Controls;
-using LORRIRIA.Common.Dialogs;
-using LORRIRIA.Common.Utilities.LRMI;
-using LORRIRIA.Common.Utilities.Measurements;
-using LORRIRIA.Common.Utilities.Measurements.PsychLibs;
-using LORRIRIA.Reports.Gui.Wizard;
-using LORRIRIA.UI;
-using LORRIRIA.UI.Statistics;
-using LORRIRIA.Settings;
-using LORRIRIA.UI.PreviewReport;
-using LORRIRIA.UI.Login;
-using LORRIRIA.Users;
 using PsychroLib;
 
 namespace LORRIRIA
@@ -115,8 +95,8 @@ namespace LORRIRIA
         {
             if (CurrentReport.Children.SelectedItem is DatasetViewState selectedDatasetViewState)
                 foreach (DatasetViewState dsvs in CurrentReport.Children.OfType<DatasetViewState>().Where(x =>
-                    x.ViewName == selectedDatasetViewState.ViewName &&
-                    x.ViewType == selectedDatasetViewState.ViewType))
+                    x.Channel.Name == selectedDatasetViewState.Channel.Name &&
+                    x.ViewBaseUnit.Type == selectedDatasetViewState.ViewBaseUnit.Type))
                 {
                     dsvs.IsSelected = true;
                 }
@@ -277,7 +257,7 @@ namespace LORRIRIA
                            !Secure.IsTrialExpired &&
                            (selected.Count(d => d.Stream != null && d.Stream.HardwareName.Equals(Device.STREAM_NAME)) == 0 ||
                             selected.Count(d => d.Stream != null && d.Stream.HardwareName.Equals(Device.STREAM_NAME)) == selected.Count) &&
-                           selected.All(d => d is DL350Device || !Device.IsRunningOrArmed(d));
+                           selected.All(d => !Device.IsRunningOrArmed(d));
 
             e.Handled = true;
         }

@@ -17,6 +17,12 @@ namespace LORRIRIA.Reports.Graph
 
         public partial class GainOffset
         {
+            public GainOffset(double gain, double offset)
+            {
+                _Gain = gain;
+                _Offset = offset;
+            }
+
             public double Offset
             {
                 get { return _Offset; }

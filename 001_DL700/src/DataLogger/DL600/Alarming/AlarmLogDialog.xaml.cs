@@ -2,7 +2,6 @@ using LORRIRIA.Alarming;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using ActiproSoftware.Windows.Shapes;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Data;
 using VelleNix;
 using VelleNix.Units;
+using Model = VelleNix.Device.DeviceModel;
 
 namespace LORRIRIA.Reports.DSViewStates
 {

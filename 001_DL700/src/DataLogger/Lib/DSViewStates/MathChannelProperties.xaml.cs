@@ -1,7 +1,6 @@
 using VelleNix;
 using System.Windows;
 using System.Windows.Controls;
-using LORRIRIA.Reports.Properties;
 
 namespace LORRIRIA.Reports.DSViewStates
 {
@@ -13,6 +12,11 @@ namespace LORRIRIA.Reports.DSViewStates
         public MathChannelProperties()
         {
             InitializeComponent();
+        }
+
+        public MathChannelProperties(MTReport report) : this()
+        {
+            DataContext = new MathChannelPropertiesVM(report);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)

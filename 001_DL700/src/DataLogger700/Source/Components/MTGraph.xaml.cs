@@ -51,7 +51,7 @@ namespace LORRIRIA.Reports.Graph
             // Store the global view
             Rect vp = _chart.Viewport.Visible.ToRect();
             DateTime minTime = new DateTime((long)vp.Left).ToLocalTime();
-            DebugOut.WriteLine(DebugFilter.Info, string.Format("MTGraph::GetObjectData minTime"));
+            DebugOut.WriteLine(DebugSeverity.Info, string.Format("MTGraph::GetObjectData minTime"));
             info.AddValue("backgroundBrush", ColorHelper.ToRgba32((BackgroundBrush as SolidColorBrush).Color));
             info.AddValue("providers", Providers.ToList());
             info.AddValue("viewport", vp);
@@ -117,7 +117,7 @@ namespace LORRIRIA.Reports.Graph
         public void ChangeVerticalScale(UnitType baseUnitType, Unit newUnit, double min, double max)
         {
             //Change the units for all graphs associated to this Unit type
-            foreach (var provider in Providers.Where(g => g.View.ViewBaseUnit == baseUnitType))
+            foreach (var provider in Providers.Where(g => g.View.ViewBaseUnit.Type == baseUnitType))
                 provider.View.Unit = newUnit;
 
             //If the normaliser contains a mult and offset for this unit type, set the visible range
@@ -126,7 +126,7 @@ namespace LORRIRIA.Reports.Graph
                 var multOffset = Normaliser[newUnit.Base];
                 double bottom = multOffset.Normalise(min);
                 double top = multOffset.Normalise(max);
-                var axis = axes.FirstOrDefault(a => a.Providers.Count > 0 && MatchesUnits(a, baseUnitType, newUnit));
+                var axis = axes.FirstOrDefault(a => a.Providers.Count > 0 && a.BaseUnit.Type == baseUnitType && a.DisplayUnit.Equals(newUnit));
                 if (axis != null)
                 {
                     //Set the visible range to the normalised Min and height = 
@@ -159,7 +159,7 @@ namespace LORRIRIA.Reports.Graph
 
         public void AutoscaleAxisOfType(UnitType baseUnitType)
         {
-            if (Preferences.Units.FirstOrDefault(u => u.BaseUnitType == baseUnitType) is UnitItem prefItem && prefItem.ApplyScale)
+            if (Preferences.Units.FirstOrDefault(u => u.Type == baseUnitType) is UnitItem prefItem && prefItem.ApplyScale)
             {
                 if (prefItem.PrefIndex.IsValidArrayIndex(prefItem.Subitems.Count))
                 {

@@ -65,7 +65,7 @@ namespace LORRIRIA.Reports.Grid
                     tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.deltaColumn.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.Delta, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, null, TimeDeltaSingleValueConverter.Instance, _sourceGrid.Grid.deltaColumn.TimeSync)));
 
                 if (_sourceGrid.ColVisibleAlarms)
-                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnAlarms.DisplayIndex, new PropertyDescription("ColumnAlarms", LORRIRIA.Properties.AlarmRuleRes.Alarms, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).AlarmAggregator.Alarms : null, converter: AlarmTypesToStringConverter.Instance)));
+                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnAlarms.DisplayIndex, new PropertyDescription("ColumnAlarms", LORRIRIA.Properties.AlarmRuleRes.Alarms, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).AlarmAggregator.Alarms : null, null, converter: AlarmTypesToStringConverter.Instance)));
 
                 foreach (Tuple<int, PropertyDescription> t in tuple.OrderBy(a => a.Item1))
                     temp2.Add(t.Item2);

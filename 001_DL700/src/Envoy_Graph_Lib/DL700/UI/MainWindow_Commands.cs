@@ -79,7 +79,7 @@ namespace LORRIRIA
         {
             foreach (var device in lstDevices.SelectedItems.Cast<Device_1000R>())
             {
-                Task.Factory.StartNew(() => device.TriggerBatteryPassivation());
+                Task.Factory.StartNew(() => device.PassivationTest());
             }
         }
 

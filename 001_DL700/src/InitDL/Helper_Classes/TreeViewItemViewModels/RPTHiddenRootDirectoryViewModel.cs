@@ -1,17 +1,20 @@
 using System;
 using LORRIRIA.Reports;
-using LORRIRIA.Device;
 using LORRIRIA.Database;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.ReportsClasses;
 
 namespace LORRIRIA.DirectoryClasses
 {
     public class RPTHiddenRootDirectoryViewModel : RPTDirectoryViewModel
     {
+        public RPTHiddenRootDirectoryViewModel(RPTHiddenRoot directory, RPTDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         protected override Uri IconURI
         {
-            get { return new Uri("Images/BlankIcon16.png", UriKind.Absolute); }
+            get { return new Uri("Images/BlankIcon16.png", UriKind.Relative); }
         }
 
         public override bool IsRoot

@@ -1,7 +1,5 @@
 using VelleNix.Units;
 using LORRIRIA.Reports.Statistics.StatTypes;
-using LORRIRIA.Reports.Statistics.Threshold_Range_Source;
-using LORRIRIA.Temperature.Units;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows;
@@ -34,7 +32,7 @@ namespace LORRIRIA.Reports.Statistics.Statistics_Selection
         {
             if (e.AddedItems != null && e.AddedItems.Count > 0)
             {
-                ((DataContext as SingleUnitDoubleStatistic).Unit = e.AddedItems[0] as Unit);
+                (DataContext as SingleUnitDoubleStatistic).Unit = e.AddedItems[0] as Unit;
             }
         }
         #endregion

@@ -1,8 +1,6 @@
 using VelleNix.Units;
 using LORRIRIA.Reports.Statistics.Statistics_Selection;
 using LORRIRIA.Reports.Statistics.StatTypes;
-using LORRIRIA.UI_Components.Popups;
-using LORRIRIA.Unit_System;
 using System.Windows.Controls;
 
 namespace LORRIRIA.Reports.Statistics.Statistics_Selection

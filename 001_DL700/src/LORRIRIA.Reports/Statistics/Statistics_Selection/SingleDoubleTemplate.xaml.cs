@@ -1,9 +1,5 @@
 using VelleNix.Units;
-using LORRIRIA.Code;
 using LORRIRIA.Reports.Statistics.StatTypes;
-using LORRIRIA.Reports.Statistics.Threshold_Range_Source;
-using LORRIRIA.Temperature.Units;
-using LORRIRIA.UI_Components.Popups.Threshold;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,7 +33,7 @@ namespace LORRIRIA.Reports.Statistics.Statistics_Selection
         {
             if (e.AddedItems != null && e.AddedItems.Count > 0)
             {
-                ((DataContext as SingleUnitDoubleStatistic).Unit = e.AddedItems[0] as Unit);
+                (DataContext as SingleUnitDoubleStatistic).Unit = e.AddedItems[0] as Unit;
             }
         }
         #endregion

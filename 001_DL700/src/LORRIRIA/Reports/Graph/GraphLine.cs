@@ -263,7 +263,7 @@ namespace LORRIRIA.Reports.Graph
 
                 DataRect visible = this.Plotter.Transform.ViewportRect;
                 Point lineStart, labelPosition;
-                int dir = this.LabelPosition == GraphLineLabelPosition.Default ? -1 : 1;
+                int dir = this.LabelPosition == GraphLineLabelPosition.TopLeft ? -1 : 1;
 
                 if (this.Orientation == Orientation.Horizontal)
                 {
@@ -395,7 +395,7 @@ namespace LORRIRIA.Reports.Graph
         {
             info.AddValue(GraphLineSurrogateSelector.DISPLAY_LABEL, _displayLabel);
 
-            if (_labelPosition != GraphLineLabelPosition.Default)
+            if (_labelPosition != GraphLineLabelPosition.TopLeft)
                 info.AddValue(GraphLineSurrogateSelector.LABEL_POSITION, _labelPosition);
             info.AddValue(GraphLineSurrogateSelector.THICKNESS, _thickness);
             info.AddValue(GraphLineSurrogateSelector.VISIBLE, this.IsUserVisible);

@@ -14,15 +14,11 @@ using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
 using Microsoft.Research.DynamicDataDisplay.Navigation;
 using ObdaLio;
-using LORRIRIA.Collections;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Helpers;
+using static LORRIRIA.Helpers;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.Graph.Annotations;
-using LORRIRIA.Reports.Grid.Commands;
 using LORRIRIA.Reports.Grid.Models;
-using LORRIRIA.Reports.Menu_Options;
 using LORRIRIA.Security;
 
 namespace LORRIRIA.Reports.Graph

@@ -1,7 +1,4 @@
-using LORRIRIA.Reports.Statistics.StatValues;
 
-using VelleNix.Data;
-using LORRIRIA.Managers;
 using VelleNix.Units;
 using LORRIRIA.Reports.Grid;
 

@@ -37,7 +37,7 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
             UpdateDescription();
 
             _weakListener.CollectionChanged += AttachedDevices_CollectionChanged;
-            _weakListener.SetEventSource(Extensions.Devices);
+            _weakListener.SetEventSource(DeviceFactory.Devices);
         }
 
         private void AttachedDevices_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

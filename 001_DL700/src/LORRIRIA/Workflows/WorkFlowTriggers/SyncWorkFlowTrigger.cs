@@ -10,6 +10,11 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
         {
         }
 
+        protected SyncWorkFlowTrigger(SyncWorkFlowTrigger trigger)
+            : base(trigger)
+        {
+        }
+
         protected SyncWorkFlowTrigger(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -5,10 +5,11 @@ using System.Linq;
 using System.Runtime.Serialization;
 using VelleNix;
 using VelleNix.Channels;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
+using MTCommon.Extensions;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Helpers;
+using static LORRIRIA.Helpers;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports.Alarms;
 
@@ -34,6 +35,16 @@ namespace LORRIRIA.Reports.DSViewStates
         protected readonly ObservableCollection<Dataset> _Datasets = new ObservableCollection<Dataset>();
 
         public abstract String Description { get; }
+
+        /// <summary>The sensor unit of the channels this math channel calculates from.</summary>
+        public Unit DataSourceUnits
+        {
+            get
+            {
+                int i = _Datasets.IndexOf(_Datasets.FirstOrDefault(a => a != null));
+                return i < 0 ? ViewBaseUnit : _Datasets[i].Device.Channels[channelIndices[i]].SensorUnit;
+            }
+        }
         public abstract int MaxAllowedChannels { get; }
 
         protected abstract int GetSetLength();

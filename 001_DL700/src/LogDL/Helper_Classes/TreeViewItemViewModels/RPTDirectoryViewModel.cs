@@ -8,7 +8,6 @@ using System.ComponentModel;
 using LORRIRIA.Database;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
-using LORRIRIA.Driver;
 using LORRIRIA.Security;
 using ObdaLio.Helpers;
 using LORRIRIA.Properties;
@@ -51,7 +50,7 @@ namespace LORRIRIA.DirectoryClasses
                                                     },
                                                     Delete_CanExecute),
                                                 Resources.Delete);
-                    LocalizationHelpers.BindLocalizedStringToObject(_deleteReportsCommand, "DeleteMenuItemString", Resources.ResourceManager.Singular);
+                    LocalizationHelpers.BindLocalizedStringToObject(_deleteReportsCommand, "DeleteMenuItemString", "Name");
                 }
 
                 return _deleteReportsCommand;
@@ -176,7 +175,7 @@ namespace LORRIRIA.DirectoryClasses
                                             nullObj => this.CanDeleteFolder),
                                             Resources.DeleteFolder);
 
-            LocalizationHelpers.BindLocalizedStringToObject(del, "DeleteFolderMenuItemString", LORRIRIA.Properties.Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(del, "DeleteFolderMenuItemString", "Name");
 
             _menuItems.Add(del);
 
@@ -184,33 +183,33 @@ namespace LORRIRIA.DirectoryClasses
                                                         val => this.OpenReports(SelectedSets.ToArray()),
                                                         Open_CanExecute),
                                                         Resources.OpenReport);
-            LocalizationHelpers.BindLocalizedStringToObject(OpenReportsCommand, "OpenReportMenuItemString", Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(OpenReportsCommand, "OpenReportMenuItemString", "Name");
 
 
             var moveReport = new CommandViewModel(new RelayCommand(
                                                         val => this.MoveReports(SelectedSets.ToArray()),
                                                         Move_CanExecute),
                                                         Resources.MoveToFolder);
-            LocalizationHelpers.BindLocalizedStringToObject(moveReport, "NewFolderButtonText", Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(moveReport, "NewFolderButtonText", "Name");
 
             var renameReport = new CommandViewModel(new RelayCommand(
                                             val => this.RenameReport(SelectedSets[0]),
                                             Rename_CanExecute),
                                             Resources.RenameReport);
 
-            LocalizationHelpers.BindLocalizedStringToObject(renameReport, "RenameMenuItemString", Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(renameReport, "RenameMenuItemString", "Name");
 
             var saveReport = new CommandViewModel(new RelayCommand(
                                                         val => this.SaveReportsToFiles(SelectedSets.ToArray()),
                                                         SaveToFile_CanExecute),
                                                         Resources.SaveToFile);
-            LocalizationHelpers.BindLocalizedStringToObject(saveReport, "SaveToFileMenu", Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(saveReport, "SaveToFileMenu", "Name");
 
             ReportPropertiesCommand = new CommandViewModel(new RelayCommand(
                                                             val => this.ViewProperties(SelectedSets.First()),
                                                             val => this.SelectedSets.Count == 1),
                                                             Resources.ViewProperties);
-            LocalizationHelpers.BindLocalizedStringToObject(ReportPropertiesCommand, "ReportPropertiesMenuItemString", Resources.ResourceManager.Singular);
+            LocalizationHelpers.BindLocalizedStringToObject(ReportPropertiesCommand, "ReportPropertiesMenuItemString", "Name");
 
             _childCommands = new CommandsViewModel(OpenReportsCommand, moveReport, renameReport, null, saveReport, null, DeleteReportsCommand);
         }
@@ -363,7 +362,7 @@ namespace LORRIRIA.DirectoryClasses
                 MTDB.MoveReport(val.Report, Directory);
 
             foreach (ReportFilePreviewViewModel val in o.OfType<ReportFilePreviewViewModel>())
-                Report.Put(val.GetReport());
+                DBTables.Report.Put(val.GetReport());
         }
 
         public override bool CanCopyHere(DirectoryViewModel folder)

@@ -1,21 +1,18 @@
 using System;
 using System.Windows.Controls;
 using VelleNix.Units;
-using VelleNix.Device;
+using static VelleNix.Device;
 using System.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Documents;
 using LORRIRIA.Reports.DSViewStates;
 using System.Windows.Media;
-using VelleNix.Device.CustomAttributes;
 using LORRIRIA.Properties;
 using Microsoft.VisualBasic;
 using System.Data.SQLite;
 using Microsoft.Win32;
 using LORRIRIA.Database;
-using LORRIRIA.Reports.Data;
 using MTCommon;
-using LORRIRIA.MTUnitConverter;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.Alarms;
 

@@ -4,7 +4,7 @@ using System.Windows.Data;
 using VelleNix;
 using LORRIRIA.Properties;
 using LORRIRIA;
-using VelleNix.Device;
+using static VelleNix.Device;
 using MTCommon.Extensions;
 using DateTimeExtensions = MTCommon.Extensions.DateTimeExtensions;
 
@@ -25,7 +25,7 @@ namespace LORRIRIA
             if (!dev.Features.RequiresCalibration) { return "---"; }
 
             DateTime calDate = dev.CalibrationDate;
-            if (calDate.ToUniversalTime() == Extensions.MTEPOCH || calDate.ToUniversalTime() == DateTimeExtensions.MinValueUTC)
+            if (calDate.ToUniversalTime() == VelleNix.Extensions.MTEPOCH || calDate.ToUniversalTime() == DateTimeExtensions.MinValueUTC)
             {
                 return Resources.Never;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using VelleNix;
 
 namespace LORRIRIA
 {
@@ -20,6 +21,11 @@ namespace LORRIRIA
             }
 
             return ((VelleNix.Device)values[0]).IsCloudEnabled();
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Windows.Data;
 using VelleNix;
 using LORRIRIA.Properties;
 using LORRIRIA;
-using VelleNix.Device;
+using static VelleNix.Device;
 
 namespace LORRIRIA
 {
@@ -23,7 +23,7 @@ namespace LORRIRIA
             if (!dev.Features.RequiresCalibration) { return "---"; }
 
             DateTime calDate = dev.CalibrationDate; 
-            if (calDate == Extensions.MTEPOCH)
+            if (calDate == VelleNix.Extensions.MTEPOCH)
             {
                 return Resources.Required;
             }

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using VelleNix;
 using LORRIRIA;
-using VelleNix.Device;
+using static VelleNix.Device;
 using System.Windows.Data;
 using WPFLocalizeExtension.Engine;
 

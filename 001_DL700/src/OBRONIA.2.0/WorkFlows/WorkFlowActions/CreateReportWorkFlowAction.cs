@@ -14,6 +14,7 @@ using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.Grid;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Security;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA.Workflows.WorkFlowActions
 {
@@ -38,6 +39,10 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         #endregion
 
         #region Constructor
+
+        public CreateReportWorkFlowAction()
+        {
+        }
 
         /* NOTE: This method requires a constructor to be called by the Deserialization Engine after object is created as such.
          * The header can't be changed or refactored and no constructor as such cannot be defined.*/

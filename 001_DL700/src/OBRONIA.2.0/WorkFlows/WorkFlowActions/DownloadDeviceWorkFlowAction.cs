@@ -22,6 +22,10 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 
         #region Constructor
 
+        public DownloadDeviceWorkFlowAction()
+        {
+        }
+
         /* NOTE: This method requires a constructor to be called by the Deserialization Engine after object is created as such.
          * The header can't be changed or refactored and no constructor as such cannot be defined.*/
         private DownloadDeviceWorkFlowAction(SerializationInfo info, StreamingContext context)
@@ -79,7 +83,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
                 throw new ArgumentException(string.Format(Properties.WorkflowsRes.DataPreviouslyImportedFormat, d.SerialNumber, d.ID));
 
             d.WaitUntilNotBusy();
-            Dataset dataset = d.Download();
+            VelleNix.Dataset dataset = d.Download();
             DSDirectory dir = MTDB.GetDatasetFolder(DatabaseFolder);
             if (dir != null)
             {

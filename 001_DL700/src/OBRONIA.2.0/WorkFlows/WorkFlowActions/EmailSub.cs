@@ -12,6 +12,16 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 
         #endregion
 
+        #region Constructor
+
+        protected EmailSub(string name, string description)
+        {
+            Name = name;
+            Description = description;
+        }
+
+        #endregion
+
         #region Public Members
 
         public string Name

@@ -88,7 +88,7 @@ namespace LORRIRIA.PreferenceUI
             var viewService = new ViewService(diag);
             if (ViewService.ShowDialog(diag).GetValueOrDefault())
             {
-                foreach (var item in diag.SelectedItems)
+                foreach (Contact item in diag.SelectedItems)
                     this.Recipients.Add(item);
             }
         }

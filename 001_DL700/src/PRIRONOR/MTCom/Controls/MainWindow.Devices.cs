@@ -1,32 +1,16 @@
 using ActiproSoftware.Windows;
 using VelleNix;
 using VelleNix.Communications;
-using VelleNix.Data.SQLite;
-using VelleNix.Formatting;
 using MTCommon;
 using ObdaLio;
-using ObdaLio.AppStyle;
 using LORRIRIA.Alarming;
-using LORRIRIA.Application.Lock;
-using LORRIRIA.DB;
 using LORRIRIA.DirectoryClasses;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Printing;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
-using LORRIRIA.Reports.Templates;
-using LORRIRIA.Resources;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.USB;
-using LORRIRIA.USBDevice;
-using LORRIRIA.USBDevice.Threading;
-using LORRIRIA.Views;
-using LORRIRIA.Views.DirectoryViews;
-using LORRIRIA.Views.StatusBar;
-using LORRIRIA.Views.Utilities;
-using LORRIRIA.Views.Wizard;
-using LORRIRIA.Wifi;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,17 +32,6 @@ namespace LORRIRIA
 	public partial class MainWindow
 	{
 		#region | Devices |
-
-		/// <summary>
-		/// Devices property used for databinding to list of active devices in MainWindow.xaml
-		/// </summary>
-		public ObservableCollection<Device> Devices
-		{
-			get
-			{
-				return new ObservableCollection<Device>(VelleNix.DeviceFactory.Devices.Where(a => a.GetType() != typeof(MTWireless.WirelessParent) && !(a is VelleNix.MiWiDevice)));
-			}
-		}
 
 		/// <summary>
 		/// Logs the device information of the active device in USB.
@@ -87,7 +60,7 @@ namespace LORRIRIA
 				device.ErrorEvent -= deviceErrorEvent_Error;
 				device.ErrorEvent += deviceErrorEvent_Error;
 
-				USBHelper.LogDeviceWithErrorLoggedDetection(device);
+				DebugOut.WriteLine(debugLogName, device.ToDisplayString());
 			}
 		}
 
@@ -101,20 +74,20 @@ namespace LORRIRIA
 				string fileFolder = Secure.TestUSBPath;
 				Secure.TestUSBPath = "";
 
-				await USBHelper.WaitForDriveNameIsFound(fileFolder).ConfigureAwait(true);
+				while (!Directory.Exists(fileFolder)) await Task.Delay(500).ConfigureAwait(true);
 
 				// load test report from testing flash drive
 				var testUri = new Uri(System.IO.Path.Combine(fileFolder, @"data\fullDataSetReport.rpt"));
 
-				var testDoc = DocManager.Documents.FirstOrDefault(a => a.Location.Equals(testUri)) as LORRIRIA.Reports.MTReport;
+				var testDoc = OpenReports.FirstOrDefault(a => a.LastSaveLocation == testUri.LocalPath);
 
 				if (testDoc != null)
 				{
-					DocManager.ActiveDocumentGroup.SetActiveDocument(testDoc);
+					CurrentReport = testDoc;
 				}
 				else
 				{
-					ReportVM.OpenReport(testUri);
+					UIDoOpenFile(testUri.LocalPath);
 				}
 
 				var drives = DriveInfo.GetDrives();
@@ -146,16 +119,16 @@ namespace LORRIRIA
 					if (System.IO.File.Exists(file) && System.IO.Path.GetExtension(file) == ".dat")
 					{
 						// test the exportPDF
-						USBHelper.OpenDataFile(file);
+						Import(new[] { file }, null);
 
 						await Task.Delay(5000);
 
 						var dsdvm = DirectoryVM.SelectedDirectory as DSDirectoryViewModel;
-						var dsview = dsdvm.DSSelectedView;
+						var dsview = dsdvm.SelectedSets.First();
 
-						IList list = new List<VelleNix.Dataset>() { dsdvm.DSSelectedView.Dataset };
+						IList<VelleNix.Dataset> list = new List<VelleNix.Dataset>() { VelleNix.Dataset.Fetch(dsview.Dataset.DatasetID) };
 
-						PrintPreview(list, dsview.Dataset);
+						CreateAndDisplayReportFromDatasets(ReportType.Graph, list);
 					}
 				}
 			}
@@ -313,8 +286,8 @@ namespace LORRIRIA
 		void deviceErrorEvent_Error(object sender, VelleNix.ErrorEventArgs args)
 		{
 			// log error
-			Log.WriteLine(LogLevel.Error, args.Error.Message);
-			AppendLogError(args.Error);
+			DebugOut.WriteLine(debugLogName, args.Error.Message);
+			AppendLogError(args.Error.Message);
 			// sleep for a little, so device can set its status to Error
 			Thread.Sleep(1000);
 
@@ -323,7 +296,7 @@ namespace LORRIRIA
 			if (device.Status == DeviceStatus.Error)
 			{
 				// invoke error on main UI thread.
-				MTError logError = new MTError(string.Format(LORRIRIA.Properties.Resources.ErrorCommFormat, (sender as Device).SerialNumber), args.Error, MTError.ErrorCategory.Device, MTError.TroubleShoot.DeviceError);
+				MTError logError = new MTError(string.Format(LORRIRIA.Properties.Resources.ErrorCommFormat, (sender as Device).SerialNumber), args.Error, string.Empty, args.Error.Message);
 				AppendLogError(logError);
 			}
 		}

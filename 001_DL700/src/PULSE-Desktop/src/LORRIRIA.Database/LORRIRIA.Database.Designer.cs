@@ -14,6 +14,11 @@ namespace LORRIRIA.Database
     /// </summary>
     public partial class MTDBEntities : ObjectContext
     {
+        public MTDBEntities(string connectionString) : base(connectionString, "MTDBEntities")
+        {
+            this.ContextOptions.LazyLoadingEnabled = true;
+        }
+
     	private ObjectSet<Collection> _Collections;
     
         /// <summary>

@@ -11,17 +11,17 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.AscendingTimeToSetpoint; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdAscName; }
     }
 
     protected override string FormattedNameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.AscendingTimeToSetpointFormat; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdAscNameFormat; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.AscTimeToSetpointDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdAscDesc; }
     }
 
     protected override bool IsThresholdReached(double value, double threshold)

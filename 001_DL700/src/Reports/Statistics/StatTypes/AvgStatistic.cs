@@ -9,12 +9,12 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.Average; }
+      get { return LORRIRIA.Properties.StatisticsRes.AverageName; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.AvgStatDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.AverageDesc; }
     }
 
     public override object GetResult(ClippedDatasetVM set, bool appendUnit)

@@ -47,7 +47,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.ChangeOverTime; }
+      get { return LORRIRIA.Properties.StatisticsRes.ChangeOverTimeName; }
     }
 
     protected override string DescriptionResource

@@ -8,12 +8,12 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.Count; }
+      get { return LORRIRIA.Properties.StatisticsRes.PointCountName; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.CountDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.PointCountDesc; }
     }
 
     public override object GetResult(ClippedDatasetVM set, bool appendUnit)

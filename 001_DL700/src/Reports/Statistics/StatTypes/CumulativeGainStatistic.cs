@@ -9,12 +9,12 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.CumulativeGain; }
+      get { return LORRIRIA.Properties.StatisticsRes.GainName; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.CumGainStatDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.GainDesc; }
     }
 
     public override object GetResult(ClippedDatasetVM set, bool appendUnit)

@@ -9,12 +9,12 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.CumulativeLoss; }
+      get { return LORRIRIA.Properties.StatisticsRes.LossName; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.CumLossStatDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.LossDesc; }
     }
 
     public override object GetResult(ClippedDatasetVM set, bool appendUnit)

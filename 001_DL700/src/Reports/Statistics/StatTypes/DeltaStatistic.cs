@@ -9,12 +9,12 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.Change; }
+      get { return LORRIRIA.Properties.StatisticsRes.DeltaFirstLastName; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.DeltaStatDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.DeltaFirstLastDesc; }
     }
 
     public override object GetResult(ClippedDatasetVM set, bool appendUnit)

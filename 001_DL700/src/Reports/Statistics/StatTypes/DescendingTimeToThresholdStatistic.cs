@@ -11,17 +11,17 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
   {
     protected override string NameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.DescendingTimeToSetpoint; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdDesName; }
     }
 
     protected override string FormattedNameResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.DescendingTimeToSetpointFormat; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdDesNameFormat; }
     }
 
     protected override string DescriptionResource
     {
-      get { return LORRIRIA.Properties.StatisticsRes.DescTimeToSetpointDescription; }
+      get { return LORRIRIA.Properties.StatisticsRes.TimeToThresholdDesDesc; }
     }
 
     protected override bool IsThresholdReached(double value, double threshold)

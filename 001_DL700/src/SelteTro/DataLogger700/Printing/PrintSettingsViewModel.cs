@@ -182,7 +182,7 @@ namespace LORRIRIA.Printing
 
         private void SetSelections(PrintOptions settings)
         {
-            var printTicket = settings.PrintTicket;
+            var printTicket = this._printTicket;
             this._selectedPageSize = this.AvailablePageSizes.FirstOrDefault(a =>
                 a.Size.PageMediaSizeName == printTicket.PageMediaSize.PageMediaSizeName);
             this._selectedOrientation = this.Orientations.FirstOrDefault(a => a.Orientation == printTicket.PageOrientation);

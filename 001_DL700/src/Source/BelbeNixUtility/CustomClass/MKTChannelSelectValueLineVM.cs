@@ -8,6 +8,11 @@ namespace LORRIRIA.Reports.Graph
 {
 	public sealed class MKTChannelSelectValueLineVM : SingleChannelSelectValueLineVM
 	{
+		public MKTChannelSelectValueLineVM(MeanKineticTemperatureValueLine item, System.Collections.ObjectModel.ObservableCollection<DataGraphProvider> channels)
+			: base(item, channels)
+		{
+		}
+
 		protected override bool FilterItem(ViewStateBase channel)
 		{
 			if (channel is DatasetViewState)

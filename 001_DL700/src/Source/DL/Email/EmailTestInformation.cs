@@ -29,6 +29,10 @@ namespace LORRIRIA.Email
 		private string _exceptionMessage;
 		private string _exceptionStackTrace;
 
+		public EmailTestInformation()
+		{
+		}
+
 		private EmailTestInformation(
 			SerializationInfo info,
 			StreamingContext context)

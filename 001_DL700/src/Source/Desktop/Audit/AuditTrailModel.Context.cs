@@ -7,6 +7,11 @@ namespace LORRIRIA.Security.Audit
     {
         private ObjectSet<AuditTrailEntry> _AuditTrailEntries;
         private ObjectSet<Property> _Properties;
+
+        public AuditTrailEntities(EntityConnection connection) : base(connection, "AuditTrailEntities")
+        {
+            this.ContextOptions.LazyLoadingEnabled = true;
+        }
     
         public ObjectSet<AuditTrailEntry> AuditTrailEntries
         {

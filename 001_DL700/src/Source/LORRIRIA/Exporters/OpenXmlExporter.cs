@@ -6,7 +6,7 @@ using OfficeOpenXml.Drawing.Chart;
 using OfficeOpenXml.Style;
 using LORRIRIA.Reports.Grid;
 using System.Drawing;
-using LORRIRIA.Reports.Reports;
+using LORRIRIA.Reports;
 using LORRIRIA.Properties;
 
 namespace LORRIRIA.Exporters
@@ -21,6 +21,10 @@ namespace LORRIRIA.Exporters
         private ExcelRow currentRow;
         private ExcelChartsheet currentChart;
         #endregion
+
+        public OpenXmlExporter(MTReport report) : base(report)
+        {
+        }
 
         #region Public Methods
         public override void Export()
@@ -111,7 +115,7 @@ namespace LORRIRIA.Exporters
 
         protected override void MergeSelectedCells()
         {
-            currentRow.Merged = true;
+            currentCells.Merge = true;
         }
 
         protected override void FormatSelectedCellsAsMarkerRow()

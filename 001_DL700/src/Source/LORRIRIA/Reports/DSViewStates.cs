@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using LORRIRIA.Reports.Alarms;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using MTCommon.Extensions;
 using VelleNix.Units;
 using LORRIRIA.Properties;
@@ -181,6 +181,16 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public abstract class DSViewStateMultiMathChannel : ViewStateMathChannel
     {
+        protected DSViewStateMultiMathChannel() { }
+
+        protected DSViewStateMultiMathChannel(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            foreach (SerializationEntry entry in info)
+                if (entry.Name == "AveragingMode")
+                    _AveragingMode = (AveragingMode)info.GetValue(entry.Name, typeof(AveragingMode));
+        }
+
         protected abstract double DoCalculation(IList<double> values);
 
         private AveragingMode _AveragingMode;
@@ -400,7 +410,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
                 switch (AveragingMode)
                 {
-                    case AveragingMode.Hold:
+                    case AveragingMode.LastValue:
                         GetValueLast(values, statuses, counters, currentDT);
                         break;
                     case AveragingMode.Interpolation:

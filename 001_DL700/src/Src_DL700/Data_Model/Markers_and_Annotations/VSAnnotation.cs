@@ -18,6 +18,8 @@ namespace LORRIRIA.Reports
         /// </summary>
         /// <param name="index">the index</param>
         /// <param name="annotation">the text to store</param>
+        public VSAnnotation(int index) : this(index, string.Empty) { }
+
         public VSAnnotation(int index, string annotation)
         {
             _annotationText = annotation;

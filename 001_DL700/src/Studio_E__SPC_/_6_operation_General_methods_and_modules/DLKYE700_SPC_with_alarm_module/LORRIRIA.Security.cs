@@ -42,6 +42,18 @@ namespace LORRIRIA.Security
         private bool _IsLocked;
         private bool _ChangesAccepted;
 
+        /// <summary>Signs as <paramref name="user"/> at <paramref name="signTime"/>, accepting or rejecting the changes, with a comment.</summary>
+        internal Signature(User user, bool changesAccepted, string comment, DateTime signTime)
+        {
+            UserName = user.Username;
+            FirstName = user.FirstName;
+            LastName = user.LastName;
+            UserID = user.UserID;
+            ChangesAccepted = changesAccepted;
+            Comment = comment;
+            SignTime = signTime;
+        }
+
         private Signature(SerializationInfo info, StreamingContext context)
         {
             SerializationInfoEnumerator enumerator = info.GetEnumerator();

@@ -16,7 +16,35 @@ namespace LORRIRIA.Reports
         /// <summary>
         /// A collection of SeriesViewState objects
         /// </summary>
-        public DataViewChildrenCollection Children { get { return _children; } }
+        public DataViewChildrenCollection Children
+        {
+            get { return _children; }
+            protected set
+            {
+                if (_children == value)
+                    return;
+                if (_children != null)
+                {
+                    _children.CollectionChanged -= Children_CollectionChanged;
+                    ((INotifyPropertyChanged)_children).PropertyChanged -= Children_pPropertyChanged;
+                }
+                _children = value;
+                if (_children != null)
+                {
+                    _children.CollectionChanged += Children_CollectionChanged;
+                    ((INotifyPropertyChanged)_children).PropertyChanged += Children_pPropertyChanged;
+                    if (_children.Count > 0)
+                        Children_CollectionChanged(_children, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, _children.ToList()));
+                }
+                OnPropertyChanged("Children");
+            }
+        }
+
+        /// <summary>Unhooks the children.</summary>
+        public virtual void Dispose()
+        {
+            Children = null;
+        }
         private void Children_pPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnChildrenPropertyChanged(sender, e);

@@ -5,10 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using VelleNix;
-using LORRIRIA.DataStructure;
-using LORRIRIA.Devices;
-using LORRIRIA.Forms;
-using LORRIRIA.Helpers;
 using LORRIRIA.Security;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Wizard;
@@ -113,7 +109,7 @@ namespace LORRIRIA.Wizards
             {
                 model.Setting.Unit = model.ReferenceChannel.DisplayUnit;
 
-                if (model.Setting.Unit.Base == VelleNix.Units.BaseUnit.pH)
+                if (model.Setting.Unit.Base == VelleNix.Units.UnitBase.PH)
                 {
                     model.Setting.ExpectedScale.Low = 4;
                     model.Setting.ExpectedScale.High = 7;

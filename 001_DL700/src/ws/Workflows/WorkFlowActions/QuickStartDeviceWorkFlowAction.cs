@@ -9,6 +9,14 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 	[Serializable]
 	public class QuickStartDeviceWorkFlowAction : MultipleDeviceWorkFlowAction
 	{
+		public QuickStartDeviceWorkFlowAction()
+		{
+		}
+
+		private QuickStartDeviceWorkFlowAction( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context )
+		{
+		}
+
 		public override string Name => WorkflowsRes.QuickStartActionName;
 
 		protected override void Execute( Device d, WorkFlow workflow )

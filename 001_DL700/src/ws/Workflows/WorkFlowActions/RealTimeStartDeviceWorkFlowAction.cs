@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
 using VelleNix;
-using VelleNix.DatabaseBrowser.Business_Objects;
 using MTCommon.Extensions;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
@@ -18,6 +17,10 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 		private const string DatabaseFolderPropertyString = nameof( DatabaseFolder );
 
 		private string _databaseFolder;
+
+		public RealTimeStartDeviceWorkFlowAction()
+		{
+		}
 
 		private RealTimeStartDeviceWorkFlowAction( SerializationInfo info, StreamingContext context ) : this()
 		{
@@ -80,7 +83,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 			UITaskFactoryHelper.UIFactory.StartNew( () =>
 			{
 				var window = ( Application.Current as App ).PrimaryWindow;
-				window.ProcessRealTimeDevices( devices, null, DateTimeExtensions.MinValueUTC );
+				window.ProcessRealTimeDevices( devices, null, MTCommon.Extensions.DateTimeExtensions.MinValueUTC );
 			} ).Wait();
 			base.Execute( result );
 		}

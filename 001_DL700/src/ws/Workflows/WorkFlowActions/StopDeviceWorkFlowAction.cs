@@ -7,6 +7,14 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 	[Serializable]
 	public class StopDeviceWorkFlowAction : MultipleDeviceWorkFlowAction
 	{
+		public StopDeviceWorkFlowAction()
+		{
+		}
+
+		private StopDeviceWorkFlowAction( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context )
+		{
+		}
+
 		public override string Name => WorkflowsRes.StopActionName;
 
 		protected override void Execute( Device d, WorkFlow workflow )

@@ -6,6 +6,14 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 {
 	public abstract partial class WorkFlowAction : NotifyPropertyChangedBase, IComparable, ISerializable
 	{
+		protected WorkFlowAction()
+		{
+		}
+
+		protected WorkFlowAction( SerializationInfo info, StreamingContext context )
+		{
+		}
+
 		public abstract string Name { get; }
 
 		public abstract void Execute( WorkFlowExecutionResult result );

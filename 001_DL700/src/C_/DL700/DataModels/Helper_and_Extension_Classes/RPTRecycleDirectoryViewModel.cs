@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using LORRIRIA.Database;
-using LORRIRIA.Directory_Classes;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
-using LORRIRIA.Windows;
 using ObdaLio.Helpers;
 using Res = LORRIRIA.Properties.Resources;
 
@@ -15,18 +13,23 @@ namespace LORRIRIA.DirectoryClasses
 {
     public class RPTRecycleDirectoryViewModel : RPTDirectoryViewModel
     {
+        public RPTRecycleDirectoryViewModel(RPTRecycleDirectory directory, RPTDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         protected override void InitializeCommandsInternal()
         {
             var emptyCommand = new CommandViewModel(
                 new RelayCommand(val => PermanentDelete(), val => CanEmpty),
                 Res.EmptyDeletedItems);
-            LocalizationHelpers.BindLocalizedStringToObject(emptyCommand, nameof(emptyCommand.Header),
-                nameof(Res.Delete));
+            LocalizationHelpers.BindLocalizedStringToObject(emptyCommand, nameof(Res.EmptyDeletedItems),
+                nameof(emptyCommand.Name));
 
             var restoreItem = new CommandViewModel(
                 new RelayCommand(val => Restore(), val => CanEmpty), Res.RestoreDeletedItems);
-            LocalizationHelpers.BindLocalizedStringToObject(restoreItem, nameof(restoreItem.Header),
-                nameof(Res.Delete));
+            LocalizationHelpers.BindLocalizedStringToObject(restoreItem, nameof(Res.RestoreDeletedItems),
+                nameof(restoreItem.Name));
 
             _menuItems.Add(emptyCommand);
             _menuItems.Add(restoreItem);
@@ -37,8 +40,8 @@ namespace LORRIRIA.DirectoryClasses
                         SelectedSets.OfType<ReportDBPreviewViewModel>().Select(a => a.Report).ToArray()),
                     CanRestore), Res.Restore);
 
-            LocalizationHelpers.BindLocalizedStringToObject(restoreReports, nameof(restoreReports.Header),
-                nameof(Res.Delete));
+            LocalizationHelpers.BindLocalizedStringToObject(restoreReports, nameof(Res.Restore),
+                nameof(restoreReports.Name));
 
             _childCommands = new CommandsViewModel(restoreReports, DeleteReportsCommand);
         }
@@ -51,7 +54,7 @@ namespace LORRIRIA.DirectoryClasses
         protected override bool Move_CanExecute(object obj) => false;
 
         protected override Uri IconURI => new Uri("/MainUI;component/Resources/Icons/Deleted Reports.png",
-            UriKind.Absolute);
+            UriKind.Relative);
 
         protected override bool SaveToFile_CanExecute(object obj) => false;
 

@@ -10,6 +10,11 @@ namespace LORRIRIA.DirectoryClasses
     {
         private String _Name;
 
+        public RPTSearchResultsViewModel(RPTSearchDirectory directory, RPTDirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
         public CommandsViewModel ChildCommands => _childCommands;
 
         public override string Name

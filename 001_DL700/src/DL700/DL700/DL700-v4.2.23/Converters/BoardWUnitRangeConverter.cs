@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Data;
 using VelleNix.Channels;
 using VelleNix.Configuration;
-using VelleNix.Converters;
 using VelleNix.Units;
 using MTCommon.Extensions;
 using System.Linq;

@@ -50,10 +50,10 @@ namespace LORRIRIA
             AddLine(string.Format(message, template.Name));
 
             //...even if the user stops accepting new devices, the window should still finish its job.
-            LORRIRIA.Application.Instance.AttachedDevices.CollectionChanged += new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
+            VelleNix.DeviceFactory.Devices.CollectionChanged += new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
 
             // Launch start on all currently attached devices of this device model
-            foreach (Device device in LORRIRIA.Application.Instance.AttachedDevices.Where(d => d.ModelInformation.Model == templateModel && d.IsMine()))
+            foreach (Device device in VelleNix.DeviceFactory.Devices.Where(d => d.ModelInformation.Model == templateModel && d.IsMine()))
             {
                 Start(device);
             }
@@ -66,7 +66,7 @@ namespace LORRIRIA
         private void delayTimer_Elapsed(object value)
         {
             delayTimer.Change(-1, -1);
-            LORRIRIA.Application.Instance.AttachedDevices.CollectionChanged -= new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
+            VelleNix.DeviceFactory.Devices.CollectionChanged -= new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
 
             //...Even if the user stops accepting new devices, the window should still finish its job
             AddLine(Properties.BatchStartRes.BatchStartTimeReached);
@@ -184,7 +184,7 @@ namespace LORRIRIA
             isCancelling = true;
 
             //...Even if the user stops accepting new device, the window should still finish its job
-            LORRIRIA.Application.Instance.AttachedDevices.CollectionChanged -= new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
+            VelleNix.DeviceFactory.Devices.CollectionChanged -= new NotifyCollectionChangedEventHandler(AttachedDevices_CollectionChanged);
 
         }
 

@@ -9,6 +9,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class CalibrationDateDialog : Window
     {
+        public CalibrationDateDialog()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Gets the date selected by the user from the dialog.
         /// </summary>

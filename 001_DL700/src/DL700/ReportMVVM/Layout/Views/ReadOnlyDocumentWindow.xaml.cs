@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Docking;
-using LORRIRIA.Business.CollectionsView;
-using LORRIRIA.Controls.Behaviors;
-using LORRIRIA.Controls.Visual_Elements;
 
 namespace LORRIRIA.Reports
 {
@@ -13,6 +10,14 @@ namespace LORRIRIA.Reports
 	public partial class ReadOnlyDocumentWindow : DocumentWindow
 	{
 		public ReadOnlyDocumentWindow()
+		{
+			InitializeComponent();
+		}
+
+		public ReadOnlyDocumentWindow(DockSite dockSite) : this(dockSite, null, null, null, null) { }
+
+		public ReadOnlyDocumentWindow(DockSite dockSite, string name, string title, System.Windows.Media.ImageSource image, object content)
+			: base(dockSite, name, title, image, content)
 		{
 			InitializeComponent();
 		}

@@ -1,12 +1,10 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
-using LORRIRIA.Common.FilterGrid;
 using LORRIRIA.Database;
 using MTCommon;
 using LORRIRIA.Helper_Classes;
 using MTCommon.Extensions;
-using LORRIRIA.Interfaces.SettingsReplication.SettingsServices;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using Signature = LORRIRIA.Security.Signature;

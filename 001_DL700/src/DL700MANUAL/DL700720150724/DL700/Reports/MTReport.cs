@@ -24,6 +24,8 @@ using LORRIRIA.Undo;
 using MTCommon.Extensions;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using Microsoft.Win32;
+using Dataset = VelleNix.Dataset;
+using DatasetViewState = LORRIRIA.Reports.DSViewStates.DatasetViewState;
 
 namespace LORRIRIA.Reports
 {
@@ -49,6 +51,9 @@ namespace LORRIRIA.Reports
 
         private int _deserializationVersion;
 
+        /// <summary>Creates a report titled by the user's naming preference.</summary>
+        protected MTReport() : this(true) { }
+
         /// <summary>Creates the report.</summary>
         private MTReport(bool generateTitle)
         {
@@ -56,7 +61,7 @@ namespace LORRIRIA.Reports
             TimeMarkerCollections = new ObservableCollection<TimeMarkerCollection>();
             CreatedDate = DateTime.Now;
             ModifiedDate = DateTime.Now;
-            CreationUser = App.CurrentUser;
+            CreationUser = LORRIRIA.Security.Secure.CurrentUserName;
             LastModifiedUser = CreationUser;
             _comment = string.Empty;
             _title = generateTitle ? GetDefaultTitle() : Resources.UntitledReport;
@@ -578,7 +583,7 @@ namespace LORRIRIA.Reports
                         sb.Append(firstDataset.Device.ID);
                     }
                     if ((settings & GraphNamingInclude.DownloadDate) == GraphNamingInclude.DownloadDate
-                        && firstDataset.DownloadTime != DateTime.MinValue && firstDataset.DownloadTime != Extensions.MTEPOCH)
+                        && firstDataset.DownloadTime != DateTime.MinValue && firstDataset.DownloadTime != VelleNix.Extensions.MTEPOCH)
                     {
                         if (sb.Length > 0) { sb.Append(' '); }
                         sb.Append(firstDataset.DownloadTime);
@@ -907,7 +912,7 @@ namespace LORRIRIA.Reports
             {
                 return;
             }
-            LastModifiedUser = App.CurrentUser;
+            LastModifiedUser = LORRIRIA.Security.Secure.CurrentUserName;
             ModifiedDate = DateTime.Now;
             Modified = true;
             RemoveSign();
@@ -1237,7 +1242,7 @@ namespace LORRIRIA.Reports
                 _passHash = Security.Secure.GetBasicHashAsString(password);
                 Lock();
                 // don't want to do undo/redo for this
-                LastModifiedUser = App.CurrentUser;
+                LastModifiedUser = LORRIRIA.Security.Secure.CurrentUserName;
                 ModifiedDate = DateTime.Now;
 
                 Save(); // save the password (though the modifications above will still be relevant)

@@ -4,6 +4,7 @@ namespace LORRIRIA.Wizards
     using VelleNix;
     using VelleNix.Channels;
     using VelleNix.Units;
+    using VelleNix.Configuration;
     using LORRIRIA.Properties;
     using System;
     using System.Linq;
@@ -16,6 +17,11 @@ namespace LORRIRIA.Wizards
     /// </summary>
     public partial class CalibrationInputPage : WizardPage
     {
+        public CalibrationInputPage()
+        {
+            InitializeComponent();
+        }
+
         private void InitializePage()
         {
             CalWizardInfo wizardInfo = Wizard.Tag as CalWizardInfo;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using VelleNix.Units;
 using MTCommon;
-using LORRIRIA.Managers;
 
 namespace LORRIRIA.Reports
 {

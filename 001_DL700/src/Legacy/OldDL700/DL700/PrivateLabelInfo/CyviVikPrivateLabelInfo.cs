@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using LORRIRIA.Properties;
 using System.Collections;
-using VelleNix.Device;
+using VelleNix;
+using static VelleNix.Device;
 
 namespace LORRIRIA.PrivateLabel
 {

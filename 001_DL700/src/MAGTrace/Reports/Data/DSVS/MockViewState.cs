@@ -1,8 +1,6 @@
-using VelleNix.Device;
-using VelleNix.Device.CustomAttributes;
+using static VelleNix.Device;
 using VelleNix.Units;
 using MTCommon;
-using LORRIRIA.MTUnitConverter;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports.Alarms;
 using System;

@@ -1,12 +1,19 @@
 using System;
 using System.Runtime.Serialization;
-using VelleNix.Device;
+using static VelleNix.Device;
 
 namespace LORRIRIA.Reports.Alarms
 {
     [Serializable]
     internal sealed class ReadingAlarmInfo : ISerializable
     {
+        internal ReadingAlarmInfo( int readingIndex, int channelIndex, ReadingAlarmThreshold threshold )
+        {
+            ReadingIndex = readingIndex;
+            ChannelIndex = channelIndex;
+            Threshold = threshold;
+        }
+
         internal int ReadingIndex { get; private set; }
         internal int ChannelIndex { get; private set; }
         internal ReadingAlarmThreshold Threshold { get; private set; }

@@ -14,7 +14,6 @@ namespace LORRIRIA.Wireless
 
     using VelleNix;
     using VelleNix.Communications;
-    using VelleNix.Communications.Messages.Responses;
     using VelleNix.Communications.MiWi;
 
     using ObdaLio.Helpers;

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Windows.Data;
 using MTCommon.Extensions;
+using DateTimeExtensions = MTCommon.Extensions.DateTimeExtensions;
 
 namespace LORRIRIA
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
+using VelleNix;
 using VelleNix.Units;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
@@ -149,7 +150,7 @@ namespace LORRIRIA.Reports.Graph
 
         protected override void ProcessRemoveTimeMarker(TimeMarker marker)
         {
-            var timemarkerline = _timeLines.FirstOrDefault(tml => tml.TimeMarker.Equals(marker));
+            var timemarkerline = _timeLines.FirstOrDefault(tml => tml.Marker.Equals(marker));
 
             if (timemarkerline != null)
             {
@@ -179,7 +180,7 @@ namespace LORRIRIA.Reports.Graph
                 foreach (T item in oldItems)
                 {
                     if (ProcessRemoveItem != null) ProcessRemoveItem(item);
-                    CommandViewModel removeItem = commands.FirstOrDefault(a => a != null && Equals(a.CommandParameter, item));
+                    CommandViewModel removeItem = commands.FirstOrDefault(a => a != null && Equals(a.Parameter, item));
                     if (removeItem != null)
                         commands.Remove(removeItem);
                 }
@@ -265,7 +266,7 @@ namespace LORRIRIA.Reports.Graph
             CommandViewModel tickerCommand = new CommandViewModel(new RelayCommand(ToggleHorizontalAutoscrollCommand_Executed, ToggleHorizontalAutoscrollCommand_CanExecute), string.Empty, Properties.Resources.Ticker);
             LocalizationHelpers.BindLocalizedStringToObject(tickerCommand, Properties.Resources.Graph_HorizontalScrollCommandLabel, Properties.Resources.Reports);
 
-            GraphCommands.AddMany(annotateGraphCommand, addNoteCommand, selectCommand, boxZoomCommand, horZoomCommand, vertZoomCommand, zoomAllCommand, setScaleCommand, lockVerticalCommand, tickerCommand);
+            MTCommon.Extensions.CollectionExtensions.AddMany(GraphCommands, annotateGraphCommand, addNoteCommand, selectCommand, boxZoomCommand, horZoomCommand, vertZoomCommand, zoomAllCommand, setScaleCommand, lockVerticalCommand, tickerCommand);
 
             CommandViewModel linesCommand = new CommandViewModel(new RelayCommand(a => { }, CanAccessLineOptions), string.Empty);
             CommandViewModel newLineCommand = new CommandViewModel(new RelayCommand(AddValueLineCommand_Executed), string.Empty);
@@ -331,7 +332,7 @@ namespace LORRIRIA.Reports.Graph
             if (_tempPlotterViews != null)
             {
                 List<AxisInfo> plotters = new List<AxisInfo>();
-                plotters.AddMany(axes);
+                MTCommon.Extensions.CollectionExtensions.AddMany(plotters, axes);
                 foreach (Rect rect in _tempPlotterViews)
                 {
                     AxisInfo plotter = plotters.ListFirstOrDefault();

@@ -10,12 +10,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using ObdaLio;
 using LORRIRIA.Database;
 using LORRIRIA.Exporters;
 using LORRIRIA.Properties;
 using Utils = VelleNix.Utils;
+using MTCommon;
+using Dataset = VelleNix.Dataset;
+using ProgressChangedEventHandler = System.ComponentModel.ProgressChangedEventHandler;
 
 namespace LORRIRIA
 {

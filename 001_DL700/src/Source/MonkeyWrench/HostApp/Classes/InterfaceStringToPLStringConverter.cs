@@ -34,5 +34,10 @@ namespace LORRIRIA
         {
             return PrivateLabel.PrivateLabel.LabelingInformation.GetInterfaceLabel(value.ToString());
         }
+    
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

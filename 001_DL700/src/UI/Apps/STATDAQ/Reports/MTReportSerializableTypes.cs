@@ -168,7 +168,7 @@ namespace LORRIRIA.Reports
         private void BuildReportFromDB()
         {
             foreach (MTReport report
-                in _directory.Reports.Select(a => MTFactory.Report.Fetch(a.ReportID)))
+                in _directory.Reports.Select(a => DBTables.Report.Fetch(a.ReportID)))
             {
                 // builds report models and stores them in byte-deposterous manner
                 _helper.StoreObject(report);

@@ -23,6 +23,10 @@ namespace LORRIRIA.Reports
         private PrintTicket _printTicket;
         private System.Windows.Thickness _margin;
 
+        public PrintOptions()
+        {
+        }
+
         private PrintOptions( SerializationInfo info, StreamingContext context )
         {
             Margin = new Thickness( info.GetDouble("MarginLeft"),

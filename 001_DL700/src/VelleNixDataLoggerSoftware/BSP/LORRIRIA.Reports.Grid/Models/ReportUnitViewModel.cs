@@ -15,6 +15,7 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Research.DynamicDataDisplay;
 using VelleNix;
+using VelleNix.Configuration;
 
 namespace LORRIRIA.Reports.Grid.Models
 {
@@ -112,6 +113,16 @@ namespace LORRIRIA.Reports.Grid.Models
         #endregion //properties
 
         #region Public Methods
+
+        public ReportUnitViewModel(DataViewChildrenCollection report)
+        {
+            _report = report;
+            _observer = new Dictionary<ViewStateBase, PropertyObserver<ViewStateBase>>();
+            _rPotentialUnits = new Collection<Unit>();
+            _PotentialUnitCommands = new ObjectCollection();
+            _report.CollectionChanged += _providers_CollectionChanged;
+            AddProviders(_report);
+        }
 
         private void AddProviders(IEnumerable<ViewStateBase> children)
         {

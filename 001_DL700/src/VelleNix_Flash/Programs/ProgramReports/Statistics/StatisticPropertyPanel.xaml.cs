@@ -1,6 +1,5 @@
 using VelleNix.Units;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Reports.ChartAnnotations.Controls;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using VelleNix.Units;
 using LORRIRIA.Reports.Statistics.StatTypes;
-using LORRIRIA.UI_Components.Popups.Threshold;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

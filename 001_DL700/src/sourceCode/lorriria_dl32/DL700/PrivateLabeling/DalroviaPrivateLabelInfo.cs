@@ -1,3 +1,4 @@
+using VelleNix;
 using System;
 using System.Collections.Generic;
 

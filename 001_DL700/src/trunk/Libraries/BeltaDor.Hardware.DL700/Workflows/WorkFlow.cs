@@ -13,7 +13,6 @@ using VelleNix;
 using LORRIRIA.Email;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
-using LORRIRIA.Settings;
 using LORRIRIA.Workflows.WorkFlowActions;
 using LORRIRIA.Workflows.WorkFlowTargets;
 using LORRIRIA.Workflows.WorkFlowTriggers;
@@ -342,8 +341,10 @@ namespace LORRIRIA.Workflows
         {
             if (this.Triggers.Count == 1)
                 this.TriggersSummary = this.Triggers.First().Description;
-            else
+            else if (this.Triggers.Count > 1)
                 this.TriggersSummary = LORRIRIA.Properties.WorkflowsRes.MultipleTriggers;
+            else
+                this.TriggersSummary = string.Empty;
         }
 
         private void StartTimer()
@@ -472,7 +473,7 @@ namespace LORRIRIA.Workflows
                         //wait for device
                         if (action is DeviceWorkFlowAction)
                         {
-                            while (deviceTargets.OfType<MiWiDevice>().Any(a => a.IsMine() && a.COMConnected && a.IsBusy))
+                            while (deviceTargets.OfType<MiWiDevice>().Any(a => a.IsMine && a.COMConnected && a.IsBusy))
                             {
                                 Thread.Sleep(100);
                             }
@@ -524,7 +525,7 @@ namespace LORRIRIA.Workflows
                 List<WorkflowFailureAction> failures = new List<WorkflowFailureAction>();
                 failures.Add(new NotificationWorkflowFailureAction());
 
-                foreach (Contact contact in defaultSettings.EmailRecipients.ToArray())
+                foreach (Contact contact in defaultSettings.IsFailureEmailEnabled ? defaultSettings.EmailRecipients.ToArray() : new Contact[0])
                 {
                     EmailWorkflowFailureAction action = new EmailWorkflowFailureAction()
                     {
@@ -605,7 +606,6 @@ namespace LORRIRIA.Workflows
             this._deserializedActions.Clear();
             this.Status = this._deserializedEnabled ? WorkflowStatus.Ready : WorkflowStatus.Disabled;
             this.Enabled = this._deserializedEnabled;
-            this.TriggerMode = WorkFlowTriggerMode.Or;
             this.UpdateNextRunTime();
         }
 

@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using LORRIRIA.ErrorReporting;
 using LORRIRIA.Properties;
 using ObdaLio;
-using VelleNix.Diagnostics;
 
 namespace LORRIRIA
 {
@@ -61,7 +60,7 @@ namespace LORRIRIA
         private void BGErrorSend(Object o, DoWorkEventArgs e)
         {
             Thread.Sleep(2000);
-            if (e.Cancel) return;
+            if (((BackgroundWorker)o).CancellationPending) return;
             HTTPErrorReporter.SubmitErrorReport(SerializeException(_WindowException));
         }
 

@@ -8,7 +8,7 @@ namespace LORRIRIA.ErrorReporting
 {
     public static class HTTPErrorReporter
     {
-        private const string ERRPT_LOCATION = @"https://reporting.vendor.example/reporting/errpt.php";
+        private static string ERRPT_LOCATION => Properties.Settings.Default.ErrorReportingUrl;
         private const string CONTENT_TYPE = @"application/octet-stream";
         private const string PARAM_NAME = @"myfile";
 

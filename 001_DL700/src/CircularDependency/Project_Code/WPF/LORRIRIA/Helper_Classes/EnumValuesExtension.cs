@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Markup;
-using VelleNix.Hardware.Drivers;
 using LORRIRIA.Properties;
 
 namespace LORRIRIA

@@ -30,7 +30,7 @@ namespace LORRIRIA.Printing.DeviceProperties
 
                 string unitLabel = (string)UnitToPrefUnitLabelConverter.Instance.Convert(new object[] { channel, source.EngineeringUnitStatus }, typeof(string), true, System.Globalization.CultureInfo.CurrentCulture);
                 UnitConverter converter = new UnitConverter();
-                HighLowAlarmEntryGenerator generator = new HighLowAlarmEntryGenerator();
+                var generator = new DeviceSampleDelayRolloverGLEGenerator();
 
                 var highValue = (double)converter.Convert(new object[] { alarmSettings.AlarmSetpoint.High, channel, source.ReadingRate.Seconds, source.EngineeringUnitStatus }, typeof(double), true, System.Globalization.CultureInfo.CurrentCulture);
                 var lowValue = (double)converter.Convert(new object[] { alarmSettings.AlarmSetpoint.Low, channel, source.ReadingRate.Seconds, source.EngineeringUnitStatus }, typeof(double), true, System.Globalization.CultureInfo.CurrentCulture);
@@ -43,7 +43,7 @@ namespace LORRIRIA.Printing.DeviceProperties
                 GridListSubsection alarmSettingsPage = new GridListSubsection();
                 var miscEntries = new List<GridListEntry>();
 
-                miscEntries.Add(new AlarmDelayEntryGenerator().GenerateEntry(alarmSettings.Delay));
+                miscEntries.Add(new DeviceOnForGLEGenerator().GenerateEntry(alarmSettings.Delay));
 
                 if (source.Features.AlarmFeatures.HasCumulativeAlarmDelay)
                 {

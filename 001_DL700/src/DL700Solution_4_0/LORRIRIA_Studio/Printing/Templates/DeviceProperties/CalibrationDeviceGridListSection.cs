@@ -19,13 +19,13 @@ namespace LORRIRIA.Printing.DeviceProperties
             List<GridListSubsection> pages = new List<GridListSubsection>();
 
             GridListSubsection generalPage = new GridListSubsection();
-            var calDateGridEntry = new CalibrationDateGridListEntryGenerator().GenerateEntry(source);
-            var dueDateGridEntry = new DueDateGridListEntryGenerator().GenerateEntry(source);
+            var calDateGridEntry = new DeviceLastCalibrationGLEGenerator().GenerateEntry(source);
+            var dueDateGridEntry = new DeviceNextCalibrationGLEGenerator().GenerateEntry(source);
             generalPage.Entries = new GridListEntry[] { calDateGridEntry, dueDateGridEntry };
             pages.Add(generalPage);
 
             var count = 1;
-            var entryGenerator = new FParamGridListEntryGenerator();
+            var entryGenerator = new DeviceTimeUnitGLEGenerator();
             foreach (var channel in source.Channels)
             {
                 GridListSubsection page = new GridListSubsection();

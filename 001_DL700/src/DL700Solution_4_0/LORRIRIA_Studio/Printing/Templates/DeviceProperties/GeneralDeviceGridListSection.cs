@@ -6,7 +6,6 @@ using LORRIRIA.Printing.DeviceProperties.Entries;
 using VelleNix.Definitions;
 using MTCommon.Extensions;
 using System.Printing;
-using VelleNix.DEL;
 
 namespace LORRIRIA.Printing.DeviceProperties
 {
@@ -48,10 +47,10 @@ namespace LORRIRIA.Printing.DeviceProperties
 
             if (source.Features.HasWraparound)
             {
-                generalEntries.Add(new HasWrapAroundGenerator().GenerateEntry(source));
+                generalEntries.Add(new DeviceWrapAroundGLEGenerator().GenerateEntry(source));
             }
 
-            if (source.ThermocoupleType != TcType.None)
+            if (source.ThermocoupleType != VelleNix.Configuration.ThermocoupleTypes.None)
             {
                 generalEntries.Add(new GridListEntry(Resources.ThermocoupleTypeColon, source.ThermocoupleType.GetDescription()));
             }
@@ -63,10 +62,10 @@ namespace LORRIRIA.Printing.DeviceProperties
 
             if (source.Features.HasPassword)
             {
-                generalEntries.Add(new PasswordProtectedGenerator().GenerateEntry(source));
+                generalEntries.Add(new DevicePasswordGLEGenerator().GenerateEntry(source));
             }
 
-            generalEntries.Add(new GridListEntry(Resources.StatusColon, source.Status));
+            generalEntries.Add(new GridListEntry(Resources.StatusColon, source.Status.ToString()));
 
             generalPage.Entries = generalEntries;
 

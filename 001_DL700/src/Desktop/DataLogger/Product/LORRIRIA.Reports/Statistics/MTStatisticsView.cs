@@ -3,7 +3,6 @@ using MTCommon.Extensions;
 using ObdaLio;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Grid;
-using LORRIRIA.Reports.Localization;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using LORRIRIA.UsageStatistics;
 using System;
@@ -65,6 +64,13 @@ namespace LORRIRIA.Reports.Statistics
                     StatisticsManager.UsageStats.AppendStatisticUse(s);
                 }
             }
+        }
+
+        public MTStatisticsView() : this((MTReport)null) { }
+
+        public MTStatisticsView(Dataset dataset) : this((MTReport)null)
+        {
+            AddDataset(dataset);
         }
 
         public MTStatisticsView(MTReport report) : this(report == null || report.Type != ReportType.Statistics)
@@ -370,7 +376,7 @@ namespace LORRIRIA.Reports.Statistics
 
             col.Binding = new CultureAwareBinding("ClippedView[" + s.UniqueName + "]");
             col.SortMemberPath = "ClippedView[" + s.UniqueName + "].SortValue";
-            col.HeaderStyle = _window.StatGrid.Resources[RES.HEADER_STYLE] as Style;
+            col.HeaderStyle = _window.StatGrid.Resources[Properties.RES.HEADER_STYLE] as Style;
 
             _window.StatGrid.Columns.Insert(Math.Max(_window.StatGrid.Columns.Count - 1, 0), col);
             DisplayIndices.Add(col);
@@ -391,7 +397,7 @@ namespace LORRIRIA.Reports.Statistics
 
         private void stat_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(RES.PROP_DISPLAY_DATA))
+            if (e.PropertyName.Equals(Properties.RES.PROP_DISPLAY_DATA))
             {
                 SterilizationStatistic sterilizationStatistic = sender as SterilizationStatistic;
                 if (sterilizationStatistic != null)
@@ -463,7 +469,7 @@ namespace LORRIRIA.Reports.Statistics
 
             foreach (StatisticsGridRow row in _statlist)
             {
-                row.Stats.Remove(s.Name);
+                row.Stats.Remove(s.UniqueName);
             }
         }
 

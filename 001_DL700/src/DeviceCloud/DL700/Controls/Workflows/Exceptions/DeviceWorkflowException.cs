@@ -16,6 +16,11 @@ namespace LORRIRIA.Workflows
             this.devices = devices;
         }
 
+        public DeviceWorkflowException(Exception innerException, VelleNix.Device device)
+            : this(innerException, new[] { device })
+        {
+        }
+
         public DeviceWorkflowException(string message, IEnumerable<VelleNix.Device> devices)
             : base(message)
         {

@@ -5,6 +5,11 @@ namespace LORRIRIA.Workflows.UI
 {
     public partial class EditWorkFlowDialog : IconlessWindow
     {
+        public EditWorkFlowDialog()
+        {
+            InitializeComponent();
+        }
+
         protected void SelectCurrentItem(object sender, KeyboardFocusChangedEventArgs e)
         {
             ((System.Windows.Controls.ListBoxItem)sender).IsSelected = true;

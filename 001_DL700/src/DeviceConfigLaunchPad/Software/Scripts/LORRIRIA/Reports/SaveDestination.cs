@@ -2,6 +2,7 @@ namespace LORRIRIA.Reports
 {
     public enum SaveDestination
     {
+        None,
         Database,
         File,
         Collection

@@ -7,9 +7,7 @@ using System.Windows;
 using VelleNix.Units;
 using System.Windows.Threading;
 using MTCommon;
-using ObdaLio.Printing;
 using ObdaLio;
-using VelleNix.Data;
 using VelleNix;
 using WPFLocalizeExtension.Engine;
 

@@ -24,7 +24,7 @@ namespace LORRIRIA
             {
                 if (Equals(_reportText, value)) return;
                 _reportText = value;
-                OnPropertyChanged(() => ReportText);
+                OnPropertyChanged("ReportText");
             }
         }
 

@@ -8,5 +8,9 @@ namespace LORRIRIA
     /// </summary>
     public partial class ErrorDeviceParseDialog : IconlessWindow
     {
+        public ErrorDeviceParseDialog()
+        {
+            InitializeComponent();
+        }
     }
 }

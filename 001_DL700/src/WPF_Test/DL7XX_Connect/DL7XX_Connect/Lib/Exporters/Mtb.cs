@@ -353,7 +353,7 @@ namespace LORRIRIA.Exporters
                         alarmSettings.AlarmSetpoint.High = (alarmSettings.AlarmSetpoint.High - engineeringUnitOffset) / engineeringUnitGain;
                     }
                     channel.AlarmSettingsConfigParameter.UpdateBytes();
-                    var engineeringUnit = new Units.EngineeringUnit(channel.SensorUnit, false)
+                    var engineeringUnit = new VelleNix.Units.EngineeringUnit(channel.SensorUnit, false)
                     {
                         DisplayGain = engineeringUnitGain,
                         Offset = engineeringUnitOffset,

@@ -114,6 +114,12 @@ namespace PRIRONOR.Cloud.Common
             Aborted,
             [ResultTranslator(CloudResult.IncompatibleClientVersion)]
             IncompatibleClientVersion,
+            [ResultTranslator(CloudResult.NetworkIssues)]
+            ServiceDown,
+            [ResultTranslator(CloudResult.NoAuth)]
+            LoginRequired,
+            [ResultTranslator(CloudResult.AccountInactive)]
+            DeactivatedLoggers,
         }
 
         // Flags held in a user auth token

@@ -81,7 +81,26 @@ namespace LORRIRIA
             MTDB.privateconnection = new SQLiteConnection(MTDB.privateconnectionString);
             MTDB.privateconnection.SetPassword(MTDB.privatePassword.GetString());
             DBHelper.CheckForUpgrade("\\mtsql", Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\", MTDB.privatePassword);
+            MTDB.CreateDatabase();
             MTDB.InitDBStuff();
+        }
+
+        /// <summary>First start without a shipped database: create it with the schema DBModels.DBModel.sql.</summary>
+        private static void CreateDatabase()
+        {
+            if (File.Exists(MTDB.privatedatabaseName))
+                return;
+            string schema;
+            using (StreamReader reader = new StreamReader(typeof(MTDB).Assembly.GetManifestResourceStream("DBModels.DBModel.sql")))
+                schema = reader.ReadToEnd();
+            SQLiteConnection.CreateFile(MTDB.privatedatabaseName);
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + MTDB.privatedatabaseName + ";Version=3"))
+            {
+                connection.SetPassword(MTDB.privatePassword.GetString());
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand(schema, connection))
+                    command.ExecuteNonQuery();
+            }
         }
 
         #endregion
@@ -1046,7 +1065,7 @@ namespace LORRIRIA
                     if (o.Dataset != null)
                         return o.Dataset.DirectoryID != MTDB.RecycleDSDirectory.DirectoryID;
                     return true;
-                })).Select<LORRIRIA.Database.DatasetViewState, long>((Func<LORRIRIA.Database.DatasetViewState, long>)(u => u.DatasetViewID)).Select<long, ViewStateBase>((Func<long, ViewStateBase>)(x => ViewState.DataView.Fetch(x))).ToList<ViewStateBase>();
+                })).Select<LORRIRIA.Database.DatasetViewState, long>((Func<LORRIRIA.Database.DatasetViewState, long>)(u => u.DatasetViewID)).Select<long, ViewStateBase>((Func<long, ViewStateBase>)(x => DBTables.DataView.Fetch(x))).ToList<ViewStateBase>();
                 viewChildrenCollection.AddMany((IEnumerable<ViewStateBase>)list);
                 viewChildrenCollection.DatabaseKey = id;
             }
@@ -1177,7 +1196,7 @@ namespace LORRIRIA
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
                 return mtdbEntities.Datasets.Where<LORRIRIA.Database.Dataset>((Expression<Func<LORRIRIA.Database.Dataset, bool>>)(a => a.Serial.Equals(serial) && a.DeviceType.Equals(type))).AsEnumerable<LORRIRIA.Database.Dataset>().Any<LORRIRIA.Database.Dataset>((Func<LORRIRIA.Database.Dataset, bool>)(a =>
                 {
-                    if (DateTimeExtensions.FromUTCBinary(a.StartTime).Ticks == stamp.ToLocalTime().Ticks)
+                    if (MTCommon.Extensions.DateTimeExtensions.FromUTCBinary(a.StartTime).Ticks == stamp.ToLocalTime().Ticks)
                         return isTriggered || a.Readings >= readings && a.IsRealtime == bRealTime;
                     return false;
                 }));
@@ -1261,7 +1280,7 @@ namespace LORRIRIA
         {
             LORRIRIA.Database.Dataset dataset = (LORRIRIA.Database.Dataset)null;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                dataset = mtdbEntities.Datasets.Include("RealTimePoints").Include("Data").Where<LORRIRIA.Database.Dataset>((Expression<Func<LORRIRIA.Database.Dataset, bool>>)(a => a.Serial.Equals(dev.SerialNumber))).AsEnumerable<LORRIRIA.Database.Dataset>().Where<LORRIRIA.Database.Dataset>((Func<LORRIRIA.Database.Dataset, bool>)(a => Math.Abs((DateTimeExtensions.FromUTCBinary(a.StartTime) - dev.StartDate).TotalMinutes) < 5.0)).OrderByDescending<LORRIRIA.Database.Dataset, long?>((Func<LORRIRIA.Database.Dataset, long?>)(m => m.DownloadTime)).FirstOrDefault<LORRIRIA.Database.Dataset>();
+                dataset = mtdbEntities.Datasets.Include("RealTimePoints").Include("Data").Where<LORRIRIA.Database.Dataset>((Expression<Func<LORRIRIA.Database.Dataset, bool>>)(a => a.Serial.Equals(dev.SerialNumber))).AsEnumerable<LORRIRIA.Database.Dataset>().Where<LORRIRIA.Database.Dataset>((Func<LORRIRIA.Database.Dataset, bool>)(a => Math.Abs((MTCommon.Extensions.DateTimeExtensions.FromUTCBinary(a.StartTime) - dev.StartDate).TotalMinutes) < 5.0)).OrderByDescending<LORRIRIA.Database.Dataset, long?>((Func<LORRIRIA.Database.Dataset, long?>)(m => m.DownloadTime)).FirstOrDefault<LORRIRIA.Database.Dataset>();
             Dataset dataset1 = (Dataset)null;
             if (dataset != null)
             {
@@ -1307,7 +1326,7 @@ namespace LORRIRIA
                     if (!string.IsNullOrWhiteSpace(dir))
                         curDir = MTDB.CreateDirectory<LORRIRIA.Database.DSDirectory>(dir, MTDB.DSRoot, mtdbEntities);
                     List<Device.ReadingValue> readings = new List<Device.ReadingValue>();
-                    foreach (ReadingValue reading in csv.Readings)
+                    foreach (Device.ReadingValue reading in csv.Readings)
                         readings.Add((Device.ReadingValue)reading);
                     LORRIRIA.Database.Dataset dataset = new Dataset(csv.Device, csv.Device.ReadingRate, (IList<Device.ReadingValue>)readings, csv.IsRealTime).ToDatasetEntity();
                     dataset.Directory = curDir;
@@ -1424,6 +1443,19 @@ namespace LORRIRIA
                 obj = graph;
             }
             return obj;
+        }
+
+        internal static void RefreshObjects(IEntityWithKey entity)
+        {
+            MTDB.RefreshObjects(new IEntityWithKey[] { entity });
+        }
+
+        /// <summary>Brackets a bulk activity (an import): folders are not refreshed until it ends; the import counters start from zero.</summary>
+        internal static void StartActivity(bool start)
+        {
+            if (start)
+                MTDB.Reset();
+            MTDB.IsNavigating = start;
         }
 
         internal static void RefreshObjects(IEnumerable<IEntityWithKey> objects)

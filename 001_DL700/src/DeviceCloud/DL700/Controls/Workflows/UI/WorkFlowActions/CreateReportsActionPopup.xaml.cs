@@ -1,4 +1,3 @@
-using LORRIRIA.Workflows.Actions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,6 +9,11 @@ namespace LORRIRIA.Workflows.UI.WorkFlowActions
     /// </summary>
     public partial class CreateReportsActionPopup : UserControl
     {
+        public CreateReportsActionPopup()
+        {
+            InitializeComponent();
+        }
+
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
             e.Handled = true;

@@ -9,6 +9,11 @@ namespace LORRIRIA.Workflows.UI.WorkFlowTriggers
     /// </summary>
     public partial class EditTimeWorkFlowTriggerPopup : UserControl
     {
+        public EditTimeWorkFlowTriggerPopup()
+        {
+            InitializeComponent();
+        }
+
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
             e.Handled = true;

@@ -9,5 +9,9 @@ namespace LORRIRIA.Workflows.UI
     /// </summary>
     public partial class WorkflowSettingsPanel : UserControl
     {
+        public WorkflowSettingsPanel()
+        {
+            InitializeComponent();
+        }
     }
 }

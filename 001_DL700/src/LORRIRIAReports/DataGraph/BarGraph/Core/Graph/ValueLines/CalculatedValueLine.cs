@@ -1,4 +1,4 @@
-using LORRIRIA.Helpers;
+using static LORRIRIA.Helpers;
 using LORRIRIA.Reports.DSViewStates;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -9,6 +9,11 @@ namespace LORRIRIA.Reports.Graph
 {
     public abstract partial class CalculatedValueLine : ValueLine
     {
+        protected CalculatedValueLine() { }
+
+        protected CalculatedValueLine(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         #region Properties (abstract)
 
         protected abstract double GetCalculatedValue();

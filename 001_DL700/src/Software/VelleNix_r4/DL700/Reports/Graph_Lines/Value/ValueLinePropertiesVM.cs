@@ -10,6 +10,8 @@ namespace LORRIRIA.Reports.Graph
 {
     public sealed class ValueLinePropertiesVM : ReportItemManagementVM<ValueLine, MTGraph>
     {
+        public ValueLinePropertiesVM(MTGraph report) : base(report, "Item.DisplayLabel") { }
+
         public override string DialogTitle
         {
             get { return string.Format(LineManagementRes.ManageLinesTitleFormat, Report != null ? Report.Title : string.Empty); }

@@ -6,6 +6,8 @@ using System;
 using MTCommon;
 using VelleNix;
 using VelleNix.Units;
+using VelleNix.Configuration;
+using LORRIRIA.Reports.DSViewStates;
 
 namespace LORRIRIA.Reports.Graph
 {

@@ -4,6 +4,8 @@ namespace LORRIRIA.Reports.Graph
 {
     public class DGPSelectEnableItemCollectionVM : SelectedItemCollectionVM2<DataGraphProvider>
     {
+        public DGPSelectEnableItemCollectionVM(System.Collections.ObjectModel.ObservableCollection<DataGraphProvider> source) : base(source) { }
+
         #region Member Functions
 
         /// <summary>Creates the view model for the specified item</summary>

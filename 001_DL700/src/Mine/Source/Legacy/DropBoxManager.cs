@@ -1,0 +1,12 @@
+namespace LORRIRIA.Security.Legacy
+{
+    /// <summary>The data files of the legacy programs that can be opened or imported.</summary>
+    public static class DropBoxManager
+    {
+        /// <summary>Signed reports of the legacy instrument software.</summary>
+        public const string InstrumentSDFDatafileExtension = ".sdf";
+
+        /// <summary>Data files of the legacy recorder software.</summary>
+        public const string RecorderDatafileExtension = ".sdb";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Microsoft
+{
+    /// <summary>The Windows messages a HandlerWrapper.MessageHandler intercepts.</summary>
+    internal enum WM
+    {
+    }
+}

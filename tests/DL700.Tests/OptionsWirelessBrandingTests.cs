@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Xml.Linq;
+using LORRIRIA.ErrorReporting;
+using LORRIRIA.PreferenceUI;
+using LORRIRIA.Properties;
+using LORRIRIA.UsageStatistics;
+using LORRIRIA.Wireless;
+using VelleNix;
+using VelleNix.Communications;
+using VelleNix.Communications.MiWi;
+using VelleNix.Simulation;
+using Xunit;
+
+namespace DL700.Tests
+{
+    // Options, wireless tools, usage and error reporting. (The private-label classes hold WPF ImageSource fields, which
+    // Mono cannot load, so the brands are not tested here.)
+    public class OptionsWirelessBrandingTests
+    {
+        private static readonly object radioLock = new object();
+
+        private static MiWiDevice AttachWireless(out SimulatedLogger logger)
+        {
+            var serial = "W" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            logger = UsbDriver.AttachWireless(Device.DeviceModel.TempLogger, serial, 1);
+            CommManager.Search();
+            return CommProviders.Providers.OfType<MiWiManager>().SelectMany(m => m.Devices).OfType<MiWiDevice>().Single(d => d.SerialNumber == serial);
+        }
+
+        private static T Run<T>(Action<EventHandler> start) where T : class
+        {
+            T result = null;
+            var done = new ManualResetEventSlim();
+            start((s, e) => { result = s as T; done.Set(); });
+            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            return result;
+        }
+
+        [Fact]
+        public void PingAndTraceRouteReachSimulatedNodesAndFailWhenANodeIsSilent()
+        {
+            lock (radioLock)
+            {
+                var near = AttachWireless(out var nearLogger);
+                var far = AttachWireless(out var farLogger);
+                var manager = CommProviders.Providers.OfType<MiWiManager>().Single(m => m.Devices.Contains(far));
+                UsbDriver.Radio.Routes[far.MyEndPointAddress.ShortAddress] = near.MyEndPointAddress.ShortAddress;
+
+                var ping = Run<Pinger>(h => new Pinger(near.MyEndPointAddress, manager, h).Start());
+                Assert.True(ping.Succeeded);
+                var trace = Run<TraceRouter>(h => new TraceRouter(far.MyEndPointAddress, manager.MyAddress, manager, h).Start());
+                Assert.True(trace.Succeeded);
+                Assert.Equal(new[] { far.MyEndPointAddress.ShortAddress, near.MyEndPointAddress.ShortAddress }, trace.AddressHops.Select(a => a.ShortAddress));
+
+                UsbDriver.Detach(nearLogger);
+                Assert.False(Run<Pinger>(h => new Pinger(near.MyEndPointAddress, manager, h).Start()).Succeeded);
+                trace = Run<TraceRouter>(h => new TraceRouter(far.MyEndPointAddress, manager.MyAddress, manager, h).Start());
+                Assert.False(trace.Succeeded);
+                Assert.Equal(near.MyEndPointAddress.ShortAddress, trace.Recipient.ShortAddress);
+                UsbDriver.Detach(farLogger);
+                CommManager.Search();
+            }
+        }
+
+        [Fact]
+        public void OfflineTimeoutRemovesASilentWirelessLoggerAndKeepsOneThatAnswers()
+        {
+            lock (radioLock)
+            {
+                var silent = AttachWireless(out var silentLogger);
+                var answering = AttachWireless(out var answeringLogger);
+                var manager = CommProviders.Providers.OfType<MiWiManager>().Single(m => m.Devices.Contains(silent));
+                Device removed = null;
+                manager.LoggerRemoved += d => removed = d;
+
+                UsbDriver.Detach(silentLogger);
+                CommManager.Search();
+
+                Assert.Same(silent, removed);
+                Assert.Equal(enumDeviceOnlineStatus.Offline, silent.OnlineStatus);
+                Assert.Contains(answering, manager.Devices);
+                Assert.DoesNotContain(silent, manager.Devices);
+                UsbDriver.Detach(answeringLogger);
+                CommManager.Search();
+            }
+        }
+
+        [Fact]
+        public void CommunicationsPanelPassesSearchChoicesToCommManagerAndSavesThem()
+        {
+            var before = CommManager.EnabledInterfaces;
+            try
+            {
+                Settings.Default.AllowUSBSearch = true;
+                Settings.Default.AllowSerialSearch = false;
+                var vm = new CommunicationsPrefsVM();
+                vm.LoadSettings();
+                Assert.Equal(SearchInterfaces.USB, CommManager.EnabledInterfaces);
+
+                vm.SearchForSerial = true;
+                vm.SearchForUSB = false;
+                Assert.Equal(SearchInterfaces.Serial, CommManager.EnabledInterfaces);
+                vm.SaveChanges();
+                Assert.True(Settings.Default.AllowSerialSearch);
+                Assert.False(Settings.Default.AllowUSBSearch);
+            }
+            finally
+            {
+                CommManager.EnabledInterfaces = before;
+            }
+        }
+
+        [Fact]
+        public void InteropPanelBuildsItsAddressesAndSavesItsSettingsForTheNextLoad()
+        {
+            var vm = new InteropVM { ServiceName = "DL700", HTTPPort = 8733, UseHTTPS = true, EnableNamedPipes = true, Key = "s3cret" };
+            Assert.Equal("https://127.0.0.1:8733/DL700/", vm.HTTPAddress);
+            Assert.Equal("net.pipe://localhost/DL700/", vm.NamedPipeAddress);
+
+            vm.SaveChanges();
+            Assert.NotEqual("s3cret", Settings.Default.InteropPassword);
+            var loaded = new InteropVM();
+            loaded.LoadSettings();
+            Assert.Equal(new object[] { "DL700", 8733, true, true, "s3cret" },
+                new object[] { loaded.ServiceName, loaded.HTTPPort, loaded.UseHTTPS, loaded.EnableNamedPipes, loaded.Key });
+        }
+
+        [Fact]
+        public void UsageStatisticsAreCollectedAndPostedToTheReportingServer()
+        {
+            var stat = new ChannelInfoUsageStatistic();
+            foreach (var v in new[] { 12.5, 20.0, 7.5 })
+                stat.UpdateValues(v);
+            Assert.Equal(7.5, stat.MinValue);
+            Assert.Equal(20.0, stat.MaxValue);
+            Assert.Equal(3, stat.Number);
+
+            var port = FreePort();
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/errpt/");
+                listener.Start();
+                string received = null;
+                var server = new Thread(() =>
+                {
+                    var context = listener.GetContext();
+                    using (var reader = new StreamReader(context.Request.InputStream)) received = reader.ReadToEnd();
+                    context.Response.Close();
+                });
+                server.Start();
+                var url = Settings.Default.ErrorReportingUrl;
+                Settings.Default.ErrorReportingUrl = $"http://127.0.0.1:{port}/errpt/";
+                try
+                {
+                    var report = new StringWriter();
+                    new System.Xml.Serialization.XmlSerializer(typeof(ChannelInfoUsageStatistic)).Serialize(report, stat);
+                    HTTPErrorReporter.SubmitUsageStatistics(report.ToString());
+                }
+                finally
+                {
+                    Settings.Default.ErrorReportingUrl = url;
+                }
+
+                Assert.True(server.Join(TimeSpan.FromSeconds(10)));
+                Assert.Contains("_diag_.txt", received);
+                Assert.Contains("MinValue=\"7.5\"", received);
+            }
+        }
+
+        [Fact]
+        public void ExceptionIsWrittenWithItsMessageDataAndInnerException()
+        {
+            var error = new InvalidOperationException("save failed", new IOException("disk <full>"));
+            error.Data["File"] = "a.mtff";
+            try { throw error; } catch (InvalidOperationException) { }
+
+            var element = new ExceptionXElement(error);
+
+            Assert.Equal("System.InvalidOperationException", element.Name.LocalName);
+            Assert.Equal("save failed", element.Element("Message").Value);
+            Assert.NotEmpty(element.Element("StackTrace").Elements("Frame"));
+            Assert.Equal("a.mtff", element.Element("Data").Element("File").Value);
+            Assert.Equal("disk &lt;full&gt;", element.Element("System.IO.IOException").Element("Message").Value);
+            Assert.Null(new ExceptionXElement(error, true).Element("StackTrace"));
+        }
+
+        private static int FreePort()
+        {
+            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+}

@@ -1,0 +1,356 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using LORRIRIA;
+using LORRIRIA.Alarming;
+using LORRIRIA.Email;
+using LORRIRIA.Properties;
+using LORRIRIA.Workflows;
+using LORRIRIA.Workflows.WorkFlowActions;
+using LORRIRIA.Workflows.WorkFlowTargets;
+using LORRIRIA.Workflows.WorkFlowTriggers;
+using SmtpServer;
+using VelleNix;
+using VelleNix.Communications;
+using VelleNix.Configuration;
+using VelleNix.Simulation;
+using Xunit;
+
+namespace DL700.Tests
+{
+    /// <summary>Realtime alarms, workflows and e-mail, with the simulated loggers and the SMTP stand-in.</summary>
+    [Collection("a5 mail settings")]
+    public class RealtimeAlarmsWorkflowsEmailTests : IDisposable
+    {
+        private static readonly DateTime T0 = new DateTime(2026, 3, 1, 8, 0, 0, DateTimeKind.Local);
+        private readonly SmtpStandIn smtp = new SmtpStandIn(0);
+
+        public RealtimeAlarmsWorkflowsEmailTests()
+        {
+            var settings = Settings.Default;
+            if (string.IsNullOrWhiteSpace(settings.PrefDir))
+                settings.PrefDir = Path.Combine(Path.GetTempPath(), "a5-prefs-" + Guid.NewGuid().ToString("N"));
+            settings.EmailConfigType = (int)EmailConfigType.SMTP;
+            settings.SMTPName = "127.0.0.1";
+            settings.SMTPPort = smtp.Port;
+            settings.SMTPSecurity = false;
+            settings.SMTPUsername = string.Empty;
+            settings.PassE = false;
+            settings.MailFrom = "logger@example.com";
+            RealtimeAlarming.UpdateLogPath(Path.Combine(Path.GetTempPath(), "a5-alarmlog"));
+        }
+
+        public void Dispose() => smtp.Dispose();
+
+        private static Dataset Readings(params double[] values)
+        {
+            var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
+            device.SerialNumber = "RT" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var readings = values.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, T0.AddMinutes(i)));
+            return new Dataset(device, new Device.ReadingRateInfo(60), readings.ToList(), true);
+        }
+
+        private static AlarmRule Rule(Dataset dataset, AlarmRuleThreshold threshold, double reading, int amount, int channel = 0, params AlarmAction[] actions)
+        {
+            var condition = new AlarmCondition { ConditionDevice = new ConditionDevice(dataset.Device), ConditionIndex = channel, Threshold = threshold, Reading = reading, Amount = amount, Interval = AlarmRuleThresholdInterval.Minutes };
+            condition.Unit = dataset.Device.Channels[0].SensorUnit;
+            return new AlarmRule { Name = "Rule", AlarmConditions = new ObservableCollection<AlarmCondition> { condition }, Actions = new ObservableCollection<AlarmAction>(actions) };
+        }
+
+        private static bool Check(AlarmRule rule, Dataset dataset, int minutes) => RealtimeAlarming.CheckAlarmRules(new[] { rule }, new[] { dataset }, T0.AddMinutes(minutes)).Contains(rule);
+
+        private static void Add(Dataset dataset, double value) => dataset.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(value, Device.ReadingStatus.OK) }, T0.AddMinutes(dataset.Readings.Count)));
+
+        [WindowsFact]
+        public void ThresholdTriggersAfterItsDurationOnceAndClearsWhenTheReadingReturns()
+        {
+            var dataset = Readings(25, 31, 32);
+            var rule = Rule(dataset, AlarmRuleThreshold.Above, 30, 2);
+
+            Assert.False(Check(rule, dataset, 2));
+            Add(dataset, 33);
+            Assert.True(Check(rule, dataset, 3));
+            Assert.False(Check(rule, dataset, 3));
+            Assert.True(rule.HasTriggered);
+            Add(dataset, 20);
+            Assert.False(Check(rule, dataset, 4));
+            Assert.False(rule.HasTriggered);
+        }
+
+        [WindowsFact]
+        public void ChangesByComparesTheLastTwoReadingsAndBelowCountsReadingsAtTheThreshold()
+        {
+            var dataset = Readings(20, 20.5, 25);
+            Assert.True(Check(Rule(dataset, AlarmRuleThreshold.ChangesBy, 3, 0), dataset, 2));
+            Assert.False(Check(Rule(dataset, AlarmRuleThreshold.ChangesBy, 5, 0), dataset, 2));
+            var low = Readings(10, 2, 2);
+            var rule = Rule(low, AlarmRuleThreshold.Below, 2, 1);
+            Assert.True(Check(rule, low, 2));
+        }
+
+        [WindowsFact]
+        public void NoReadingsConditionMeetsAfterItsTimeoutUnlessTheLoggerIsIgnored()
+        {
+            var dataset = Readings(20, 21);
+            var rule = Rule(dataset, AlarmRuleThreshold.Above, 0, 5, channel: dataset.Device.Channels.Count);
+
+            Assert.False(Check(rule, dataset, 5));
+            RealtimeAlarming.AddNoReadingsIgnoreDevice(dataset.Device);
+            Assert.False(Check(rule, dataset, 7));
+            RealtimeAlarming.RemoveNoReadingsIgnoreDevice(dataset.Device);
+            Assert.True(Check(rule, dataset, 7));
+        }
+
+        [WindowsFact]
+        public void ReadingsThatReachTheLoggersSetpointForItsDelayAreMarked()
+        {
+            var dataset = Readings(20);
+            var channel = dataset.Device.Channels[0];
+            var parameter = new AlarmSettingsConfigParameter();
+            parameter.Settings.Status.IsHighAlarmEnabled = true;
+            parameter.Settings.AlarmSetpoint.High = 30;
+            parameter.Settings.Delay = TimeSpan.FromMinutes(1);
+            channel.AlarmSettingsConfigParameter = parameter;
+            var next = new[] { 31.0, 32, 25 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, T0.AddMinutes(i + 1))).ToList();
+
+            RealtimeAlarming.UpdateReadingAlarms(dataset, next);
+
+            Assert.Equal(new[] { 0, 1, 0 }, next.Select(a => a.ChannelValues[0].MetAlarmThresholds.Count()));
+            Assert.Equal(Device.ReadingAlarmThresholdType.HighLimit, next[1].ChannelValues[0].MetAlarmThresholds.Single().Type);
+        }
+
+        [WindowsFact]
+        public void AcknowledgementCommentsAnnotateTheAlarmedReadingAndTemplatesKeepASelection()
+        {
+            var dataset = Readings(35);
+            var condition = Rule(dataset, AlarmRuleThreshold.Above, 30, 0).AlarmConditions.Single();
+            var met = new AlarmConditionViewModel(condition, true, new List<MetAlarmCondition> { new ThresholdMetAlarmCondition(dataset, 0, 0, condition.Unit, 0) });
+            dataset.Readings[0].ChannelValues[0].Annotation = "Door open";
+
+            met.AnnotateDataset("Acknowledged: product moved");
+
+            Assert.Equal("Door open" + Environment.NewLine + "Acknowledged: product moved", dataset.Readings[0].ChannelValues[0].Annotation);
+
+            var templates = new AlarmAcknowledgementCommentTemplateVM();
+            templates.AddCommand.Execute(null);
+            templates.AddCommand.Execute(null);
+            var second = templates.SelectedItem;
+            templates.SelectedItem = templates.Items[templates.Items.Count - 2];
+            templates.RemoveCommand.Execute(null);
+            Assert.Same(second, templates.SelectedItem);
+        }
+
+        [WindowsFact]
+        public void TriggeredRuleEmailsItsContact()
+        {
+            var dataset = Readings(35);
+            var rule = Rule(dataset, AlarmRuleThreshold.Above, 30, 0, 0, new AlarmAction { Action = AlarmRuleAction.EmailText, Contact = new Contact { Email = "ops@example.com" } });
+            rule.Name = "Freezer warm";
+
+            Assert.True(Check(rule, dataset, 0));
+
+            Assert.True(smtp.WaitForMessages(1, TimeSpan.FromSeconds(10)));
+            var mail = smtp.Messages.Single();
+            Assert.Equal(new[] { "ops@example.com" }, mail.Recipients);
+            Assert.Equal("Freezer warm", mail.Subject);
+            Assert.Contains(dataset.Device.SerialNumber, mail.Body);
+        }
+
+        [WindowsFact]
+        public void RealtimeReadingsDropTheOverlapAndReachTheSavedDataset()
+        {
+            var saved = Readings(20, 21);
+            var realtime = new RealtimeDataset(saved, DateTime.MinValue);
+            saved.DatabaseKey = 42;
+            var added = new List<Device.ReadingValue>();
+            saved.DataPointsAdded += (s, e) => added.AddRange(e.Readings);
+            var resent = new[] { 21.0, 22, 23 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, T0.AddMinutes(i + 1))).ToArray();
+
+            realtime.AddReadings(resent);
+
+            Assert.Equal(new[] { 20.0, 21, 22, 23 }, saved.Readings.Select(a => a.ChannelValues[0].Value));
+            Assert.Equal(new[] { 22.0, 23 }, added.Select(a => a.ChannelValues[0].Value));
+            Assert.Same(saved.Readings, ((Dataset)realtime).Readings);
+            Assert.Equal(42, ((IHaveDatabaseKey)realtime).DatabaseKey);
+        }
+
+        [WindowsFact]
+        public void EmailArrivesAtTheSmtpServerWithItsRecipientsSubjectAndBody()
+        {
+            EmailHelper.Send("a@example.com; b@example.com", "Test mail", "Readings are fine.", false);
+
+            Assert.True(smtp.WaitForMessages(1, TimeSpan.FromSeconds(10)));
+            var mail = smtp.Messages.Single();
+            Assert.Equal("logger@example.com", mail.From);
+            Assert.Equal(new[] { "a@example.com", "b@example.com" }, mail.Recipients);
+            Assert.Equal("Test mail", mail.Subject);
+            Assert.Contains("Readings are fine.", mail.Body);
+        }
+
+        [WindowsFact]
+        public void ExchangeSettingSendsThroughExchangeInstead()
+        {
+            Settings.Default.EmailConfigType = (int)EmailConfigType.Exchange;
+            Settings.Default.ExchangeURL = "https://mail.example.com/EWS/Exchange.asmx";
+            var outbox = Path.Combine(Path.GetTempPath(), "ExchangeOutbox");
+            var before = Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0;
+            try
+            {
+                EmailHelper.Send("a@example.com", "Exchange mail", "Body text", false);
+            }
+            finally
+            {
+                Settings.Default.EmailConfigType = (int)EmailConfigType.SMTP;
+            }
+
+            Assert.Empty(smtp.Messages);
+            var sent = File.ReadAllText(Directory.GetFiles(outbox).OrderBy(a => a).Last());
+            Assert.Equal(before + 1, Directory.GetFiles(outbox).Length);
+            Assert.Contains("Subject: Exchange mail", sent);
+            Assert.Contains("To: a@example.com", sent);
+        }
+
+        [WindowsFact]
+        public void TestMailTimerSendsWhenDueAndNotBefore()
+        {
+            Preferences.EmailTestSettings = new EmailTestNotificationSettings { IsAutoTestEnabled = true, TestInterval = TimeSpan.FromSeconds(2), Recipients = new[] { new Contact { Email = "heartbeat@example.com" } } };
+            var before = DateTime.UtcNow;
+
+            EmailSettingsTestTimer.Start();
+            try
+            {
+                Assert.False(smtp.WaitForMessages(1, TimeSpan.FromSeconds(1)));
+                Assert.True(smtp.WaitForMessages(1, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                EmailSettingsTestTimer.Stop();
+            }
+
+            Assert.Equal(new[] { "heartbeat@example.com" }, smtp.Messages.First().Recipients);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => Preferences.EmailTestTimes.LastSuccessfulTestUtc >= before.AddSeconds(1.9), 5000));
+        }
+
+        [WindowsFact]
+        public void EmailTokensAreReplacedByTheDevicesAndTriggersOfTheRun()
+        {
+            var dataset = Readings();
+            dataset.Device.ID = "Freezer 2";
+            var trigger = new DeviceConnectedWorkFlowTrigger { Target = new SerialWorkFlowTarget { Serial = dataset.Device.SerialNumber } };
+            var results = new[] { new TriggerExecutionResult(trigger, new[] { dataset.Device }) };
+
+            string text = new SendEmailWorkFlowAction().PerformSubstitutions("[ID] ([Serial]) by [Trigger]: [TriggerDescription]", results);
+
+            Assert.Equal(string.Format("Freezer 2 ({0}) by {1}: {2}", dataset.Device.SerialNumber, trigger.Name, trigger.Description), text);
+        }
+    }
+
+    /// <summary>Workflows on simulated loggers attached through the search.</summary>
+    [Collection("a5 mail settings")]
+    public class WorkflowTests : IDisposable
+    {
+        private readonly SmtpStandIn smtp = new SmtpStandIn(0);
+        private readonly SimulatedLogger logger;
+        private readonly Device device;
+
+        public WorkflowTests()
+        {
+            Settings.Default.SMTPName = "127.0.0.1";
+            Settings.Default.SMTPPort = smtp.Port;
+            Settings.Default.MailFrom = "logger@example.com";
+            Settings.Default.EmailConfigType = (int)EmailConfigType.SMTP;
+            var serial = "W" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            logger = UsbDriver.Attach(Device.DeviceModel.TempLogger, serial, 1);
+            CommManager.Search();
+            device = DeviceFactory.Devices.Single(d => d.SerialNumber == serial);
+        }
+
+        public void Dispose()
+        {
+            UsbDriver.Detach(logger);
+            smtp.Dispose();
+        }
+
+        private WorkFlow Workflow(WorkFlowAction action, WorkflowSettings settings)
+        {
+            var workflow = new WorkFlow { Name = "Morning start", Settings = settings };
+            var now = DateTime.Now;
+            workflow.Triggers.Add(new TimeWorkFlowTrigger { StartTime = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0), Target = new SerialWorkFlowTarget { Serial = device.SerialNumber } });
+            workflow.Actions.Add(action);
+            workflow.Enabled = true;
+            return workflow;
+        }
+
+        [WindowsFact]
+        public void TimeTriggerQuickStartsItsTargetAndStopEndsIt()
+        {
+            var workflow = Workflow(new QuickStartDeviceWorkFlowAction(), new WorkflowSettings());
+
+            workflow.CheckExecute();
+            workflow.Enabled = false;
+
+            Assert.Equal(Resources.Success, workflow.LastRunResult);
+            Assert.True(device.IsRunning);
+            var stop = Workflow(new StopDeviceWorkFlowAction(), new WorkflowSettings());
+            stop.CheckExecute();
+            stop.Enabled = false;
+            Assert.False(device.IsRunning);
+        }
+
+        [WindowsFact]
+        public void FailingActionIsMailedToTheFailureRecipients()
+        {
+            device.StopDate = DateTime.Now.AddDays(-1);
+            var settings = new WorkflowSettings { IsFailureEmailEnabled = true, EmailRecipients = new[] { new Contact { Email = "admin@example.com" } } };
+            var workflow = Workflow(new QuickStartDeviceWorkFlowAction(), settings);
+
+            workflow.CheckExecute();
+            workflow.Enabled = false;
+
+            Assert.False(device.IsRunning);
+            Assert.Contains("stop date", workflow.LastRunResult);
+            Assert.True(smtp.WaitForMessages(1, TimeSpan.FromSeconds(10)));
+            var mail = smtp.Messages.Single();
+            Assert.Equal(new[] { "admin@example.com" }, mail.Recipients);
+            Assert.Equal(string.Format(WorkflowsRes.ActionFailedErrorFormat, "Morning start", WorkflowsRes.QuickStartActionName), mail.Subject);
+            Assert.Contains(device.SerialNumber, mail.Body);
+        }
+
+        [WindowsFact]
+        public void SavedWorkflowKeepsItsTriggerModeTriggersAndActions()
+        {
+            var workflow = Workflow(new StopDeviceWorkFlowAction(), new WorkflowSettings());
+            workflow.Enabled = false;
+            workflow.TriggerMode = WorkFlowTriggerMode.And;
+            workflow.Actions.Add(new SendEmailWorkFlowAction { Recipient = new Contact { Email = "ops@example.com" }, Subject = "Stopped [Serial]" });
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            var stream = new MemoryStream();
+
+            formatter.Serialize(stream, workflow);
+            stream.Position = 0;
+            var loaded = (WorkFlow)formatter.Deserialize(stream);
+
+            Assert.Equal(WorkFlowTriggerMode.And, loaded.TriggerMode);
+            Assert.Equal(WorkflowStatus.Disabled, loaded.Status);
+            Assert.Equal(device.SerialNumber, ((SerialWorkFlowTarget)loaded.Triggers.Single().Target).Serial);
+            Assert.Equal("Stopped [Serial]", loaded.Actions.OfType<SendEmailWorkFlowAction>().Single().Subject);
+            Assert.IsType<StopDeviceWorkFlowAction>(loaded.Actions[0]);
+        }
+
+        [WindowsFact]
+        public void TimeTriggerFiresInTheMinuteOfEachOccurrenceOnly()
+        {
+            var now = DateTime.Now;
+            var minute = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0);
+            var daily = new TimeWorkFlowTrigger { StartTime = minute.AddDays(-3).AddMinutes(1), Recurrence = TimeTriggerRecurrence.Daily };
+            var once = new TimeWorkFlowTrigger { StartTime = minute.AddDays(-3), Recurrence = TimeTriggerRecurrence.OneTime };
+
+            Assert.Equal(minute.AddMinutes(1), daily.GetNextTriggerTime());
+            Assert.Equal(default(DateTime), once.GetNextTriggerTime());
+            once.Recurrence = TimeTriggerRecurrence.Weekly;
+            Assert.Equal(minute.AddDays(4), once.GetNextTriggerTime());
+        }
+    }
+}

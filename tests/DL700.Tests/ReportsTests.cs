@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using LORRIRIA.Reports;
+using LORRIRIA.Reports.DSViewStates;
+using LORRIRIA.Reports.Statistics;
+using LORRIRIA.Reports.Statistics.StatTypes;
+using VelleNix;
+using VelleNix.Units;
+using Xunit;
+
+public class ReportsTests
+{
+    static readonly DateTime T0 = new DateTime(2024, 5, 1, 8, 0, 0);
+
+    // One reading a minute; values[c][i] is channel c's i-th reading (temperature, humidity, voltage channels in that order).
+    static Dataset Make(params double[][] values)
+    {
+        var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.TempLogger, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(values.Length), null);
+        var readings = Enumerable.Range(0, values[0].Length).Select(i => new Device.ReadingValue(
+            values.Select(c => new Device.ReadingData(c[i], Device.ReadingStatus.OK)).ToList<Device.ReadingData>(), T0.AddMinutes(i))).ToList();
+        return new Dataset(device, new Device.ReadingRateInfo(60), readings, false);
+    }
+
+    static readonly double[] Temps = { 10, 20, 30, 40 };
+
+    [WindowsFact]
+    public void ReportFromDatasetHasOneViewPerEnabledChannelInItsUnitAndSpansTheReadings()
+    {
+        var dataset = Make(Temps, new double[] { 50, 55, 60, 65 }, new double[] { 1, 2, 3, 4 });
+        dataset.Device.Channels[2].Enabled = false;
+        var report = new PhantomReport("Cold room");
+
+        report.AddDataset(dataset);
+        report.AddDataset(dataset);
+
+        Assert.Equal(new Unit[] { TemperatureC.Instance, HumidityRH.Instance }, report.Children.Select(v => v.Unit));
+        Assert.Equal(T0, report.StartTime);
+        Assert.Equal(T0.AddMinutes(3), report.EndTime);
+        Assert.Equal(8, report.Datapoints);
+    }
+
+    [Fact]
+    public void ViewConvertsItsReadingsWhenItsUnitChanges()
+    {
+        var view = new DatasetViewState(Make(Temps), 0);
+        Assert.Equal(40, view.Range.Maximum);
+
+        view.Unit = TemperatureK.Instance;
+
+        Assert.Equal(283.15, view.Values[0].Value, 6);
+        Assert.Equal(313.15, view.Range.Maximum, 6);
+        view.Unit = HumidityRH.Instance; // not a temperature: refused
+        Assert.Same(TemperatureK.Instance, view.Unit);
+    }
+
+    [Theory]
+    [InlineData(typeof(MinStatistic), "10.00")]
+    [InlineData(typeof(MaxStatistic), "40.00")]
+    [InlineData(typeof(AvgStatistic), "25.00")]
+    [InlineData(typeof(MedianStatistic), "25.00")]
+    [InlineData(typeof(DeltaStatistic), "30.00")]
+    [InlineData(typeof(RowDeltaStatistic), "30.00")]
+    [InlineData(typeof(MKTStatistic), "30.64")]
+    [InlineData(typeof(CountStatistic), "4")]
+    public void StatisticOfKnownReadings(Type kind, string expected)
+    {
+        var view = new DatasetViewState(Make(Temps), 0);
+        var children = new DataViewChildrenCollection { view };
+        var stat = (Statistic)Activator.CreateInstance(kind);
+
+        var result = stat.GetResult(new ClippedDatasetVM(view, children.DateRangeVM), false);
+
+        Assert.Equal(expected.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), result.ToString());
+    }
+
+    [Fact]
+    public void StatisticsOnlyTakeTheReadingsInTheVisibleDateRange()
+    {
+        var view = new DatasetViewState(Make(Temps), 0);
+        var range = new DataViewChildrenCollection { view }.DateRangeVM;
+        range.Visible = true;
+        range.StartDate = T0.AddMinutes(1);
+        range.EndDate = T0.AddMinutes(2);
+
+        var clipped = new ClippedDatasetVM(view, range);
+
+        Assert.Equal(new double[] { 20, 30 }, clipped.Values.Select(a => a.Value));
+        Assert.Equal(2, new CountStatistic().GetResult(clipped, false));
+    }
+
+    [Theory]
+    [InlineData(typeof(DSViewStateMathAverage), new double[] { 15, 30, 45 })]
+    [InlineData(typeof(DSViewStateMathDelta), new double[] { 10, 20, 30 })]
+    [InlineData(typeof(DSViewStateSubChannel), new double[] { -10, -20, -30 })]
+    [InlineData(typeof(DSViewStateMaxChannel), new double[] { 20, 40, 60 })]
+    public void MathChannelOfTwoChannels(Type kind, double[] expected)
+    {
+        var math = (ViewStateMathChannel)Activator.CreateInstance(kind);
+        math.AddDataset(Make(new double[] { 10, 20, 30 }), 0);
+        math.AddDataset(Make(new double[] { 20, 40, 60 }), 0);
+
+        Assert.Equal(expected, math.Values.Select(a => a.Value));
+        Assert.Equal(new[] { T0, T0.AddMinutes(1), T0.AddMinutes(2) }, math.Time);
+    }
+
+    [Fact]
+    public void MathChannelRefusesAChannelOfAnotherUnit()
+    {
+        var math = new DSViewStateMathAverage();
+        var dataset = Make(Temps, new double[] { 50, 55, 60, 65 });
+        math.AddDataset(dataset, 0);
+
+        Assert.Throws<MathChannelException>(() => math.AddDataset(dataset, 1));
+        Assert.Throws<MathChannelException>(() => math.AddDataset(dataset, 0));
+    }
+
+    [Fact]
+    public void RelativeHumidityFromDryAndWetBulbIsFullWhenTheyAgreeAndLowerWhenTheWetBulbIsColder()
+    {
+        var rh = new RHMathChannel();
+        rh.AssignDataset(Make(new double[] { 25, 25 }), 0, HumidityRatioMathChannel.DryBulbIndex);
+        rh.AssignDataset(Make(new double[] { 25, 18 }), 0, HumidityRatioMathChannel.WetBulbIndex);
+
+        Assert.Equal(100, rh.Values[0].Value, 1);
+        Assert.InRange(rh.Values[1].Value, 40, 60);
+    }
+
+    [Fact]
+    public void F0AddsOneMinuteOfLethalityPerMinuteAtTheReferenceTemperatureAndNoneBelowTmin()
+    {
+        var f0 = new F0SterilizationSingleMathChannel();
+        f0.AddDataset(Make(new double[] { 121.11, 121.11, 121.11, 90, 90 }), 0);
+
+        Assert.Same(Lethality.Instance, f0.Unit);
+        Assert.Equal(new double[] { 1, 2, 2, 2 }, f0.Values.Select(a => a.Value));
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using VelleNix;
+using VelleNix.Communications;
+using VelleNix.Simulation;
+using WPFLocalizeExtension.Engine;
+using LORRIRIA;
+using LORRIRIA.Properties;
+using LORRIRIA.Security;
+using Xunit;
+
+namespace DL700.Tests
+{
+    /// <summary>The program's start without its windows: settings and language, the attached loggers, the trial check, shared helpers.</summary>
+    public class StartAndSharedTests
+    {
+        [Fact]
+        public void StartLoadsTheSavedLanguageAndCarriesEarlierSettingsOverOnce()
+        {
+            var thread = Thread.CurrentThread;
+            CultureInfo culture = thread.CurrentCulture, uiCulture = thread.CurrentUICulture;
+            int saved = Settings.Default.Culture;
+            try
+            {
+                Settings.Default.CallUpgrade = true;
+                AppSettings.Load();
+                Assert.False(Settings.Default.CallUpgrade);
+                Settings.Default.Culture = new CultureInfo("de-DE").LCID;
+                AppSettings.Load();
+                Assert.Equal("de-DE", LocalizeDictionary.Instance.Culture.Name);
+                Assert.Equal("de-DE", thread.CurrentUICulture.Name);
+            }
+            finally
+            {
+                Settings.Default.Culture = saved;
+                thread.CurrentCulture = culture;
+                thread.CurrentUICulture = uiCulture;
+                LocalizeDictionary.Instance.Culture = uiCulture;
+            }
+        }
+
+        [Fact]
+        public void AttachedLoggersAppearAndLeaveWithTheSimulatedLogger()
+        {
+            var serial = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var logger = UsbDriver.Attach(Device.DeviceModel.TempLogger, serial, 1);
+            CommManager.Search();
+            Assert.Contains(DeviceFactory.Devices, d => d.SerialNumber == serial);
+            UsbDriver.Detach(logger);
+            CommManager.Search();
+            Assert.DoesNotContain(DeviceFactory.Devices, d => d.SerialNumber == serial);
+        }
+
+        [Fact]
+        public void TrialIsExpiredOnceItsPeriodHasPassed()
+        {
+            string prefDir = Settings.Default.PrefDir;
+            FieldInfo cached = typeof(Secure).GetField("_trialStart", BindingFlags.NonPublic | BindingFlags.Static);
+            try
+            {
+                Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "a8-trial-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Settings.Default.PrefDir);
+                using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(Settings.Default.PrefDir, "mtsecure") + ";Version=3"))
+                {
+                    connection.Open();
+                    new SQLiteCommand("CREATE TABLE Properties (PropertyID INTEGER PRIMARY KEY AUTOINCREMENT, PropertyName TEXT NOT NULL, PropertyValue TEXT NOT NULL);" +
+                        "INSERT INTO Properties (PropertyName, PropertyValue) VALUES ('TrialStart', '" + (DateTime.UtcNow - TimeSpan.FromDays(31)).Ticks + "')", connection).ExecuteNonQuery();
+                }
+                cached.SetValue(null, null);
+                Assert.True(Secure.TrialDaysLeft <= 0);
+                Assert.True(Secure.IsTrialExpired);
+            }
+            finally
+            {
+                cached.SetValue(null, null);
+                Settings.Default.PrefDir = prefDir;
+            }
+        }
+
+        [Fact]
+        public void TimesAreShownIn24HoursWhenTheUserAsksForIt()
+        {
+            var thread = Thread.CurrentThread;
+            CultureInfo culture = thread.CurrentCulture;
+            int saved = Settings.Default.TimeFormat;
+            try
+            {
+                thread.CurrentCulture = new CultureInfo("en-US");
+                Settings.Default.TimeFormat = (int)TimeFormat.System;
+                Assert.Equal("h:mm:ss tt", Helpers.GetTimeFormat());
+                Settings.Default.TimeFormat = (int)TimeFormat.Force24Hour;
+                Assert.Equal("H:mm:ss", Helpers.GetTimeFormat());
+                Assert.Equal("M/d/yyyy H:mm:ss", Helpers.GetDateTimeFormat());
+            }
+            finally
+            {
+                Settings.Default.TimeFormat = saved;
+                thread.CurrentCulture = culture;
+            }
+        }
+    }
+}
