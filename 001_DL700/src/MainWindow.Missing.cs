@@ -97,6 +97,17 @@ namespace LORRIRIA
             RemoveCloudDevices(selected);
         }
 
+        /// <summary>The cloud download dialog opens for the one selected logger (logged in to the cloud).</summary>
+        private void CloudDownloadData_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CloudManager.Manager.IsLoggedIn && GetSelectedDevices().Count == 1;
+        }
+
+        private void CloudDownloadData_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            new CloudDownloadDialog(GetSelectedDevices()[0], Preferences.CloudConfiguration.Username, this).ShowDialog();
+        }
+
         /// <summary>Tells the cloud that a cloud-enabled logger came online or went offline (connected, reading in realtime
         /// or disconnected, unless <paramref name="state"/> says which); a failure goes to the error log.</summary>
         private void Cloud_UpdateDeviceOnline(Device device, bool online, LoggerStates? state)

@@ -22,8 +22,9 @@ namespace VelleNix.Communications
     }
 
     /// <summary>
-    /// Searches the enabled interfaces for loggers at a fixed interval: a logger that appears gets a
-    /// <see cref="USBSocket"/> (InterfaceAttached, then its LoggerAttached); one that leaves is removed.
+    /// Searches the enabled interfaces (USB, serial ports) for loggers at a fixed interval: a logger that appears gets a
+    /// <see cref="USBSocket"/> (InterfaceAttached, then its LoggerAttached); one that leaves, or whose interface is
+    /// no longer searched, is removed.
     /// </summary>
     public static class CommManager
     {
@@ -77,6 +78,10 @@ namespace VelleNix.Communications
             lock (searchLock)
             {
                 var links = EnabledInterfaces.HasFlag(SearchInterfaces.USB) ? UsbDriver.Enumerate().ToList() : new List<ILoggerLink>();
+                if (EnabledInterfaces.HasFlag(SearchInterfaces.Serial))
+                {
+                    links.AddRange(UsbDriver.EnumerateSerial());
+                }
                 var providers = CommProviders.Providers.ToList();
 
                 foreach (var provider in providers.Where(p => !links.Any(l => l.PortName == p.Stream.PortName)))

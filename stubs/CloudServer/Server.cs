@@ -1,6 +1,6 @@
 // Stands in for the cloud server (the mt4_api.aspx host), which can't be had: an HttpListener on 127.0.0.1
 // answering the MT4 client's form POSTs to /mt4/mt4_api.aspx in the <ServerResult> envelope (ServerResult.ToXml),
-// keeping accounts, loggers, series and readings in memory.
+// keeping accounts, loggers, series and readings in memory, and serving /clientversions.xml (ClientVersions.Parse).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -28,6 +28,7 @@ namespace CloudServer {
         private readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Logger> _loggers = new Dictionary<string, Logger>();
         private readonly object _lock = new object();
+        private readonly XElement _mt4 = new XElement("client", new XAttribute("id", "mt4"));
         public int Port { get; private set; }
 
         public Server(int port) {
@@ -47,12 +48,23 @@ namespace CloudServer {
             lock (_lock) _accounts[email] = new Account { Id = _accounts.Count + 1, Email = email, PwdHash = PasswordHash.CreateHash(password), MaxLoggers = maxLoggers };
         }
 
+        public void AddClientVersion(string company, string standardMinVer, string secureMinVer) {
+            lock (_lock) _mt4.Add(new XElement("company", new XAttribute("code", company), new XAttribute("standard_minver", standardMinVer), new XAttribute("secure_minver", secureMinVer)));
+        }
+
         public LoggerStates LoggerState(string serial) {
             lock (_lock) return _loggers[serial].State;
         }
 
         private void Answer(HttpListenerContext ctx) {
             using (ctx.Response) {
+                if (ctx.Request.HttpMethod == "GET" && ctx.Request.Url.AbsolutePath == "/clientversions.xml") {
+                    byte[] x;
+                    lock (_lock) x = Encoding.UTF8.GetBytes(new XElement("clientversions", _mt4).ToString());
+                    ctx.Response.ContentType = "text/xml; charset=utf-8";
+                    ctx.Response.OutputStream.Write(x, 0, x.Length);
+                    return;
+                }
                 if (ctx.Request.HttpMethod != "POST" || ctx.Request.Url.AbsolutePath != "/mt4/mt4_api.aspx") {
                     ctx.Response.StatusCode = 404;
                     return;

@@ -1,8 +1,9 @@
-// Stand-in for the USB bridge drivers (CP2110 HID / CP2102) and the loggers plugged into them.
+// Stand-in for the USB bridge drivers (CP2110 HID / CP2102), the serial ports, and the loggers plugged into them.
 // The loggers attached are chosen by the environment variable VELLENIX_SIMULATED_LOGGERS: entries
-// "Model:SerialNumber:Channels[:Subtype[:W]]" separated by ';', for example "TempLogger:SIM0001:2;CTL2000:SIM0002:1:80"
-// (subtype 80: a logger with a display, 40: a wireless board logger); W puts the logger in range of a simulated
-// RFC1000 radio interface instead of on its own USB port. Tests attach and detach loggers directly.
+// "Model:SerialNumber:Channels[:Subtype[:W]][@Port]" separated by ';', for example
+// "TempLogger:SIM0001:2;CTL2000:SIM0002:1:80;TempLogger:SIM0003:1@COM3" (subtype 80: a logger with a display,
+// 40: a wireless board logger); W puts the logger in range of a simulated RFC1000 radio interface instead of on its
+// own USB port; @Port puts it on that serial port instead. Tests attach and detach loggers directly.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,12 +16,18 @@ namespace VelleNix.Communications
         public const string Setting = "VELLENIX_SIMULATED_LOGGERS";
 
         private static readonly List<ILoggerLink> loggers = new List<ILoggerLink>();
+        private static readonly List<ILoggerLink> serialLoggers = new List<ILoggerLink>();
         private static SimulatedRadio radio;
         private static bool loaded;
         private static int ports;
 
-        /// <summary>The links of the loggers plugged in now.</summary>
-        public static IEnumerable<ILoggerLink> Enumerate()
+        /// <summary>The links of the loggers plugged in by USB now.</summary>
+        public static IEnumerable<ILoggerLink> Enumerate() => Connected(loggers);
+
+        /// <summary>The links of the loggers on serial ports now.</summary>
+        public static IEnumerable<ILoggerLink> EnumerateSerial() => Connected(serialLoggers);
+
+        private static IEnumerable<ILoggerLink> Connected(List<ILoggerLink> links)
         {
             lock (loggers)
             {
@@ -30,18 +37,18 @@ namespace VelleNix.Communications
                     Load(Environment.GetEnvironmentVariable(Setting));
                 }
 
-                return loggers.Where(l => l.IsConnected).ToList();
+                return links.Where(l => l.IsConnected).ToList();
             }
         }
 
-        /// <summary>Plugs in a simulated logger.</summary>
-        public static SimulatedLogger Attach(Device.DeviceModel model, string serialNumber, int channels, uint subtype = 0)
+        /// <summary>Plugs in a simulated logger by USB, or on a serial port if one is named.</summary>
+        public static SimulatedLogger Attach(Device.DeviceModel model, string serialNumber, int channels, uint subtype = 0, string serialPort = null)
         {
             lock (loggers)
             {
                 loaded = true;
-                var logger = new SimulatedLogger($"SIM{++ports}", model, subtype, serialNumber, channels);
-                loggers.Add(logger);
+                var logger = new SimulatedLogger(serialPort ?? $"SIM{++ports}", model, subtype, serialNumber, channels);
+                (serialPort == null ? loggers : serialLoggers).Add(logger);
                 return logger;
             }
         }
@@ -74,6 +81,7 @@ namespace VelleNix.Communications
             {
                 logger.IsConnected = false;
                 loggers.Remove(logger);
+                serialLoggers.Remove(logger);
             }
         }
 
@@ -85,7 +93,8 @@ namespace VelleNix.Communications
         {
             foreach (var entry in (setting ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                var parts = entry.Split(':');
+                var at = entry.Split('@');
+                var parts = at[0].Split(':');
                 var model = (Device.DeviceModel)Enum.Parse(typeof(Device.DeviceModel), parts[0].Trim(), true);
                 var serial = parts.Length > 1 ? parts[1].Trim() : $"SIM{loggers.Count + 1:0000}";
                 int channels = parts.Length > 2 ? int.Parse(parts[2]) : 1;
@@ -96,7 +105,7 @@ namespace VelleNix.Communications
                 }
                 else
                 {
-                    loggers.Add(new SimulatedLogger($"SIM{++ports}", model, subtype, serial, channels));
+                    Attach(model, serial, channels, subtype, at.Length > 1 ? at[1].Trim() : null);
                 }
             }
         }

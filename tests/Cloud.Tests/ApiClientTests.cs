@@ -87,4 +87,15 @@ public class ApiClientTests : IDisposable
         Assert.Equal(CloudResult.NoSeries, _si.Logger_AddReadings(null, "L100", new Device.ReadingValue[0]));
         Assert.Equal(CloudResult.LimitExceeded, _si.Account_AddLogger(Logger("L200")));
     }
+
+    [Fact]
+    public void ClientVersionsAreFetchedAndAnUnreadableVersionCountsAsZero()
+    {
+        _server.AddClientVersion("mt", "4.1.2", "x");
+        ClientVersions cv;
+        Assert.Equal(CloudResult.Success, _si.GetClientVersions(out cv, null));
+        var co = cv.Clients.Single(c => c.Id == ClientVersions.Client.MT4).Companies.Single();
+        Assert.Equal(new Version(4, 1, 2), co.Standard.MinimumVersion);
+        Assert.Equal(new Version(), co.Secure.MinimumVersion);
+    }
 }

@@ -19,7 +19,7 @@ namespace LORRIRIA.Cloud
                 btnCancel.Visibility = Visibility.Hidden;
             }
 
-            DataContext = new CloudDownloadDialogVM(device, email);
+            DataContext = new CloudDownloadVM(new Helper_Classes.ViewService(this));
             Owner = parent;
         }
         #endregion Constructors
