@@ -84,7 +84,7 @@ namespace LORRIRIA.DirectoryClasses
         }
         protected override Uri IconURI
         {
-            get { return new Uri("images\\RecycleBin_res.png", UriKind.Absolute); }
+            get { return new Uri("images\\RecycleBin_res.png", UriKind.Relative); }
         }
         public override bool IsRecycleBin
         {
@@ -338,7 +338,7 @@ namespace LORRIRIA.DirectoryClasses
 
         protected override Uri IconURI
         {
-            get { return new Uri("images\\OpenFolder_res.png", UriKind.Absolute); }
+            get { return new Uri("images\\OpenFolder_res.png", UriKind.Relative); }
         }
 
         public override string PreviewText

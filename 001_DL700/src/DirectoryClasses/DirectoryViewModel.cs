@@ -181,7 +181,7 @@ namespace LORRIRIA.DirectoryClasses
         {
             get 
             {
-                return new Uri("pack://application:,,,/MT_DataLogStore_Beta;component/Images/XCIcon.ico", UriKind.Absolute);
+                return new Uri("pack://application:,,,/DL700;component/Images/XCIcon.ico", UriKind.Absolute);
             }
         }
 

@@ -149,7 +149,7 @@ namespace LORRIRIA.DirectoryClasses
             {
                 if (_previewImage == null)
                 {
-                    _previewImage = Helpers.GetAutoSizeIcon(new Uri("Resources/folder_blue.ico", UriKind.Absolute), 256);
+                    _previewImage = Helpers.GetAutoSizeIcon(new Uri("Resources/folder_blue.ico", UriKind.Relative), 256);
                 }
                 return _previewImage;
             }

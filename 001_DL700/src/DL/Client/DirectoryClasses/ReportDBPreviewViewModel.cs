@@ -115,7 +115,7 @@ namespace LORRIRIA.DirectoryClasses
             get
             {
                 if (_previewImage == null)
-                    _previewImage = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Download Manager;component/Resources/Report.png"));
+                    _previewImage = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/DL700;component/Resources/Report.png"));
 
                 return _previewImage;
             }

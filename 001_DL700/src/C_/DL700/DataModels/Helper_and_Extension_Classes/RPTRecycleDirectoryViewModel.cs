@@ -53,7 +53,7 @@ namespace LORRIRIA.DirectoryClasses
 
         protected override bool Move_CanExecute(object obj) => false;
 
-        protected override Uri IconURI => new Uri("/MainUI;component/Resources/Icons/Deleted Reports.png",
+        protected override Uri IconURI => new Uri("/DL700;component/Resources/Icons/Deleted Reports.png",
             UriKind.Relative);
 
         protected override bool SaveToFile_CanExecute(object obj) => false;
