@@ -105,7 +105,32 @@ namespace LORRIRIA
 
         private void CloudDownloadData_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
-            new CloudDownloadDialog(GetSelectedDevices()[0], Preferences.CloudConfiguration.Username, this).ShowDialog();
+            var dialog = new CloudDownloadDialog(GetSelectedDevices()[0], Preferences.CloudConfiguration.Username, this);
+            if (dialog.ShowDialog() != true)
+                return;
+            // OK: the chosen loggers' cloud series in the chosen time range become datasets (imported, reports opened).
+            var vm = (CloudDownloadVM)dialog.DataContext;
+            deviceInfos = vm.CloudDevices.Where(a => a.IsSelected && a.Readings > 0).ToArray();
+            startTimeUtc = vm.StartTime.ToUniversalTime();
+            endTimeUtc = vm.EndTime.ToUniversalTime();
+            deviceChecklist = new Dictionary<Device, List<Helper_Classes.DeviceDownloadStatus>>();
+            downloadedDatasets.Clear();
+            new ObdaLio.ProgressDialog(Properties.Resources.DownloadInProgress) { Owner = this }.RunWorkerThreadShowDialog(targetSettingsBackgroundWorker_DoWork);
+            BatchDownload_RunWorkerCompleted(this, null);
+        }
+
+        /// <summary>The cloud download the user chose: loggers, time range (UTC), its last cloud result and the datasets per logger.</summary>
+        private CloudDeviceVM[] deviceInfos;
+        private DateTime startTimeUtc, endTimeUtc;
+        private CloudResult result;
+        private Dictionary<Device, List<Helper_Classes.DeviceDownloadStatus>> deviceChecklist;
+        /// <summary>The open item management dialog.</summary>
+        private System.Windows.Window dlg;
+
+        /// <summary>A logger's download status: how many of its datasets were downloaded.</summary>
+        private string GetDownloadStatus(List<Helper_Classes.DeviceDownloadStatus> statuses)
+        {
+            return string.Format("{0}/{1}", statuses.Count(a => a.IsComplete), statuses.Count);
         }
 
         /// <summary>Tells the cloud that a cloud-enabled logger came online or went offline (connected, reading in realtime

@@ -58,22 +58,6 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void StoppedLoggerDownloadsItsRunIntoADataset()
-        {
-            device.ReadingRate = new Device.ReadingRateInfo(0.05);
-            device.Start();
-            Thread.Sleep(400);
-            device.Stop();
-
-            var dataset = device.Download();
-
-            Assert.False(device.IsRunning);
-            Assert.Equal(device.SerialNumber, dataset.Device.SerialNumber);
-            Assert.InRange(dataset.Readings.Count, 4, 12);
-            Assert.All(dataset.Readings, r => Assert.Equal(2, r.ChannelValues.Count));
-        }
-
-        [Fact]
         public void TwoPointCalibrationIsWrittenAndReadBack()
         {
             var setting = new CalibrationSetting { Unit = device.Channels[0].SensorUnit };

@@ -82,6 +82,24 @@ namespace LORRIRIA.Properties {
             }
         }
         
+        internal static string AttemptsFailFormat {
+            get {
+                return ResourceManager.GetString("AttemptsFailFormat", resourceCulture);
+            }
+        }
+        
+        internal static string AttemptsSuccessFormat {
+            get {
+                return ResourceManager.GetString("AttemptsSuccessFormat", resourceCulture);
+            }
+        }
+        
+        internal static string CloudDownloadSuccess {
+            get {
+                return ResourceManager.GetString("CloudDownloadSuccess", resourceCulture);
+            }
+        }
+        
         internal static string CloudDataAlreadyExistsFormat {
             get {
                 return ResourceManager.GetString("CloudDataAlreadyExistsFormat", resourceCulture);

@@ -19,6 +19,7 @@ using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Graph;
 using LORRIRIA.Security;
 using MessageBox = System.Windows.MessageBox;
+using Level = VelleNix.DebugSeverity;
 
 namespace LORRIRIA
 {
@@ -149,7 +150,7 @@ namespace LORRIRIA
             {
                 string appendStatus = string.Empty;
                 int successfulAttempts = 0, unsuccessfulAttempts = 0;
-                var dlg = new DownloadStatusDialog();
+                var lines = new List<string>();
                 foreach (var downloadGroup in batchDownloadDeviceGroups.ToList())
                 {
                     var today = DateTime.Now.ToLongDateString();
@@ -158,68 +159,20 @@ namespace LORRIRIA
                     foreach (var group in deviceGroup)
                     {
                         var device = VelleNix.Device_1000R.FindDevice(group.Key.SerialNumber, false);
-                        Log(new EventMessage(string.Format(GeneralRes.StartingPassivationTest, device.SerialNumber), device.LocalDateTime));
-
-                        Task.Factory.StartNew(() =>
+                        if (device != null)
                         {
-                            device.PassivationTest();
-                        });
+                            AppendLogError(new MTDeviceError(device, string.Format(GeneralRes.StartingPassivationTest, device.SerialNumber)));
+                            Task.Factory.StartNew(() => device.PassivationTest());
+                        }
 
                         appendStatus = GetDownloadStatus(group.Value);
-                        dlg.Devices.Add(new DeviceResults(device.SerialNumber, appendStatus));
+                        if (group.Value.All(a => a.IsComplete)) successfulAttempts++; else unsuccessfulAttempts++;
+                        lines.Add(group.Key.SerialNumber + ": " + appendStatus);
                     }
                     batchDownloadDeviceGroups.Remove(downloadGroup);
                 }
-                dlg.StatusMessage = string.Format(CloudRes.CloudDownloadSuccess, "Downloading");
-                dlg.PassAttempts = string.Format(CloudRes.AttemptsSuccessFormat, successfulAttempts);
-                dlg.FailAttempts = string.Format(CloudRes.AttemptsFailFormat, unsuccessfulAttempts);
-                
-                dlg.ShowDialog();
-            }
-        }
-
-        private void CopyToExcel_Click(object sender, RoutedEventArgs e)
-        {
-            //Open Dialog to Determine Output Options
-            CopyToExcelDlg dlg = new CopyToExcelDlg();
-
-            if (dlg.ShowDialog().GetValueOrDefault())
-            {
-                GraphConnectionFactory graphConnectionFactory = CurrentReport.GraphProvider as GraphConnectionFactory;
-
-                var maxRows = dlg.UseExcelMaxRows ? CopyExcelExportAPI.ExcelMaxRows : CopyExcelExportAPI.ExcelSafeMaxRows;
-                var displayChart = false;
-                var crop = false;
-                if (graphConnectionFactory != null)
-                {
-                    displayChart = dlg.DisplayChart;
-                    crop = dlg.Crop;
-                }
-
-                BackgroundWorker exportWorker = new BackgroundWorker();
-                exportWorker.DoWork += (worker, eventArgs) =>
-                {
-                    Dispatcher.Invoke(new Action(() =>
-                    {
-                        try
-                        {
-                            ExcelExporter exporter = new ExcelExporter(CurrentReport)
-                            {
-                                MaxRowsPerWorksheet = maxRows,
-                                GenerateChart = displayChart,
-                                CropToSelected = crop
-                            };
-
-                            exporter.Export();
-                            Secure.WriteToAuditTrail(string.Format(AuditTrailRes.CopiedDataToExcelFormat, CurrentReport.Title));
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageBox.Show(string.Format(Properties.Resources.UnableToExportToExcelFormat, ex.Message), Properties.Resources.UnableToExport);
-                        }
-                    }), DispatcherPriority.Background);
-                };
-                exportWorker.RunWorkerAsync();
+                MessageBox.Show(this, string.Join(Environment.NewLine, new[] { string.Format(CloudRes.AttemptsSuccessFormat, successfulAttempts), string.Format(CloudRes.AttemptsFailFormat, unsuccessfulAttempts) }.Concat(lines)),
+                    string.Format(CloudRes.CloudDownloadSuccess, "Downloading"));
             }
         }
 
