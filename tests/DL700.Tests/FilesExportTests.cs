@@ -144,7 +144,7 @@ public class FilesExportTests : IDisposable
         Assert.Equal(LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator, CSV.LastError);
     }
 
-    [WindowsFact]
+    [Fact]
     public void OpenXmlExportWritesReadingsIntoCells()
     {
         string path = Path.Combine(dir, "export.xlsx");
@@ -159,7 +159,7 @@ public class FilesExportTests : IDisposable
         }
     }
 
-    [WindowsFact]
+    [Fact]
     public void OpenXmlExportSplitsRowsOverWorksheets()
     {
         string path = Path.Combine(dir, "split.xlsx");

@@ -30,8 +30,6 @@ namespace DL700.Tests
         public RealtimeAlarmsWorkflowsEmailTests()
         {
             var settings = Settings.Default;
-            if (string.IsNullOrWhiteSpace(settings.PrefDir))
-                settings.PrefDir = Path.Combine(Path.GetTempPath(), "a5-prefs-" + Guid.NewGuid().ToString("N"));
             settings.EmailConfigType = (int)EmailConfigType.SMTP;
             settings.SMTPName = "127.0.0.1";
             settings.SMTPPort = smtp.Port;
@@ -63,7 +61,7 @@ namespace DL700.Tests
 
         private static void Add(Dataset dataset, double value) => dataset.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(value, Device.ReadingStatus.OK) }, T0.AddMinutes(dataset.Readings.Count)));
 
-        [WindowsFact]
+        [Fact]
         public void ThresholdTriggersAfterItsDurationOnceAndClearsWhenTheReadingReturns()
         {
             var dataset = Readings(25, 31, 32);
@@ -79,7 +77,7 @@ namespace DL700.Tests
             Assert.False(rule.HasTriggered);
         }
 
-        [WindowsFact]
+        [Fact]
         public void ChangesByComparesTheLastTwoReadingsAndBelowCountsReadingsAtTheThreshold()
         {
             var dataset = Readings(20, 20.5, 25);
@@ -90,7 +88,7 @@ namespace DL700.Tests
             Assert.True(Check(rule, low, 2));
         }
 
-        [WindowsFact]
+        [Fact]
         public void NoReadingsConditionMeetsAfterItsTimeoutUnlessTheLoggerIsIgnored()
         {
             var dataset = Readings(20, 21);
@@ -103,7 +101,7 @@ namespace DL700.Tests
             Assert.True(Check(rule, dataset, 7));
         }
 
-        [WindowsFact]
+        [Fact]
         public void ReadingsThatReachTheLoggersSetpointForItsDelayAreMarked()
         {
             var dataset = Readings(20);
@@ -142,7 +140,7 @@ namespace DL700.Tests
             Assert.Same(second, templates.SelectedItem);
         }
 
-        [WindowsFact]
+        [Fact]
         public void TriggeredRuleEmailsItsContact()
         {
             var dataset = Readings(35);
@@ -158,7 +156,7 @@ namespace DL700.Tests
             Assert.Contains(dataset.Device.SerialNumber, mail.Body);
         }
 
-        [WindowsFact]
+        [Fact]
         public void RealtimeReadingsDropTheOverlapAndReachTheSavedDataset()
         {
             var saved = Readings(20, 21);
@@ -176,7 +174,7 @@ namespace DL700.Tests
             Assert.Equal(42, ((IHaveDatabaseKey)realtime).DatabaseKey);
         }
 
-        [WindowsFact]
+        [Fact]
         public void EmailArrivesAtTheSmtpServerWithItsRecipientsSubjectAndBody()
         {
             EmailHelper.Send("a@example.com; b@example.com", "Test mail", "Readings are fine.", false);
@@ -189,7 +187,7 @@ namespace DL700.Tests
             Assert.Contains("Readings are fine.", mail.Body);
         }
 
-        [WindowsFact]
+        [Fact]
         public void ExchangeSettingSendsThroughExchangeInstead()
         {
             Settings.Default.EmailConfigType = (int)EmailConfigType.Exchange;
@@ -212,7 +210,7 @@ namespace DL700.Tests
             Assert.Contains("To: a@example.com", sent);
         }
 
-        [WindowsFact]
+        [Fact]
         public void TestMailTimerSendsWhenDueAndNotBefore()
         {
             Preferences.EmailTestSettings = new EmailTestNotificationSettings { IsAutoTestEnabled = true, TestInterval = TimeSpan.FromSeconds(2), Recipients = new[] { new Contact { Email = "heartbeat@example.com" } } };
@@ -233,7 +231,7 @@ namespace DL700.Tests
             Assert.True(System.Threading.SpinWait.SpinUntil(() => Preferences.EmailTestTimes.LastSuccessfulTestUtc >= before.AddSeconds(1.9), 5000));
         }
 
-        [WindowsFact]
+        [Fact]
         public void EmailTokensAreReplacedByTheDevicesAndTriggersOfTheRun()
         {
             var dataset = Readings();
@@ -299,7 +297,7 @@ namespace DL700.Tests
             Assert.False(device.IsRunning);
         }
 
-        [WindowsFact]
+        [Fact]
         public void FailingActionIsMailedToTheFailureRecipients()
         {
             device.StopDate = DateTime.Now.AddDays(-1);
@@ -318,7 +316,7 @@ namespace DL700.Tests
             Assert.Contains(device.SerialNumber, mail.Body);
         }
 
-        [WindowsFact]
+        [Fact]
         public void SavedWorkflowKeepsItsTriggerModeTriggersAndActions()
         {
             var workflow = Workflow(new StopDeviceWorkFlowAction(), new WorkflowSettings());
@@ -339,7 +337,7 @@ namespace DL700.Tests
             Assert.IsType<StopDeviceWorkFlowAction>(loaded.Actions[0]);
         }
 
-        [WindowsFact]
+        [Fact]
         public void TimeTriggerFiresInTheMinuteOfEachOccurrenceOnly()
         {
             var now = DateTime.Now;

@@ -23,7 +23,7 @@ public class ReportsTests
 
     static readonly double[] Temps = { 10, 20, 30, 40 };
 
-    [WindowsFact]
+    [Fact]
     public void ReportFromDatasetHasOneViewPerEnabledChannelInItsUnitAndSpansTheReadings()
     {
         var dataset = Make(Temps, new double[] { 50, 55, 60, 65 }, new double[] { 1, 2, 3, 4 });

@@ -14,13 +14,6 @@ namespace DL700.Tests
     // model here: these tests run Secure's rules on the entities and the shipped schema on the real SQLite.
     public class SecurityDatabaseTests
     {
-        static SecurityDatabaseTests()
-        {
-            // the preferences folder of the security and audit databases
-            if (string.IsNullOrWhiteSpace(LORRIRIA.Properties.Settings.Default.PrefDir))
-                LORRIRIA.Properties.Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "a1-prefs-" + Guid.NewGuid().ToString("N"));
-        }
-
         private static User NewUser(UserPermissions permissions)
         {
             var user = new User { Username = "alice", FirstName = "A", LastName = "L", Email = "a@x.example", IsActive = true,
@@ -29,7 +22,7 @@ namespace DL700.Tests
             return user;
         }
 
-        [WindowsFact]
+        [Fact]
         public void Login_TakesTheRightPassword_AndCountsAWrongOne()
         {
             User user = NewUser(UserPermissions.DownloadData);
@@ -39,7 +32,7 @@ namespace DL700.Tests
             Assert.Equal(LoginValidationResult.InvalidUsername, Secure.CheckLogin(null, "Secret#1"));
         }
 
-        [WindowsFact]
+        [Fact]
         public void Lockout_AfterTheAllowedAttempts_RefusesEvenTheRightPasswordUntilItEnds()
         {
             User user = NewUser(UserPermissions.DownloadData);
@@ -51,7 +44,7 @@ namespace DL700.Tests
             Assert.Equal(LoginValidationResult.Valid, Secure.CheckLogin(user, "Secret#1"));
         }
 
-        [WindowsFact]
+        [Fact]
         public void Permission_IsRefusedToAGroupWithoutIt()
         {
             User user = NewUser(UserPermissions.StartStopDevice | UserPermissions.DownloadData);
@@ -71,7 +64,7 @@ namespace DL700.Tests
             Assert.False(Secure.MeetsPasswordRequirements("Abcdefg1"));
         }
 
-        [WindowsFact]
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();
@@ -81,7 +74,7 @@ namespace DL700.Tests
             Assert.Equal(Secure.CurrentUserName, entry.Username);
         }
 
-        [WindowsFact]
+        [Fact]
         public void Trial_CountsDaysFromItsStart_AndExpiresAfterItsPeriod()
         {
             Assert.False(Secure.IsTrialExpired); // a new install is inside its trial

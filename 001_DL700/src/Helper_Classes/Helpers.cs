@@ -91,7 +91,7 @@ namespace LORRIRIA
         /// <summary>Lets every user of the machine read and write the file (the preferences are shared).</summary>
         public static void ResetFilePermissions(string path)
         {
-            if (!File.Exists(path)) return;
+            if (!File.Exists(path) || Environment.OSVersion.Platform != PlatformID.Win32NT) return; // ACLs are kept by Windows only
             FileSecurity security = File.GetAccessControl(path);
             security.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow));
             File.SetAccessControl(path, security);
