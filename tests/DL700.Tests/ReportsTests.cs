@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
@@ -51,6 +52,50 @@ public class ReportsTests
         Assert.Equal(313.15, view.Range.Maximum, 6);
         view.Unit = HumidityRH.Instance; // not a temperature: refused
         Assert.Same(TemperatureK.Instance, view.Unit);
+    }
+
+    [Fact]
+    public void GraphOfADatasetHasOneAxisPerUnitAndOneLinePerChannel()
+    {
+        var graph = new MTGraph(Make(Temps, new double[] { 50, 55, 60, 65 }));
+
+        Assert.Equal(2, graph.Providers.Count());
+        Assert.Equal(new Unit[] { TemperatureC.Instance, HumidityRH.Instance }, graph.Axes.Select(a => a.DisplayUnit));
+    }
+
+    [Fact]
+    public void ValueLinesShowTheMinimumMaximumAverageAndMeanKineticTemperatureOfTheirChannel()
+    {
+        var graph = new MTGraph(Make(Temps));
+        var lines = new ValueLine[] { new MinimumValueLine(), new MaximumValueLine(), new AverageValueLine(), new MeanKineticTemperatureValueLine() };
+        foreach (ValueLine line in lines)
+        {
+            graph.ValueLines.Add(line);
+            if (line is SingleChannelCalculatedValueLine single) single.Channel = graph.Providers.First();
+            else ((MultiChannelCalculatedValueLine)line).Channels.Add(graph.Providers.First());
+        }
+
+        // MKT = (dH/R) / -ln(mean(exp(-dH/(R T)))), with dH = 83144.72 J/mol and T in kelvin
+        double mkt = 10000 / -Math.Log(Temps.Average(t => Math.Exp(-10000 / (t + 273.15)))) - 273.15;
+        Assert.Equal(new[] { "10.00 °C", "40.00 °C", "25.00 °C", mkt.ToString("0.00") + " °C" }, lines.Select(l => l.FullLabel.Split(':').Last().Trim()));
+    }
+
+    [Fact]
+    public void ScaleDialogRefusesAStartAfterItsEndAndAppliesAValidRange()
+    {
+        var graph = new MTGraph(Make(Temps));
+        var scale = new GraphScaleManagementVM(graph);
+        var shown = graph.Axes.First().Plotter.Visible;
+
+        scale.HorizontalScale.Start = T0.AddMinutes(3);
+        scale.HorizontalScale.End = T0.AddMinutes(1);
+        scale.SaveCommand.Execute(null);
+        Assert.Equal(shown, graph.Axes.First().Plotter.Visible);
+
+        scale.HorizontalScale.Start = T0.AddMinutes(1);
+        scale.HorizontalScale.End = T0.AddMinutes(3);
+        scale.SaveCommand.Execute(null);
+        Assert.Equal(T0.AddMinutes(1).ToUniversalTime().Ticks, graph.Axes.First().Plotter.Visible.XMin);
     }
 
     [Theory]

@@ -252,7 +252,7 @@ namespace System.Windows
         public void @Arrange(global::System.Windows.Rect @finalRect) { }
         public global::System.Boolean @CaptureMouse() { return default; }
         public global::System.Boolean @ClipToBounds { get; set; }
-        public global::System.Windows.Input.CommandBindingCollection @CommandBindings { get; }
+        public global::System.Windows.Input.CommandBindingCollection @CommandBindings { get { return field ??= new global::System.Windows.Input.CommandBindingCollection(); } }
         public global::System.Windows.Size @DesiredSize { get; }
         public event global::System.Windows.DragEventHandler @DragEnter;
         public static readonly global::System.Windows.RoutedEvent @DragEnterEvent;
@@ -321,15 +321,6 @@ namespace System.Windows
         public static readonly global::System.Windows.DependencyProperty @VisibilityProperty = global::System.Windows.DependencyProperty.Register("Visibility", typeof(object), typeof(UIElement));
         public UIElement() { }
     }
-    public class UIPropertyMetadata : global::System.Windows.PropertyMetadata
-    {
-        public UIPropertyMetadata() { }
-        public UIPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback, global::System.Boolean @isAnimationProhibited) { }
-        public UIPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback) { }
-        public UIPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.PropertyChangedCallback @propertyChangedCallback) { }
-        public UIPropertyMetadata(global::System.Object @defaultValue) { }
-        public UIPropertyMetadata(global::System.Windows.PropertyChangedCallback @propertyChangedCallback) { }
-    }
     public enum Visibility : global::System.Byte
     {
         @Visible = unchecked((global::System.Byte)(0)),
@@ -347,7 +338,7 @@ namespace System.Windows.Documents
     {
         public DocumentPage(global::System.Windows.Media.Visual @visual, global::System.Windows.Size @pageSize, global::System.Windows.Rect @bleedBox, global::System.Windows.Rect @contentBox) { }
         public DocumentPage(global::System.Windows.Media.Visual @visual) { }
-        public virtual global::System.Windows.Media.Visual @Visual { get; }
+        public virtual global::System.Windows.Media.Visual @Visual { get { return field ??= new global::System.Windows.Media.Visual(); } }
         public DocumentPage() { }
     }
     public class DocumentPaginator
@@ -453,7 +444,7 @@ namespace System.Windows.Input
     }
     public class KeyboardEventArgs : global::System.Windows.Input.InputEventArgs
     {
-        public global::System.Windows.Input.KeyboardDevice @KeyboardDevice { get; }
+        public global::System.Windows.Input.KeyboardDevice @KeyboardDevice { get { return field ??= new global::System.Windows.Input.KeyboardDevice(); } }
         public KeyboardEventArgs() { }
     }
     public class KeyboardFocusChangedEventArgs : global::System.Windows.Input.KeyboardEventArgs
@@ -523,7 +514,7 @@ namespace System.Windows.Input
         public RoutedCommand(global::System.String @name, global::System.Type @ownerType) { }
         public global::System.Boolean @CanExecute(global::System.Object @parameter, global::System.Windows.IInputElement @target) { return default; }
         public void @Execute(global::System.Object @parameter, global::System.Windows.IInputElement @target) { }
-        public global::System.Windows.Input.InputGestureCollection @InputGestures { get; }
+        public global::System.Windows.Input.InputGestureCollection @InputGestures { get { return field ??= new global::System.Windows.Input.InputGestureCollection(); } }
     }
     public class RoutedUICommand : global::System.Windows.Input.RoutedCommand
     {
@@ -652,7 +643,7 @@ namespace System.Windows.Media
     public class GeometryGroup : global::System.Windows.Media.Geometry
     {
         public GeometryGroup() { }
-        public global::System.Windows.Media.GeometryCollection @Children { get; set; }
+        public global::System.Windows.Media.GeometryCollection @Children { get { return field ??= new global::System.Windows.Media.GeometryCollection(); } set { field = value; } }
     }
     public class GlyphTypeface
     {
@@ -662,7 +653,7 @@ namespace System.Windows.Media
     }
     public class GradientBrush : global::System.Windows.Media.Brush
     {
-        public global::System.Windows.Media.GradientStopCollection @GradientStops { get; set; }
+        public global::System.Windows.Media.GradientStopCollection @GradientStops { get { return field ??= new global::System.Windows.Media.GradientStopCollection(); } set { field = value; } }
         public GradientBrush() { }
     }
     public class GradientStop : global::System.Windows.Media.Animation.Animatable
@@ -792,7 +783,7 @@ namespace System.Windows.Media
         public Typeface(global::System.String @typefaceName) { }
         public Typeface(global::System.Windows.Media.FontFamily @fontFamily, global::System.Windows.FontStyle @style, global::System.Windows.FontWeight @weight, global::System.Windows.FontStretch @stretch, global::System.Windows.Media.FontFamily @fallbackFontFamily) { }
         public Typeface(global::System.Windows.Media.FontFamily @fontFamily, global::System.Windows.FontStyle @style, global::System.Windows.FontWeight @weight, global::System.Windows.FontStretch @stretch) { }
-        public global::System.Windows.Media.FontFamily @FontFamily { get; }
+        public global::System.Windows.Media.FontFamily @FontFamily { get { return field ??= new global::System.Windows.Media.FontFamily(); } }
         public global::System.Windows.FontStretch @Stretch { get; }
         public global::System.Windows.FontStyle @Style { get; }
         public global::System.Boolean @TryGetGlyphTypeface(out global::System.Windows.Media.GlyphTypeface @glyphTypeface) { @glyphTypeface = default; return default; }

@@ -41,7 +41,7 @@ namespace System.Windows
         public event global::System.Windows.StartupEventHandler @Startup;
         public global::System.Uri @StartupUri { get; set; }
         public global::System.Object @TryFindResource(global::System.Object @resourceKey) { return default; }
-        public global::System.Windows.WindowCollection @Windows { get; }
+        public global::System.Windows.WindowCollection @Windows { get { return field ??= new global::System.Windows.WindowCollection(); } }
     }
     public class DataTemplate : global::System.Windows.FrameworkTemplate
     {
@@ -116,21 +116,6 @@ namespace System.Windows
         public void @AppendChild(global::System.Windows.FrameworkElementFactory @child) { }
         public void @SetBinding(global::System.Windows.DependencyProperty @dp, global::System.Windows.Data.BindingBase @binding) { }
         public void @SetValue(global::System.Windows.DependencyProperty @dp, global::System.Object @value) { }
-    }
-    public class FrameworkPropertyMetadata : global::System.Windows.UIPropertyMetadata
-    {
-        public FrameworkPropertyMetadata() { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.FrameworkPropertyMetadataOptions @flags, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback, global::System.Boolean @isAnimationProhibited, global::System.Windows.Data.UpdateSourceTrigger @defaultUpdateSourceTrigger) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.FrameworkPropertyMetadataOptions @flags, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback, global::System.Boolean @isAnimationProhibited) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.FrameworkPropertyMetadataOptions @flags, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.FrameworkPropertyMetadataOptions @flags, global::System.Windows.PropertyChangedCallback @propertyChangedCallback) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.FrameworkPropertyMetadataOptions @flags) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue, global::System.Windows.PropertyChangedCallback @propertyChangedCallback) { }
-        public FrameworkPropertyMetadata(global::System.Object @defaultValue) { }
-        public FrameworkPropertyMetadata(global::System.Windows.PropertyChangedCallback @propertyChangedCallback, global::System.Windows.CoerceValueCallback @coerceValueCallback) { }
-        public FrameworkPropertyMetadata(global::System.Windows.PropertyChangedCallback @propertyChangedCallback) { }
-        public global::System.Boolean @BindsTwoWayByDefault { get; set; }
     }
     [global::System.Flags]
     public enum FrameworkPropertyMetadataOptions : global::System.Int32
@@ -289,7 +274,7 @@ namespace System.Windows
         public Style(global::System.Type @targetType, global::System.Windows.Style @basedOn) { }
         public Style(global::System.Type @targetType) { }
         public global::System.Windows.Style @BasedOn { get; set; }
-        public global::System.Windows.SetterBaseCollection @Setters { get; }
+        public global::System.Windows.SetterBaseCollection @Setters { get { return field ??= new global::System.Windows.SetterBaseCollection(); } }
         public global::System.Type @TargetType { get; set; }
     }
     public static class SystemColors
@@ -532,18 +517,18 @@ namespace System.Windows.Controls
     public class DataGridCell : global::System.Windows.Controls.ContentControl
     {
         public DataGridCell() { }
-        public global::System.Windows.Controls.DataGridColumn @Column { get; }
+        public global::System.Windows.Controls.DataGridColumn @Column { get { return field ??= new global::System.Windows.Controls.DataGridColumn(); } }
     }
     public class DataGridCellEditEndingEventArgs : global::System.EventArgs
     {
         public global::System.Windows.Controls.DataGridEditAction @EditAction { get; }
-        public global::System.Windows.FrameworkElement @EditingElement { get; }
-        public global::System.Windows.Controls.DataGridRow @Row { get; }
+        public global::System.Windows.FrameworkElement @EditingElement { get { return field ??= new global::System.Windows.FrameworkElement(); } }
+        public global::System.Windows.Controls.DataGridRow @Row { get { return field ??= new global::System.Windows.Controls.DataGridRow(); } }
         public DataGridCellEditEndingEventArgs() { }
     }
     public struct DataGridCellInfo
     {
-        public global::System.Windows.Controls.DataGridColumn @Column { get; set; }
+        public global::System.Windows.Controls.DataGridColumn @Column { get { return field ??= new global::System.Windows.Controls.DataGridColumn(); } }
     }
     public class DataGridCheckBoxColumn : global::System.Windows.Controls.DataGridBoundColumn
     {
@@ -551,7 +536,7 @@ namespace System.Windows.Controls
     }
     public struct DataGridClipboardCellContent
     {
-        public global::System.Windows.Controls.DataGridColumn @Column { get; set; }
+        public global::System.Windows.Controls.DataGridColumn @Column { get { return field ??= new global::System.Windows.Controls.DataGridColumn(); } }
         public global::System.Object @Item { get; set; }
     }
     public enum DataGridClipboardCopyMode : global::System.Int32
@@ -660,8 +645,8 @@ namespace System.Windows.Controls
     public class Grid : global::System.Windows.Controls.Panel
     {
         public Grid() { }
-        public global::System.Windows.Controls.ColumnDefinitionCollection @ColumnDefinitions { get; }
-        public global::System.Windows.Controls.RowDefinitionCollection @RowDefinitions { get; }
+        public global::System.Windows.Controls.ColumnDefinitionCollection @ColumnDefinitions { get { return field ??= new global::System.Windows.Controls.ColumnDefinitionCollection(); } }
+        public global::System.Windows.Controls.RowDefinitionCollection @RowDefinitions { get { return field ??= new global::System.Windows.Controls.RowDefinitionCollection(); } }
         public static void @SetColumn(global::System.Windows.UIElement @element, global::System.Int32 @value) { }
         public static void @SetColumnSpan(global::System.Windows.UIElement @element, global::System.Int32 @value) { }
         public static void @SetIsSharedSizeScope(global::System.Windows.UIElement @element, global::System.Boolean @value) { }
@@ -670,7 +655,7 @@ namespace System.Windows.Controls
     public class GridView : global::System.Windows.Controls.ViewBase
     {
         public GridView() { }
-        public global::System.Windows.Controls.GridViewColumnCollection @Columns { get; }
+        public global::System.Windows.Controls.GridViewColumnCollection @Columns { get { return field ??= new global::System.Windows.Controls.GridViewColumnCollection(); } }
     }
     public class GridViewColumn : global::System.Windows.DependencyObject
     {
@@ -734,11 +719,11 @@ namespace System.Windows.Controls
         public global::System.String @DisplayMemberPath { get; set; }
         public global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.GroupStyle> @GroupStyle { get; }
         public global::System.Boolean @HasItems { get; }
-        public global::System.Windows.Controls.ItemContainerGenerator @ItemContainerGenerator { get; }
+        public global::System.Windows.Controls.ItemContainerGenerator @ItemContainerGenerator { get { return field ??= new global::System.Windows.Controls.ItemContainerGenerator(); } }
         public global::System.Windows.Style @ItemContainerStyle { get; set; }
         public global::System.Windows.Controls.StyleSelector @ItemContainerStyleSelector { get; set; }
         public static readonly global::System.Windows.DependencyProperty @ItemContainerStyleSelectorProperty = global::System.Windows.DependencyProperty.Register("ItemContainerStyleSelector", typeof(object), typeof(ItemsControl));
-        public global::System.Windows.Controls.ItemCollection @Items { get; }
+        public global::System.Windows.Controls.ItemCollection @Items { get { return field ??= new global::System.Windows.Controls.ItemCollection(); } }
         public global::System.Windows.Controls.ItemsPanelTemplate @ItemsPanel { get; set; }
         public static readonly global::System.Windows.DependencyProperty @ItemsPanelProperty = global::System.Windows.DependencyProperty.Register("ItemsPanel", typeof(object), typeof(ItemsControl));
         public global::System.Collections.IEnumerable @ItemsSource { get; set; }
@@ -815,8 +800,8 @@ namespace System.Windows.Controls
     {
         public Panel() { }
         public global::System.Windows.Media.Brush @Background { get; set; }
-        public global::System.Windows.Controls.UIElementCollection @Children { get; }
-        protected global::System.Windows.Controls.UIElementCollection @InternalChildren { get; }
+        public global::System.Windows.Controls.UIElementCollection @Children { get { return field ??= new global::System.Windows.Controls.UIElementCollection(); } }
+        protected global::System.Windows.Controls.UIElementCollection @InternalChildren { get { return field ??= new global::System.Windows.Controls.UIElementCollection(); } }
         public static void @SetZIndex(global::System.Windows.UIElement @element, global::System.Int32 @value) { }
     }
     public class PasswordBox : global::System.Windows.Controls.Control
@@ -850,7 +835,7 @@ namespace System.Windows.Controls
         public RichTextBox(global::System.Windows.Documents.FlowDocument @document) { }
         public global::System.Windows.Documents.TextPointer @CaretPosition { get; set; }
         public global::System.Windows.Documents.FlowDocument @Document { get; set; }
-        public global::System.Windows.Documents.TextSelection @Selection { get; }
+        public global::System.Windows.Documents.TextSelection @Selection { get { return field ??= new global::System.Windows.Documents.TextSelection(); } }
     }
     public class RowDefinition : global::System.Windows.Controls.DefinitionBase
     {
@@ -1145,7 +1130,7 @@ namespace System.Windows.Data
     }
     public class BindingExpression : global::System.Windows.Data.BindingExpressionBase
     {
-        public global::System.Windows.Data.Binding @ParentBinding { get; }
+        public global::System.Windows.Data.Binding @ParentBinding { get { return field ??= new global::System.Windows.Data.Binding(); } }
         public BindingExpression() { }
     }
     public class BindingExpressionBase : global::System.Windows.Expression
@@ -1261,7 +1246,7 @@ namespace System.Windows.Documents
     public class Adorner : global::System.Windows.FrameworkElement
     {
         public Adorner(global::System.Windows.UIElement @adornedElement) { }
-        public global::System.Windows.UIElement @AdornedElement { get; }
+        public global::System.Windows.UIElement @AdornedElement { get { return field ??= new global::System.Windows.UIElement(); } }
         public Adorner() { }
     }
     public class AdornerLayer : global::System.Windows.FrameworkElement
@@ -1291,8 +1276,8 @@ namespace System.Windows.Documents
     public class FixedDocument : global::System.Windows.FrameworkContentElement
     {
         public FixedDocument() { }
-        public global::System.Windows.Documents.DocumentPaginator @DocumentPaginator { get; }
-        public global::System.Windows.Documents.PageContentCollection @Pages { get; }
+        public global::System.Windows.Documents.DocumentPaginator @DocumentPaginator { get { return field ??= new global::System.Windows.Documents.DocumentPaginator(); } }
+        public global::System.Windows.Documents.PageContentCollection @Pages { get { return field ??= new global::System.Windows.Documents.PageContentCollection(); } }
     }
     public class FixedDocumentSequence : global::System.Windows.FrameworkContentElement
     {
@@ -1301,15 +1286,15 @@ namespace System.Windows.Documents
     public class FixedPage : global::System.Windows.FrameworkElement
     {
         public FixedPage() { }
-        public global::System.Windows.Controls.UIElementCollection @Children { get; }
+        public global::System.Windows.Controls.UIElementCollection @Children { get { return field ??= new global::System.Windows.Controls.UIElementCollection(); } }
     }
     public class FlowDocument : global::System.Windows.FrameworkContentElement
     {
         public FlowDocument() { }
         public FlowDocument(global::System.Windows.Documents.Block @block) { }
-        public global::System.Windows.Documents.BlockCollection @Blocks { get; }
-        public global::System.Windows.Documents.TextPointer @ContentEnd { get; }
-        public global::System.Windows.Documents.TextPointer @ContentStart { get; }
+        public global::System.Windows.Documents.BlockCollection @Blocks { get { return field ??= new global::System.Windows.Documents.BlockCollection(); } }
+        public global::System.Windows.Documents.TextPointer @ContentEnd { get { return field ??= new global::System.Windows.Documents.TextPointer(); } }
+        public global::System.Windows.Documents.TextPointer @ContentStart { get { return field ??= new global::System.Windows.Documents.TextPointer(); } }
     }
     public class Inline : global::System.Windows.Documents.TextElement
     {
@@ -1337,7 +1322,7 @@ namespace System.Windows.Documents
     {
         public Paragraph() { }
         public Paragraph(global::System.Windows.Documents.Inline @inline) { }
-        public global::System.Windows.Documents.InlineCollection @Inlines { get; }
+        public global::System.Windows.Documents.InlineCollection @Inlines { get { return field ??= new global::System.Windows.Documents.InlineCollection(); } }
     }
     public class Run : global::System.Windows.Documents.Inline
     {
@@ -1375,7 +1360,7 @@ namespace System.Windows.Documents
         public void @Load(global::System.IO.Stream @stream, global::System.String @dataFormat) { }
         public void @Save(global::System.IO.Stream @stream, global::System.String @dataFormat, global::System.Boolean @preserveTextElements) { }
         public void @Save(global::System.IO.Stream @stream, global::System.String @dataFormat) { }
-        public global::System.Windows.Documents.TextPointer @Start { get; }
+        public global::System.Windows.Documents.TextPointer @Start { get { return field ??= new global::System.Windows.Documents.TextPointer(); } }
         public TextRange() { }
     }
     public class TextSelection : global::System.Windows.Documents.TextRange
@@ -1459,7 +1444,7 @@ namespace System.Windows.Shapes
         public Shape() { }
         public global::System.Windows.Media.Brush @Fill { get; set; }
         public global::System.Windows.Media.Brush @Stroke { get; set; }
-        public global::System.Windows.Media.DoubleCollection @StrokeDashArray { get; set; }
+        public global::System.Windows.Media.DoubleCollection @StrokeDashArray { get { return field ??= new global::System.Windows.Media.DoubleCollection(); } set { field = value; } }
         public static readonly global::System.Windows.DependencyProperty @StrokeProperty = global::System.Windows.DependencyProperty.Register("Stroke", typeof(object), typeof(Shape));
         public global::System.Double @StrokeThickness { get; set; }
         public static readonly global::System.Windows.DependencyProperty @StrokeThicknessProperty = global::System.Windows.DependencyProperty.Register("StrokeThickness", typeof(object), typeof(Shape));

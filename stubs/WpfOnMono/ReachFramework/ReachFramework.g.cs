@@ -206,7 +206,7 @@ namespace System.Printing
     }
     public class PrintCapabilities
     {
-        public global::System.Printing.PageImageableArea @PageImageableArea { get; }
+        public global::System.Printing.PageImageableArea @PageImageableArea { get { return field ??= new global::System.Printing.PageImageableArea(); } }
         public global::System.Collections.ObjectModel.ReadOnlyCollection<global::System.Printing.PageMediaSize> @PageMediaSizeCapability { get; }
         public PrintCapabilities() { }
     }

@@ -34,8 +34,8 @@ namespace LORRIRIA.Reports.Graph
 
         public DataGraphProvider(MTGraph parentGraph, ViewStateBase view)
         {
-            ParentGraph = parentGraph;
             View = view;
+            ParentGraph = parentGraph;
             _line.MouseLeftButtonDown += Line_MouseLeftButtonDown;
             UpdateLine();
         }
