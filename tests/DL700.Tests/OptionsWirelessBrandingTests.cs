@@ -6,6 +6,7 @@ using System.Threading;
 using System.Xml.Linq;
 using LORRIRIA.ErrorReporting;
 using LORRIRIA.PreferenceUI;
+using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
 using LORRIRIA.UsageStatistics;
 using LORRIRIA.Wireless;
@@ -13,12 +14,12 @@ using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Communications.MiWi;
 using VelleNix.Simulation;
+using MTCommon.Extensions;
 using Xunit;
 
 namespace DL700.Tests
 {
-    // Options, wireless tools, usage and error reporting. (The private-label classes hold WPF ImageSource fields, which
-    // Mono cannot load, so the brands are not tested here.)
+    // Options, wireless tools, private labels, usage and error reporting.
     public class OptionsWirelessBrandingTests
     {
         private static readonly object radioLock = new object();
@@ -38,6 +39,45 @@ namespace DL700.Tests
             start((s, e) => { result = s as T; done.Set(); });
             Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
             return result;
+        }
+
+        [Fact]
+        public void UnitPreferencesAreSavedAndLoadedBackAndDecideTheUnitAndColourShown()
+        {
+            var units = new System.Collections.ObjectModel.ObservableCollection<LORRIRIA.UnitItem>(LORRIRIA.Preferences.Units.Select(u => u.Clone()));
+            var temperature = units.Single(u => u.Name == VelleNix.Units.UnitType.Temperature.GetDescription());
+            temperature.PrefIndex = temperature.Subitems.IndexOf(VelleNix.Units.TemperatureF.Instance);
+            temperature.Color = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(1, 2, 3));
+
+            LORRIRIA.Preferences.Units = units; // written to its preferences file and read back from it
+
+            var loaded = LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name);
+            Assert.NotSame(temperature, loaded);
+            Assert.Equal(temperature.PrefIndex, loaded.PrefIndex);
+            var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.DLHum, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
+            Assert.Same(VelleNix.Units.TemperatureF.Instance, LORRIRIA.UnitConverter.GetPreferenceUnit(device.Channels[0], true, false));
+            var graph = new LORRIRIA.Reports.Graph.MTGraph(new Dataset(device, new Device.ReadingRateInfo(60), new System.Collections.Generic.List<Device.ReadingValue>(), false));
+            Assert.Equal(System.Windows.Media.Color.FromRgb(1, 2, 3), graph.Providers.Single().LineBrush.Color);
+        }
+
+        [Fact]
+        public void EachBrandNamesTheLoggersItSupportsAndTheProgramsBrandSupportsOnlyThose()
+        {
+            Device Logger(Device.DeviceModel model, uint subtype) =>
+                DeviceFactory.Create(new ModelInformation(model, subtype, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
+
+            var brand = PrivateLabel.LabelingInformation;
+            Assert.Same(GarnonorPrivateLabelInfo.Instance, brand);
+            Device vented = Logger(Device.DeviceModel.DLWaterLevel, 1), unvented = Logger(Device.DeviceModel.DLWaterLevel, 0);
+            Assert.True(brand.ApplyDeviceLabeling(vented) && brand.ApplyDeviceLabeling(unvented));
+            Assert.Equal(new[] { "WT71", PrivateLabelRes.VentedWaterLevelDataLogger }, new[] { vented.Name, vented.Description });
+            Assert.Equal(new[] { "WL71", PrivateLabelRes.UnventedWaterLevelDataLogger }, new[] { unvented.Name, unvented.Description });
+
+            Device temp = Logger(Device.DeviceModel.TempLogger, 0);
+            Assert.DoesNotContain(Device.DeviceModel.TempLogger, brand.SupportedDevices);
+            Assert.False(brand.ApplyDeviceLabeling(temp));
+            Assert.True(OmegaPrivateLabelInfo.Instance.ApplyDeviceLabeling(temp));
+            Assert.Equal(temp.Features.HasDisplay ? DeviceType.Viewer.TempLogger.Data.PrefixWithDisplay : DeviceType.Viewer.TempLogger.DefaultNamePrefix, temp.Name);
         }
 
         [Fact]
