@@ -2,14 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using LORRIRIA;
 using LORRIRIA.Exporters;
 using LORRIRIA.FileFormat;
+using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using OfficeOpenXml;
 using VelleNix;
+using VelleNix.Communications.OctPro;
 using Xunit;
 
 public class FilesExportTests : IDisposable
@@ -66,6 +69,102 @@ public class FilesExportTests : IDisposable
 
         File.WriteAllBytes(path, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 0, 0, 0 });
         Assert.Throws<System.IO.FileFormatException>(() => VelleNixFileFormat.Load(path));
+    }
+
+    // A collection (.dl4z / collection .mtff) keeps its reports in its ByteBinSerializerHelper, filled as BuildReportFromDB
+    // does (header first, previews keyed in order); the bytes are what MTFFCollectionReport writes after the file header.
+    [Fact]
+    public void ReportCollectionRoundTripKeepsReportsAndReadings()
+    {
+        var collection = new MTReportCollection();
+        var helper = (ByteBinSerializerHelper)typeof(MTReportCollection).GetField("_helper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(collection);
+        foreach (var report in new[] { new PhantomReport("Cold store"), MakeReport(MakeDataset(3)) })
+        {
+            helper.StoreObject(report);
+            collection.Previews.Add(new ReportFileDB(collection) { Title = report.Title, Type = report.Type, ReportID = collection.Previews.Count });
+        }
+
+        var loaded = MTReportCollection.Deserialize(collection.Serialize());
+
+        Assert.Equal("Cold store", loaded.Name);
+        Assert.Equal(new[] { "Cold store", "Cold room" }, loaded.Previews.Select(p => p.Title));
+        var room = loaded.GetReport(loaded.Previews[1]);
+        Assert.Equal("Cold room", room.Title);
+        Assert.Equal(new[] { 20.5, 21.5, 22.5 }, room.Children.Datasets.Single().Readings.Select(r => r.ChannelValues[0].Value));
+    }
+
+    // An .mtb file (OctPro): a 952-byte header block "MTT8" ending in its CRC-16, eight 96-byte channel blocks from
+    // offset 56, then records 'X' of converted and raw 16-bit values, each ending in its CRC.
+    static byte[] MtbFile()
+    {
+        var header = new byte[952];
+        Encoding.ASCII.GetBytes("MTT8").CopyTo(header, 0);
+        BitConverter.GetBytes((ushort)header.Length).CopyTo(header, 4);
+        BitConverter.GetBytes((ushort)(1 | 2 | 32)).CopyTo(header, 8);      // ambient, raw data, ambient calibration
+        header[10] = 2; header[11] = 1;                                      // analog firmware 1.2
+        BitConverter.GetBytes((ulong)(new DateTime(2024, 3, 1, 8, 0, 0) - new DateTime(1970, 1, 1)).Ticks / 10).CopyTo(header, 24);
+        BitConverter.GetBytes(60000000UL).CopyTo(header, 48);               // reading interval, microseconds
+        header[56 + 5] = 3;                                                  // input 1: 0-10 V, gain 0.001
+        BitConverter.GetBytes(0.001).CopyTo(header, 56 + 8);
+        int ch2 = 56 + 96;                                                   // input 2: 50 mV in engineering units "psi"
+        BitConverter.GetBytes((ushort)8).CopyTo(header, ch2);
+        header[ch2 + 5] = 2;
+        BitConverter.GetBytes(1.0).CopyTo(header, ch2 + 8);
+        BitConverter.GetBytes(0.5).CopyTo(header, ch2 + 16);
+        BitConverter.GetBytes(2f).CopyTo(header, ch2 + 32);
+        Encoding.ASCII.GetBytes("Pressure").CopyTo(header, ch2 + 52);
+        Encoding.ASCII.GetBytes("psi").CopyTo(header, ch2 + 88);
+        BitConverter.GetBytes(12345u).CopyTo(header, 824);
+        BitConverter.GetBytes(1).CopyTo(header, 828);                       // records
+        BitConverter.GetBytes(2).CopyTo(header, 832);                       // readings
+        BitConverter.GetBytes(6).CopyTo(header, 836);                       // values
+        header[843] = 32;                                                    // record length
+        BitConverter.GetBytes(0.01).CopyTo(header, 928);                    // ambient gain
+        BitConverter.GetBytes(CRCGenerator.Compute(header, header.Length - 2)).CopyTo(header, header.Length - 2);
+
+        var record = new byte[32];
+        record[0] = (byte)'X';
+        record[1] = 32;
+        short[] raw = { 1500, 20, 2150, 1750, 25, 2200 };                  // per reading: input 1, input 2, ambient
+        for (int i = 0; i < raw.Length; i++)
+            BitConverter.GetBytes(raw[i]).CopyTo(record, 18 + 2 * i);
+        BitConverter.GetBytes(CRCGenerator.Compute(record, 30)).CopyTo(record, 30);
+        return header.Concat(record).ToArray();
+    }
+
+    [Fact]
+    public void MtbFileReadsIntoDatasetWithChannelsUnitsAndReadings()
+    {
+        string path = Path.Combine(dir, "logger.mtb");
+        File.WriteAllBytes(path, MtbFile());
+
+        Assert.True(Mtb.TryGetDataset(path, out Dataset dataset));
+
+        var device = dataset.Device;
+        Assert.Equal("12345", device.SerialNumber);
+        Assert.Equal(60, dataset.ReadingRate.Seconds);
+        var channels = device.Channels.Where(c => c.Enabled).ToList();
+        Assert.Equal(new[] { 1, 2, 9 }, channels.Select(c => c.Number));
+        Assert.Equal(new VelleNix.Units.Unit[] { VelleNix.Units.Volts.Instance, VelleNix.Units.Volts.Instance, VelleNix.Units.TemperatureC.Instance }, channels.Select(c => c.SensorUnit));
+        Assert.Equal(ChannelMode.Voltage50mV, ((OctProChannel)channels[1]).Mode);
+        Assert.Equal("psi", channels[1].EngineeringUnit.Label);
+        Assert.Equal(2.0, channels[1].EngineeringUnit.DisplayGain);
+        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, dataset.Readings[0].ChannelValues.Select(v => Math.Round(v.Value, 6)));
+        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, dataset.Readings[1].ChannelValues.Select(v => Math.Round(v.Value, 6)));
+        Assert.Equal(new DateTime(2024, 3, 1, 8, 1, 0), dataset.Readings[1].TimeStamp);
+    }
+
+    [Fact]
+    public void MtbFileWithDamagedHeaderIsRefused()
+    {
+        byte[] file = MtbFile();
+        file[824] ^= 1;                                                      // serial number no longer matches the header CRC
+        string path = Path.Combine(dir, "damaged.mtb");
+        File.WriteAllBytes(path, file);
+
+        Assert.False(Mtb.TryGetDataset(path, out Dataset dataset));
+        Assert.Null(dataset);
+        Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, Mtb.LastError);
     }
 
     static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]")

@@ -265,7 +265,7 @@ namespace LORRIRIA.Exporters
             device.DigitalSoftwareVersion = guiRevision;
             device.KernelVersion = kernelRevision;
 
-            for (var i = 0; i < device.Channels.Count; i++)
+            for (var i = 0; i < offsets.Channels.Count; i++)
             {
                 var channel = device.Channels[i] as OctProChannel;
                 var channelOffsets = offsets.Channels[i];
