@@ -492,7 +492,7 @@ namespace System.Windows.Controls
         public global::System.Windows.Style @CellStyle { get; set; }
         public global::System.Windows.Controls.DataGridClipboardCopyMode @ClipboardCopyMode { get; set; }
         public event global::System.EventHandler<global::System.Windows.Controls.DataGridColumnEventArgs> @ColumnReordered;
-        public global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.DataGridColumn> @Columns { get; }
+        public global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.DataGridColumn> @Columns { get { return field ??= new global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.DataGridColumn>(); } }
         public global::System.Boolean @CommitEdit() { return default; }
         public global::System.Boolean @CommitEdit(global::System.Windows.Controls.DataGridEditingUnit @editingUnit, global::System.Boolean @exitEditingMode) { return default; }
         public event global::System.EventHandler<global::System.Windows.Controls.DataGridRowClipboardEventArgs> @CopyingRowClipboardContent;
@@ -605,7 +605,7 @@ namespace System.Windows.Controls
     }
     public class DataGridRowClipboardEventArgs : global::System.EventArgs
     {
-        public global::System.Collections.Generic.List<global::System.Windows.Controls.DataGridClipboardCellContent> @ClipboardRowContent { get; }
+        public global::System.Collections.Generic.List<global::System.Windows.Controls.DataGridClipboardCellContent> @ClipboardRowContent { get { return field ??= new global::System.Collections.Generic.List<global::System.Windows.Controls.DataGridClipboardCellContent>(); } }
         public DataGridRowClipboardEventArgs() { }
     }
     public class DataGridTextColumn : global::System.Windows.Controls.DataGridBoundColumn
@@ -717,7 +717,7 @@ namespace System.Windows.Controls
         public static global::System.Windows.DependencyObject @ContainerFromElement(global::System.Windows.Controls.ItemsControl @itemsControl, global::System.Windows.DependencyObject @element) { return default; }
         public global::System.Windows.DependencyObject @ContainerFromElement(global::System.Windows.DependencyObject @element) { return default; }
         public global::System.String @DisplayMemberPath { get; set; }
-        public global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.GroupStyle> @GroupStyle { get; }
+        public global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.GroupStyle> @GroupStyle { get { return field ??= new global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.GroupStyle>(); } }
         public global::System.Boolean @HasItems { get; }
         public global::System.Windows.Controls.ItemContainerGenerator @ItemContainerGenerator { get { return field ??= new global::System.Windows.Controls.ItemContainerGenerator(); } }
         public global::System.Windows.Style @ItemContainerStyle { get; set; }
@@ -1162,11 +1162,11 @@ namespace System.Windows.Data
         public CollectionContainer() { }
         public global::System.Collections.IEnumerable @Collection { get; set; }
     }
-    public class CollectionView : global::System.Windows.Threading.DispatcherObject
+    public partial class CollectionView : global::System.Windows.Threading.DispatcherObject
     {
         public virtual global::System.Boolean @Contains(global::System.Object @item) { return default; }
         public virtual global::System.Int32 @Count { get; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription> @GroupDescriptions { get; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription> @GroupDescriptions { get { return field ??= new global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription>(); } }
         public virtual global::System.Int32 @IndexOf(global::System.Object @item) { return default; }
         public virtual global::System.Boolean @MoveCurrentTo(global::System.Object @item) { return default; }
         public virtual void @Refresh() { }
@@ -1184,7 +1184,7 @@ namespace System.Windows.Data
         public CollectionViewSource() { }
         public event global::System.Windows.Data.FilterEventHandler @Filter;
         public static global::System.ComponentModel.ICollectionView @GetDefaultView(global::System.Object @source) { return default; }
-        public global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription> @GroupDescriptions { get; }
+        public global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription> @GroupDescriptions { get { return field ??= new global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription>(); } }
         public global::System.Object @Source { get; set; }
         public global::System.ComponentModel.ICollectionView @View { get; }
     }
@@ -1461,7 +1461,7 @@ namespace System.Windows.Shell
     {
         public void @Apply() { }
         public static global::System.Windows.Shell.JumpList @GetJumpList(global::System.Windows.Application @application) { return default; }
-        public global::System.Collections.Generic.List<global::System.Windows.Shell.JumpItem> @JumpItems { get; }
+        public global::System.Collections.Generic.List<global::System.Windows.Shell.JumpItem> @JumpItems { get { return field ??= new global::System.Collections.Generic.List<global::System.Windows.Shell.JumpItem>(); } }
         public JumpList() { }
     }
     public class JumpTask : global::System.Windows.Shell.JumpItem

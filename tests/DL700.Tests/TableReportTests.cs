@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using LORRIRIA.Reports;
+using LORRIRIA.Reports.Grid;
+using VelleNix;
+using Xunit;
+
+public class TableReportTests
+{
+    static readonly DateTime T0 = new DateTime(2024, 5, 1, 8, 0, 0);
+
+    // One temperature channel, one reading a minute from start.
+    static Dataset Make(DateTime start, params double[] values)
+    {
+        var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.TempLogger, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
+        var readings = values.Select((v, i) => new Device.ReadingValue(
+            new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), start.AddMinutes(i))).ToList();
+        return new Dataset(device, new Device.ReadingRateInfo(60), readings, false);
+    }
+
+    // A table linked to a report of two loggers (as MainWindow's new table from the current report):
+    // the second logger starts one minute later and is added first.
+    static MTGrid TableOfTwoLoggers(params TimeMarker[] markers)
+    {
+        var report = new PhantomReport("Two rooms");
+        report.AddDataset(Make(T0.AddMinutes(1), 21, 22, 23));
+        report.AddDataset(Make(T0, 10, 11, 12));
+        var collection = new TimeMarkerCollection();
+        foreach (var marker in markers) collection.Markers.Add(marker);
+        report.TimeMarkerCollections.Add(collection);
+        return new MTGrid(report);
+    }
+
+    [Fact]
+    public void TableHasOneRowPerDistinctTimeInOrderWithAnEmptyCellWhereAChannelHasNoReading()
+    {
+        var rows = TableOfTwoLoggers().List.Cast<MTDataGridRow>().ToList();
+
+        Assert.Equal(new[] { T0, T0.AddMinutes(1), T0.AddMinutes(2), T0.AddMinutes(3) }, rows.Select(r => r.Time));
+        Assert.Equal(new[] { 1, 2, 3, 4 }, rows.Select(r => r.RowNumber));
+        Assert.Equal(new double?[] { null, 21, 22, 23 }, rows.Select(r => r.Values[0]?.Value));
+        Assert.Equal(new double?[] { 10, 11, 12, null }, rows.Select(r => r.Values[1]?.Value));
+    }
+
+    [Fact]
+    public void MarkerRowStandsBeforeTheFirstReadingAtOrAfterItsTime()
+    {
+        var table = TableOfTwoLoggers(new TimeMarker { Label = "Door opened", Time = T0.AddSeconds(90) });
+
+        Assert.Equal(5, table.List.Count);
+        var marker = Assert.IsType<MTGridMarkerRow>(table.List[2]);
+        Assert.Equal("Door opened", marker.Label);
+        Assert.Equal(T0.AddMinutes(2), table.List[3].Time);
+    }
+}
