@@ -273,7 +273,7 @@ static List<string> References(HashSet<string> wpf, IEnumerable<string> files)
 
 var types = new SortedDictionary<string, SortedSet<string>>();
 foreach (var file in files.Where(f => !wpf.Contains(Path.GetFileNameWithoutExtension(f)) && Path.GetFileName(f) != "WindowsBase.dll")) {
-  using var fs = File.OpenRead(file); using var pe = new PEReader(fs); var md = pe.GetMetadataReader();
+  using var fs = File.OpenRead(file); using var pe = new PEReader(fs); bool managed; try { managed = pe.HasMetadata; } catch (BadImageFormatException) { managed = false; } if (!managed) continue; var md = pe.GetMetadataReader();
   string Scope(TypeReferenceHandle h) { var tr = md.GetTypeReference(h); var s = tr.ResolutionScope;
     if (s.Kind == HandleKind.AssemblyReference) return md.GetString(md.GetAssemblyReference((AssemblyReferenceHandle)s).Name);
     if (s.Kind == HandleKind.TypeReference) return Scope((TypeReferenceHandle)s); return null; }
