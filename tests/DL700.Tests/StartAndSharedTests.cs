@@ -21,6 +21,23 @@ namespace DL700.Tests
     public class StartAndSharedTests
     {
         [Fact]
+        public void ColumnLayoutSavedAtCloseIsReadAtTheNextStart()
+        {
+            Preferences.DeviceGridColumnInfo = new System.Collections.ObjectModel.ObservableCollection<ColumnInfo>
+            {
+                new ColumnInfo { Header = "SerialNumber", DisplayIndex = 1, Width = 120, Visible = true, SortDirection = System.ComponentModel.ListSortDirection.Descending },
+                new ColumnInfo { Header = "Battery", DisplayIndex = 0, Width = 40, Visible = false },
+            };
+            Preferences.SaveGridColumnInfo(); // as the main window closes
+
+            typeof(Preferences).GetField("deviceGridColumnInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null); // a new start
+            var layout = Preferences.DeviceGridColumnInfo;
+
+            Assert.Equal(new[] { "SerialNumber 1 120 True Descending", "Battery 0 40 False " },
+                layout.Select(c => string.Join(" ", c.Header, c.DisplayIndex, c.Width, c.Visible, c.SortDirection)));
+        }
+
+        [Fact]
         public void StartLoadsTheSavedLanguageAndCarriesEarlierSettingsOverOnce()
         {
             var thread = Thread.CurrentThread;
