@@ -98,6 +98,25 @@ public class ReportsTests
         Assert.Equal(T0.AddMinutes(1).ToUniversalTime().Ticks, graph.Axes.First().Plotter.Visible.XMin);
     }
 
+    [Fact]
+    public void CoolingFlagsMarkEachThresholdReachedWhileTheTemperatureFallsAndARewarmingStartsThemOver()
+    {
+        int[] Flagged(params double[] temps)
+        {
+            var report = new PhantomReport("Cooling");
+            report.AddDataset(Make(temps));
+            var flags = new LORRIRIA.CoolingFlagCollection(TemperatureC.Instance) { DisplayFlags = true };
+            foreach (double t in new double[] { 57, 21, 5 })
+                flags.Flags.Add(new LORRIRIA.CoolingFlag(t + " °C", t));
+            report.CoolingFlags = flags;
+            report.RecalculateCoolingFlags();
+            return report.Children.OfType<DatasetViewState>().Single().CoolingFlags.Keys.ToArray();
+        }
+
+        Assert.Equal(new[] { 2, 5, 7 }, Flagged(70, 60, 50, 40, 30, 20, 10, 4, 3));
+        Assert.Equal(new[] { 2 }, Flagged(70, 60, 50, 60, 40, 20));
+    }
+
     [Theory]
     [InlineData(typeof(MinStatistic), "10.00")]
     [InlineData(typeof(MaxStatistic), "40.00")]
