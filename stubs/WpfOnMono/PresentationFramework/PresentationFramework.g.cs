@@ -297,17 +297,6 @@ namespace System.Windows
         public TemplateBindingExtension(global::System.Windows.DependencyProperty @property) { }
         public override global::System.Object ProvideValue(global::System.IServiceProvider @serviceProvider) { return default; }
     }
-    public struct Thickness
-    {
-        public Thickness(global::System.Double @left, global::System.Double @top, global::System.Double @right, global::System.Double @bottom) { }
-        public Thickness(global::System.Double @uniformLength) { }
-        public global::System.Double @Bottom { get; set; }
-        public global::System.Double @Left { get; set; }
-        public static global::System.Boolean operator ==(global::System.Windows.Thickness @t1, global::System.Windows.Thickness @t2) { return default; }
-        public static global::System.Boolean operator !=(global::System.Windows.Thickness @t1, global::System.Windows.Thickness @t2) { return default; }
-        public global::System.Double @Right { get; set; }
-        public global::System.Double @Top { get; set; }
-    }
     public enum VerticalAlignment : global::System.Int32
     {
         @Top = unchecked((global::System.Int32)(0)),

@@ -12,16 +12,6 @@ namespace System.Printing
         public global::System.Double @OriginWidth { get; }
         public PageImageableArea() { }
     }
-    public class PageMediaSize
-    {
-        public PageMediaSize(global::System.Double @width, global::System.Double @height) { }
-        public PageMediaSize(global::System.Printing.PageMediaSizeName @mediaSizeName, global::System.Double @width, global::System.Double @height) { }
-        public PageMediaSize(global::System.Printing.PageMediaSizeName @mediaSizeName) { }
-        public global::System.Double? @Height { get; }
-        public global::System.Printing.PageMediaSizeName? @PageMediaSizeName { get; }
-        public global::System.Double? @Width { get; }
-        public PageMediaSize() { }
-    }
     public enum PageMediaSizeName : global::System.Int32
     {
         @Unknown = unchecked((global::System.Int32)(0)),
@@ -217,15 +207,6 @@ namespace System.Printing
     public class PrintSystemException : global::System.SystemException
     {
         public PrintSystemException() { }
-    }
-    public class PrintTicket
-    {
-        public PrintTicket() { }
-        public PrintTicket(global::System.IO.Stream @xmlStream) { }
-        public global::System.Printing.PrintTicket @Clone() { return default; }
-        public global::System.IO.MemoryStream @GetXmlStream() { return default; }
-        public global::System.Printing.PageMediaSize @PageMediaSize { get; set; }
-        public global::System.Printing.PageOrientation? @PageOrientation { get; set; }
     }
 }
 namespace System.Windows.Xps.Packaging

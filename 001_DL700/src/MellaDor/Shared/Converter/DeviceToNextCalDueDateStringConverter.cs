@@ -23,7 +23,7 @@ namespace LORRIRIA
             if (!dev.Features.RequiresCalibration) { return "---"; }
 
             DateTime calDate = dev.CalibrationDate; 
-            if (calDate == VelleNix.Extensions.MTEPOCH)
+            if (calDate.ToUniversalTime() == VelleNix.Extensions.MTEPOCH || calDate.ToUniversalTime() == MTCommon.Extensions.DateTimeExtensions.MinValueUTC)
             {
                 return Resources.Required;
             }

@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Printing;
+using System.Windows;
+using LORRIRIA;
+using LORRIRIA.Printing;
+using LORRIRIA.Printing.DeviceProperties;
+using LORRIRIA.Properties;
+using LORRIRIA.Reports;
+using VelleNix;
+using VelleNix.Configuration;
+using VelleNix.Units;
+using Xunit;
+
+namespace DL700.Tests
+{
+    /// <summary>
+    /// Printing (job 20) where its logic runs without WPF's layout: the entries of a logger's device-properties printout,
+    /// the print settings' defaults and margins.
+    /// </summary>
+    public class PrintingTests
+    {
+        static Device Logger()
+        {
+            var config = DeviceConfiguration.CreateDefault(2);
+            config.SerialNumber = "P17-0042";
+            config.ID = "Freezer 3";
+            config.Calibration[0] = new double[] { -1, 2 };
+            return DeviceFactory.Create(new ModelInformation(Device.DeviceModel.TempLogger, 0, new Version(1, 0)), config, null);
+        }
+
+        [Fact]
+        public void DevicePrintoutListsTheLoggersGeneralAndCalibrationEntries()
+        {
+            var device = Logger();
+            device.Channels[0].Name = "Probe A";
+
+            var general = new GeneralDeviceGridListSection().GetSubsections(device).Single().Entries.ToDictionary(e => e.Name, e => e.Value);
+            Assert.Equal("P17-0042", general[Resources.SerialColon]);
+            Assert.Equal("Freezer 3", general[Resources.DeviceIDColon]);
+            Assert.Equal("Never", general[Resources.StartDateColon]);
+            Assert.Equal("Off", general[Resources.WraparoundColon]);
+            Assert.Equal("Not set", general[Resources.PasswordColon]);
+            Assert.Equal("100%", general[Resources.BatteryLevelColon]);
+
+            // never calibrated: no last date, calibration required; then per channel its gain (two-point) and offset
+            var calibration = new CalibrationDeviceGridListSection().GetSubsections(device).ToList();
+            Assert.Equal(new[] { "Never", "Required" }, calibration[0].Entries.Select(e => e.Value));
+            Assert.Equal(new[] { "Channel 1: Temperature (Probe A)", "Channel 2: Humidity" }, calibration.Skip(1).Select(s => s.Heading));
+            Assert.Equal(new[] { "2", "-1 " + TemperatureC.Instance.Label }, calibration[1].Entries.Select(e => e.Value));
+
+            device.CalibrationDate = new DateTime(2025, 3, 4);
+            Assert.Equal(new[] { new DateTime(2025, 3, 4), new DateTime(2026, 3, 4) }.Select(d => d.ToString(Helpers.GetShortDateFormat())),
+                new CalibrationDeviceGridListSection().GetSubsections(device).First().Entries.Select(e => e.Value));
+        }
+
+        [Fact]
+        public void DevicePrintoutShowsEachChannelsAlarmSetpointsEnabledOrDisabled()
+        {
+            var device = Logger();
+            var alarm = new AlarmSettingsConfigParameter();
+            alarm.Settings.Status.IsActive = alarm.Settings.Status.IsHighAlarmEnabled = true;
+            alarm.Settings.AlarmSetpoint.High = 30;
+            alarm.Settings.AlarmSetpoint.Low = -5;
+            alarm.Settings.Delay = TimeSpan.FromMinutes(5);
+            device.Channels[0].AlarmSettingsConfigParameter = alarm;
+            device.Channels[1].AlarmSettingsConfigParameter = new AlarmSettingsConfigParameter();
+
+            var channels = new StandardAlarmDeviceGridListSection().GetSubsections(device).ToList();
+
+            var c = TemperatureC.Instance.Label;
+            Assert.Equal(new[] { "Active", "30 " + c + " (Enabled)", "-5 " + c + " (Disabled)", "00:05:00" }, channels[0].Entries.Select(e => e.Value));
+            Assert.Equal("Off", channels[1].Entries.First().Value);
+        }
+
+        [Fact]
+        public void PrintSettingsDefaultTheOrientationOnTheirCopyAndMatchOrAddTheMargin()
+        {
+            var defaults = new ReportPrintOptions().GetSettings(ReportType.Graph);
+            Assert.Equal(PageOrientation.Portrait, defaults.PrintTicket.PageOrientation);
+            Assert.Equal(new Thickness(96), defaults.Margin);
+
+            // a kept ticket without orientation (no printer here): portrait is set on the settings' copy and read from it
+            var kept = new PrintOptions { PrintTicket = new PrintTicket { PageMediaSize = new PageMediaSize(PageMediaSizeName.ISOA4, 794, 1123) }, Margin = new Thickness(96) };
+            var settings = new PrintSettingsViewModel(kept);
+            Assert.Equal(PageOrientation.Portrait, settings.SelectedOrientation.Orientation);
+            Assert.Equal(PageOrientation.Portrait, settings.GetOptions().PrintTicket.PageOrientation);
+            Assert.Null(kept.PrintTicket.PageOrientation);
+            Assert.Equal("Normal", settings.SelectedThickness.Text);
+
+            // a margin that none of the named ones has is added as a custom margin and chosen
+            kept.Margin = new Thickness(10, 20, 30, 40);
+            var custom = new PrintSettingsViewModel(kept, settings.AvailablePageSizes);
+            Assert.Equal(5, custom.Thicknesses.Count);
+            Assert.Equal("Custom margin", custom.SelectedThickness.Text);
+            Assert.Equal(kept.Margin, custom.GetOptions().Margin);
+        }
+    }
+}
