@@ -281,7 +281,7 @@ namespace DL700.Tests
             return workflow;
         }
 
-        [WindowsFact]
+        [Fact]
         public void TimeTriggerQuickStartsItsTargetAndStopEndsIt()
         {
             var workflow = Workflow(new QuickStartDeviceWorkFlowAction(), new WorkflowSettings());

@@ -2,15 +2,15 @@ using System;
 using System.IO;
 using Xunit;
 
-// A test of code that opens the Entity Framework model, serializes the OS version or reads the machine through
-// Microsoft.VisualBasic: Mono has none of these, so there the test is skipped; on Windows it runs.
-// (WPF itself is there under Mono through the stand-ins in stubs/WpfOnMono.)
+// A test of code that opens the local database (encrypted, with an Entity Framework model) or serializes the OS
+// version: Mono can do neither, so there the test is skipped; on Windows it runs.
+// (WPF and Microsoft.VisualBasic's ComputerInfo are there under Mono through the stand-ins in stubs/WpfOnMono.)
 public sealed class WindowsFactAttribute : FactAttribute
 {
     public WindowsFactAttribute()
     {
         if (Type.GetType("Mono.Runtime") != null)
-            Skip = "needs Entity Framework's model schemas, a serializable OperatingSystem or Microsoft.VisualBasic, which Mono lacks: runs on Windows";
+            Skip = "needs the local database or a serializable OperatingSystem, which Mono lacks: runs on Windows";
     }
 }
 
@@ -21,6 +21,10 @@ internal static class TestRun
     internal static void FreshPreferences()
     {
         LORRIRIA.Properties.Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "dl700-tests-" + Guid.NewGuid().ToString("N"));
+        // the program is the entry assembly, as when it runs (its usage statistics name its version): under Mono its
+        // Main returns at once, the stand-in WPF application has no message loop
+        if (Type.GetType("Mono.Runtime") != null)
+            AppDomain.CurrentDomain.ExecuteAssembly(typeof(LORRIRIA.App).Assembly.Location);
     }
 }
 
