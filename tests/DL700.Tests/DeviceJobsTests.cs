@@ -39,6 +39,29 @@ namespace DL700.Tests
         public void Dispose() => UsbDriver.Detach(logger);
 
         [Fact]
+        public void PushButtonStartWaitsForTheButtonAndItsDelay()
+        {
+            var template = device.Clone();
+            template.ReadingRate = new Device.ReadingRateInfo(0.05);
+            template.IsPushbuttonEnabled = true; // the start dialog's manual start
+            template.SetStartDelay(1);
+            device.Start(false, template);
+            Thread.Sleep(300);
+            device.Refresh();
+            Assert.True(device.IsArmed);
+            Assert.False(device.HasData);
+
+            logger.PressStartButton();
+            Thread.Sleep(100);
+            device.Refresh();
+            Assert.False(device.IsRunning); // still in its delay
+            Thread.Sleep(1200);
+            device.Refresh();
+            Assert.True(device.IsRunning);
+            Assert.NotEmpty(device.Download().Readings);
+        }
+
+        [Fact]
         public void StartDelayedArmsTheLoggerAndStartNowStopsAfterTheReadingsAsked()
         {
             var template = device.Clone();
