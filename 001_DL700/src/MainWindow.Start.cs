@@ -128,5 +128,11 @@ namespace LORRIRIA
             if (Secure.IsTrialExpired)
                 MessageBox.Show(this, Properties.Resources.TrialExpiredMessage, Title, MessageBoxButton.OK, MessageBoxImage.Warning);
         }
+
+        /// <summary>The ribbon's Workflows command (Resources.RibbonCommandWorkflows*): the workflow management dialog.</summary>
+        private void ManageWorkflows_Click(object sender, RoutedEventArgs e)
+        {
+            new Workflows.UI.WorkflowManagementDialog { Owner = this }.ShowDialog();
+        }
     }
 }
