@@ -20,6 +20,13 @@ namespace LORRIRIA
             else
                 ThemeManager.CurrentTheme = theme == ThemeName.Office2010 || theme == ThemeName.Office2013 ? theme + Settings.Default.CurrentThemeAccent : theme.ToString();
         }
+
+        /// <summary>An error nothing handled (the Tools tab's Throw makes one): the error window, which reports it.</summary>
+        private void Application_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
+        {
+            new ErrorHandler(e.Exception).ShowDialog();
+            e.Handled = true;
+        }
     }
 
     /// <summary>The user's settings as the program starts with them.</summary>
