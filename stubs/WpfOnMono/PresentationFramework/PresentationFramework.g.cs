@@ -30,6 +30,7 @@ namespace System.Windows
     {
         public Application() { }
         public static global::System.Windows.Application @Current { get; }
+        public event global::System.Windows.Threading.DispatcherUnhandledExceptionEventHandler @DispatcherUnhandledException;
         public static void @LoadComponent(global::System.Object @component, global::System.Uri @resourceLocator) { }
         public static global::System.Object @LoadComponent(global::System.Uri @resourceLocator) { return default; }
         public global::System.Windows.Window @MainWindow { get; set; }
