@@ -10,15 +10,25 @@ namespace LORRIRIA
     /// <summary>The program's start: the user's settings, language and theme, then the main window (StartupUri).</summary>
     public partial class App : System.Windows.Application
     {
+        private readonly System.DateTime started = System.DateTime.Now;
+
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             AppSettings.Load();
+            UsageStatistics.StatisticsManager.CheckAndPost(); // every 30 days
             // The theme the options dialog saved (Office2010 and Office2013 carry their accent in the name).
             ThemeName theme = (ThemeName)Settings.Default.CurrentTheme;
             if (Settings.Default.CurrentTheme < 0 || string.IsNullOrWhiteSpace(Settings.Default.CurrentThemeName))
                 ThemeManager.CurrentTheme = null;
             else
                 ThemeManager.CurrentTheme = theme == ThemeName.Office2010 || theme == ThemeName.Office2013 ? theme + Settings.Default.CurrentThemeAccent : theme.ToString();
+        }
+
+        /// <summary>The usage statistics keep this run's time until they are posted.</summary>
+        private void Application_Exit(object sender, ExitEventArgs e)
+        {
+            UsageStatistics.StatisticsManager.UsageStats.UpdateRunTime(started);
+            UsageStatistics.StatisticsManager.UsageStats.Save();
         }
 
         /// <summary>An error nothing handled (the Tools tab's Throw makes one): the error window, which reports it.</summary>

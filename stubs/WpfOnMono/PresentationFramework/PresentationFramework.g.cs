@@ -31,6 +31,7 @@ namespace System.Windows
         public Application() { }
         public static global::System.Windows.Application @Current { get; }
         public event global::System.Windows.Threading.DispatcherUnhandledExceptionEventHandler @DispatcherUnhandledException;
+        public event global::System.Windows.ExitEventHandler @Exit;
         public static void @LoadComponent(global::System.Object @component, global::System.Uri @resourceLocator) { }
         public static global::System.Object @LoadComponent(global::System.Uri @resourceLocator) { return default; }
         public global::System.Windows.Window @MainWindow { get; set; }
@@ -56,6 +57,11 @@ namespace System.Windows
         public global::System.Windows.RoutedEvent @Event { get; set; }
         public global::System.Delegate @Handler { get; set; }
     }
+    public class ExitEventArgs : global::System.EventArgs
+    {
+        public ExitEventArgs() { }
+    }
+    public delegate void ExitEventHandler(global::System.Object @sender, global::System.Windows.ExitEventArgs @e);
     public class FrameworkContentElement : global::System.Windows.ContentElement
     {
         public global::System.Windows.DependencyObject @Parent { get; }
