@@ -7,7 +7,7 @@ using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 // Writes stubs/WpfOnMono/<Assembly>/<Assembly>.g.cs: WPF's types and members that the built assemblies reference.
 // args: the .NET Framework 4.8 reference assemblies' folder, stubs/WpfOnMono, then the built .dll/.exe files
-var refDir = args[0]; var outDir = args[1]; var handDir = args[1];
+var refDir = args[0]; var outDir = args[1];
 var stubAsms = new HashSet<string> { "PresentationCore", "PresentationFramework", "ReachFramework", "System.Printing", "PresentationFramework.Aero" };
 var monoAsms = new HashSet<string> { "mscorlib", "System", "System.Core", "WindowsBase", "System.Xaml", "System.Xml", "System.Drawing", "System.Windows.Forms", "System.Xml.Linq", "System.Data", "System.Configuration" };
 var refs = Directory.GetFiles(refDir, "*.dll").Concat(Directory.GetFiles(Path.Combine(refDir, "Facades"), "*.dll"))
@@ -16,32 +16,31 @@ var comp = CSharpCompilation.Create("x", references: refs);
 var asmByName = new Dictionary<string, IAssemblySymbol>();
 foreach (var r in refs) { if (comp.GetAssemblyOrModuleSymbol(r) is IAssemblySymbol a) asmByName[a.Name] = a; }
 
-// members written by hand: "Ns.Type" -> names (a member name "*" means the whole type is hand-written)
+// members written by hand beside the generated files: "Ns.Type" -> names (a member name "*" means the whole type is hand-written)
 var hand = new Dictionary<string, HashSet<string>>();
-if (handDir != null)
-    foreach (var f in Directory.GetFiles(handDir, "*.cs", SearchOption.AllDirectories).Where(f => !f.EndsWith(".g.cs") && !f.Contains("/obj/")))
+foreach (var f in Directory.GetFiles(outDir, "*.cs", SearchOption.AllDirectories).Where(f => !f.EndsWith(".g.cs") && !f.Contains("/obj/")))
+{
+    var tree = CSharpSyntaxTree.ParseText(File.ReadAllText(f));
+    foreach (var td in tree.GetRoot().DescendantNodes().OfType<BaseTypeDeclarationSyntax>())
     {
-        var tree = CSharpSyntaxTree.ParseText(File.ReadAllText(f));
-        foreach (var td in tree.GetRoot().DescendantNodes().OfType<BaseTypeDeclarationSyntax>())
-        {
-            var ns = td.Ancestors().OfType<BaseNamespaceDeclarationSyntax>().FirstOrDefault()?.Name.ToString();
-            var key = ns + "." + td.Identifier.Text;
-            if (!hand.TryGetValue(key, out var set)) hand[key] = set = new();
-            if (!(td is TypeDeclarationSyntax t && t.Modifiers.Any(m => m.Text == "partial"))) set.Add("*");
-            if (td is TypeDeclarationSyntax tds)
-                foreach (var m in tds.Members)
-                    switch (m)
-                    {
-                        case MethodDeclarationSyntax md: set.Add(md.Identifier.Text); break;
-                        case PropertyDeclarationSyntax pd: set.Add(pd.Identifier.Text); break;
-                        case ConstructorDeclarationSyntax: set.Add(".ctor"); break;
-                        case FieldDeclarationSyntax fd: foreach (var v in fd.Declaration.Variables) set.Add(v.Identifier.Text); break;
-                        case EventFieldDeclarationSyntax ed: foreach (var v in ed.Declaration.Variables) set.Add(v.Identifier.Text); break;
-                        case OperatorDeclarationSyntax: set.Add("operator"); break;
-                        case IndexerDeclarationSyntax: set.Add("this[]"); break;
-                    }
-        }
+        var ns = td.Ancestors().OfType<BaseNamespaceDeclarationSyntax>().FirstOrDefault()?.Name.ToString();
+        var key = ns + "." + td.Identifier.Text;
+        if (!hand.TryGetValue(key, out var set)) hand[key] = set = new();
+        if (!(td is TypeDeclarationSyntax t && t.Modifiers.Any(m => m.Text == "partial"))) set.Add("*");
+        if (td is TypeDeclarationSyntax tds)
+            foreach (var m in tds.Members)
+                switch (m)
+                {
+                    case MethodDeclarationSyntax md: set.Add(md.Identifier.Text); break;
+                    case PropertyDeclarationSyntax pd: set.Add(pd.Identifier.Text); break;
+                    case ConstructorDeclarationSyntax: set.Add(".ctor"); break;
+                    case FieldDeclarationSyntax fd: foreach (var v in fd.Declaration.Variables) set.Add(v.Identifier.Text); break;
+                    case EventFieldDeclarationSyntax ed: foreach (var v in ed.Declaration.Variables) set.Add(v.Identifier.Text); break;
+                    case OperatorDeclarationSyntax: set.Add("operator"); break;
+                    case IndexerDeclarationSyntax: set.Add("this[]"); break;
+                }
     }
+}
 bool IsHand(INamedTypeSymbol t, string member) => hand.TryGetValue(t.ContainingNamespace.ToDisplayString() + "." + t.Name, out var s) && (s.Contains("*") || s.Contains(member));
 
 var types = new Dictionary<INamedTypeSymbol, HashSet<ISymbol>>(SymbolEqualityComparer.Default);
@@ -116,7 +115,6 @@ foreach (var line in References(stubAsms, args.Skip(2)))
 {
     var parts = line.Split(new[] { "  " }, StringSplitOptions.None);
     var ai = parts[0].IndexOf(':'); var asm = parts[0][..ai]; var tn = parts[0][(ai + 1)..].Replace('/', '+');
-    // nested names come as Outer/Ns.Inner? keep simple
     var t = asmByName[asm].GetTypeByMetadataName(tn);
     if (t == null) { Console.Error.WriteLine("not found " + parts[0]); continue; }
     AddType(t);
