@@ -13,12 +13,14 @@ public class ReportsTests
 {
     static readonly DateTime T0 = new DateTime(2024, 5, 1, 8, 0, 0);
 
-    // One reading a minute; values[c][i] is channel c's i-th reading (temperature, humidity, voltage channels in that order).
-    static Dataset Make(params double[][] values)
+    static Dataset Make(params double[][] values) => Make(T0, values);
+
+    // One reading a minute from start; values[c][i] is channel c's i-th reading (temperature, humidity, voltage channels in that order).
+    internal static Dataset Make(DateTime start, params double[][] values)
     {
         var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.TempLogger, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(values.Length), null);
         var readings = Enumerable.Range(0, values[0].Length).Select(i => new Device.ReadingValue(
-            values.Select(c => new Device.ReadingData(c[i], Device.ReadingStatus.OK)).ToList<Device.ReadingData>(), T0.AddMinutes(i))).ToList();
+            values.Select(c => new Device.ReadingData(c[i], Device.ReadingStatus.OK)).ToList<Device.ReadingData>(), start.AddMinutes(i))).ToList();
         return new Dataset(device, new Device.ReadingRateInfo(60), readings, false);
     }
 

@@ -9,22 +9,13 @@ public class TableReportTests
 {
     static readonly DateTime T0 = new DateTime(2024, 5, 1, 8, 0, 0);
 
-    // One temperature channel, one reading a minute from start.
-    static Dataset Make(DateTime start, params double[] values)
-    {
-        var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.TempLogger, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
-        var readings = values.Select((v, i) => new Device.ReadingValue(
-            new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), start.AddMinutes(i))).ToList();
-        return new Dataset(device, new Device.ReadingRateInfo(60), readings, false);
-    }
-
     // A table linked to a report of two loggers (as MainWindow's new table from the current report):
     // the second logger starts one minute later and is added first.
     static MTGrid TableOfTwoLoggers(params TimeMarker[] markers)
     {
         var report = new PhantomReport("Two rooms");
-        report.AddDataset(Make(T0.AddMinutes(1), 21, 22, 23));
-        report.AddDataset(Make(T0, 10, 11, 12));
+        report.AddDataset(ReportsTests.Make(T0.AddMinutes(1), new double[] { 21, 22, 23 }));
+        report.AddDataset(ReportsTests.Make(T0, new double[] { 10, 11, 12 }));
         var collection = new TimeMarkerCollection();
         foreach (var marker in markers) collection.Markers.Add(marker);
         report.TimeMarkerCollections.Add(collection);
