@@ -113,8 +113,15 @@ namespace LORRIRIA
                 foreach (var item in realtimeReadingsQueue.GetConsumingEnumerable())
                 {
                     RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.FirstOrDefault(x => item.Item1.Equals(x.Device));
-                    if (dataset != null)
-                        AddRealtimeReadingsToDataset(dataset, item.Item2);
+                    try
+                    {
+                        if (dataset != null)
+                            AddRealtimeReadingsToDataset(dataset, item.Item2);
+                    }
+                    catch (Exception ex)
+                    {
+                        AppendLogError(new MTDeviceError(item.Item1, ex.Message));
+                    }
                 }
             }, TaskCreationOptions.LongRunning);
         }

@@ -6,6 +6,7 @@ using System.Linq;
 using LORRIRIA;
 using LORRIRIA.Alarming;
 using LORRIRIA.Email;
+using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Workflows;
 using LORRIRIA.Workflows.WorkFlowActions;
@@ -172,6 +173,21 @@ namespace DL700.Tests
             Assert.Equal(new[] { 22.0, 23 }, added.Select(a => a.ChannelValues[0].Value));
             Assert.Same(saved.Readings, ((Dataset)realtime).Readings);
             Assert.Equal(42, ((IHaveDatabaseKey)realtime).DatabaseKey);
+        }
+
+        [Fact]
+        public void RealtimePastAHundredReadingsStoresTheSavedDatasetThroughTheDatabaseSerializer()
+        {
+            var realtime = new RealtimeDataset(Readings(20), DateTime.MinValue);
+            realtime.AddReadings(Enumerable.Range(1, 150).Select(i => new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i))).ToArray());
+
+            // what MainWindow hands to MTDB.ImportRealTimeReadings, which past 100 points stores it whole (DBImportDataset),
+            // read back as MTDB.GetDatasetByID does
+            var stored = ((LORRIRIA.Reports.Alarms.DatasetAlarmsStore)SerializerHelper.DeserializeFromDB(SerializerHelper.SerializeToDB(realtime.Dataset))).GetPopulatedDataset();
+
+            Assert.Equal(151, stored.Readings.Count);
+            Assert.Equal(realtime.Readings.Select(a => a.ChannelValues[0].Value), stored.Readings.Select(a => a.ChannelValues[0].Value));
+            Assert.Equal(realtime.Device.SerialNumber, stored.Device.SerialNumber);
         }
 
         [Fact]

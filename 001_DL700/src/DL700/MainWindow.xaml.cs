@@ -378,7 +378,7 @@ namespace LORRIRIA
 
             Dispatcher.Invoke(new System.Action(() => (dataset as RealtimeDataset).AddReadings(acceptedReadings.ToArray()))); //calls ui thread conversions
 
-            MTDB.ImportRealTimeReadings(acceptedReadings, dataset);
+            MTDB.ImportRealTimeReadings(acceptedReadings, (dataset as RealtimeDataset).Dataset);
 
             Dispatcher.BeginInvoke(new System.Action(() => AppendReadingsToReports(acceptedReadings, dataset as RealtimeDataset)));
 
