@@ -83,6 +83,25 @@ public class ReportsTests
     }
 
     [Fact]
+    public void FixedValueLineTakesItsChannelsUnitAndIsSetThroughTheLineManagementViewModel()
+    {
+        var graph = new MTGraph(Make(Temps));
+        var line = new FixedValueLine();
+        graph.ValueLines.Add(line);
+
+        // the ribbon's Manage value lines: the view model lists every value line type and wraps the report's lines
+        var vm = Assert.IsType<FixedValueLineVM>(new ValueLinePropertiesVM(graph).SelectedItem);
+        Assert.Same(TemperatureC.Instance, vm.Unit);
+
+        vm.Value = 25;
+        vm.Unit = TemperatureF.Instance;
+
+        Assert.Equal(77, line.Value, 6);
+        Assert.Equal(25, line.BaseValue, 6);
+        Assert.True(line.IsVisible);
+    }
+
+    [Fact]
     public void ScaleDialogRefusesAStartAfterItsEndAndAppliesAValidRange()
     {
         var graph = new MTGraph(Make(Temps));

@@ -17,6 +17,11 @@ namespace LORRIRIA.Reports
 	/// </summary>
 	public partial class ItemManagementDialog
 	{
+		public ItemManagementDialog()
+		{
+			InitializeComponent();
+		}
+
 		#region Event Handlers
 
 		private void window_Loaded(object sender, RoutedEventArgs e)

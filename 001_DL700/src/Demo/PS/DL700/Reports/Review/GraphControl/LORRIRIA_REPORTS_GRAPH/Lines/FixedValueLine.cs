@@ -25,6 +25,13 @@ namespace LORRIRIA.Reports.Graph
         #region Constructors
 
         /// <summary>
+        ///     A new line (added in the value line management dialog): it takes the unit of the report's first visible channel
+        /// </summary>
+        public FixedValueLine()
+        {
+        }
+
+        /// <summary>
         ///     Deserialization constructor
         /// </summary>
         private FixedValueLine(SerializationInfo info, StreamingContext context)
@@ -180,6 +187,17 @@ namespace LORRIRIA.Reports.Graph
         }
 
         #region ValueLine Overrides
+
+        protected override void ProcessReportAttached()
+        {
+            var channel = this.BaseUnit == null ? Report.Providers.FirstOrDefault(p => p.Visible) : null;
+            if (channel != null)
+            {
+                this.BaseUnit = channel.View.ViewBaseUnit;
+                this.Unit = channel.View.Unit;
+            }
+            base.ProcessReportAttached();
+        }
 
         /// <summary>Called when the line unit changed.</summary>
         /// <remarks>Subviews use this method to update themselves to use the new unit</remarks>
