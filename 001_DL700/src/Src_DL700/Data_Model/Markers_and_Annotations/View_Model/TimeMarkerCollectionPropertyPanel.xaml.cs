@@ -8,5 +8,9 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerCollectionPropertyPanel : UserControl
     {
+        public TimeMarkerCollectionPropertyPanel()
+        {
+            InitializeComponent();
+        }
     }
 }

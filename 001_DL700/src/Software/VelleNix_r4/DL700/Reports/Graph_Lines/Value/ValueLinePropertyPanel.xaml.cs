@@ -11,5 +11,9 @@ namespace LORRIRIA.Reports.Graph
     /// </summary>
     public partial class ValueLinePropertyPanel : UserControl
     {
+        public ValueLinePropertyPanel()
+        {
+            InitializeComponent();
+        }
     }
 }
