@@ -18,6 +18,11 @@ namespace LORRIRIA
         
         private PropertyObserver<DataViewChildrenCollection> _observer;
 
+        public GraphControlWindow()
+        {
+            InitializeComponent();
+        }
+
         private void GraphControlWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (GraphItems.Items is ItemCollection list)
