@@ -173,6 +173,23 @@ public class ReportsTests
         Assert.Equal(2, new CountStatistic().GetResult(clipped, false));
     }
 
+    [Fact]
+    public void StatisticsRowShowsEachStatisticsResultOfItsChannelWhereTheStatisticsColumnBinds()
+    {
+        var view = new DatasetViewState(Make(Temps), 0);
+        var children = new DataViewChildrenCollection { view };
+        var stats = new Statistic[] { new MinStatistic(), new MaxStatistic(), new CountStatistic() };
+
+        // a row of MTStatisticsView's StatList; its column of statistic s binds "Stats[" + s.UniqueName + "].Result"
+        var row = new StatisticsGridRow(stats, new ClippedDatasetVM(view, children.DateRangeVM));
+
+        string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        Assert.Equal(new object[] { "10" + sep + "00 °C", "40" + sep + "00 °C", 4 }, stats.Select(s => row.Stats[s.UniqueName].Result));
+        Assert.True(row.Visible);
+        view.Visible = false;
+        Assert.False(row.Visible);
+    }
+
     [Theory]
     [InlineData(typeof(DSViewStateMathAverage), new double[] { 15, 30, 45 })]
     [InlineData(typeof(DSViewStateMathDelta), new double[] { 10, 20, 30 })]

@@ -23,6 +23,11 @@ namespace LORRIRIA.Reports.Grid
 	/// </summary>
 	public partial class StatisticsWindow : System.Windows.Controls.UserControl
     {
+        public StatisticsWindow()
+        {
+            InitializeComponent();
+        }
+
         #region Event Handlers
 
         private void columnHeader_Click(object sender, RoutedEventArgs e)
@@ -90,7 +95,7 @@ namespace LORRIRIA.Reports.Grid
 
 			List<PropertyDescription> properties = new List<PropertyDescription>();
 
-            ICollectionView datasetView = CollectionViewSource.GetDefaultView((_source.Content as StatisticsWindow).StatGrid.ItemsSource);
+            ICollectionView datasetView = CollectionViewSource.GetDefaultView(_source.StatList);
 
             dataObject = datasetView.OfType<StatisticsGridRow>().Where(a => a.Visible).ToList();
 

@@ -368,14 +368,15 @@ namespace LORRIRIA.Reports.Statistics
 
             TaggableDataGridTextColumn col = new TaggableDataGridTextColumn()
             {
-                Tag = s
+                Tag = s,
+                IsReadOnly = true
             };
 
-            CultureAwareBinding headerBinding = new CultureAwareBinding("Localization.ResourcedLocalName") { Source = s };
+            CultureAwareBinding headerBinding = new CultureAwareBinding("Name") { Source = s };
             BindingOperations.SetBinding(col, DataGridColumn.HeaderProperty, headerBinding);
 
-            col.Binding = new CultureAwareBinding("ClippedView[" + s.UniqueName + "]");
-            col.SortMemberPath = "ClippedView[" + s.UniqueName + "].SortValue";
+            col.Binding = new CultureAwareBinding("Stats[" + s.UniqueName + "].Result");
+            col.SortMemberPath = "Stats[" + s.UniqueName + "].Value";
             col.HeaderStyle = _window.StatGrid.Resources[Properties.RES.HEADER_STYLE] as Style;
 
             _window.StatGrid.Columns.Insert(Math.Max(_window.StatGrid.Columns.Count - 1, 0), col);
