@@ -15,6 +15,8 @@ namespace LORRIRIA
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             AppSettings.Load();
+            Helper_Classes.UITaskFactoryHelper.Initialize(); // the UI thread's task factory
+            VelleNix.Dataset.FetchFromDatabase = DBTables.Dataset.Fetch;
             UsageStatistics.StatisticsManager.CheckAndPost(); // every 30 days
             // The theme the options dialog saved (Office2010 and Office2013 carry their accent in the name).
             ThemeName theme = (ThemeName)Settings.Default.CurrentTheme;

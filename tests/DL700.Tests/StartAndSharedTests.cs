@@ -6,11 +6,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Threading;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Simulation;
 using WPFLocalizeExtension.Engine;
 using LORRIRIA;
+using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using Xunit;
@@ -20,6 +22,88 @@ namespace DL700.Tests
     /// <summary>The program's start without its windows: settings and language, the attached loggers, the trial check, shared helpers.</summary>
     public class StartAndSharedTests
     {
+        [Fact]
+        public void StartSetsTheDatabaseReadAndTheUIThreadsTaskFactory()
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                VelleNix.Dataset.FetchFromDatabase = null;
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
+                var app = new App();
+                typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
+                Assert.NotNull(VelleNix.Dataset.FetchFromDatabase);
+                Assert.NotNull(UITaskFactoryHelper.UIFactory);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+                LocalizeDictionary.Instance.Culture = uiCulture;
+            }
+        }
+
+        [WindowsFact] // the main window opens the local database
+        public void AttachedLoggerIsInTheMainWindowsDeviceListAfterStart()
+        {
+            string loggers = Environment.GetEnvironmentVariable(UsbDriver.Setting);
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.AppDomainManagerAssembly = typeof(ProgramDomain).Assembly.FullName;
+            setup.AppDomainManagerType = typeof(ProgramDomain).FullName;
+            AppDomain domain = AppDomain.CreateDomain("start", null, setup); // the started search and the window's static events stay there
+            try
+            {
+                Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
+                var start = (ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName);
+                Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(UsbDriver.Setting, loggers);
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>A domain whose entry assembly is the program, as when it runs.</summary>
+        public class ProgramDomain : AppDomainManager
+        {
+            public override Assembly EntryAssembly => typeof(App).Assembly;
+        }
+
+        /// <summary>The main window on a UI thread, which then runs what the device search hands it until a logger is in its device list.</summary>
+        public class ProgramStart : MarshalByRefObject
+        {
+            public string[] OpenMainWindow()
+            {
+                string[] serials = null;
+                var ui = new Thread(() =>
+                {
+                    try
+                    {
+                        var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
+                        for (int i = 0; i < 400 && window.Devices.Count == 0; i++)
+                        {
+                            var frame = new DispatcherFrame();
+                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+                            Dispatcher.PushFrame(frame);
+                            Thread.Sleep(50);
+                        }
+                        serials = window.Devices.Select(d => d.SerialNumber).ToArray();
+                    }
+                    catch (Exception ex)
+                    {
+                        serials = new[] { ex.ToString() };
+                    }
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                return serials;
+            }
+        }
+
         [Fact]
         public void ColumnLayoutSavedAtCloseIsReadAtTheNextStart()
         {

@@ -182,6 +182,7 @@ namespace LORRIRIA
 
             device.RefreshCompleted += new Device.RefreshCompletedEventHandler(device_RefreshCompleted);
             device.FirmwareUpdateCompleted += new Device.FirmwareUpdateCompletedEventHandler(device_FirmwareUpdateCompleted);
+            LogDeviceInformation(device);
         }
 
         private void UnsubscribeDeviceEvents(Device device)

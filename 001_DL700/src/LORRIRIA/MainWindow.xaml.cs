@@ -282,6 +282,8 @@ namespace LORRIRIA
             CommManager.InterfaceRemoved += CommManager_InterfaceRemoved;
             CommManager.InterfaceAttached += CommManager_InterfaceAttached;
             CommManager.ExceptionThrown += CommManager_ExceptionThrown;
+            new PreferenceUI.CommunicationsPrefsVM().LoadSettings(); // the interfaces the options allow
+            CommManager.StartCOMSearch();
 
             MiWiManager.DefaultWirelessUpdateInterval = MiWiDevice.ConvertUpdatePercentageToSeconds((int)Properties.Settings.Default.WirelessUpdateRatePercentage);
 
