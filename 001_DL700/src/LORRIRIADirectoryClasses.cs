@@ -197,7 +197,7 @@ namespace LORRIRIA.DirectoryClasses
 
         public OpenReportsCommandViewModel(Action<object> execute) : base(null, Properties.Resources.AddToCurrentReport)
         {
-            _windowReference = Application.Current.MainWindow as MainWindow; if (_windowReference != null) _windowReference.dockSite.DocumentWindows.CollectionChanged += DocumentWindows_CollectionChanged;
+            _windowReference = Application.Current?.MainWindow as MainWindow; if (_windowReference != null) _windowReference.dockSite.DocumentWindows.CollectionChanged += DocumentWindows_CollectionChanged;
             AddToReportCommand = new RelayCommand(execute, CanExecute);
             Command = AddToReportCommand;
         }

@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Objects.DataClasses;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using LORRIRIA.Database;
+using LORRIRIA.DirectoryClasses;
+using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using LORRIRIA.Security.Audit;
 using Xunit;
@@ -114,6 +119,41 @@ namespace DL700.Tests
                 SQLiteConnection.ClearAllPools();
                 File.Delete(file);
             }
+        }
+
+        // a dataset folder as the database leaves it once its datasets are read (Entity Framework marks them loaded)
+        private static DSDirectory LoadedFolder(string name, params string[] loggers)
+        {
+            var folder = new DSDirectory { Name = name };
+            foreach (string logger in loggers)
+                folder.Datasets.Add(new Dataset { User_DeviceID = logger, Serial = "S-" + logger, DeviceType = "TempLogger" });
+            typeof(RelatedEnd).GetMethod("SetIsLoaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(folder.Datasets, new object[] { true });
+            return folder;
+        }
+
+        [Fact]
+        public void OpeningAFolder_SelectsIt_AndListsItsDatasetsWithTheirCommands()
+        {
+            var browser = new DirectoriesViewModel(false, false);
+            var folder = new DSDirectoryViewModel(LoadedFolder("Cold rooms", "Room 1", "Room 2"), null);
+
+            browser.SelectedDirectory = folder;                 // the tree's selected item, bound TwoWay
+
+            Assert.Same(folder, browser.SelectedDirectory);
+            Assert.Equal(new[] { "Room 1", "Room 2" }, folder.Datasets.Select(d => d.Device_Name));
+            Assert.All(folder.Datasets, d => Assert.Contains(folder.OpenDatasetsCommand, d.CommandsVM.CommandList));
+            Assert.Equal(new[] { Resources.NewFolder, Resources.RenameFolder }, folder.MenuItems.Take(2).Select(m => m.Name));
+            Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
+        }
+
+        [Fact]
+        public void Search_FindsADatasetByNameOrSerialNumber()
+        {
+            var datasets = LoadedFolder("Cold rooms", "Room 1", "Freezer 2").Datasets.ToList();
+
+            Assert.Equal(new[] { "Freezer 2" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("Freezer").Compile()).Select(d => d.User_DeviceID));
+            Assert.Equal(new[] { "Room 1" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("S-Room").Compile()).Select(d => d.User_DeviceID));
+            Assert.Empty(datasets.Where(DirectoriesViewModel.DatasetsMatching("Lab").Compile()));
         }
     }
 }

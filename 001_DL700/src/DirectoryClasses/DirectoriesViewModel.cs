@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Linq.Expressions;
 using LORRIRIA.Database;
+using LORRIRIA.Properties;
 using MTCommon;
 
 namespace LORRIRIA.DirectoryClasses
@@ -36,6 +40,8 @@ namespace LORRIRIA.DirectoryClasses
             {
                 if (value == _selectedDirectory)
                     return;
+                if (value != null)
+                    value.InitializeCommands();
                 _selectedDirectory = value;
                 OnPropertyChanged("SelectedDirectory");
             }
@@ -50,6 +56,39 @@ namespace LORRIRIA.DirectoryClasses
                     return;
                 _searchText = value;
                 OnPropertyChanged("SearchText");
+                if (!string.IsNullOrWhiteSpace(value))
+                    Search(value.Trim());
+            }
+        }
+
+        /// <summary>Datasets whose logger name, serial number or model holds the text.</summary>
+        internal static Expression<Func<Dataset, bool>> DatasetsMatching(string text)
+        {
+            return ds => ds.User_DeviceID.Contains(text) || ds.Serial.Contains(text) || ds.DeviceType.Contains(text);
+        }
+
+        /// <summary>Reports whose title or comment holds the text.</summary>
+        internal static Expression<Func<Report, bool>> ReportsMatching(string text)
+        {
+            return rpt => rpt.Title.Contains(text) || rpt.Comment.Contains(text);
+        }
+
+        // the results take the selected folder's place in the content area: reports while a report folder is selected, else datasets
+        private void Search(string text)
+        {
+            if (SelectedDirectory is RPTDirectoryViewModel)
+            {
+                var results = new RPTSearchResultsViewModel(new RPTSearchDirectory(), null) { Name = Resources.SearchResults };
+                results.InitializeCommands();
+                results.SearchReports = new ObservableCollection<ReportDBPreviewViewModel>(MTDB.RPTSearchWhere(ReportsMatching(text)).Select(a => new ReportDBPreviewViewModel(a, results.ChildCommands)));
+                SelectedDirectory = results;
+            }
+            else
+            {
+                var results = new DSSearchResultsViewModel(new DSSearchDirectory(), null) { Name = Resources.SearchResults };
+                results.InitializeCommands();
+                results.SearchSets = new ObservableCollection<DatasetPreviewViewModel>(MTDB.DSSearchWhere(DatasetsMatching(text)).Select(a => new DatasetPreviewViewModel(a, results.ChildCommands)));
+                SelectedDirectory = results;
             }
         }
     }

@@ -314,7 +314,15 @@ namespace LORRIRIA
 
         private void DatasetViewTree_ExplorerDragImport(DirectoryTreeView sender, ExplorerDragImportEventArgs e)
         {
-            Import(e.Files, e.Folders);
+            string destinationFolderPath = string.Empty;
+            for (var folder = FindDirectory(MTDB.DSRoot, e.DestinationFolderID); folder != null && folder.Parent != null; folder = folder.Parent)
+                destinationFolderPath = folder.Name + @"\" + destinationFolderPath;
+            Import(e.Files, e.Folders, destinationFolderPath);
+        }
+
+        private static LORRIRIA.Database.Directory FindDirectory(LORRIRIA.Database.Directory folder, long id)
+        {
+            return folder.DirectoryID == id ? folder : folder.Children.Select(a => FindDirectory(a, id)).FirstOrDefault(a => a != null);
         }
 
         private void Import(IEnumerable<string> files, IEnumerable<string> folders, string destinationFolderPath = "")

@@ -30,6 +30,11 @@ namespace LORRIRIA
 
         private TextBox txt;
 
+        public EditableText()
+        {
+            InitializeComponent();
+        }
+
         public event RoutedEventHandler TextChanged;
 
         #region Events

@@ -24,6 +24,11 @@ namespace LORRIRIA.DirectoryClasses
         Vector _mouseDownPoint;
         bool _canDrag = false;
 
+        public DirectoryTreeView()
+        {
+            InitializeComponent();
+        }
+
         public static readonly RoutedEvent ActivatedEvent = EventManager.RegisterRoutedEvent("Activated", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DirectoryTreeView));
 
         public event RoutedEventHandler Activated
