@@ -10,6 +10,7 @@ using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
+using LORRIRIA.Security.Legacy;
 using OfficeOpenXml;
 using VelleNix;
 using VelleNix.Communications.OctPro;
@@ -270,5 +271,59 @@ public class FilesExportTests : IDisposable
             Assert.Equal(24.5, Convert.ToDouble(package.Workbook.Worksheets[3].Cells[8, 3].Value));
             Assert.Null(package.Workbook.Worksheets[3].Cells[9, 3].Value);
         }
+    }
+
+    [Fact]
+    public void ImportFilesReadsEachFormatItsFilterOffers_AndRefusesOthers()
+    {
+        var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
+        var samples = new Dictionary<string, Action<string>>
+        {
+            { ".csv", p => File.WriteAllText(p, DeltaLoggerCsv(device)) },
+            { ".xml", p => PocketPCXML.SerializeToXML(device.ModelInfo, device.Configuration,
+                new ReadingBlock { FirstReadingUtc = new DateTime(2024, 3, 1, 8, 0, 0, DateTimeKind.Utc), RateSeconds = 60, Values = { new[] { 21.5 } } }.ToBytes(), p) },
+            { ".mtb", p => File.WriteAllBytes(p, MtbFile()) },
+        };
+        string filter = MainWindow.ImportFilesFilter;
+        var patterns = filter.Split('|').Where((part, i) => i % 2 == 1).SelectMany(part => part.Split(';')).Distinct().ToList();
+
+        Assert.Contains("*.csv", patterns);
+        Assert.Contains("*.xml", patterns);
+        Assert.Equal(LORRIRIA.PrivateLabel.PrivateLabel.LabelingInformation.CanImportMtb, patterns.Contains("*.mtb"));
+        foreach (string pattern in patterns)
+        {
+            string path = Path.Combine(dir, "import" + pattern.Substring(1).ToUpper());   // Windows lists names in either case
+            samples[pattern.Substring(1)](path);
+            Assert.NotNull(ImportResultsDialog.ReadDataset(path, new ImportResult(path, string.Empty)));
+        }
+
+        string report = Path.Combine(dir, "report.ltf");
+        File.WriteAllText(report, "legacy report");
+        var refused = new ImportResult(report, string.Empty);
+        Assert.Null(ImportResultsDialog.ReadDataset(report, refused));
+        Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, refused.Status);
+    }
+
+    [Fact]
+    public void LegacyReportAndAuditTrailInEitherCaseGoToTheLegacyParser()
+    {
+        // the open command lower-cases a file's extension before it asks the legacy parser
+        foreach (string file in new[] { @"C:\Old\RUN1.SDF", @"C:\Old\run2.sdf", @"C:\Old\TRAIL.TSF" })
+            Assert.Contains(Path.GetExtension(file).ToLower(), LegacyFileParser.SupportedExtensions);
+        Assert.DoesNotContain(".sdb", LegacyFileParser.SupportedExtensions);
+    }
+
+    [Fact]
+    public void DatasetExportedAsDvfIsReadBackByImportDatasets()
+    {
+        var dataset = MakeDataset(3);
+        byte[] stored = SerializerHelper.SerializeToDB(dataset);     // the bytes the database keeps, which Export old datasets writes as they are
+        File.WriteAllBytes(Path.Combine(dir, dataset.Device.ID + "__" + DateTime.Now.ToFileTime() + ".dvf"), stored);
+
+        var imported = new DirectoryInfo(dir).EnumerateFiles().Where(fi => fi.Extension == ".dvf")
+            .Select(fi => (SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as LORRIRIA.Reports.Alarms.DatasetAlarmsStore).GetPopulatedDataset()).Single();
+
+        Assert.Equal(dataset.Device.SerialNumber, imported.Device.SerialNumber);
+        Assert.Equal(dataset.Readings.Select(r => r.ChannelValues[0].Value), imported.Readings.Select(r => r.ChannelValues[0].Value));
     }
 }

@@ -94,8 +94,8 @@ namespace LORRIRIA
                 string filter = VelleNixFileFormat.Filter;
                 if (Secure.IsEnabled)
                 {
-                    filter += string.Format(@"|{0} Files|*.xls", SecurityRes.AuditTrail);
-                    filter += string.Format(@"|{0} Files|*.ltfs", SecurityRes.LegacyDataFile);
+                    filter += string.Format(@"|{0} Files|*.tsf", SecurityRes.AuditTrail);
+                    filter += string.Format(@"|{0} Files|*.sdf", SecurityRes.LegacyDataFile);
                 }
                 OpenFileDialog openFile = new OpenFileDialog
                 {
@@ -317,6 +317,25 @@ namespace LORRIRIA
             e.Handled = true;
         }
 
+        internal static string ImportFilesFilter
+        {
+            get
+            {
+                string supported = PrivateLabel.PrivateLabel.LabelingInformation.CanImportMtb ? @"*.csv;*.xml;*.mtb" : @"*.csv;*.xml";
+                string filter = string.Format(@"{0}|{1}|{2}|*.csv|{3}|*.xml",
+                    string.Format(Properties.Resources.FileFormatDisplayOrder, @"All Supported Files", supported), supported,
+                    string.Format(Properties.Resources.FileFormatDisplayOrder, @"CSV Files", @"*.csv"),
+                    string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.XMLFilesFileFilter, @"*.xml")
+                    );
+
+                if(PrivateLabel.PrivateLabel.LabelingInformation.CanImportMtb)
+                {
+                     filter += string.Format(@"|{0}|*.mtb", string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.LegacyMemory , @"*.mtb"));
+                }
+                return filter;
+            }
+        }
+
         /// <summary>
         /// Imports files via file open dialog
         /// </summary>
@@ -327,17 +346,7 @@ namespace LORRIRIA
             OpenFileDialog openFileDialog = new OpenFileDialog();
 
             openFileDialog.AutoUpgradeEnabled = true;
-            
-            string filter = string.Format(@"{0}|*.ltf;*.xls;{1}",
-                string.Format(Properties.Resources.FileFormatDisplayOrder, @"All Supported Files", @"*.ltf;*.xls;*.uclx"),
-                string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.LegacyReport, @"*.ltf;*.xls")
-                );
-
-            if(PrivateLabel.PrivateLabel.LabelingInformation.CanImportMtb)
-            {
-                 filter += string.Format(@"|{0}|*.mtb", string.Format(Properties.Resources.FileFormatDisplayOrder, Properties.Resources.LegacyMemory , @".mtb"));
-            }
-            openFileDialog.Filter = filter;
+            openFileDialog.Filter = ImportFilesFilter;
             openFileDialog.Title = Properties.Resources.SelectFiles;
             openFileDialog.Multiselect = true;
             if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)

@@ -166,7 +166,7 @@ namespace LORRIRIA
                 {
                     
                     WriteStatus(string.Format(Properties.Resources.LoadingFileFormat, file));
-                    string ext = Path.GetExtension(file).ToUpper();
+                    string ext = Path.GetExtension(file).ToLower();
                     if ((Secure.IsEnabled) && LegacyFileParser.SupportedExtensions.Contains(ext))
                     {
                         numFilesOpened += Convert.ToInt32(OpenLegacyFile(file));
@@ -438,7 +438,7 @@ namespace LORRIRIA
                 DirectoryInfo di = new DirectoryInfo(fbd.SelectedPath);
                 foreach (FileInfo fi in di.EnumerateFiles())
                 {
-                    if (fi.Extension != ".sdb") continue;
+                    if (fi.Extension != ".dvf") continue;
                     MTDB.ImportDataset((Helper_Classes.SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as DatasetAlarmsStore).GetPopulatedDataset(), null);
                 }
             }

@@ -48,6 +48,7 @@ namespace LORRIRIA.PrivateLabel
             this.CloudInfo = this.GetCloudSettings();
             this.InitializeDeviceLabeling();
             this.InitializeInterfaceLabels();
+            this.CanImportMtb = this.SupportedDevices.Contains(DeviceModel.OctProAnalog);
         }
 
         /// <summary>

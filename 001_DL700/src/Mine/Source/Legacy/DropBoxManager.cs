@@ -6,7 +6,7 @@ namespace LORRIRIA.Security.Legacy
         /// <summary>Signed reports of the legacy instrument software.</summary>
         public const string InstrumentSDFDatafileExtension = ".sdf";
 
-        /// <summary>Data files of the legacy recorder software.</summary>
-        public const string RecorderDatafileExtension = ".sdb";
+        /// <summary>Audit trails of the legacy instrument software.</summary>
+        public const string AuditTrailExtension = ".tsf";
     }
 }

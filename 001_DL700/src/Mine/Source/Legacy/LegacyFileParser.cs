@@ -18,7 +18,7 @@ namespace LORRIRIA.Security.Legacy
     {
         #region Exposed Methods
 
-        public static IEnumerable<string> SupportedExtensions = new[] { DropBoxManager.InstrumentSDFDatafileExtension, DropBoxManager.RecorderDatafileExtension };
+        public static IEnumerable<string> SupportedExtensions = new[] { DropBoxManager.InstrumentSDFDatafileExtension, DropBoxManager.AuditTrailExtension };
 
         public static DataTable OpenAuditTrail(string filePath)
         {

@@ -272,6 +272,38 @@ namespace LORRIRIA
             return (bool)this.ShowDialog().GetValueOrDefault();
         }
 
+        /// <summary>Reads the dataset of a file to import (.csv, .xml, .mtb); null, with the reason in the status, if it can't.</summary>
+        internal static Dataset ReadDataset(string path, ImportResult status)
+        {
+            Dataset ds = null;
+            switch (Path.GetExtension(path).ToLower())
+            {
+                case ".csv":
+                    CSV file = CSV.Read(path);
+                    if(string.IsNullOrWhiteSpace(CSV.LastError) && file != null)
+                    {
+                        List<ReadingValue> values = new List<ReadingValue>();
+                        foreach (ReadingValue val in file.Readings)
+                            values.Add(val);
+                        ds = new Dataset(file.Device, file.Device.ReadingRate, values, file.IsRealTime);
+                    }
+                    else
+                        status.Status = CSV.LastError;
+                    break;
+                case ".xml":
+                    ds = Exporters.PocketPCXML.DeserializeToDataset(path);
+                    break;
+                default:
+                    status.Status = ExceptionsRes.UnrecognizedFileFormat;
+                    break;
+                case ".mtb":
+                    if (!Exporters.Mtb.TryGetDataset(path, out ds))
+                        status.Status = Exporters.Mtb.LastError;
+                    break;
+            }
+            return ds;
+        }
+
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
@@ -308,31 +340,7 @@ namespace LORRIRIA
                     
                     try
                     {
-                        switch (Path.GetExtension(path))
-                        {
-                            case ".csv":
-                                CSV file = CSV.Read(path);
-                                if(string.IsNullOrWhiteSpace(CSV.LastError) && file != null)
-                                {
-                                    List<ReadingValue> values = new List<ReadingValue>();
-                                    foreach (ReadingValue val in file.Readings)
-                                        values.Add(val);
-                                    ds = new Dataset(file.Device, file.Device.ReadingRate, values, file.IsRealTime);
-                                }
-                                else
-                                    status.Status = CSV.LastError;
-                                break;
-                            case ".xml":
-                                ds = Exporters.PocketPCXML.DeserializeToDataset(path);
-                                break;
-                            default:
-                                status.Status = ExceptionsRes.UnrecognizedFileFormat;
-                                break;
-                            case ".mtb":
-                                if (!Exporters.Mtb.TryGetDataset(path, out ds))
-                                    status.Status = Exporters.Mtb.LastError;
-                                break;
-                        }
+                        ds = ReadDataset(path, status);
                         if (ds == null) // Loading the dataset resulted in error
                         {
                             sw.ReportProgress((int)Math.Round(++currentIndex * stepProgress));
