@@ -86,7 +86,7 @@ namespace LORRIRIA
             InitializeComponent();
             trayIcon = new System.Windows.Forms.NotifyIcon { Icon = System.Drawing.Icon.ExtractAssociatedIcon(GetType().Assembly.Location), Text = Title };
             trayIcon.MouseDoubleClick += trayIcon_MouseDoubleClick;
-            cloudReadingsUploadTimer = new Timer(ProcessCloudReadings, null, Timeout.Infinite, Timeout.Infinite);
+            cloudReadingsUploadTimer = new Timer(ProcessCloudReadings, null, 1000, Timeout.Infinite);
             interopManager = new InteropManager(() => Dispatcher.Invoke(() => Devices.ToList()));
             Task.Factory.StartNew(() =>
             {

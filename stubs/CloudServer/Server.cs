@@ -1,6 +1,8 @@
 // Stands in for the cloud server (the mt4_api.aspx host), which can't be had: an HttpListener on 127.0.0.1
 // answering the MT4 client's form POSTs to /mt4/mt4_api.aspx in the <ServerResult> envelope (ServerResult.ToXml),
 // keeping accounts, loggers, series and readings in memory, and serving /clientversions.xml (ClientVersions.Parse).
+// It also stands in for the usage/error reporting server: the reports posted to /reporting/errpt.php (the program's
+// ErrorReportingUrl setting pointed at http://127.0.0.1:PORT/reporting/errpt.php) are kept in Reports.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -30,6 +32,7 @@ namespace CloudServer {
         private readonly object _lock = new object();
         private readonly XElement _mt4 = new XElement("client", new XAttribute("id", "mt4"));
         public int Port { get; private set; }
+        public List<string> Reports { get; } = new List<string>();
 
         public Server(int port) {
             Port = port;
@@ -63,6 +66,11 @@ namespace CloudServer {
                     lock (_lock) x = Encoding.UTF8.GetBytes(new XElement("clientversions", _mt4).ToString());
                     ctx.Response.ContentType = "text/xml; charset=utf-8";
                     ctx.Response.OutputStream.Write(x, 0, x.Length);
+                    return;
+                }
+                if (ctx.Request.HttpMethod == "POST" && ctx.Request.Url.AbsolutePath == "/reporting/errpt.php") {
+                    string report = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                    lock (_lock) Reports.Add(report);
                     return;
                 }
                 if (ctx.Request.HttpMethod != "POST" || ctx.Request.Url.AbsolutePath != "/mt4/mt4_api.aspx") {

@@ -1,7 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using LORRIRIA;
 using LORRIRIA.Cloud;
+using LORRIRIA.PreferenceUI;
+using LORRIRIA.PrivateLabel;
+using PRIRONOR.Cloud.Common.DB.ModelDefs;
 using PRIRONOR.Cloud.Common;
 using PRIRONOR.Cloud.Common.DB;
 using PRIRONOR.Cloud.DB.API;
@@ -93,5 +99,77 @@ public class CloudTests : IDisposable
         Assert.Equal(CloudResult.Success, _api.RemoveLoggerFromMyAccount(_dev));
         Assert.Empty(_api.LoggersClaimedByMyAccount);
         Assert.Equal(CloudResult.EntityNotOwned, _api.AddLoggerReadings(_dev, new Device.ReadingValue[0]));
+    }
+
+    static FieldInfo Field(string name) => typeof(MainWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+
+    sealed class Login : LORRIRIA.Helper_Classes.ILogin
+    {
+        public string Password = "s3cret";
+        public string GetPassword() => Password;
+        public void ClearPassword() => Password = string.Empty;
+    }
+
+    // A brand with a cloud service (the program's Garnonor has none), its account reached through the stand-in as the
+    // Cloud tab's custom server; the main window's handlers as it subscribes them at start.
+    [Fact]
+    public void CloudTabLogsInAndTheMainWindowReportsItsClaimedLoggersStateAndUploadsTheirRealtimeReadings()
+    {
+        var brand = typeof(PrivateLabel).GetField("info", BindingFlags.NonPublic | BindingFlags.Static);
+        var programBrand = brand.GetValue(null);
+        brand.SetValue(null, VelleNixPrivateLabelInfo.Instance);
+        EventHandler<MT4Api.QueryLoggerStatesEventArgs> queryStates = null;
+        try
+        {
+            Assert.Same(typeof(LORRIRIA.PreferenceUI.MTCloudLoginDetails), PrivateLabel.LabelingInformation.CloudInfo.LoginDetailsView);
+            Assert.Equal("https://cloud.vellenix.com/", PrivateLabel.LabelingInformation.CloudInfo.CloudUrl);
+
+            var vm = new CloudVM(new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window()), new Login());
+            vm.LoadSettings();
+            vm.Username = "ann@example.com";
+            vm.UseCustomServer = true;
+            vm.CustomServerAndPort = "127.0.0.1:" + _server.Port;
+            Assert.True(vm.LogInCommand.CanExecute(null));
+            // LogIn's work (run in its progress dialog, which Mono's stand-in WPF does not show): the server settings
+            // saved, the manager pointed at them, the login
+            vm.SaveChanges();
+            CloudManager.UpdateServerConfig();
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.Login(vm.Username, "s3cret", () => false));
+            Assert.True(vm.IsConnected);
+
+            // the window's own constructor opens the local database (not under Mono): its cloud fields as the constructor makes them
+            var window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            var queue = new System.Collections.Concurrent.ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>>();
+            var uploadTimer = new Timer(_ => { }, null, Timeout.Infinite, Timeout.Infinite);
+            Field("_devices").SetValue(window, new System.Collections.ObjectModel.ObservableCollection<Device>());
+            Field("cloudReadingsUploadQueue").SetValue(window, queue);
+            Field("cloudReadingsUploadTimer").SetValue(window, uploadTimer);
+            queryStates = (EventHandler<MT4Api.QueryLoggerStatesEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<MT4Api.QueryLoggerStatesEventArgs>), window, "Cloud_QueryLoggerStates");
+            CloudManager.Manager.QueryLoggerStates += queryStates;
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.AddLoggerToMyAccount(_dev));
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.StartLoggerSeries(_dev));
+            window.Devices.Add(_dev);
+            typeof(MT4Api).GetMethod("SendLoggerStates", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(CloudManager.Manager, null);
+            Assert.Equal(LoggerStates.Disconnected, _server.LoggerState("L100")); // in the list, not connected
+
+            var rv = _dev.TranslateRealTimeReading(new ReadingBlock { FirstReadingUtc = T, RateSeconds = 1, Values = { new[] { 21.5, 40.0, 3.0 } } }.ToBytes());
+            rv.TimeStamp = T;
+            queue.Enqueue(new Tuple<Device, IEnumerable<Device.ReadingValue>>(_dev, new[] { rv })); // as a realtime reading of a claimed logger is queued
+            typeof(MainWindow).GetMethod("ProcessCloudReadings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null });
+            IEnumerable<DataDownloadSeries> download;
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.GetDataDownload("L100", T.AddDays(-1), T.AddDays(1), out download));
+            Assert.Equal(21.5, Device.CreateVirtualDevice(download.Single().ModelBytes, download.Single().ConfigBytes)
+                .TranslateRealTimeReading(download.Single().Readings.Single().Data).ChannelValues[0].Value, 3);
+            Assert.Empty(queue);
+            uploadTimer.Dispose();
+        }
+        finally
+        {
+            CloudManager.Manager.QueryLoggerStates -= queryStates;
+            CloudManager.Manager.Logout();
+            Preferences.CloudConfiguration = new CloudConfiguration();
+            CloudManager.UpdateServerConfig();
+            brand.SetValue(null, programBrand);
+        }
     }
 }

@@ -169,6 +169,49 @@ namespace DL700.Tests
                 new object[] { loaded.ServiceName, loaded.HTTPPort, loaded.UseHTTPS, loaded.EnableNamedPipes, loaded.Key });
         }
 
+        private sealed class Login : LORRIRIA.Helper_Classes.ILogin
+        {
+            public string GetPassword() => string.Empty;
+            public void ClearPassword() { }
+        }
+
+        // the Cloud, test-mail and comment-template panels as the dialog's SaveSettings saves them and LoadSettings
+        // (a new dialog) reads them back
+        [Fact]
+        public void CloudTestMailAndCommentTemplatePanelsAreSavedAndReadBack()
+        {
+            var service = new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window());
+            var cloud = new CloudVM(service, new Login()) { Username = "ann@example.com", UseCustomServer = true, CustomServerAndPort = "127.0.0.1:8099", UnlimitedRetries = false };
+            var testMail = new EmailTestNotificationSettingsVM(service) { TestIntervalType = LORRIRIA.Email.EmailTestIntervalType.Hours, TestIntervalAmount = 6 };
+            testMail.Recipients.Add(new LORRIRIA.Email.Contact { Email = "heartbeat@example.com" });
+            var templates = new LORRIRIA.AlarmAcknowledgementCommentTemplateVM();
+            templates.AddCommand.Execute(null);
+            templates.SelectedItem.Comments = "Door left open";
+            try
+            {
+                cloud.SaveChanges();
+                testMail.SaveChanges();
+                LORRIRIA.Preferences.AlarmCommentTemplates = templates.Items;
+
+                var cloudLoaded = new CloudVM(service, new Login());
+                cloudLoaded.LoadSettings();
+                Assert.Equal(new object[] { "ann@example.com", true, "127.0.0.1:8099", false },
+                    new object[] { cloudLoaded.Username, cloudLoaded.UseCustomServer, cloudLoaded.CustomServerAndPort, cloudLoaded.UnlimitedRetries });
+                var testMailLoaded = new EmailTestNotificationSettingsVM(service);
+                testMailLoaded.LoadSettings();
+                Assert.Equal(LORRIRIA.Email.EmailTestIntervalType.Hours, testMailLoaded.TestIntervalType);
+                Assert.Equal(6, testMailLoaded.TestIntervalAmount);
+                Assert.Equal("heartbeat@example.com", testMailLoaded.Recipients.Single().Email);
+                Assert.Equal("Door left open", new LORRIRIA.AlarmAcknowledgementCommentTemplateVM().Items.Last().Comments);
+            }
+            finally
+            {
+                cloud.Dispose();
+                LORRIRIA.Preferences.CloudConfiguration = new LORRIRIA.Cloud.CloudConfiguration();
+                LORRIRIA.Preferences.EmailTestSettings = new LORRIRIA.Email.EmailTestNotificationSettings();
+            }
+        }
+
         [Fact]
         public void UsageStatisticsAreCollectedAndPostedToTheReportingServer()
         {
@@ -179,35 +222,32 @@ namespace DL700.Tests
             Assert.Equal(20.0, stat.MaxValue);
             Assert.Equal(3, stat.Number);
 
-            var port = FreePort();
-            using (var listener = new HttpListener())
+            // the Options check box switches the collection on; the stand-in reporting server is the cloud server's
+            using (var server = new CloudServer.Server(FreePort()))
             {
-                listener.Prefixes.Add($"http://127.0.0.1:{port}/errpt/");
-                listener.Start();
-                string received = null;
-                var server = new Thread(() =>
-                {
-                    var context = listener.GetContext();
-                    using (var reader = new StreamReader(context.Request.InputStream)) received = reader.ReadToEnd();
-                    context.Response.Close();
-                });
-                server.Start();
                 var url = Settings.Default.ErrorReportingUrl;
-                Settings.Default.ErrorReportingUrl = $"http://127.0.0.1:{port}/errpt/";
+                Settings.Default.ErrorReportingUrl = $"http://127.0.0.1:{server.Port}/reporting/errpt.php";
                 try
                 {
-                    var report = new StringWriter();
-                    new System.Xml.Serialization.XmlSerializer(typeof(ChannelInfoUsageStatistic)).Serialize(report, stat);
-                    HTTPErrorReporter.SubmitUsageStatistics(report.ToString());
+                    StatisticsManager.UsageStats.StartOfCollection = DateTime.Now.AddDays(-31);
+                    var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
+                    StatisticsManager.UsageStats.AppendRealTimeReadingStatistics(device, new[] { 12.5, 7.5 }
+                        .Select(v => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, DateTime.Now)).ToList());
+                    Settings.Default.CollectUsageStatistics = true;
+                    StatisticsManager.CheckAndPost(); // as at start: posted once more than 30 days were collected
+                    Assert.Contains("_diag_.txt", server.Reports.Single());
+                    Assert.Contains("MinValue=\"7.5\"", server.Reports.Single());
+
+                    StatisticsManager.UsageStats.StartOfCollection = DateTime.Now.AddDays(-31);
+                    Settings.Default.CollectUsageStatistics = false;
+                    StatisticsManager.CheckAndPost();
+                    Assert.Single(server.Reports);
                 }
                 finally
                 {
+                    Settings.Default.CollectUsageStatistics = false;
                     Settings.Default.ErrorReportingUrl = url;
                 }
-
-                Assert.True(server.Join(TimeSpan.FromSeconds(10)));
-                Assert.Contains("_diag_.txt", received);
-                Assert.Contains("MinValue=\"7.5\"", received);
             }
         }
 

@@ -342,6 +342,7 @@ namespace LORRIRIA
                 case CloudResult.EntityWrongOwner:
                     ShowCloudMonitoringError(result);
                     break;
+                case CloudResult.Success:
                 case CloudResult.RequestPendingOrAlreadyExists:
                 case CloudResult.EntityAlreadyOwned:
                 case CloudResult.EntityAlreadyExists:

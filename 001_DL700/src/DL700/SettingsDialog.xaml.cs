@@ -140,6 +140,19 @@ namespace LORRIRIA
                 password = password.Decrypt();
             }
             txtSMTPPassword.Password = password;
+            (Settings.Default.PreserveFolderStructure ? cbiPreserveFolderStructure : cbiImportSingleFolder).IsSelected = true;
+            var include = (GraphNamingInclude)Settings.Default.GraphNamingInclude;
+            cbTitleDeviceType.IsChecked = include.HasFlag(GraphNamingInclude.Type);
+            cbTitleSerial.IsChecked = include.HasFlag(GraphNamingInclude.Serial);
+            cbTitleDeviceID.IsChecked = include.HasFlag(GraphNamingInclude.ID);
+            cbTitleDLDate.IsChecked = include.HasFlag(GraphNamingInclude.DownloadDate);
+            var gridBG = Settings.Default.GridBG;
+            btnGraphBGColor.SelectedColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(gridBG.A, gridBG.R, gridBG.G, gridBG.B));
+            var cloudInfo = PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo;
+            if (cloudInfo.LoginDetailsView != null)
+                CloudLoggedOutContent.Content = Activator.CreateInstance(cloudInfo.LoginDetailsView);
+            if (cloudInfo.AccountDetailsView != null)
+                CloudLoggedInContent.Content = Activator.CreateInstance(cloudInfo.AccountDetailsView);
             var configCulture = new CultureInfo(Settings.Default.Culture);
             var culture = LocalizationHelpers.SupportedCultures.FirstOrDefault(a => a.TwoLetterISOLanguageName.Equals(configCulture.TwoLetterISOLanguageName, StringComparison.InvariantCultureIgnoreCase)) ?? new CultureInfo("en");
             comboLanguages.SelectedValue = culture;
@@ -165,6 +178,11 @@ namespace LORRIRIA
             Settings.Default.AlarmLogDir = txtAlarmLogDir.Text;
             Settings.Default.SMTPPassword = txtSMTPPassword.Password.Encrypt();
             Settings.Default.PassE = true;
+            Settings.Default.PreserveFolderStructure = cbiPreserveFolderStructure.IsSelected;
+            Settings.Default.GraphNamingInclude = (int)((cbTitleDeviceType.IsChecked == true ? GraphNamingInclude.Type : 0) | (cbTitleSerial.IsChecked == true ? GraphNamingInclude.Serial : 0)
+                | (cbTitleDeviceID.IsChecked == true ? GraphNamingInclude.ID : 0) | (cbTitleDLDate.IsChecked == true ? GraphNamingInclude.DownloadDate : 0));
+            var graphBG = btnGraphBGColor.SelectedColor.Color;
+            Settings.Default.GridBG = System.Drawing.Color.FromArgb(graphBG.A, graphBG.R, graphBG.G, graphBG.B);
             var currentTheme = comboTheme.SelectedValue?.ToString();
             Settings.Default.CurrentThemeName = currentTheme;
             if (string.IsNullOrWhiteSpace(currentTheme))

@@ -328,6 +328,11 @@ namespace LORRIRIA
                     lstDevices.Columns.Remove(cloudColumn);
             }
 
+            LORRIRIA.Cloud.CloudManager.Manager.ApiPropertyChanged += Cloud_ApiPropertyChanged;
+            LORRIRIA.Cloud.CloudManager.Manager.QueryLoggerStates += Cloud_QueryLoggerStates;
+            if (Preferences.CloudConfiguration.IsEnabled)
+                StartCloud();
+
             if (Preferences.EmailTestSettings.IsAutoTestEnabled)
                 EmailSettingsTestTimer.Start();
         }

@@ -12,7 +12,7 @@ namespace LORRIRIA.Cloud
         public static MT4Api Manager { get; } = new MT4Api(CreateServer(), typeof(CloudManager).Assembly.GetName().Version);
 
         /// <summary>
-        /// Points the manager at the server of the current cloud preferences (custom server and port, or the cloud service).
+        /// Points the manager at the server of the current cloud preferences (custom server and port, or the brand's cloud service).
         /// </summary>
         public static void UpdateServerConfig()
         {
@@ -35,6 +35,9 @@ namespace LORRIRIA.Cloud
             var config = Preferences.CloudConfiguration;
             if (config.UseCustomServer && !string.IsNullOrWhiteSpace(config.CustomServerAndPort))
                 return new ServerInterface(DbAuth.Clients.MT4, config.CustomServerAndPort);
+            var cloudUrl = PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo.CloudUrl;
+            if (!string.IsNullOrWhiteSpace(cloudUrl))
+                return new ServerInterface(DbAuth.Clients.MT4, new System.Uri(cloudUrl).GetLeftPart(System.UriPartial.Authority));
             return new ServerInterface(DbAuth.Clients.MT4, Servers.Environment.Production);
         }
     }

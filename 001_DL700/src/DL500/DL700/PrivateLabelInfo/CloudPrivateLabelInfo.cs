@@ -18,6 +18,11 @@ namespace LORRIRIA.PrivateLabel
             string webAccountDetailsUrl, string webFilesUrl, string auToken, string hubState, Type accountDetailsView, Type loginDetailsView)
         {
             this.HasCloudService = hasCloudService;
+            this.CloudUrl = cloudUrl;
+            this.DataCloudUrl = dataCloudUrl;
+            this.FileCloudUrl = fileCloudUrl;
+            this.AccountDetailsView = accountDetailsView;
+            this.LoginDetailsView = loginDetailsView;
             this.SignupUrl = webDefUrl;
             this.ForgotPasswordUrl = webManageUrl;
             this.SummaryUrl = webOverviewUrl;
@@ -35,6 +40,19 @@ namespace LORRIRIA.PrivateLabel
         }
 
         public bool HasCloudService { get; }
+
+        /// <summary>The cloud server's address (scheme and host) that the program's cloud account talks to.</summary>
+        public string CloudUrl { get; }
+
+        public string DataCloudUrl { get; }
+
+        public string FileCloudUrl { get; }
+
+        /// <summary>The view the options' Cloud tab shows while logged in.</summary>
+        public Type AccountDetailsView { get; }
+
+        /// <summary>The view the options' Cloud tab shows to log in.</summary>
+        public Type LoginDetailsView { get; }
 
         public string SignupUrl { get; }
 
