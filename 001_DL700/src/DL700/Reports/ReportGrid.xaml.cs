@@ -251,6 +251,20 @@ namespace LORRIRIA
 		}
 		#endregion
 
+		private void grid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			var folder = DataContext as RPTDirectoryViewModel;
+			if (folder != null)
+				folder.SelectedSets = new System.Collections.ObjectModel.ObservableCollection<IReportPreview>(grid.SelectedItems.OfType<IReportPreview>());
+		}
+
+		private void grid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		{
+			var folder = DataContext as RPTDirectoryViewModel;
+			if (!isEditing && folder != null && folder.OpenReportsCommand != null && folder.OpenReportsCommand.Command.CanExecute(null))
+				folder.OpenReportsCommand.Command.Execute(null);
+		}
+
 		private void grid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
 		{
 			var newText = (e.EditingElement as TextBox).Text;
