@@ -22,12 +22,12 @@ public class FilesExportTests : IDisposable
 
     public void Dispose() => Directory.Delete(dir, true);
 
-    static Dataset MakeDataset(int count)
+    static Dataset MakeDataset(int count, int second = 0)
     {
         var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
         var readings = Enumerable.Range(0, count).Select(i => new Device.ReadingValue(
             device.Channels.Select(c => new Device.ReadingData(20.5 + i, Device.ReadingStatus.OK)).ToList<Device.ReadingData>(),
-            new DateTime(2024, 3, 1, 8, i, 0))).ToList();
+            new DateTime(2024, 3, 1, 8, i, second))).ToList();
         return new Dataset(device, new Device.ReadingRateInfo(60), readings, false);
     }
 
@@ -242,6 +242,41 @@ public class FilesExportTests : IDisposable
 
         Assert.Null(CSV.Read(path));
         Assert.Equal(LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator, CSV.LastError);
+    }
+
+    // UISave's save filter: pairs of text and pattern, the report file first, the OpenXml export second (FilterIndex 2)
+    [Fact]
+    public void SaveFilterOffersTheOpenXmlExportAsItsSecondType()
+    {
+        string filter = VelleNixFileFormat.Filter + LORRIRIA.Properties.Resources.ExcelFiles;
+        var parts = filter.Split('|');
+        Assert.Equal(4, parts.Length);
+        Assert.Equal("*.xlsx", parts[3]);
+    }
+
+    // Batch export (MainWindow's BatchExport_Click): a saved report of two loggers, the second reading 30 s after the first,
+    // written by index range as one chunk of a large file; the chunk reopens as a LogFile
+    [WindowsFact]
+    public void BatchCsvOfTwoLoggersPutsEachValueUnderItsOwnTime()
+    {
+        var report = MakeReport(MakeDataset(2));
+        report.Children.Add(new DatasetViewState(MakeDataset(2, 30), 0));
+        string path = Path.Combine(dir, "two.mtff");
+        new MTFFReport(report).Save(path);
+
+        var log = new LogFile(path, false);
+        Assert.Equal(4, log.DataCount);
+        var options = VelleNix.Services.ExcelExportOptions.CreateDefaultOptions(log);
+        options.RemoveDetail(options.Details.Single());
+        options.IsRange = true;
+        options.RangeType = RangeType.Index;
+        options.MinIndex = 1;
+        options.MaxIndex = 2;
+        string chunk = Path.Combine(dir, "two_1." + options.Properties.CurrentExportFormat);
+        options.ExportToFile(chunk);
+
+        Assert.Equal(new[] { "2024-03-01T08:00:30,,20.5", "2024-03-01T08:01:00,21.5," }, File.ReadAllLines(chunk));
+        Assert.Equal(2, new LogFile(ServiceBase.GetInstance().Convert(chunk), false).DataCount);
     }
 
     [Fact]

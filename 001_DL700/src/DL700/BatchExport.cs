@@ -32,7 +32,7 @@ namespace VelleNix
 		public LogFile(string path, bool editable)
 		{
 			Path = path;
-			if (string.Equals(System.IO.Path.GetExtension(path), ".csv", StringComparison.OrdinalIgnoreCase))
+			if (System.IO.Path.GetExtension(path).EndsWith("csv", StringComparison.OrdinalIgnoreCase))
 			{
 				DownloadInformation = new DownloadInformation(System.IO.Path.GetFileNameWithoutExtension(path));
 				DataCount = File.ReadLines(path).LongCount();
@@ -41,7 +41,7 @@ namespace VelleNix
 			Report = ((MTFFReport)VelleNixFileFormat.Load(path)).Report;
 			Dataset dataset = Report.Children.Datasets.FirstOrDefault();
 			DownloadInformation = new DownloadInformation(dataset == null ? System.IO.Path.GetFileNameWithoutExtension(path) : dataset.Device.SerialNumber);
-			DataCount = Report.Children.Count == 0 ? 0 : Report.Children.Max(v => v.Time.Count);
+			DataCount = Report.Children.SelectMany(v => v.Time).Distinct().LongCount();
 		}
 
 		public string Path { get; }
@@ -51,7 +51,7 @@ namespace VelleNix
 
 		public DownloadInformation DownloadInformation { get; }
 
-		/// <summary>The number of readings (rows).</summary>
+		/// <summary>The number of rows: the distinct times of the readings of all loggers.</summary>
 		public long DataCount { get; }
 
 		public void Dispose()
@@ -156,11 +156,14 @@ namespace VelleNix.Services
 
 		public RangeType RangeType { get; set; }
 
-		/// <summary>Writes the readings (the index range when <see cref="IsRange"/> and a range is set) to a CSV file.</summary>
+		/// <summary>Writes the readings (the index range when <see cref="IsRange"/> and a range is set) to a CSV file: a row
+		/// per distinct time of all loggers, each logger's value under its own time (empty where it has none).</summary>
 		public void ExportToFile(string path)
 		{
 			var views = log.Report.Children.Where(v => v.Time.Count > 0).ToList();
-			long count = views.Count == 0 ? 0 : views.Max(v => v.Time.Count);
+			var times = views.SelectMany(v => v.Time).Distinct().OrderBy(t => t).ToList();
+			var rowOfTime = views.Select(v => v.Time.Select((t, i) => new { t, i }).GroupBy(a => a.t).ToDictionary(g => g.Key, g => g.First().i)).ToList();
+			long count = times.Count;
 			long first = IsRange && MinIndex >= 0 ? MinIndex : 0;
 			long last = IsRange && MaxIndex >= 0 ? Math.Min(MaxIndex, count - 1) : count - 1;
 			using (var writer = new StreamWriter(path))
@@ -171,9 +174,9 @@ namespace VelleNix.Services
 					writer.WriteLine(string.Join(",", new[] { "Time" }.Concat(views.Select(v => v.ChannelHeaderText))));
 				for (long row = first; row <= last; row++)
 				{
-					DateTime time = views.Where(v => row < v.Time.Count).Select(v => v.Time[(int)row]).First();
+					DateTime time = times[(int)row];
 					writer.WriteLine(string.Join(",", new[] { time.ToString("s", CultureInfo.InvariantCulture) }.Concat(
-						views.Select(v => row < v.Values.Count ? v.Values[(int)row].Value.ToString(CultureInfo.InvariantCulture) : string.Empty))));
+						views.Select((v, n) => rowOfTime[n].TryGetValue(time, out int i) && i < v.Values.Count ? v.Values[i].Value.ToString(CultureInfo.InvariantCulture) : string.Empty))));
 				}
 			}
 		}

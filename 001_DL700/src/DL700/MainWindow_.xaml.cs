@@ -199,6 +199,8 @@ namespace LORRIRIA
                                 options.IsRange = true;
                                 options.RangeType = RangeType.Index;
                                 long end = start + maxRows;
+                                options.MinIndex = start;
+                                options.MaxIndex = end - 1;
                                 if (options.Properties.CurrentExportFormat != ExportFormat.ColumnFormattedCSV ||
                                     options.Properties.CurrentExportFormat != ExportFormat.VelleNixCSV)
                                     options.Properties.CurrentExportFormat = ExportFormat.ColumnFormattedCSV;
@@ -229,10 +231,11 @@ namespace LORRIRIA
                                     break;
                                 }
                                 new VelleNix.LogFile(VelleNix.ServiceBase.GetInstance().Convert(@dir + @"\CSVExport\" + fileName + "_" + (sheetCount - 1) + "." + options.Properties.CurrentExportFormat), false);
-                                start += atATime;
-                                remainingRows -= atATime;
+                                start = end;
+                                remainingRows -= maxRows;
                             }
-                            options.IsRange = false;
+                            options.MinIndex = start;
+                            options.MaxIndex = -1;
                             options.Properties.CurrentExportFormat = ExportFormat.VelleNixCSV;
 
                             string lastExcelFileName = @dir + @"\CSVExport\" + fileName + "_" + (sheetCount) + "." + options.Properties.CurrentExportFormat;
