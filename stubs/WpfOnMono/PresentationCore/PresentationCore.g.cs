@@ -334,12 +334,8 @@ namespace System.Windows.Documents
     {
         public ContentPosition() { }
     }
-    public class DocumentPage
+    public partial class DocumentPage
     {
-        public DocumentPage(global::System.Windows.Media.Visual @visual, global::System.Windows.Size @pageSize, global::System.Windows.Rect @bleedBox, global::System.Windows.Rect @contentBox) { }
-        public DocumentPage(global::System.Windows.Media.Visual @visual) { }
-        public virtual global::System.Windows.Media.Visual @Visual { get { return field ??= new global::System.Windows.Media.Visual(); } }
-        public DocumentPage() { }
     }
     public class DocumentPaginator
     {

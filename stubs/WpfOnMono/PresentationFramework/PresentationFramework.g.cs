@@ -26,14 +26,12 @@ namespace Microsoft.Win32
 }
 namespace System.Windows
 {
-    public class Application : global::System.Windows.Threading.DispatcherObject
+    public partial class Application : global::System.Windows.Threading.DispatcherObject
     {
         public Application() { }
         public static global::System.Windows.Application @Current { get; }
         public event global::System.Windows.Threading.DispatcherUnhandledExceptionEventHandler @DispatcherUnhandledException;
         public event global::System.Windows.ExitEventHandler @Exit;
-        public static void @LoadComponent(global::System.Object @component, global::System.Uri @resourceLocator) { }
-        public static global::System.Object @LoadComponent(global::System.Uri @resourceLocator) { return default; }
         public global::System.Windows.Window @MainWindow { get; set; }
         public global::System.Windows.ResourceDictionary @Resources { get; set; }
         public global::System.Int32 @Run() { return default; }
@@ -749,6 +747,7 @@ namespace System.Windows.Controls
     {
         public ListBoxItem() { }
         public global::System.Boolean @IsSelected { get; set; }
+        public event global::System.Windows.RoutedEventHandler @Selected;
     }
     public class ListView : global::System.Windows.Controls.ListBox
     {
@@ -1175,11 +1174,10 @@ namespace System.Windows.Data
         public global::System.Collections.ObjectModel.ReadOnlyObservableCollection<global::System.Object> @Items { get; }
         public CollectionViewGroup() { }
     }
-    public class CollectionViewSource : global::System.Windows.DependencyObject
+    public partial class CollectionViewSource : global::System.Windows.DependencyObject
     {
         public CollectionViewSource() { }
         public event global::System.Windows.Data.FilterEventHandler @Filter;
-        public static global::System.ComponentModel.ICollectionView @GetDefaultView(global::System.Object @source) { return default; }
         public global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription> @GroupDescriptions { get { return field ??= new global::System.Collections.ObjectModel.ObservableCollection<global::System.ComponentModel.GroupDescription>(); } }
         public global::System.Object @Source { get; set; }
         public global::System.ComponentModel.ICollectionView @View { get; }
