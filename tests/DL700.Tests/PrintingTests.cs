@@ -2,11 +2,15 @@ using System;
 using System.Linq;
 using System.Printing;
 using System.Windows;
+using System.Windows.Controls;
 using LORRIRIA;
 using LORRIRIA.Printing;
 using LORRIRIA.Printing.DeviceProperties;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
+using LORRIRIA.Reports.Grid;
+using LORRIRIA.Reports.PrintTemplates;
 using VelleNix;
 using VelleNix.Configuration;
 using VelleNix.Units;
@@ -94,6 +98,38 @@ namespace DL700.Tests
             Assert.Equal(5, custom.Thicknesses.Count);
             Assert.Equal("Custom margin", custom.SelectedThickness.Text);
             Assert.Equal(kept.Margin, custom.GetOptions().Margin);
+        }
+
+        // Printing a graph and a table (MainWindow's print and print preview take the report's paginator): each page is the
+        // report's print template, the graph's showing the graph with the legend as asked, the table's the report and page
+        [Fact]
+        public void GraphAndTablePaginateToPagesOfTheirPrintTemplates()
+        {
+            var report = new PhantomReport("Cold room");
+            report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 0, 0), new double[] { 10, 11, 12 }));
+            var size = new Size(794, 1123);
+
+            var graph = new MTGraph(report);
+            using (var paginator = (MTGraphPaginator)ReportPaginator.GetPaginator(graph, size))
+            {
+                Assert.Equal(1, paginator.PageCount);
+                var template = (GraphPrintTemplate)((Border)paginator.GetPage(0).Visual).Child;
+                Assert.Same(graph, template.DataContext);
+                paginator.UpdateLegendVisibility(false);
+                Assert.Equal(Visibility.Collapsed, template.Legend.Visibility);
+                paginator.UpdateLegendVisibility(true);
+                Assert.Equal(Visibility.Visible, template.Legend.Visibility);
+            }
+
+            var table = new MTGrid(report);
+            table.Grid.ItemsSource = table.List;    // the grid's binding to its table's rows (no bindings in the stand-ins)
+            using (var paginator = ReportPaginator.GetPaginator(table, size))
+            {
+                Assert.Equal(1, paginator.PageCount);
+                var template = (GridPrintTemplate)((Border)paginator.GetPage(0).Visual).Child;
+                Assert.Same(table, template.HeaderPanel.DataContext);
+                Assert.Equal(string.Format(PrintingRes.PageNumFormat, 1, 1), template.FooterText.Text);
+            }
         }
     }
 }

@@ -13,6 +13,11 @@ namespace LORRIRIA.Reports.PrintTemplates
     /// </summary>
     public partial class GraphPrintTemplate : UserControl
     {
+        public GraphPrintTemplate()
+        {
+            InitializeComponent();
+        }
+
         private void GraphPrintTemplate_DataContextChanged( object sender, DependencyPropertyChangedEventArgs e )
         {
             LORRIRIA.Reports.MTReport report = DataContext as LORRIRIA.Reports.MTReport;

@@ -9,6 +9,10 @@ namespace LORRIRIA.Reports.PrintTemplates
     /// </summary>
     public partial class GridLayoutTemplate : UserControl
     {
+        public GridLayoutTemplate()
+        {
+            InitializeComponent();
+        }
     }
     public class GridPrintInfo
     {

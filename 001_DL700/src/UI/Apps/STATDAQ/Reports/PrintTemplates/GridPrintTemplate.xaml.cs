@@ -11,6 +11,11 @@ namespace LORRIRIA.Reports.PrintTemplates
     /// </summary>
     public partial class GridPrintTemplate : UserControl
     {
+        public GridPrintTemplate()
+        {
+            InitializeComponent();
+        }
+
         private void GridPrintTemplate_DataContextChanged( object sender, DependencyPropertyChangedEventArgs e )
         {
             LORRIRIA.Reports.MTReport report = HeaderPanel.DataContext as LORRIRIA.Reports.MTReport;
