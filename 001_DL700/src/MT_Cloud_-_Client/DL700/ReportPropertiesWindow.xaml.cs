@@ -23,7 +23,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class ReportPropertiesWindow : Window
     {
-        
+        public ReportPropertiesWindow()
+        {
+            InitializeComponent();
+        }
+
         private void Button_Click( object sender, RoutedEventArgs e )
         {
             DialogResult = true;

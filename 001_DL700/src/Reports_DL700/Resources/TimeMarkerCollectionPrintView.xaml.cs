@@ -8,5 +8,9 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerCollectionPrintView : UserControl
     {
+        public TimeMarkerCollectionPrintView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -13,6 +13,11 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerGrid : UserControl
     {
+        public TimeMarkerGrid()
+        {
+            InitializeComponent();
+        }
+
         #region Event Handlers
         /// <summary>
         /// Called when [data context changed].

@@ -6,6 +6,11 @@ namespace LORRIRIA.Reports.Graph
 {
     public partial class ValueLineGrid : UserControl
     {
+        public ValueLineGrid()
+        {
+            InitializeComponent();
+        }
+
         private void ValueLinesSource_Filter(object sender, FilterEventArgs e)
         {
             ValueLine valueLine = e.Item as ValueLine;
