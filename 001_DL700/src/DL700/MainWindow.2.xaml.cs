@@ -504,7 +504,10 @@ namespace LORRIRIA
         /// <param name="e">Arguments about the event</param>
         private void miPrint_Click(object sender, RoutedEventArgs e)
         {
-            PrintCurrentReport(true);
+            if ("XPS".Equals((_printMdiSplitButton.Gallery.SelectedItem as FrameworkElement)?.Tag))
+                miSaveAsXPS_Click(sender, (ExecuteRoutedEventArgs)e);
+            else
+                ShowPrintPreview(sender, e);
             e.Handled = true;
         }
 

@@ -102,6 +102,15 @@ namespace LORRIRIA
                 }
             }
         }
+
+        /// <summary>
+        /// Keeps the type chosen in the Print split button (print or XPS) as the most recent one.
+        /// </summary>
+        private void PrintSaveType_Selected(object sender, RoutedEventArgs e)
+        {
+            Settings.Default.PrintAsSaveType = (string)((GalleryItem)sender).Tag;
+            SetPrinterSaveType();
+        }
         /// <summary>
         /// Watches for PropertyChange events on the User object to monitor if any fields have changed.
         /// </summary>
