@@ -5,6 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using LORRIRIA.Database;
 using LORRIRIA.Properties;
+using LORRIRIA.UsageStatistics;
 using MTCommon;
 
 namespace LORRIRIA.DirectoryClasses
@@ -80,6 +81,7 @@ namespace LORRIRIA.DirectoryClasses
             {
                 var results = new RPTSearchResultsViewModel(new RPTSearchDirectory(), null) { Name = Resources.SearchResults };
                 results.InitializeCommands();
+                StatisticsManager.UsageStats.ReportSearchCount++;
                 results.SearchReports = new ObservableCollection<ReportDBPreviewViewModel>(MTDB.RPTSearchWhere(ReportsMatching(text)).Select(a => new ReportDBPreviewViewModel(a, results.ChildCommands)));
                 SelectedDirectory = results;
             }
@@ -87,6 +89,7 @@ namespace LORRIRIA.DirectoryClasses
             {
                 var results = new DSSearchResultsViewModel(new DSSearchDirectory(), null) { Name = Resources.SearchResults };
                 results.InitializeCommands();
+                StatisticsManager.UsageStats.DatasetSearchCount++;
                 results.SearchSets = new ObservableCollection<DatasetPreviewViewModel>(MTDB.DSSearchWhere(DatasetsMatching(text)).Select(a => new DatasetPreviewViewModel(a, results.ChildCommands)));
                 SelectedDirectory = results;
             }
