@@ -346,6 +346,10 @@ public class FilesExportTests : IDisposable
         foreach (string file in new[] { @"C:\Old\RUN1.SDF", @"C:\Old\run2.sdf", @"C:\Old\TRAIL.TSF" })
             Assert.Contains(Path.GetExtension(file).ToLower(), LegacyFileParser.SupportedExtensions);
         Assert.DoesNotContain(".sdb", LegacyFileParser.SupportedExtensions);
+
+        string empty = Path.Combine(dir, "RUN1.SDF");                       // the parser refuses a file without sections
+        File.WriteAllBytes(empty, new byte[0]);
+        Assert.Equal(LORRIRIA.Properties.Resources.FileIsMissingData, Assert.Throws<FileFormatException>(() => LegacyFileParser.OpenSdf(empty)).Message);
     }
 
     [Fact]
