@@ -404,6 +404,7 @@ namespace System.Windows.Input
         public static global::System.Windows.Input.Cursor @Cross { get; }
         public static global::System.Windows.Input.Cursor @Hand { get; }
         public static global::System.Windows.Input.Cursor @IBeam { get; }
+        public static global::System.Windows.Input.Cursor @SizeWE { get; }
         public static global::System.Windows.Input.Cursor @Wait { get; }
     }
     public class ExecutedRoutedEventArgs : global::System.Windows.RoutedEventArgs
@@ -735,6 +736,16 @@ namespace System.Windows.Media
     public static class PixelFormats
     {
         public static global::System.Windows.Media.PixelFormat @Pbgra32 { get; }
+    }
+    public class PointHitTestParameters : global::System.Windows.Media.HitTestParameters
+    {
+        public global::System.Windows.Point @HitPoint { get; }
+        public PointHitTestParameters() { }
+    }
+    public class PointHitTestResult : global::System.Windows.Media.HitTestResult
+    {
+        public PointHitTestResult(global::System.Windows.Media.Visual @visualHit, global::System.Windows.Point @pointHit) { }
+        public PointHitTestResult() { }
     }
     public class RotateTransform : global::System.Windows.Media.Transform
     {

@@ -70,6 +70,7 @@ namespace System.Windows
         public FrameworkElement() { }
         public global::System.Double @ActualHeight { get; }
         public global::System.Double @ActualWidth { get; }
+        protected void @AddLogicalChild(global::System.Object @child) { }
         public global::System.Windows.Data.BindingGroup @BindingGroup { get; set; }
         public void @BringIntoView() { }
         public void @BringIntoView(global::System.Windows.Rect @targetRectangle) { }
@@ -500,6 +501,7 @@ namespace System.Windows.Controls
         protected virtual void @OnKeyDown(global::System.Windows.Input.KeyEventArgs @e) { }
         protected virtual void @OnMouseMove(global::System.Windows.Input.MouseEventArgs @e) { }
         protected virtual void @OnSelectionChanged(global::System.Windows.Controls.SelectionChangedEventArgs @e) { }
+        public global::System.Windows.Controls.StyleSelector @RowStyleSelector { get; set; }
         public void @ScrollIntoView(global::System.Object @item, global::System.Windows.Controls.DataGridColumn @column) { }
         public void @ScrollIntoView(global::System.Object @item) { }
     }
@@ -904,8 +906,10 @@ namespace System.Windows.Controls
         public static readonly global::System.Windows.DependencyProperty @BackgroundProperty = global::System.Windows.DependencyProperty.Register("Background", typeof(object), typeof(TextBlock));
         public global::System.Double @FontSize { get; set; }
         public global::System.Windows.FontWeight @FontWeight { get; set; }
+        public static readonly global::System.Windows.DependencyProperty @FontWeightProperty = global::System.Windows.DependencyProperty.Register("FontWeight", typeof(object), typeof(TextBlock));
         public static readonly global::System.Windows.DependencyProperty @ForegroundProperty = global::System.Windows.DependencyProperty.Register("Foreground", typeof(object), typeof(TextBlock));
         public global::System.Windows.Thickness @Padding { get; set; }
+        public static readonly global::System.Windows.DependencyProperty @PaddingProperty = global::System.Windows.DependencyProperty.Register("Padding", typeof(object), typeof(TextBlock));
         public global::System.String @Text { get; set; }
         public global::System.Windows.TextAlignment @TextAlignment { get; set; }
         public static readonly global::System.Windows.DependencyProperty @TextAlignmentProperty = global::System.Windows.DependencyProperty.Register("TextAlignment", typeof(object), typeof(TextBlock));
@@ -1051,9 +1055,11 @@ namespace System.Windows.Controls.Primitives
     }
     public class Popup : global::System.Windows.FrameworkElement
     {
+        public Popup() { }
         public global::System.Windows.UIElement @Child { get; set; }
         public global::System.Boolean @IsOpen { get; set; }
-        public Popup() { }
+        public global::System.Windows.UIElement @PlacementTarget { get; set; }
+        public global::System.Boolean @StaysOpen { get; set; }
     }
     public class RangeBase : global::System.Windows.Controls.Control
     {
