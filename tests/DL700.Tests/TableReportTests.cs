@@ -43,4 +43,21 @@ public class TableReportTests
         Assert.Equal("Door opened", marker.Label);
         Assert.Equal(T0.AddMinutes(2), table.List[3].Time);
     }
+
+    [Fact]
+    public void TimesliceShowsOnlyTheRowsInItsRangeAndEnablesCopySelected()
+    {
+        var table = TableOfTwoLoggers(new TimeMarker { Label = "Door opened", Time = T0.AddSeconds(90) });
+        var range = table.Children.DateRangeVM;
+
+        range.Visible = true; // the graph's Timeslice command
+        range.ZoomSliceToExtents.Execute(null);
+        Assert.Equal(5, table.List.Count(r => r.Visibility == System.Windows.Visibility.Visible));
+        range.StartTicks = T0.AddSeconds(30).ToUniversalTime().Ticks; // the range's ends dragged on the graph
+        range.EndTicks = T0.AddMinutes(2).ToUniversalTime().Ticks;
+
+        Assert.True(table.Children.TimeVisibility); // Copy selected to Excel's condition
+        Assert.Equal(new[] { T0.AddMinutes(1), T0.AddSeconds(90), T0.AddMinutes(2) },
+            table.List.Where(r => r.Visibility == System.Windows.Visibility.Visible).Select(r => r.Time));
+    }
 }

@@ -12,6 +12,7 @@ using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Graph;
+using LORRIRIA.Reports.Grid;
 using LORRIRIA.Security;
 
 namespace LORRIRIA;
@@ -249,6 +250,16 @@ public partial class MainWindow : RibbonWindow, System.Windows.Markup.IComponent
 	private void Timeslice_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 	{
 		e.CanExecute = IsCurrentReportOfType(ReportType.Graph) && !CurrentReport.IsLocked && !CurrentReport.IsReadOnly && !Secure.IsTrialExpired;
+	}
+
+	private void Timeslice_Executed(object sender, ExecutedRoutedEventArgs e)
+	{
+		DateRangeViewModel dateRangeVM = CurrentReport.Children.DateRangeVM;
+		dateRangeVM.Visible = !dateRangeVM.Visible;
+		if (dateRangeVM.Visible && dateRangeVM.StartDate >= dateRangeVM.EndDate)
+		{
+			dateRangeVM.ZoomSliceToExtents.Execute(null);
+		}
 	}
 
 	private void TimesliceSelectTimeScale_CanExecute(object sender, CanExecuteRoutedEventArgs e)
