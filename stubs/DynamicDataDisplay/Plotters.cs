@@ -200,7 +200,7 @@ namespace Microsoft.Research.DynamicDataDisplay
 
         public event EventHandler<ExtendedPropertyChangedEventArgs> PropertyChanged;
 
-        /// <summary>Raised when the data bounds of the plotter's graphs change.</summary>
+        /// <summary>Raised when the data bounds of the plotter's graphs change; the constraints are then applied again (autoscroll follows new readings).</summary>
         public event EventHandler ContentBoundsChanged;
 
         private static object CoerceVisible(DependencyObject d, object value)
@@ -223,6 +223,7 @@ namespace Microsoft.Research.DynamicDataDisplay
         {
             ContentBoundsChanged?.Invoke(this, EventArgs.Empty);
             if (IsFittedToView) FitToView();
+            else Visible = (DataRect)CoerceVisible(this, Visible);
         }
 
         /// <summary>Shows all data: the horizontal range of every graph of the master plotter, the vertical range of this plotter's graphs.</summary>

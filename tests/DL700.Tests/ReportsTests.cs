@@ -120,6 +120,22 @@ public class ReportsTests
     }
 
     [Fact]
+    public void AutoscrollKeepsTheViewWidthAndMovesItToTheNewestReading()
+    {
+        var dataset = Make(Temps);
+        var graph = new MTGraph(dataset);
+        graph.Chart.DataContext = graph; // as the report window's DataContext reaches its chart
+        var plotter = graph.Axes.First().Plotter;
+        graph.EnableHorizontalAutoscrolling();
+        double width = plotter.Visible.Width;
+
+        dataset.AddReadings(new[] { new Device.ReadingValue(new[] { new Device.ReadingData(50, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), T0.AddMinutes(30)) });
+
+        Assert.Equal(T0.AddMinutes(30).AddSeconds(1).ToUniversalTime().Ticks, plotter.Visible.XMax, 0);
+        Assert.Equal(width, plotter.Visible.Width, 0);
+    }
+
+    [Fact]
     public void CoolingFlagsMarkEachThresholdReachedWhileTheTemperatureFallsAndARewarmingStartsThemOver()
     {
         int[] Flagged(params double[] temps)
