@@ -1,6 +1,7 @@
 // Stand-in for ActiproSoftware.Windows.Controls.Ribbon.Controls (Actipro Ribbon, not to be had): the ribbon's tabs,
 // groups and buttons (a button runs its command, shows its command's label, image and screen tip, and takes its
-// checked state from the command's CanExecute handler), split buttons with a gallery of choices, and the colour gallery (click, preview, commit).
+// checked state from the command's CanExecute handler), split buttons with a gallery of choices, popup buttons, and the colour gallery
+// (click, preview, commit).
 using System;
 using System.Linq;
 using System.Windows;
@@ -134,7 +135,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             if (IsMouseOver) OnClick();
         }
 
-        private void OnClick()
+        protected virtual void OnClick()
         {
             var args = new ExecuteRoutedEventArgs(ClickEvent, this);
             RaiseEvent(args);
@@ -162,6 +163,24 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
         /// <summary>The gallery items of the button.</summary>
         public new System.Collections.IEnumerable LogicalChildren { get { return Gallery.Items; } }
+    }
+
+    /// <summary>A button that opens its popup content (e.g. a colour gallery) below it; its command only enables it. The popup is
+    /// its logical child, so the commands of the popup's content reach the window's command bindings.</summary>
+    [System.Windows.Markup.ContentProperty("PopupContent")]
+    public class PopupButton : Button
+    {
+        private readonly System.Windows.Controls.Primitives.Popup popup = new System.Windows.Controls.Primitives.Popup { StaysOpen = false };
+
+        public PopupButton()
+        {
+            popup.PlacementTarget = this;
+            AddLogicalChild(popup);
+        }
+
+        public UIElement PopupContent { get { return popup.Child; } set { popup.Child = value; } }
+
+        protected override void OnClick() { popup.IsOpen = true; }
     }
 
     /// <summary>A list of choices of a ribbon control.</summary>
