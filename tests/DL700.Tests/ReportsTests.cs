@@ -233,6 +233,20 @@ public class ReportsTests
     }
 
     [Fact]
+    public void MathChannelPanelPassesTheAveragingModeOnToTheSelectedChannel()
+    {
+        var report = new PhantomReport("Cold room");
+        report.AddDataset(Make(Temps));
+        var math = new DSViewStateMathAverage();
+        report.Children.Add(math);
+        var panel = new MathChannelPropertiesVM(report) { SelectedMathChannel = math };
+
+        panel.SelectedAveragingMode = AveragingMode.Interpolation;
+
+        Assert.Equal(AveragingMode.Interpolation, math.AveragingMode);
+    }
+
+    [Fact]
     public void RelativeHumidityFromDryAndWetBulbIsFullWhenTheyAgreeAndLowerWhenTheWetBulbIsColder()
     {
         var rh = new RHMathChannel();

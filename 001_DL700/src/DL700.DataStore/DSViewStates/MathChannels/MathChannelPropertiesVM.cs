@@ -87,6 +87,7 @@ namespace LORRIRIA.Reports.DSViewStates
                     else if (_SelectedMathChannel is DSViewStateMultiMathChannel)
                     {
                         SelectedMathChannelVM = new MultiChannelMathChannelVM(_SelectedMathChannel as DSViewStateMultiMathChannel, datasets);
+                        SelectedAveragingMode = (_SelectedMathChannel as DSViewStateMultiMathChannel).AveragingMode;
                     }
                 }
 
@@ -150,7 +151,7 @@ namespace LORRIRIA.Reports.DSViewStates
         }
 
         /// <summary>
-        /// Gets the averaging mode for this report.
+        /// Gets the averaging mode for this report (passed on to the selected channel of several channels).
         /// </summary>
         public AveragingMode SelectedAveragingMode
         {
@@ -163,6 +164,10 @@ namespace LORRIRIA.Reports.DSViewStates
                 }
 
                 _SelectedAveragingMode = value;
+                if (SelectedMathChannel is DSViewStateMultiMathChannel multiMathChannel)
+                {
+                    multiMathChannel.AveragingMode = value;
+                }
                 OnPropertyChanged("SelectedAveragingMode");
             }
         }
