@@ -365,4 +365,28 @@ public class FilesExportTests : IDisposable
         Assert.Equal(dataset.Device.SerialNumber, imported.Device.SerialNumber);
         Assert.Equal(dataset.Readings.Select(r => r.ChannelValues[0].Value), imported.Readings.Select(r => r.ChannelValues[0].Value));
     }
+
+    [Fact]
+    public void ExportWritesAMarkerRowBeforeTheFirstReadingAtOrAfterTheMarker()
+    {
+        string path = Path.Combine(dir, "markers.xlsx");
+        var report = MakeReport(MakeDataset(3));
+        var markers = new TimeMarkerCollection();
+        markers.Markers.Add(new TimeMarker { Label = "Door opened", Time = new DateTime(2024, 3, 1, 8, 0, 30) });
+        markers.Markers.Add(new TimeMarker { Label = "Hidden", Time = new DateTime(2024, 3, 1, 8, 0, 30) });
+        markers.Markers[1].IsVisible = false;
+        report.TimeMarkerCollections.Add(markers);
+
+        new OpenXmlExporter(report).Save(path);
+
+        using (var package = new ExcelPackage(new FileInfo(path)))
+        {
+            var sheet = package.Workbook.Worksheets[1];
+            Assert.Equal("Door opened", sheet.Cells[9, 1].Value);
+            Assert.True(sheet.Cells[9, 1].Merge);
+            Assert.Null(sheet.Cells[9, 3].Value);
+            Assert.Equal(new[] { 20.5, 21.5, 22.5 }, new[] { 8, 10, 11 }.Select(r => Convert.ToDouble(sheet.Cells[r, 3].Value)));
+            Assert.Equal(2.0, Convert.ToDouble(sheet.Cells[10, 1].Value));
+        }
+    }
 }

@@ -25,7 +25,8 @@ namespace LORRIRIA.Exporters
 
     /// <summary>
     /// Writes a report's readings into a spreadsheet: description rows (title, units), the data headers on row 7 and one
-    /// row per reading time from row 8 (reading number, date and time, one column per visible channel), split over
+    /// row per reading time from row 8 (reading number, date and time, one column per visible channel; a visible time marker
+    /// gets a merged row of its label before the first reading at or after its time), split over
     /// worksheets of at most <see cref="MaxRowsPerWorksheet"/> rows. The spreadsheet program is the subclass's.
     /// </summary>
     public abstract class DataExporter
@@ -64,8 +65,12 @@ namespace LORRIRIA.Exporters
                 return index;
             }).ToList();
             var times = indexes.SelectMany(a => a.Keys).Distinct().OrderBy(a => a).ToList();
+            var markers = Report.TimeMarkerCollections.SelectMany(a => a.Markers).Where(a => a.IsVisible).OrderBy(a => a.Time).ToList();
             if (CropToSelected)
+            {
                 times = times.Where(a => a >= Report.Children.StartTime && a <= Report.Children.EndTime).ToList();
+                markers = markers.Where(a => a.Time >= Report.Children.StartTime && a.Time <= Report.Children.EndTime).ToList();
+            }
             var rowsPerSheet = Math.Max(1, MaxRowsPerWorksheet);
             int sheetCount = Math.Max(1, (times.Count + rowsPerSheet - 1) / rowsPerSheet);
             string title = new string(Report.Title.Where(c => "[]:*?/\\".IndexOf(c) < 0).Take(25).ToArray());
@@ -88,9 +93,17 @@ namespace LORRIRIA.Exporters
                 FormatSelectedCellsAsDataHeaders();
 
                 var sheetTimes = times.Skip((sheet - 1) * rowsPerSheet).Take(rowsPerSheet).ToList();
+                int row = HeaderRow;
                 for (int r = 0; r < sheetTimes.Count; r++)
                 {
-                    int row = HeaderRow + 1 + r;
+                    for (; markers.Count > 0 && markers[0].Time.ToUniversalTime() <= sheetTimes[r].ToUniversalTime(); markers.RemoveAt(0))
+                    {
+                        SelectCellRange(Tuple.Create(++row, 1), Tuple.Create(1, PredefinedColumns + channels.Count));
+                        MergeSelectedCells();
+                        FormatSelectedCellsAsMarkerRow();
+                        PopulateCell(row, 1, markers[0].Label);
+                    }
+                    row++;
                     PopulateCell(row, 1, (sheet - 1) * rowsPerSheet + r + 1);
                     PopulateCell(row, 2, sheetTimes[r]);
                     for (int c = 0; c < channels.Count; c++)
@@ -105,7 +118,7 @@ namespace LORRIRIA.Exporters
                 }
                 if (sheetTimes.Count > 0)
                 {
-                    SelectCellRange(Tuple.Create(HeaderRow + 1, 2), Tuple.Create(sheetTimes.Count, 1));
+                    SelectCellRange(Tuple.Create(HeaderRow + 1, 2), Tuple.Create(row - HeaderRow, 1));
                     FormatSelectedCells(Helpers.GetDateTimeFormat().Replace("tt", "AM/PM"));
                     SetHorizontalAlignmentSelectedCells(CellHorizontalAlignment.Left);
                 }
