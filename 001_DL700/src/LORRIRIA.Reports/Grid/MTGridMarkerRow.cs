@@ -58,7 +58,7 @@ namespace LORRIRIA.Reports.Grid
 				{
 					if (_marker.DisplayTime)
 					{
-						label += " (" + Time;
+						label += " (" + Time + ")";
 					}
 				}
 				return label.Trim();
