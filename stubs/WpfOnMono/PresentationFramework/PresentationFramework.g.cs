@@ -941,6 +941,7 @@ namespace System.Windows.Controls
     {
         public global::System.Object @SelectedItem { get; }
         public event global::System.Windows.RoutedPropertyChangedEventHandler<global::System.Object> @SelectedItemChanged;
+        public static readonly global::System.Windows.RoutedEvent @SelectedItemChangedEvent;
         public TreeView() { }
     }
     public class TreeViewItem : global::System.Windows.Controls.HeaderedItemsControl
