@@ -81,6 +81,14 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void ProgramsBrandTitleNamesTheAlarmLogAndThePreferencesFolder()
+        {
+            var brand = PrivateLabel.LabelingInformation;
+            Assert.StartsWith(string.Format(AlarmRuleRes.AlarmLogHeaderFormat, "Garnonor DL700") + Environment.NewLine, new LORRIRIA.Helper_Classes.AlarmLogDataFormatter().Header);
+            Assert.Equal("Garnonor DL700", brand.DirectoryRelativePath);
+        }
+
+        [Fact]
         public void PingAndTraceRouteReachSimulatedNodesAndFailWhenANodeIsSilent()
         {
             lock (radioLock)

@@ -181,6 +181,18 @@ namespace LORRIRIA
             e.Handled = true;
         }
 
+        /// <summary>The Save as split button: saves to the destination chosen in its gallery (database or file), which is remembered.</summary>
+        private void miSaveAs_Click(object sender, RoutedEventArgs e)
+        {
+            var item = _recentSaveTypeMdiSplitButton.Gallery.SelectedItem as GalleryItem;
+            if (item != null)
+                Settings.Default.MostRecentSaveFormat = (string)item.Tag;
+            if (Settings.Default.MostRecentSaveFormat == "Database")
+                miSaveAsDB_Click(sender, e);
+            else
+                miSaveAsMTFF_Click(sender, e);
+        }
+
         /// <summary>
         /// Occurs when the user selects to save the file to the database
         /// </summary>

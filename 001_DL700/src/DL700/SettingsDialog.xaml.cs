@@ -400,15 +400,15 @@ namespace LORRIRIA
         {
             if (System.Windows.MessageBox.Show(OptionsRes.ConfirmResetScreenLayout, OptionsRes.ConfirmResetLayout, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                if (File.Exists(Preferences.PrefDir + "Settings.xml"))
+                if (File.Exists(Preferences.PrefDir + "Layout.xml"))
                 {
                     try
                     {
-                        File.Delete(Preferences.PrefDir + "Settings.xml");
+                        File.Delete(Preferences.PrefDir + "Layout.xml");
                     }
                     catch (Exception ex)
                     {
-                        if (Directory.Exists(Preferences.PrefDir) && File.Exists(Preferences.PrefDir + "Settings.xml"))
+                        if (Directory.Exists(Preferences.PrefDir) && File.Exists(Preferences.PrefDir + "Layout.xml"))
                         {
                             System.Windows.MessageBox.Show(string.Format(Properties.Resources.UnableToResetLayoutFormat, ex.Message), OptionsRes.UnableToResetLayout, MessageBoxButton.OK, MessageBoxImage.Error);
                         }

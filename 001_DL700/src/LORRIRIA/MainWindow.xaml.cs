@@ -302,12 +302,15 @@ namespace LORRIRIA
             if (!Directory.Exists(Preferences.PrefDir))
                 Directory.CreateDirectory(Preferences.PrefDir);
 
-            if (File.Exists(Preferences.PrefDir + "LAYOUT.xml"))
+            if (File.Exists(Preferences.PrefDir + DockLayout))
                 try
                 {
-                    new DockSiteLayoutSerializer().LoadFromFile(Preferences.PrefDir + "LAYOUT.xml", dockSite);
+                    new DockSiteLayoutSerializer().LoadFromFile(Preferences.PrefDir + DockLayout, dockSite);
                 }
                 catch { /* Do nothing. */ }
+            // the folder tree once its folders are bound, and the device list's columns, as they were saved on closing
+            Dispatcher.BeginInvoke(new Action(() => RestoreTreeState(DirViewTree.Tree, Preferences.PrefDir + DirTreeLayout)), DispatcherPriority.Loaded);
+            lstDevices.ColumnInfo = Preferences.DeviceGridColumnInfo;
 
             if (File.Exists(Preferences.PrefDir + "RecentDocs.xml"))
                 try

@@ -21,5 +21,9 @@ namespace LORRIRIA.Wireless
     /// </summary>
     public partial class WirelessDiagnostics : UserControl
     {
+        public WirelessDiagnostics()
+        {
+            InitializeComponent();
+        }
     }
 }

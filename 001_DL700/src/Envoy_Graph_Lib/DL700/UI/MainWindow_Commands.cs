@@ -83,6 +83,54 @@ namespace LORRIRIA
             }
         }
 
+        /// <summary>The device commands on the one selected, ready logger, each with the mode or model its click handler needs.</summary>
+        private void ProgramSerial_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = IsSelectedDeviceReady(d => IsAdvancedModeEnabled || IsSerialSetModeEnabled);
+        }
+
+        private void LCDScreenshot_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = IsSelectedDeviceReady(d => d is Device_2000Series && d.Features.HasDisplay);
+        }
+
+        private void UpdateFirmwareManual_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = IsSelectedDeviceReady(d => IsTechSupportModeEnabled);
+        }
+
+        private void WritePressureCoefficients_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = IsSelectedDeviceReady(d => d is PR140);
+        }
+
+        private void ApplyEngineeringUnit_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = IsSelectedDeviceReady(d => d.Features.HasEngineeringUnits);
+        }
+
+        private bool IsSelectedDeviceReady(Func<Device, bool> condition)
+        {
+            List<Device> selected = lstDevices.SelectedItems.Cast<Device>().ToList();
+            return selected.Count == 1 && selected[0].IsReady && condition(selected[0]) && !Secure.IsTrialExpired;
+        }
+
+        /// <summary>Wireless loggers: claim those not mine, release mine, locate (beep) board W loggers.</summary>
+        private void Claim_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = lstDevices.SelectedItems.OfType<MiWiDevice>().Any(d => !d.IsMine) && !Secure.IsTrialExpired;
+        }
+
+        private void Release_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = lstDevices.SelectedItems.OfType<MiWiDevice>().Any(d => d.IsMine);
+        }
+
+        private void Locate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = lstDevices.SelectedItems.OfType<BoardWMiWiDevice>().Any();
+        }
+
         /// <summary>
         /// Handles the CanExecute event for the ReportPropertiesCommand.
         /// </summary>

@@ -18,6 +18,12 @@ namespace LORRIRIA.PrivateLabel
             GarnonorPrivateLabelInfo.instance = new GarnonorPrivateLabelInfo();
         }
 
+        private GarnonorPrivateLabelInfo()
+        {
+            // the brand's title (its "Title" label without ".exe") names the window, mail, alarm log and preferences folder
+            SoftwareTitle = DirectoryRelativePath = System.IO.Path.GetFileNameWithoutExtension(GetInterfaceLabel("Title"));
+        }
+
         public static GarnonorPrivateLabelInfo Instance
         {
             get { return GarnonorPrivateLabelInfo.instance; }

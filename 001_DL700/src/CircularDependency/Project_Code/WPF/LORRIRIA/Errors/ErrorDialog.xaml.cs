@@ -8,6 +8,11 @@ namespace LORRIRIA
 {
     public partial class ErrorDialog : IconlessWindow
     {
+        public ErrorDialog()
+        {
+            InitializeComponent();
+        }
+
         protected override void OnClosing(CancelEventArgs e)
         {
             e.Cancel = true;
