@@ -1,11 +1,12 @@
 # Stand-in for a part of WPF's WindowsBase under Mono (test runs only): Mono's WindowsBase leaves Freezable,
-# DependencyPropertyDescriptor and DependencyObject's Equals unimplemented (they throw), and the program freezes the brushes it keeps and
-# watches its graph lines through a descriptor. This writes a copy of Mono's assembly, same name and key, in which
+# DependencyPropertyDescriptor, DependencyObject's Equals and parts of Dispatcher unimplemented (they throw), and the program freezes the
+# brushes it keeps, watches its graph lines through a descriptor and posts to its error list through a window's dispatcher (BeginInvoke:
+# here nothing is posted, as no message loop runs). This writes a copy of Mono's assembly, same name and key, in which
 # those members return (nothing, false, 0, null; a descriptor from FromProperty/FromName; Equals compares references), beside the tests, where
 # Mono loads it before the one in its GAC.
 import re, subprocess, sys, tempfile, os
 
-CLASSES = ("DependencyObject", "Freezable", "DependencyPropertyDescriptor")
+CLASSES = ("DependencyObject", "Freezable", "DependencyPropertyDescriptor", "Dispatcher")
 THROW = re.compile(r"\tIL_0000:  (ldstr .*\n\tIL_0005:  )?newobj instance void class \[mscorlib\]System\.NotImplementedException::'\.ctor'\((string)?\)\n\tIL_00..:  throw \n")
 DESCRIPTOR = "class System.ComponentModel.DependencyPropertyDescriptor"
 
@@ -28,9 +29,9 @@ def body(header):
 def patch(text):
     out, count, scope = [], 0, None
     for block in re.split(r"(?=\n    \.method )", text):
-        found = re.search(r"\.class [^\n]* (\w+)\n", block)
+        found = re.findall(r"\.class [^\n]* (\w+)\n", block)  # the last class begun before the method (Dispatcher follows its Flags)
         if found:
-            scope = found.group(1)
+            scope = found[-1]
         if scope in CLASSES and block.startswith("\n    .method ") and THROW.search(block):
             header = block[:block.index("{")]
             block = THROW.sub(lambda m: body(header), block, count=1)
