@@ -99,6 +99,15 @@ namespace VelleNix
         }
     }
 
+    /// <summary>The bootloader of a logger.</summary>
+    public class BootloaderDevice : Bootloader
+    {
+        public BootloaderDevice(CommStream stream)
+            : base(stream)
+        {
+        }
+    }
+
     public enum ShockRecordingMode
     {
         Average,

@@ -107,7 +107,10 @@ namespace VelleNix
         public static bool IsShock(this Device.DeviceTriggerType type) => type == Device.DeviceTriggerType.ShockTrigger;
     }
 
-    /// <summary>A logger's model block: model number (2 bytes), subtype (1 byte) and firmware revision (major, minor).</summary>
+    /// <summary>
+    /// A logger's model block, 16 bytes: model number (2 bytes), subtype (1 byte), firmware revision (major, minor), reserved;
+    /// the first loggers' block of 4 bytes is read as far as it goes (the device parser tells them by the dump's length).
+    /// </summary>
     [Serializable]
     public class ModelInformation
     {
@@ -124,10 +127,11 @@ namespace VelleNix
 
         public ModelInformation(byte[] bytes)
         {
-            Bytes = (byte[])bytes.Clone();
-            Model = (Device.DeviceModel)BitConverter.ToUInt16(bytes, 0);
-            Subtype = bytes[2];
-            Revision = new Version(bytes[3], bytes[4]);
+            Bytes = new byte[Math.Max(16, bytes.Length)];
+            bytes.CopyTo(Bytes, 0);
+            Model = (Device.DeviceModel)BitConverter.ToUInt16(Bytes, 0);
+            Subtype = Bytes[2];
+            Revision = new Version(Bytes[3], Bytes[4]);
         }
 
         public ModelInformation(Device.DeviceModel model, uint subtype, Version revision)

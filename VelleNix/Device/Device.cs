@@ -142,7 +142,7 @@ namespace VelleNix
         /// <summary>Delay in seconds between the button press and the start, on loggers with a timed push-button.</summary>
         public void SetStartDelay(double seconds) => config.PushbuttonDelaySeconds = seconds;
 
-        public DateTime CalibrationDate { get => ToLocal(config.CalibrationDate); set => config.CalibrationDate = ToUtc(value); }
+        public DateTime CalibrationDate { get => config.CalibrationDate == Extensions.MTEPOCH ? Extensions.MTEPOCH : ToLocal(config.CalibrationDate); set => config.CalibrationDate = ToUtc(value); }
 
         public ThermocoupleTypes ThermocoupleType { get => (ThermocoupleTypes)config.ThermocoupleType; set => config.ThermocoupleType = (int)value; }
 
@@ -457,6 +457,24 @@ namespace VelleNix
             });
         }
 
+        /// <summary>Writes what the device properties edit on <paramref name="template"/> (its clone): the ID, the alarm and engineering unit settings.</summary>
+        public void WriteConfiguration(Device template)
+        {
+            Run(() =>
+            {
+                config.ID = template.ID;
+                for (int i = 0; i < Channels.Count && i < template.Channels.Count; i++)
+                {
+                    Channels[i].AlarmSettingsConfigParameter = template.Channels[i].AlarmSettingsConfigParameter;
+                    Channels[i].EngineeringUnitConfigParameter = template.Channels[i].EngineeringUnitConfigParameter;
+                    Channels[i].IsEngineeringUnitEnabled = template.Channels[i].IsEngineeringUnitEnabled;
+                }
+
+                EngineeringUnitStatus = template.EngineeringUnitStatus;
+                WriteConfiguration();
+            });
+        }
+
         /// <summary>Sets or clears (null or empty) the logger password.</summary>
         public void SetPassword(string password)
         {
@@ -483,9 +501,12 @@ namespace VelleNix
         {
             Run(() =>
             {
-                var image = System.IO.File.ReadAllBytes(fileName);
-                var answer = Stream.Request(LoggerCommand.WriteFirmware, image, (percent) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(percent, null)));
-                ModelInformation.UpdateRevision(new Version(answer[0], answer[1]));
+                var bootloader = new BootloaderDevice(Stream);
+                bootloader.ProgressChanged += (min, max, percent) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(percent, null));
+                bootloader.LoadHEX(fileName);
+                bootloader.CheckImageCompatibility(ModelInformation.Model, ModelInformation.DeviceProtocols.All, ModelRevision);
+                bootloader.SendHEX();
+                ModelInformation.UpdateRevision(bootloader.SupportedModel.Revision);
             });
             RestartRequired?.Invoke(this, EventArgs.Empty);
         }
@@ -579,7 +600,6 @@ namespace VelleNix
             HasInternalClock = true,
             RequiresCalibration = true,
             CanStopOnReading = true,
-            CanPerformBatteryPassivationTest = true,
             MaxStartDelayInterval = 365 * 24 * 3600,
             AlarmFeatures = new AlarmFeatures { HasAlarm = true, HasAlarmDelay = true }
         };
@@ -597,10 +617,12 @@ namespace VelleNix
                     channel.AlarmSettingsConfigParameter.SetBytes(config.AlarmBlocks[i]);
                 }
 
-                if (i < config.EngineeringUnitBlocks.Length && config.EngineeringUnitBlocks[i].Length > 0)
+                bool hasBlock = i < config.EngineeringUnitBlocks.Length && config.EngineeringUnitBlocks[i].Length > 0;
+                if (hasBlock || Features.HasEngineeringUnits)
                 {
+                    // a model with engineering units keeps a block per channel: a blank one until a unit is written
                     channel.EngineeringUnitConfigParameter = channel.EngineeringUnitConfigParameter ?? new EngineeringUnitConfigParameter(channel.SensorUnit);
-                    channel.EngineeringUnitConfigParameter.SetBytes(config.EngineeringUnitBlocks[i]);
+                    if (hasBlock) channel.EngineeringUnitConfigParameter.SetBytes(config.EngineeringUnitBlocks[i]);
                     channel.IsEngineeringUnitEnabled = config.EngineeringUnitsEnabled;
                 }
             }
@@ -665,10 +687,11 @@ namespace VelleNix
             lock (busyLock)
             {
                 IsBusy = true;
+                Status = DeviceStatus.Busy;
                 try
                 {
                     action();
-                    if (Status == DeviceStatus.Error) Status = DeviceStatus.Ready;
+                    Status = DeviceStatus.Ready;
                 }
                 catch (Exception ex)
                 {

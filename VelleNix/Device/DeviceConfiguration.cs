@@ -29,7 +29,10 @@ namespace VelleNix
         ReadDisplay,
         PressButton,
         WriteFirmware,
-        RadioMessage
+        RadioMessage,
+        BatteryPassivation,
+        FreshAirCalibration,
+        NitrogenCalibration
     }
 
     /// <summary>
@@ -49,7 +52,8 @@ namespace VelleNix
         public bool IsWrapEnabled;
         public bool IsPushbuttonEnabled;
         public double PushbuttonDelaySeconds;
-        public DateTime CalibrationDate = DateTime.MinValue;
+        /// <summary>Never calibrated: <see cref="Extensions.MTEPOCH"/>, the program's unset date.</summary>
+        public DateTime CalibrationDate = Extensions.MTEPOCH;
         public int ThermocoupleType;
         public LoggerState State;
         public int ReadingCount;
@@ -141,6 +145,7 @@ namespace VelleNix
                 }
 
                 w.Flush();
+                if (ms.Length < 256) ms.SetLength(256); // the logger's configuration memory is at least a page (what the device parser reads after a 16-byte model block)
                 return ms.ToArray();
             }
         }

@@ -24,6 +24,7 @@ namespace VelleNix
             if (name.Contains("PR140") || name.Contains("_PR_")) return new PR140(model, config, stream);
             if (name.StartsWith("OctPro", StringComparison.Ordinal)) return new Communications.OctPro.OctProAnalog(model, config, stream);
             if (name.StartsWith("CTL", StringComparison.Ordinal)) return new CTL2000(model, config, stream);
+            if (model.Model == Device.DeviceModel.DL5052A) return new DL5052A(model, config, stream);
             if ((model.Subtype & DisplaySubtypeFlag) != 0) return new Device_2000Series(model, config, stream);
             return new Device_1000R(model, config, stream);
         }

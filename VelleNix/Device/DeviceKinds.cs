@@ -27,7 +27,34 @@ namespace VelleNix
         /// <summary>Runs the battery passivation test: a load is put on the battery and the level read back.</summary>
         public void PassivationTest()
         {
-            Run(() => config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.ReadConfiguration, null)));
+            Run(() => config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.BatteryPassivation, null)));
+            OnPropertyChanged(nameof(PowerStatus));
+        }
+
+        protected override DeviceFeatures CreateFeatures()
+        {
+            var features = base.CreateFeatures();
+            features.CanPerformBatteryPassivationTest = true;
+            return features;
+        }
+    }
+
+    /// <summary>The CO2 logger: its sensor is calibrated by the logger against fresh air (zero point) or nitrogen.</summary>
+    public class DL5052A : Device, Definitions.ICO2
+    {
+        public DL5052A(ModelInformation model, DeviceConfiguration config, CommStream stream)
+            : base(model, config, stream)
+        {
+        }
+
+        public void TriggerFreshAirCalibration() => Run(() => config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.FreshAirCalibration, null)));
+
+        public void TriggerNitrogenCalibration() => Run(() => config = DeviceConfiguration.FromBytes(Stream.Request(LoggerCommand.NitrogenCalibration, null)));
+
+        /// <summary>The CO2 channel (0 to 2000 ppm), then the others.</summary>
+        protected override IEnumerable<Channels.Channel> CreateChannels()
+        {
+            return new[] { new Channels.Channel(1, "CO2", Units.PPM.Instance, new ValueRange(0, 2000), 1) }.Concat(base.CreateChannels().Skip(1));
         }
     }
 

@@ -29,6 +29,8 @@ namespace VelleNix.Units
             if (!(to is ITemp))
                 return base.ConvertType(kelvin, to, args);
             var info = ThermocoupleInfo.GetThermocoupleInfo(args.OfType<ThermocoupleTypes>().FirstOrDefault());
+            if (!info.Type.IsTemperature())
+                return (kelvin - 273.15) / 1000.0;
             return (info.GetMillivolts(kelvin - 273.15) - info.GetMillivolts(VoltageTC.ColdJunctionCelsius(args))) / 1000.0;
         }
     }
@@ -64,6 +66,8 @@ namespace VelleNix.Units
             if (to.Type != UnitType.Temperature)
                 return base.ConvertType(volts, to, args);
             var info = ThermocoupleInfo.GetThermocoupleInfo(args.OfType<ThermocoupleTypes>().FirstOrDefault());
+            if (!info.Type.IsTemperature())
+                return TemperatureC.Instance.ToReference(volts * 1000.0);
             double celsius = info.GetTemperature(volts * 1000.0 + info.GetMillivolts(ColdJunctionCelsius(args)));
             return TemperatureC.Instance.ToReference(celsius);
         }

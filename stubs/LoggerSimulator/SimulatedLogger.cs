@@ -1,7 +1,8 @@
 // Stand-in for the logger hardware: a simulated data logger at the far end of a USB link.
 // It keeps the configuration written to it, records readings at its reading rate from its start
 // time, and answers the commands of the real loggers (start, stop, download, realtime, reset,
-// configuration/calibration/unit writes, serial number, display screenshot, buttons, firmware).
+// configuration/calibration/unit writes, serial number, display screenshot, buttons, firmware image (revision from
+// its first bytes), battery passivation (loggers without display), zero-air and nitrogen calibration (the CO2 model)).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -36,6 +37,12 @@ namespace VelleNix.Simulation
         public bool IsConnected { get; set; }
 
         public string SerialNumber => config.SerialNumber;
+
+        /// <summary>Battery passivation tests run (a load put on the battery).</summary>
+        public int PassivationTests { get; private set; }
+
+        /// <summary>The sensor calibrations the CO2 model ran, newest last.</summary>
+        public List<LoggerCommand> GasCalibrations { get; } = new List<LoggerCommand>();
 
         /// <summary>Presses the logger's start button (push-button start).</summary>
         public void PressStartButton()
@@ -123,6 +130,24 @@ namespace VelleNix.Simulation
                         for (int p = 25; p <= 100; p += 25) progress?.Invoke(p);
                         model.UpdateRevision(new Version(payload[0], payload[1]));
                         return new[] { (byte)model.Revision.Major, (byte)model.Revision.Minor };
+                    case LoggerCommand.BatteryPassivation:
+                        if ((model.Subtype & DeviceFactory.DisplaySubtypeFlag) != 0)
+                        {
+                            throw new IOException($"{PortName}: this model has no battery passivation.");
+                        }
+
+                        PassivationTests++;
+                        return Status().ToBytes();
+                    case LoggerCommand.FreshAirCalibration:
+                    case LoggerCommand.NitrogenCalibration:
+                        if (model.Model != Device.DeviceModel.DL5052A)
+                        {
+                            throw new IOException($"{PortName}: this model has no CO2 sensor.");
+                        }
+
+                        GasCalibrations.Add(command);
+                        config.CalibrationDate = DateTime.UtcNow;
+                        return Status().ToBytes();
                     default:
                         return new byte[0];
                 }

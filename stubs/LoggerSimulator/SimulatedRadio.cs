@@ -2,7 +2,8 @@
 // It answers the radio frames of VelleNix.Communications.MiWi.RadioFrame: who is in range, logger
 // commands passed on to a simulated logger, and radio messages (buzz, reset, ...) which it records. A logger in range
 // answers a ping ([0x00 0x79]), a route request ([0x00 0x7A]: the next hop towards the interface, see Routes) and a
-// network report request ([0x00 0x7B]: one report per other logger in range, with its RSSI).
+// network report request ([0x00 0x7B]: one report per other logger in range, with its RSSI). A firmware image sent to
+// the interface sets its revision (the image's first bytes, as the bootloader sends them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,7 @@ namespace VelleNix.Simulation
     public sealed class SimulatedRadio : ILoggerLink
     {
         private readonly Dictionary<ushort, SimulatedLogger> loggers = new Dictionary<ushort, SimulatedLogger>();
+        private readonly ModelInformation model = new ModelInformation(Device.DeviceModel.RFC1000, 0, new Version(1, 0));
 
         public SimulatedRadio(string portName, ulong longAddress)
         {
@@ -53,7 +55,16 @@ namespace VelleNix.Simulation
                 switch (command)
                 {
                     case LoggerCommand.ReadModel:
-                        return new ModelInformation(Device.DeviceModel.RFC1000, 0, new Version(1, 0)).Bytes;
+                        return model.Bytes;
+                    case LoggerCommand.WriteFirmware:
+                        if (payload == null || payload.Length < 2)
+                        {
+                            throw new IOException("Firmware image rejected.");
+                        }
+
+                        progress?.Invoke(100);
+                        model.UpdateRevision(new Version(payload[0], payload[1]));
+                        return new[] { (byte)model.Revision.Major, (byte)model.Revision.Minor };
                     case LoggerCommand.ReadConfiguration:
                         return new DeviceConfiguration { Owner = LongAddress }.ToBytes();
                     case LoggerCommand.RadioMessage:

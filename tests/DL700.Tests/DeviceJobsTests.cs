@@ -1,15 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using System.Windows.Controls;
 using VelleNix;
 using VelleNix.Communications;
+using VelleNix.Configuration;
+using VelleNix.Definitions;
 using VelleNix.Simulation;
 using VelleNix.Units;
 using LORRIRIA;
 using LORRIRIA.Wizards;
+using LORRIRIA.Helper_Classes;
+using ActiproSoftware.Windows.Controls.Wizard;
 using Xunit;
 
 namespace DL700.Tests
@@ -24,19 +32,231 @@ namespace DL700.Tests
         private readonly SimulatedLogger logger;
         private readonly Device device;
 
+        private readonly List<SimulatedLogger> others = new List<SimulatedLogger>();
+
         public DeviceJobsTests()
         {
+            device = Attach(Device.DeviceModel.TempLogger, DeviceFactory.DisplaySubtypeFlag, out logger);
+        }
+
+        public void Dispose()
+        {
+            UsbDriver.Detach(logger);
+            others.ForEach(UsbDriver.Detach);
+        }
+
+        private static Device Attach(Device.DeviceModel model, uint subtype, out SimulatedLogger simulated, bool wireless = false)
+        {
             var serial = "J" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            logger = UsbDriver.Attach(Device.DeviceModel.TempLogger, serial, 2, DeviceFactory.DisplaySubtypeFlag);
+            simulated = wireless ? UsbDriver.AttachWireless(model, serial, 2, subtype) : UsbDriver.Attach(model, serial, 2, subtype);
             var attached = new List<Device>();
+            foreach (var p in CommProviders.Providers.OfType<MiWiManager>()) p.LoggerAttached += d => attached.Add(d);
             InterfaceEventHandler onInterface = p => p.LoggerAttached += d => attached.Add(d);
             CommManager.InterfaceAttached += onInterface;
             CommManager.Search();
             CommManager.InterfaceAttached -= onInterface;
-            device = attached.Single(d => d.SerialNumber == serial);
+            return attached.Concat(DeviceFactory.Devices.ToList()).First(d => d.SerialNumber == serial);
         }
 
-        public void Dispose() => UsbDriver.Detach(logger);
+        private Device AttachOther(Device.DeviceModel model, uint subtype = 0, bool wireless = false)
+        {
+            var d = Attach(model, subtype, out var simulated, wireless);
+            others.Add(simulated);
+            return d;
+        }
+
+        // The main window as its handlers see it, without its window: the fields a handler reads are set by the test.
+        private static MainWindow Window(params (string field, object value)[] fields)
+        {
+            var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            foreach (var (field, value) in fields)
+                typeof(MainWindow).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
+            return window;
+        }
+
+        private static object Call(MainWindow window, string handler, params object[] args) =>
+            typeof(MainWindow).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
+
+        private static CustomDataGrid Selecting(Device selected)
+        {
+            var grid = new CustomDataGrid { SelectedItem = selected };
+            typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(grid, new System.Collections.ArrayList { selected }); // the stand-in grid keeps no selection of its own
+            return grid;
+        }
+
+        private static string Resource(string name) =>
+            (string)typeof(LORRIRIA.Properties.Resources).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        [Fact]
+        public void ClosingDuringADownloadIsConfirmedOnlyWhileTheLoggerIsBusy()
+        {
+            var window = Window(("_devices", new ObservableCollection<Device> { device }));
+            bool? closeDuringDownload = null;
+            device.ProgressChanged += (s, e) => closeDuringDownload = (bool)Call(window, "ConfirmDownloadAndSave");
+            device.Download();
+
+            Assert.False(closeDuringDownload); // asked, and the question was not answered Yes
+            Assert.Equal(DeviceStatus.Ready, device.Status);
+            Assert.True((bool)Call(window, "ConfirmDownloadAndSave"));
+        }
+
+        [Fact]
+        public void NeverCalibratedLoggerPopupSaysItWasNeverCalibrated()
+        {
+            var log = Path.GetTempFileName();
+            Assert.NotNull(System.Windows.Threading.Dispatcher.CurrentDispatcher); // the error list's dispatcher, as the program's UI thread has
+            var window = Window(("_shownPopups", new Dictionary<string, DateTime>()), ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(log)));
+            Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
+
+            Call(window, "DisplayCalPopups", new List<Device> { device });
+
+            var text = File.ReadAllText(log);
+            Assert.Contains(Resource("DeviceHasNeverBeenCalibrated"), text);
+            Assert.DoesNotContain("0002", text);
+        }
+
+        [Fact]
+        public void Co2ZeroAirAndNitrogenCalibrationsAreRunByTheCo2Logger()
+        {
+            var co2 = AttachOther(Device.DeviceModel.DL5052A);
+            var simulated = others.Last();
+            Assert.IsAssignableFrom<ICO2>(co2);
+            Assert.IsNotAssignableFrom<ICO2>(device);
+
+            Call(Window(("lstDevices", Selecting(co2))), "ZeroAir_Executed", null, null);
+            Call(Window(("lstDevices", Selecting(co2))), "ZeroCO2_Executed", null, null);
+
+            Assert.Equal("FreshAirCalibration NitrogenCalibration", string.Join(" ", simulated.GasCalibrations));
+            Assert.Equal(DateTime.Today, co2.CalibrationDate.Date);
+        }
+
+        [Fact]
+        public void BatteryPassivationRunsOnA1000RAndIsNotOfferedByADisplayLogger()
+        {
+            var usb = AttachOther(Device.DeviceModel.TempLogger);
+            var simulated = others.Last();
+            Assert.IsType<Device_1000R>(usb);
+            Assert.True(usb.Features.CanPerformBatteryPassivationTest);
+            Assert.False(device.Features.CanPerformBatteryPassivationTest);
+
+            Call(Window(("lstDevices", Selecting(usb))), "BatteryPassivationTest_Executed", null, null);
+            for (int i = 0; i < 100 && simulated.PassivationTests == 0; i++) Thread.Sleep(20);
+
+            Assert.Equal(1, simulated.PassivationTests);
+        }
+
+        [Fact]
+        public void ThermocoupleConverterConvertsEveryTypeItOffers()
+        {
+            // NIST ITS-90 tables: emf (mV, reference junction at 0 °C) at a temperature; None and Off read plain millivolts
+            var reference = new Dictionary<ThermocoupleTypes, (double mV, double celsius)>
+            {
+                [ThermocoupleTypes.J] = (27.393, 500), [ThermocoupleTypes.K] = (41.276, 1000), [ThermocoupleTypes.T] = (14.862, 300),
+                [ThermocoupleTypes.E] = (37.005, 500), [ThermocoupleTypes.R] = (10.506, 1000), [ThermocoupleTypes.S] = (9.587, 1000),
+                [ThermocoupleTypes.B] = (4.834, 1000), [ThermocoupleTypes.N] = (36.256, 1000),
+                [ThermocoupleTypes.None] = (12.5, 12.5), [ThermocoupleTypes.Off] = (-3.25, -3.25),
+            };
+            var vm = new LORRIRIA.Helper_Classes.TCConverterVM();
+            Assert.Equal(ThermocoupleTypes.None, vm.SelectedTCType);
+            Assert.Equal(reference.Keys.OrderBy(t => t), vm.TCTypes.OrderBy(t => t));
+
+            foreach (var type in vm.TCTypes)
+            {
+                vm.SelectedTCType = type;
+                vm.MVVals = reference[type].mV.ToString();
+                vm.AmbientVals = "0";
+                vm.ConvertCommand.Execute(null);
+                Assert.True(Math.Abs(double.Parse(vm.OutVals.Trim()) - reference[type].celsius) < 0.2, $"{type}: {vm.OutVals}");
+            }
+        }
+
+        [Fact]
+        public void DevicePropertiesEditedAreWrittenToTheLoggerOnOk()
+        {
+            var dialog = new DevicePropertiesDialog(device);
+            dialog.Device.ID = "Freezer 2"; // the General page's device ID box
+            dialog.Device.EngineeringUnitStatus.Enabled = true; // the engineering units page's check box
+            Assert.NotEqual("Freezer 2", device.ID);
+
+            typeof(DevicePropertiesDialog).GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
+            device.Refresh();
+
+            Assert.True(dialog.DialogResult);
+            Assert.Equal("Freezer 2", device.ID);
+            Assert.True(device.EngineeringUnitStatus.Enabled);
+            Assert.True(device.IsEngineeringUnitEnabled(0));
+        }
+
+        [Fact]
+        public void MemoryDumpReadsBackThroughTheDeviceParser()
+        {
+            device.SetPassword("1234");
+            var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
+            var lines = ((TextBox)viewer.Content).Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+
+            // the device parser's reading of a pasted dump: hex bytes; past 271 of them a 16-byte model block, else the first loggers' 4
+            var bytes = lines.SelectMany(l => l.Split(' ')).Select(b => byte.Parse(b, System.Globalization.NumberStyles.AllowHexSpecifier)).ToList();
+            int modelBlock = bytes.Count > 271 ? 16 : 4;
+            var parsed = Device.CreateVirtualDevice(META: bytes.Take(modelBlock).ToArray(), DATA: bytes.Skip(modelBlock).ToArray());
+
+            Assert.Equal(16, modelBlock);
+            Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
+            Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
+            Assert.Equal(device.SerialNumber, parsed.SerialNumber);
+            Assert.True(parsed.ValidatePassword("1234"));
+            Assert.IsType<Device_2000Series>(parsed);
+        }
+
+        private static string HexImage(Device.DeviceModel model, byte major, byte minor)
+        {
+            var data = new byte[] { (byte)(int)model, (byte)((int)model >> 8), major, minor, 0xDE, 0xAD, 0xBE, 0xEF };
+            var record = new byte[] { (byte)data.Length, 0x00, 0x00, 0x00 }.Concat(data).ToList();
+            record.Add((byte)(-record.Sum(b => b) & 0xFF));
+            var file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { ":" + string.Concat(record.Select(b => b.ToString("X2"))), ":00000001FF" });
+            return file;
+        }
+
+        [Fact]
+        public void HexFirmwareImageSetsTheRevisionOfTheLoggerAndTheRadio()
+        {
+            device.FirmwareUpdate(HexImage(device.ModelInformation.Model, 2, 5)); // as the Update firmware command runs it
+            Assert.Equal("2.05", device.ModelRevision.ToString());
+            Assert.Equal(new Version(2, 5), new ModelInformation(device.Stream.Request(LoggerCommand.ReadModel, null)).Revision);
+            Assert.Throws<InvalidDataException>(() => device.FirmwareUpdate(HexImage(Device.DeviceModel.RFC1000, 3, 0)));
+            Assert.Equal("2.05", device.ModelRevision.ToString());
+
+            // the radio interface's upgrade (Preferences, wireless): its bootloader checks the image against RFC1000
+            var radio = new RFC1000Stream(new SimulatedRadio("RFC", 1));
+            var bootloader = new BootloaderRFC1000(radio);
+            bootloader.LoadHEX(HexImage(Device.DeviceModel.RFC1000, 1, 7));
+            bootloader.CheckImageCompatibility(Device.DeviceModel.RFC1000, ModelInformation.DeviceProtocols.All, new Version(1, 0));
+            bootloader.SendHEX();
+            Assert.Equal(new Version(1, 7), new ModelInformation(radio.Request(LoggerCommand.ReadModel, null)).Revision);
+        }
+
+        [Fact]
+        public void EmptyWirelessDownloadCompletesTheLoggersBatchEntry()
+        {
+            var wireless = AttachOther(Device.DeviceModel.TempLogger, DeviceFactory.BoardWSubtypeFlag, wireless: true);
+            var groups = new List<Dictionary<Device, List<DeviceDownloadStatus>>> { new Dictionary<Device, List<DeviceDownloadStatus>> { [wireless] = new List<DeviceDownloadStatus> { new DeviceDownloadStatus() } } };
+            var window = Window(("batchDownloadDeviceGroups", groups));
+            var done = new ManualResetEventSlim();
+            Exception error = null;
+            wireless.DownloadCompleted += (s, e) =>
+            {
+                try { Call(window, "device_DownloadCompleted", s, e); }
+                catch (Exception ex) { error = ex; }
+                done.Set();
+            };
+
+            wireless.DownloadAsync();
+
+            Assert.True(done.Wait(5000));
+            Assert.Null(error);
+            Assert.Empty(groups);
+        }
 
         [Fact]
         public void PushButtonStartWaitsForTheButtonAndItsDelay()
@@ -120,22 +340,26 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void EngineeringUnitAppliedAsTheWizardDoesMapsTheChannel()
+        public void EngineeringUnitsWizardAppliesAUnitToTheLoggersChannel()
         {
-            var channel = device.Channels[0];
-            var model = new EngineeringUnitModel { ChannelNumber = 1, ReferenceChannel = channel, Unit = new EngineeringUnit(channel.DisplayUnit, false) };
-            model.Unit.Description = "Tank level";
-            model.Unit.Label = "%";
-            model.Unit.ReferenceUnitScale = new Scale(0, 100);
-            model.Unit.EngineeringUnitScale = new Scale(10, 60);
+            // the wizard as it opens on the selected logger (Apply unit), without its window: the parts it reads are set
+            var window = (EngineeringUnitsWizard)FormatterServices.GetUninitializedObject(typeof(EngineeringUnitsWizard));
+            var wizard = new AeroWizard();
+            var finishPage = new WizardPage();
+            foreach (var (field, value) in new (string, object)[] { ("wizard", wizard), ("txtCurrentUnit", new TextBlock()), ("finishPage", finishPage) })
+                typeof(EngineeringUnitsWizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
+            typeof(EngineeringUnitsWizard).GetMethod("CreateDataContext", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { device });
 
-            var clone = device.Clone();
-            clone.EngineeringUnitStatus.SoftwareMapped = false;
-            model.Unit.ConvertReferenceUnit(model.ReferenceChannel.DisplayUnit);
-            clone.Channels[0].EngineeringUnit = model.Unit;
-            device.WriteEngineeringUnits(clone);
+            var unit = ((UnitsWizard)wizard.Tag).MultipleUnits[0].Unit; // what the wizard's pages fill in
+            unit.Description = "Tank level";
+            unit.Label = "%";
+            unit.ReferenceUnitScale = new Scale(0, 100);
+            unit.EngineeringUnitScale = new Scale(10, 60);
+            typeof(EngineeringUnitsWizard).GetMethod("ApplyUnits", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+            for (int i = 0; i < 250 && wizard.SelectedPage != finishPage; i++) Thread.Sleep(20);
             device.Refresh();
 
+            Assert.Same(finishPage, wizard.SelectedPage);
             Assert.True(device.Channels[0].HasEngineeringUnits);
             Assert.Equal("%", device.Channels[0].EngineeringUnit.Label);
             Assert.Equal(30, device.Channels[0].EngineeringUnit.FromReferenceUnit(40), 9);

@@ -539,6 +539,11 @@ namespace LORRIRIA
                 MarkDownloadComplete(sender);
                 AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorDownloadingDataset, e.Error.Message)));
             }
+            else if (e.Result == null)
+            {
+                MarkDownloadComplete(sender);
+                MessageBox.Show(string.Format(Properties.Resources.DeviceDoesNotContainDataFormat, sender.SerialNumber, sender.ID), Properties.Resources.NoDataToDownload);
+            }
             else
             {
                 ProcessDownload(e.Result,true);
