@@ -519,7 +519,7 @@ namespace LORRIRIA
             if ("XPS".Equals((_printMdiSplitButton.Gallery.SelectedItem as FrameworkElement)?.Tag))
                 miSaveAsXPS_Click(sender, (ExecuteRoutedEventArgs)e);
             else
-                ShowPrintPreview(sender, e);
+                PrintCurrentReport(true);
             e.Handled = true;
         }
 

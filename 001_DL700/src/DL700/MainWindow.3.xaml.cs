@@ -109,7 +109,6 @@ namespace LORRIRIA
         private void PrintSaveType_Selected(object sender, RoutedEventArgs e)
         {
             Settings.Default.PrintAsSaveType = (string)((GalleryItem)sender).Tag;
-            SetPrinterSaveType();
         }
         /// <summary>
         /// Watches for PropertyChange events on the User object to monitor if any fields have changed.

@@ -308,6 +308,9 @@ namespace LORRIRIA
                     new DockSiteLayoutSerializer().LoadFromFile(Preferences.PrefDir + DockLayout, dockSite);
                 }
                 catch { /* Do nothing. */ }
+            // the save and print choices last made
+            SetSaveType();
+            SetPrinterSaveType();
             // the folder tree once its folders are bound, and the device list's columns, as they were saved on closing
             Dispatcher.BeginInvoke(new Action(() => RestoreTreeState(DirViewTree.Tree, Preferences.PrefDir + DirTreeLayout)), DispatcherPriority.Loaded);
             lstDevices.ColumnInfo = Preferences.DeviceGridColumnInfo;
