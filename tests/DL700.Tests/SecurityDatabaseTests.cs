@@ -15,48 +15,176 @@ using Xunit;
 
 namespace DL700.Tests
 {
-    // Mono's System.Data.Entity carries none of EF's schema resources, so an ObjectContext cannot load its
-    // model here: these tests run Secure's rules on the entities and the shipped schema on the real SQLite.
+    // Secure's users and settings go through the SecureEntities model and its audit trail through the AuditTrailEntities model,
+    // on plain SQLite files of the preferences folder (under Mono through the copy of System.Data.Entity with EF's schema
+    // resources that the test build writes beside the tests: stubs/WpfOnMono/SystemDataEntity.cs).
     public class SecurityDatabaseTests
     {
-        private static User NewUser(UserPermissions permissions)
+        private static readonly string[] SecureState = { "_db", "_trialStart" };
+
+        // Secure keeps the database, settings and trial start of the preferences folder it opened first: a test in a folder
+        // of its own starts it over there, as a program started with that folder would
+        private static void InNewPreferencesFolder(Action test)
         {
-            var user = new User { Username = "alice", FirstName = "A", LastName = "L", Email = "a@x.example", IsActive = true,
-                Group = new Group { GroupName = "Operators", Permissions = (long)permissions } };
-            Secure.SetPassword(user, "Secret#1");
-            return user;
+            string prefDir = Settings.Default.PrefDir;
+            SecuritySettings settings = Secure.Settings;
+            try
+            {
+                Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "dl700-secure-" + Guid.NewGuid().ToString("N"));
+                StartOver();
+                test();
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+                StartOver();
+                Settings.Default.PrefDir = prefDir;
+                Secure.Settings = settings;
+            }
+        }
+
+        private static void StartOver()
+        {
+            foreach (string name in SecureState)
+            {
+                FieldInfo field = typeof(Secure).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+                (field.GetValue(null) as IDisposable)?.Dispose();
+                field.SetValue(null, null);
+            }
+            SQLiteConnection.ClearAllPools();
+        }
+
+        // the trial's start recorded in the folder no setting moves and in a new preferences folder; the record kept there
+        // before is put back afterwards, so no run leaves an expired trial behind
+        private static void WithTrialStartedAt(DateTime start, Action test)
+        {
+            string kept = Path.Combine((string)typeof(Secure).GetProperty("TrialFolder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "mtsecure");
+            Assert.True(Secure.TrialDaysLeft > -1000); // the folder's database and its record exist
+            SQLiteConnection.ClearAllPools();
+            byte[] saved = File.ReadAllBytes(kept);
+            try
+            {
+                InNewPreferencesFolder(() =>
+                {
+                    Assert.True(Secure.TrialDaysLeft > -1000); // the new folder's database
+                    foreach (string file in new[] { kept, Path.Combine(Settings.Default.PrefDir, "mtsecure") })
+                        using (var connection = new SQLiteConnection("Data Source=" + file))
+                        {
+                            connection.Open();
+                            new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + start.Ticks + "' WHERE PropertyName = 'TrialStart'", connection).ExecuteNonQuery();
+                        }
+                    StartOver();
+                    test();
+                });
+            }
+            finally
+            {
+                StartOver();
+                File.WriteAllBytes(kept, saved);
+            }
+        }
+
+        private static User NewUser(UserPermissions permissions, string password = "Secret#1")
+        {
+            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            return Secure.CreateUser(name, password, "A", "L", name + "@x.example", Secure.CreateGroup("Operators", permissions));
+        }
+
+        private static List<string> AuditTrail()
+        {
+            var builder = new System.Data.EntityClient.EntityConnectionStringBuilder
+            {
+                Provider = "System.Data.SQLite",
+                ProviderConnectionString = "Data Source=" + Path.Combine(Settings.Default.PrefDir, "mtaudit"),
+                Metadata = "res://*/AuditTrailModel.csdl|res://*/AuditTrailModel.ssdl|res://*/AuditTrailModel.msl"
+            };
+            using (var audit = new AuditTrailEntities(new System.Data.EntityClient.EntityConnection(builder.ToString())))
+                return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
         [Fact]
-        public void Login_TakesTheRightPassword_AndCountsAWrongOne()
+        public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                Assert.Empty(Secure.Users); // App shows the new-account dialog
+                Secure.CreateFirstUser("Secret#1", "Ann", "Lee", "ann@x.example");
+
+                Assert.Equal(LoginValidationResult.Valid, Secure.Login(Secure.CurrentUserName, "Secret#1"));
+                Assert.Equal("Ann", Secure.CurrentUser.FirstName);
+                foreach (UserPermissions permission in Enum.GetValues(typeof(UserPermissions)))
+                    Assert.True(Secure.CurrentUserHasPermission(permission));
+                Assert.Contains(Secure.CurrentUserName + ": " + AuditTrailRes.LoggedIn, AuditTrail());
+            });
+        }
+
+        [Fact]
+        public void Login_SaysWhichResultCameBack()
         {
             User user = NewUser(UserPermissions.DownloadData);
-            Assert.Equal(LoginValidationResult.Valid, Secure.CheckLogin(user, "Secret#1"));
-            Assert.Equal(LoginValidationResult.InvalidPassword, Secure.CheckLogin(user, "secret#1"));
-            Assert.Equal(1, user.LoginAttempts);
-            Assert.Equal(LoginValidationResult.InvalidUsername, Secure.CheckLogin(null, "Secret#1"));
+            User gone = NewUser(UserPermissions.DownloadData);
+            gone.IsActive = false;
+            Secure.UpdateUser(gone);
+            try
+            {
+                Assert.Equal(LoginValidationResult.InvalidUsername, Secure.Login("nobody-" + Guid.NewGuid(), "Secret#1"));
+                Assert.Equal(LoginValidationResult.InvalidPassword, Secure.Login(user.Username, "secret#1"));
+                Assert.Equal(LoginValidationResult.Deactivated, Secure.Login(gone.Username, "Secret#1"));
+                Assert.Null(Secure.CurrentUser);
+                Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username.ToUpper(), "Secret#1"));
+                Assert.Same(user, Secure.CurrentUser);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
         }
 
         [Fact]
-        public void Lockout_AfterTheAllowedAttempts_RefusesEvenTheRightPasswordUntilItEnds()
+        public void Lockout_AfterTheSettingsAttempts_RefusesEvenTheRightPasswordUntilItsTimeHasPassed()
         {
-            User user = NewUser(UserPermissions.DownloadData);
-            for (int i = 0; i < Secure.Settings.LoginAttempts; i++)
-                Secure.CheckLogin(user, "wrong");
-            Assert.Equal(LoginValidationResult.InvalidPassword, Secure.CheckLogin(user, "Secret#1"));
+            InNewPreferencesFolder(() =>
+            {
+                Secure.Settings = new SecuritySettings { LoginAttempts = 2, LockoutTime = TimeSpan.FromMinutes(5) };
+                User user = NewUser(UserPermissions.DownloadData);
+                Secure.Login(user.Username, "wrong");
+                Secure.Login(user.Username, "wrong");
+                Assert.Equal(LoginValidationResult.InvalidPassword, Secure.Login(user.Username, "Secret#1"));
+                Assert.Contains(Secure.CurrentUserName + ": " + AuditTrailRes.LockedOut + ": " + user.Username, AuditTrail());
 
-            user.LastLockoutDate = (DateTime.UtcNow - Secure.Settings.LockoutTime - TimeSpan.FromMinutes(1)).Ticks;
-            Assert.Equal(LoginValidationResult.Valid, Secure.CheckLogin(user, "Secret#1"));
+                user.LastLockoutDate = (DateTime.UtcNow - TimeSpan.FromMinutes(6)).Ticks;
+                Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            });
         }
 
         [Fact]
-        public void Permission_IsRefusedToAGroupWithoutIt()
+        public void ExpiredPassword_IsChangedAtLogin_AndASoonExpiringOneIsWarnedOf()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                Secure.Settings = new SecuritySettings { IsPasswordExpirationEnabled = true, PasswordExpiration = TimeSpan.FromDays(30), PasswordWarning = TimeSpan.FromDays(3) };
+                User user = NewUser(UserPermissions.DownloadData);
+                user.PasswordLastChanged = (DateTime.UtcNow - TimeSpan.FromDays(31)).Ticks;
+                Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+                Assert.True(Secure.PasswordTimeLeft(Secure.CurrentUser) <= TimeSpan.Zero); // the login dialog asks for a new one
+
+                Secure.ChangePassword("Secret#1", "Secret#2"); // as UserPasswordDialog does
+                Assert.True(Secure.PasswordTimeLeft(user) > Secure.Settings.PasswordWarning);
+                user.PasswordLastChanged = (DateTime.UtcNow - TimeSpan.FromDays(28)).Ticks;
+                Assert.True(Secure.PasswordTimeLeft(user) <= Secure.Settings.PasswordWarning); // warned of
+                Secure.Settings.IsPasswordExpirationEnabled = false;
+                Assert.Null(Secure.PasswordTimeLeft(user));
+            });
+        }
+
+        [Fact]
+        public void Permission_IsRefusedToAGroupWithoutIt_AndToNobodyLoggedIn()
         {
             User user = NewUser(UserPermissions.StartStopDevice | UserPermissions.DownloadData);
             Assert.True(Secure.HasPermission(user, UserPermissions.DownloadData));
             Assert.False(Secure.HasPermission(user, UserPermissions.MoveDeleteDatasets));
-            // nobody logged in: only the unsecured edition allows it
-            Assert.Equal(!Secure.IsEnabled, Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteDatasets));
+            Assert.Null(Secure.CurrentUser);
+            Assert.False(Secure.CurrentUserHasPermission(UserPermissions.DownloadData)); // the secured edition
         }
 
         [Fact]
@@ -67,6 +195,35 @@ namespace DL700.Tests
             Assert.False(Secure.MeetsPasswordRequirements("abcdef1#"));
             Assert.False(Secure.MeetsPasswordRequirements("Abcdefg#"));
             Assert.False(Secure.MeetsPasswordRequirements("Abcdefg1"));
+            Assert.Throws<ArgumentException>(() => NewUser(UserPermissions.DownloadData, "short"));
+        }
+
+        [Fact]
+        public void SignedReport_IsLockedWithAPassword_AndUnlockedOnlyWithIt()
+        {
+            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
+                collection.StoreObject(report);
+                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
+                report.CollectionSaver = collection;
+
+                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now))); // the signature dialog's
+                Assert.True(report.IsSigned);
+                Assert.Equal(user.Username, report.SignedUser.UserName);
+                report.Lock("Lock#1");
+                Assert.True(report.IsLocked);
+                Assert.False(report.Unlock("wrong"));
+                Assert.True(report.Unlock("Lock#1"));
+                Assert.False(report.IsLocked);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
         }
 
         [Fact]
@@ -74,20 +231,64 @@ namespace DL700.Tests
         {
             string action = "Started device " + Guid.NewGuid();
             Secure.WriteToAuditTrail(action);
-            AuditTrailEntry entry = Secure.GetAuditTrail().Last();
-            Assert.Equal(action, entry.Description);
-            Assert.Equal(Secure.CurrentUserName, entry.Username);
+            Assert.Equal(Secure.CurrentUserName + ": " + action, AuditTrail().Last());
         }
 
         [Fact]
-        public void Trial_CountsDaysFromItsStart_AndExpiresAfterItsPeriod()
+        public void Trial_IsHeldAgainstANewPreferencesFolder()
         {
-            Assert.False(Secure.IsTrialExpired); // a new install is inside its trial
+            Assert.False(Secure.IsTrialExpired); // this run's trial has started
+            DateTime? started = (DateTime?)typeof(Secure).GetField("_trialStart", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            InNewPreferencesFolder(() =>
+            {
+                Assert.False(Secure.IsTrialExpired);
+                Assert.Equal(started, typeof(Secure).GetField("_trialStart", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            });
+        }
 
+        [Fact]
+        public void Trial_ExpiresAfterItsPeriod_AndWithAClockSetBackBeforeItsStart()
+        {
             var start = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             Assert.Equal((int)Secure.TrialPeriod.TotalDays, Secure.TrialDaysLeftAt(start, start));
             Assert.Equal(1, Secure.TrialDaysLeftAt(start, start + Secure.TrialPeriod - TimeSpan.FromHours(12)));
             Assert.True(Secure.TrialDaysLeftAt(start, start + Secure.TrialPeriod) <= 0);
+            Assert.True(Secure.TrialDaysLeftAt(start, start - TimeSpan.FromDays(1)) <= 0);
+
+            WithTrialStartedAt(DateTime.UtcNow + TimeSpan.FromDays(1), () => Assert.True(Secure.IsTrialExpired)); // the clock set back
+        }
+
+        [Fact]
+        public void ExpiredTrial_IsAnnouncedAtStart_AndTheGatedCommandsStayDisabled()
+        {
+            var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+            System.Windows.Input.ICommand select = graph.GraphCommands.OfType<LORRIRIA.Helper_Classes.CommandViewModel>().ElementAt(2).Command;
+            Assert.True(select.CanExecute(null));
+            WithTrialStartedAt(DateTime.UtcNow - Secure.TrialPeriod - TimeSpan.FromDays(1), () =>
+            {
+                bool announced = false;
+                Secure.TrialCheckInitialized += (s, e) => announced = Secure.IsTrialExpired; // as the main window subscribes its PerformTrialCheck
+                Assert.True(announced);
+                Assert.False(select.CanExecute(null));
+            });
+        }
+
+        [Fact]
+        public void ProgramConfig_RedirectsSQLiteAndItsEntityFrameworkProvider_ToTheVersionsShipped()
+        {
+            // .NET Framework binds strictly: System.Data.SQLite looks its EF provider services up as System.Data.SQLite.Linq
+            // of its own version, and System.Data.SQLite.Linq names System.Data.SQLite 1.0.115.5
+            XNamespace binding = "urn:schemas-microsoft-com:asm.v1";
+            string program = typeof(Secure).Assembly.Location;
+            XDocument config = XDocument.Load(program + ".config");
+            foreach (string name in new[] { "System.Data.SQLite", "System.Data.SQLite.Linq" })
+            {
+                Version shipped = AssemblyName.GetAssemblyName(Path.Combine(Path.GetDirectoryName(program), name + ".dll")).Version;
+                XElement redirect = config.Descendants(binding + "dependentAssembly")
+                    .Single(d => (string)d.Element(binding + "assemblyIdentity").Attribute("name") == name).Element(binding + "bindingRedirect");
+                Assert.Equal(shipped.ToString(), (string)redirect.Attribute("newVersion"));
+                Assert.Equal("0.0.0.0-1.0.115.5", (string)redirect.Attribute("oldVersion"));
+            }
         }
 
         [Fact]

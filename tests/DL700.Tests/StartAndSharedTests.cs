@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -14,12 +13,11 @@ using WPFLocalizeExtension.Engine;
 using LORRIRIA;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
-using LORRIRIA.Security;
 using Xunit;
 
 namespace DL700.Tests
 {
-    /// <summary>The program's start without its windows: settings and language, the attached loggers, the trial check, shared helpers.</summary>
+    /// <summary>The program's start without its windows: settings and language, the attached loggers, shared helpers.</summary>
     public class StartAndSharedTests
     {
         [Fact]
@@ -156,32 +154,6 @@ namespace DL700.Tests
             UsbDriver.Detach(logger);
             CommManager.Search();
             Assert.DoesNotContain(DeviceFactory.Devices, d => d.SerialNumber == serial);
-        }
-
-        [Fact]
-        public void TrialIsExpiredOnceItsPeriodHasPassed()
-        {
-            string prefDir = Settings.Default.PrefDir;
-            FieldInfo cached = typeof(Secure).GetField("_trialStart", BindingFlags.NonPublic | BindingFlags.Static);
-            try
-            {
-                Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "a8-trial-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Settings.Default.PrefDir);
-                using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(Settings.Default.PrefDir, "mtsecure") + ";Version=3"))
-                {
-                    connection.Open();
-                    new SQLiteCommand("CREATE TABLE Properties (PropertyID INTEGER PRIMARY KEY AUTOINCREMENT, PropertyName TEXT NOT NULL, PropertyValue TEXT NOT NULL);" +
-                        "INSERT INTO Properties (PropertyName, PropertyValue) VALUES ('TrialStart', '" + (DateTime.UtcNow - TimeSpan.FromDays(31)).Ticks + "')", connection).ExecuteNonQuery();
-                }
-                cached.SetValue(null, null);
-                Assert.True(Secure.TrialDaysLeft <= 0);
-                Assert.True(Secure.IsTrialExpired);
-            }
-            finally
-            {
-                cached.SetValue(null, null);
-                Settings.Default.PrefDir = prefDir;
-            }
         }
 
         [Fact]

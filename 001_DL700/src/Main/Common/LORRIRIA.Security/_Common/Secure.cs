@@ -8,7 +8,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.Text;
 using LORRIRIA.Properties;
-using LORRIRIA.Security.Audit;
 
 namespace LORRIRIA.Security
 {
@@ -24,7 +23,8 @@ namespace LORRIRIA.Security
 
     /// <summary>
     /// Users, groups and permissions (SecureEntities, file "mtsecure"), the audit trail (the AuditTrailModel's
-    /// table, file "mtaudit") and the trial (a property of "mtsecure"), all kept in the preferences folder.
+    /// table, file "mtaudit") and the trial (a property of "mtsecure"), all kept in the preferences folder; the trial's start
+    /// also in the default preferences folder, which no setting moves.
     /// </summary>
     public static class Secure
     {
@@ -44,7 +44,6 @@ namespace LORRIRIA.Security
 
         private static SecureEntities _db;
         private static readonly object _auditLock = new object();
-        private static EventHandler _trialCheckInitialized;
         private static DateTime? _trialStart;
 
         static Secure()
@@ -98,11 +97,12 @@ namespace LORRIRIA.Security
         }
 
         /// <summary>Opens a database file of the preferences folder, creating its tables on first use.</summary>
-        private static SQLiteConnection Open(string fileName, string schema)
+        private static SQLiteConnection Open(string fileName, string schema, string folder = null)
         {
-            if (!Directory.Exists(DataFolder))
-                Directory.CreateDirectory(DataFolder);
-            var connection = new SQLiteConnection("Data Source=" + Path.Combine(DataFolder, fileName) + ";Version=3");
+            folder = folder ?? DataFolder;
+            if (!Directory.Exists(folder))
+                Directory.CreateDirectory(folder);
+            var connection = new SQLiteConnection("Data Source=" + Path.Combine(folder, fileName) + ";Version=3");
             connection.Open();
             using (var command = new SQLiteCommand(schema, connection))
                 command.ExecuteNonQuery();
@@ -199,6 +199,12 @@ namespace LORRIRIA.Security
             return user;
         }
 
+        /// <summary>The secured edition's first start: the account made in the new-account dialog (this computer's user name), allowed everything.</summary>
+        internal static User CreateFirstUser(string password, string firstName, string lastName, string email)
+        {
+            return CreateUser(CurrentUserName, password, firstName, lastName, email, CreateGroup("Administrators", (UserPermissions)~0L));
+        }
+
         public static void UpdateUser(User user)
         {
             Db.SaveChanges();
@@ -242,6 +248,12 @@ namespace LORRIRIA.Security
             }
             user.LoginAttempts = 0;
             return LoginValidationResult.Valid;
+        }
+
+        /// <summary>How long the user's password stays valid (Settings' expiration; null when passwords do not expire).</summary>
+        internal static TimeSpan? PasswordTimeLeft(User user)
+        {
+            return Settings.IsPasswordExpirationEnabled ? new DateTime(user.PasswordLastChanged, DateTimeKind.Utc) + Settings.PasswordExpiration - DateTime.UtcNow : (TimeSpan?)null;
         }
 
         public static void LogoutCurrentUser()
@@ -314,23 +326,19 @@ namespace LORRIRIA.Security
             }
         }
 
-        /// <summary>The audit trail, oldest first (the audit-trail view and its printout).</summary>
-        public static List<AuditTrailEntry> GetAuditTrail()
-        {
-            var entries = new List<AuditTrailEntry>();
-            lock (_auditLock)
-            {
-                using (SQLiteConnection connection = Open("mtaudit", AuditSchema))
-                using (var reader = new SQLiteCommand("SELECT EntryID, Timestamp, Description, Username FROM AuditTrailEntries ORDER BY EntryID", connection).ExecuteReader())
-                    while (reader.Read())
-                        entries.Add(new AuditTrailEntry { EntryID = reader.GetInt64(0), Timestamp = reader.GetInt64(1), Description = reader.GetString(2), Username = reader.GetString(3) });
-            }
-            return entries;
-        }
-
         #endregion
 
         #region Trial
+
+        /// <summary>
+        /// The folder no setting moves (the default preferences folder): the trial's start is kept there as well as in the
+        /// preferences folder, and the earliest start recorded counts, so neither a new preferences folder nor one deleted file
+        /// gives a fresh trial.
+        /// </summary>
+        private static string TrialFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), PrivateLabel.PrivateLabel.LabelingInformation.DirectoryRelativePath ?? string.Empty); }
+        }
 
         /// <summary>Days left of the trial, counted from its start (recorded on first use).</summary>
         public static int TrialDaysLeft
@@ -340,30 +348,35 @@ namespace LORRIRIA.Security
                 if (_trialStart == null)
                 {
                     // read with a plain command: every command's CanExecute asks for it
-                    using (SQLiteConnection connection = Open("mtsecure", SecureSchema))
-                    {
-                        var select = new SQLiteCommand("SELECT PropertyValue FROM Properties WHERE PropertyName = @name", connection);
-                        select.Parameters.AddWithValue("@name", TrialStartProperty);
-                        string start = select.ExecuteScalar() as string;
-                        if (start == null)
+                    long? start = null;
+                    foreach (string folder in new[] { TrialFolder, DataFolder })
+                        using (SQLiteConnection connection = Open("mtsecure", SecureSchema, folder))
                         {
-                            start = DateTime.UtcNow.Ticks.ToString();
-                            var insert = new SQLiteCommand("INSERT INTO Properties (PropertyName, PropertyValue) VALUES (@name, @value)", connection);
-                            insert.Parameters.AddWithValue("@name", TrialStartProperty);
-                            insert.Parameters.AddWithValue("@value", start);
-                            insert.ExecuteNonQuery();
+                            var select = new SQLiteCommand("SELECT PropertyValue FROM Properties WHERE PropertyName = @name", connection);
+                            select.Parameters.AddWithValue("@name", TrialStartProperty);
+                            string recorded = select.ExecuteScalar() as string;
+                            if (recorded != null && (start == null || long.Parse(recorded) < start))
+                                start = long.Parse(recorded);
                         }
-                        _trialStart = new DateTime(long.Parse(start), DateTimeKind.Utc);
-                    }
+                    start = start ?? DateTime.UtcNow.Ticks;
+                    foreach (string folder in new[] { TrialFolder, DataFolder })
+                        using (SQLiteConnection connection = Open("mtsecure", SecureSchema, folder))
+                        {
+                            var write = new SQLiteCommand("DELETE FROM Properties WHERE PropertyName = @name; INSERT INTO Properties (PropertyName, PropertyValue) VALUES (@name, @value)", connection);
+                            write.Parameters.AddWithValue("@name", TrialStartProperty);
+                            write.Parameters.AddWithValue("@value", start.Value.ToString());
+                            write.ExecuteNonQuery();
+                        }
+                    _trialStart = new DateTime(start.Value, DateTimeKind.Utc);
                 }
                 return TrialDaysLeftAt(_trialStart.Value, DateTime.UtcNow);
             }
         }
 
-        /// <summary>Whole days of the trial left at <paramref name="now"/> (0 or less: expired).</summary>
+        /// <summary>Whole days of the trial left at <paramref name="now"/> (0 or less: expired; a clock set back before the start too).</summary>
         internal static int TrialDaysLeftAt(DateTime start, DateTime now)
         {
-            return (int)Math.Ceiling((TrialPeriod - (now - start)).TotalDays);
+            return now < start ? 0 : (int)Math.Ceiling((TrialPeriod - (now - start)).TotalDays);
         }
 
         /// <summary>The trial stays in force: no key lifts it.</summary>
@@ -375,8 +388,8 @@ namespace LORRIRIA.Security
         /// <summary>The trial's start is kept in the database, so the check is ready for each subscriber at once.</summary>
         public static event EventHandler TrialCheckInitialized
         {
-            add { _trialCheckInitialized += value; value(null, EventArgs.Empty); }
-            remove { _trialCheckInitialized -= value; }
+            add { value(null, EventArgs.Empty); }
+            remove { }
         }
 
         #endregion
