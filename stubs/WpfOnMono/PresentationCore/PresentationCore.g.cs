@@ -430,6 +430,12 @@ namespace System.Windows.Input
         public global::System.Int32 @Add(global::System.Windows.Input.InputGesture @inputGesture) { return default; }
         public InputGestureCollection() { }
     }
+    public class InputManager : global::System.Windows.Threading.DispatcherObject
+    {
+        public static global::System.Windows.Input.InputManager @Current { get; }
+        public event global::System.Windows.Input.PreProcessInputEventHandler @PreProcessInput;
+        public InputManager() { }
+    }
     public static class Keyboard
     {
         public static global::System.Windows.Input.ModifierKeys @Modifiers { get; }
@@ -504,6 +510,19 @@ namespace System.Windows.Input
         public MouseWheelEventArgs() { }
     }
     public delegate void MouseWheelEventHandler(global::System.Object @sender, global::System.Windows.Input.MouseWheelEventArgs @e);
+    public class NotifyInputEventArgs : global::System.EventArgs
+    {
+        public NotifyInputEventArgs() { }
+    }
+    public class PreProcessInputEventArgs : global::System.Windows.Input.ProcessInputEventArgs
+    {
+        public PreProcessInputEventArgs() { }
+    }
+    public delegate void PreProcessInputEventHandler(global::System.Object @sender, global::System.Windows.Input.PreProcessInputEventArgs @e);
+    public class ProcessInputEventArgs : global::System.Windows.Input.NotifyInputEventArgs
+    {
+        public ProcessInputEventArgs() { }
+    }
     public class RoutedCommand
     {
         public RoutedCommand() { }

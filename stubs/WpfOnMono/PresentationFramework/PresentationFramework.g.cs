@@ -38,8 +38,8 @@ namespace System.Windows
         public global::System.Int32 @Run(global::System.Windows.Window @window) { return default; }
         public void @Shutdown() { }
         public void @Shutdown(global::System.Int32 @exitCode) { }
+        public global::System.Windows.ShutdownMode @ShutdownMode { get; set; }
         public event global::System.Windows.StartupEventHandler @Startup;
-        public global::System.Uri @StartupUri { get; set; }
         public global::System.Object @TryFindResource(global::System.Object @resourceKey) { return default; }
         public global::System.Windows.WindowCollection @Windows { get { return field ??= new global::System.Windows.WindowCollection(); } }
     }
@@ -261,6 +261,12 @@ namespace System.Windows
     {
         public SetterBaseCollection() { }
     }
+    public enum ShutdownMode : global::System.Byte
+    {
+        @OnLastWindowClose = unchecked((global::System.Byte)(0)),
+        @OnMainWindowClose = unchecked((global::System.Byte)(1)),
+        @OnExplicitShutdown = unchecked((global::System.Byte)(2)),
+    }
     public class SizeChangedEventArgs : global::System.Windows.RoutedEventArgs
     {
         public global::System.Boolean @HeightChanged { get; }
@@ -343,6 +349,7 @@ namespace System.Windows
     }
     public class WindowCollection
     {
+        public global::System.Collections.IEnumerator @GetEnumerator() { return default; }
         public WindowCollection() { }
     }
     public enum WindowStartupLocation : global::System.Int32
