@@ -23,24 +23,31 @@ namespace DL700.Tests
         [Fact]
         public void StartSetsTheDatabaseReadAndTheUIThreadsTaskFactory()
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
-            try
+            CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+            Exception failed = null;
+            var ui = new Thread(() =>
             {
-                VelleNix.Dataset.FetchFromDatabase = null;
-                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
-                var app = new App();
-                typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
-                Assert.NotNull(VelleNix.Dataset.FetchFromDatabase);
-                Assert.NotNull(UITaskFactoryHelper.UIFactory);
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-                Thread.CurrentThread.CurrentCulture = culture;
-                Thread.CurrentThread.CurrentUICulture = uiCulture;
-                LocalizeDictionary.Instance.Culture = uiCulture;
-            }
+                try
+                {
+                    VelleNix.Dataset.FetchFromDatabase = null;
+                    SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
+                    var app = new App();
+                    // the secured edition's login (or first account) comes next: the user cancels it, and the program ends
+                    Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => { foreach (System.Windows.Window window in app.Windows) window.Close(); }));
+                    typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
+                    Assert.NotNull(VelleNix.Dataset.FetchFromDatabase);
+                    Assert.NotNull(UITaskFactoryHelper.UIFactory);
+                }
+                catch (Exception ex)
+                {
+                    failed = ex;
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA); // as the program's Main: its windows need it
+            ui.Start();
+            ui.Join();
+            LocalizeDictionary.Instance.Culture = uiCulture;
+            Assert.True(failed == null, failed?.ToString());
         }
 
         [WindowsFact] // the main window opens the local database

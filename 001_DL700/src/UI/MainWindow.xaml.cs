@@ -54,13 +54,15 @@ namespace LORRIRIA
 
         private void miChangeUserInfo_Click(object sender, ExecuteRoutedEventArgs e)
         {
+            if (Secure.CurrentUser == null)
+                return;
             List<string> changes = new List<string>();
+            string originalValue = null;
             Window accountDialog = new AccountSetupDialog(Secure.CurrentUser);
             accountDialog.Owner = this;
+            Secure.CurrentUser.PropertyChanging += (o, args) => originalValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
             Secure.CurrentUser.PropertyChanged += delegate(object o, PropertyChangedEventArgs args)
                                                       {
-                                                          PropertyInfo prop = Secure.CurrentUser.GetType().GetProperty(args.PropertyName);
-                                                          string originalValue = Convert.ToString(prop.GetValue(Secure.CurrentUser, null));
                                                           string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
                                                           if (originalValue != newValue)
                                                               changes.Add( "" + args.PropertyName +"");
