@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.DSViewStates;
@@ -99,6 +100,20 @@ public class ReportsTests
         Assert.Equal(77, line.Value, 6);
         Assert.Equal(25, line.BaseValue, 6);
         Assert.True(line.IsVisible);
+    }
+
+    [Fact]
+    public void NewMeanKineticTemperatureLineTakesTheReportsTemperatureChannelInTheLineManagementViewModelAndCanBeSaved()
+    {
+        var graph = new MTGraph(Make(Temps, new double[] { 50, 55, 60, 65 }));
+        var line = new MeanKineticTemperatureValueLine();
+        graph.ValueLines.Add(line);
+
+        var vm = Assert.IsType<MKTChannelSelectValueLineVM>(new ValueLinePropertiesVM(graph).SelectedItem);
+
+        Assert.Same(graph.Providers.Single(p => p.View.Unit == TemperatureC.Instance), line.Channel);
+        Assert.Same(line.Channel, vm.SelectedChannel.Item);
+        new ByteBinSerializerHelper().StoreObject(graph);    // the report's lines are written with it, as a save does
     }
 
     [Fact]
