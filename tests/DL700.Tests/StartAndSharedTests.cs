@@ -50,7 +50,7 @@ namespace DL700.Tests
             Assert.True(failed == null, failed?.ToString());
         }
 
-        [WindowsFact] // the main window opens the local database
+        [Fact]
         public void AttachedLoggerIsInTheMainWindowsDeviceListAfterStart()
         {
             string loggers = Environment.GetEnvironmentVariable(UsbDriver.Setting);
@@ -62,7 +62,7 @@ namespace DL700.Tests
             {
                 Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
                 var start = (ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName);
-                Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow());
+                Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir));
             }
             finally
             {
@@ -80,14 +80,19 @@ namespace DL700.Tests
         /// <summary>The main window on a UI thread, which then runs what the device search hands it until a logger is in its device list.</summary>
         public class ProgramStart : MarshalByRefObject
         {
-            public string[] OpenMainWindow()
+            public string[] OpenMainWindow(string prefDir)
             {
                 string[] serials = null;
+                Settings.Default.PrefDir = prefDir; // the run's, and the program is the entry assembly (Mono ignores ProgramDomain's)
+                TestRun.ReadSettings();
+                if (Assembly.GetEntryAssembly() == null) AppDomain.CurrentDomain.ExecuteAssembly(typeof(App).Assembly.Location);
                 var ui = new Thread(() =>
                 {
                     try
                     {
                         var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
+                        if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
+                            typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
                         for (int i = 0; i < 400 && window.Devices.Count == 0; i++)
                         {
                             var frame = new DispatcherFrame();
@@ -99,7 +104,7 @@ namespace DL700.Tests
                     }
                     catch (Exception ex)
                     {
-                        serials = new[] { ex.ToString() };
+                        serials = new[] { ex.ToString() }; 
                     }
                 });
                 ui.SetApartmentState(ApartmentState.STA);

@@ -2,15 +2,14 @@ using System;
 using System.IO;
 using Xunit;
 
-// A test of code that opens the local database (encrypted, with an Entity Framework model) or serializes the OS
-// version: Mono can do neither, so there the test is skipped; on Windows it runs.
+// A test of code that serializes the OS version (the .mtff header): Mono refuses, so there the test is skipped; on Windows it runs.
 // (WPF and Microsoft.VisualBasic's ComputerInfo are there under Mono through the stand-ins in stubs/WpfOnMono.)
 public sealed class WindowsFactAttribute : FactAttribute
 {
     public WindowsFactAttribute()
     {
         if (Type.GetType("Mono.Runtime") != null)
-            Skip = "needs the local database or a serializable OperatingSystem, which Mono lacks: runs on Windows";
+            Skip = "needs a serializable OperatingSystem, which Mono lacks: runs on Windows";
     }
 }
 
@@ -29,7 +28,15 @@ internal static class TestRun
             // the program is the entry assembly, as when it runs (its usage statistics name its version): under Mono its
             // Main returns at once, the stand-in WPF application has no message loop
             AppDomain.CurrentDomain.ExecuteAssembly(typeof(LORRIRIA.App).Assembly.Location);
+            ReadSettings();
         }
+    }
+
+    // Mono's settings give a value that was not read before a Save an empty one from then on (in user.config too): each is read first
+    internal static void ReadSettings()
+    {
+        foreach (System.Configuration.SettingsProperty setting in LORRIRIA.Properties.Settings.Default.Properties)
+            _ = LORRIRIA.Properties.Settings.Default[setting.Name];
     }
 }
 

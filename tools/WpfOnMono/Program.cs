@@ -210,7 +210,8 @@ void EmitType(StringBuilder sb, INamedTypeSymbol t, string ind)
                     else sb.AppendLine($"{mi}{Acc(p)} {virt}{T(p.Type)} this[{Params(p.Parameters)}] {{ {(p.GetMethod != null ? "get { return default; } " : "")}{(p.SetMethod != null ? "set { } " : "")}}}");
                 }
                 else if (isIface) sb.AppendLine($"{mi}{T(p.Type)} @{p.Name} {{ {acc}}}");
-                else if (!p.IsStatic && p.Type is INamedTypeSymbol { TypeKind: TypeKind.Class, IsStatic: false } pt && (InStub(pt) || pt.Name is "ObservableCollection" or "List") && (p.SetMethod == null || pt.Name.EndsWith("Collection")))
+                else if (!p.IsStatic && p.Type is INamedTypeSymbol { TypeKind: TypeKind.Class, IsStatic: false } pt && ((InStub(pt) || pt.Name is "ObservableCollection" or "List") && (p.SetMethod == null || pt.Name.EndsWith("Collection"))
+                    || !pt.IsAbstract && pt.AllInterfaces.Any(i => i.ToDisplayString() == "System.Collections.IEnumerable") && pt.InstanceConstructors.Any(c => c.Parameters.Length == 0 && c.DeclaredAccessibility == Accessibility.Public)))
                     sb.AppendLine($"{mi}{Acc(p)} {virt}{T(p.Type)} @{p.Name} {{ get {{ return field ??= new {T(p.Type)}(); }}{(p.SetMethod != null ? " set { field = value; }" : "")} }}"); // a collection or part the caller fills
                 else sb.AppendLine($"{mi}{Acc(p)} {st}{virt}{T(p.Type)} @{p.Name} {{ get; {(p.SetMethod != null || isStruct ? "set; " : "")}}}");
                 break;

@@ -1,6 +1,6 @@
 // Stand-in for WPF's Application.LoadComponent under Mono (test runs only): there is no XAML reader here, so loading a
 // component gives it its named elements (the fields its generated IComponentConnector.Connect sets) as new, blank
-// elements: not in a tree, without the XAML's properties, bindings or handlers. Code that fills them (adds children, sets
+// elements (the root's own name: the component): not in a tree, without the XAML's properties, bindings or handlers. Code that fills them (adds children, sets
 // texts and visibility) then runs as it does on Windows.
 using System.Reflection;
 
@@ -25,6 +25,11 @@ namespace System.Windows
                     catch (Exception) { continue; }
                     if (field.DeclaringType != type || field.FieldType.IsValueType || field.GetValue(component) != null)
                         continue;
+                    if (field.FieldType == type)  // the root's own name (x:Name="self"): the component itself
+                    {
+                        field.SetValue(component, component);
+                        continue;
+                    }
                     try { field.SetValue(component, Activator.CreateInstance(field.FieldType)); }
                     catch (Exception) { }
                 }

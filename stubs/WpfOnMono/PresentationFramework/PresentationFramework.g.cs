@@ -33,7 +33,7 @@ namespace System.Windows
         public event global::System.Windows.Threading.DispatcherUnhandledExceptionEventHandler @DispatcherUnhandledException;
         public event global::System.Windows.ExitEventHandler @Exit;
         public global::System.Windows.Window @MainWindow { get; set; }
-        public global::System.Windows.ResourceDictionary @Resources { get; set; }
+        public global::System.Windows.ResourceDictionary @Resources { get { return field ??= new global::System.Windows.ResourceDictionary(); } set { field = value; } }
         public global::System.Int32 @Run() { return default; }
         public global::System.Int32 @Run(global::System.Windows.Window @window) { return default; }
         public void @Shutdown() { }
@@ -102,7 +102,7 @@ namespace System.Windows
         protected virtual void @OnInitialized(global::System.EventArgs @e) { }
         public global::System.Windows.DependencyObject @Parent { get; }
         public static readonly global::System.Windows.RoutedEvent @RequestBringIntoViewEvent;
-        public global::System.Windows.ResourceDictionary @Resources { get; set; }
+        public global::System.Windows.ResourceDictionary @Resources { get { return field ??= new global::System.Windows.ResourceDictionary(); } set { field = value; } }
         public global::System.Windows.Data.BindingExpression @SetBinding(global::System.Windows.DependencyProperty @dp, global::System.String @path) { return default; }
         public global::System.Windows.Data.BindingExpressionBase @SetBinding(global::System.Windows.DependencyProperty @dp, global::System.Windows.Data.BindingBase @binding) { return default; }
         public event global::System.Windows.SizeChangedEventHandler @SizeChanged;
@@ -1179,7 +1179,7 @@ namespace System.Windows.Data
         public virtual global::System.Int32 @IndexOf(global::System.Object @item) { return default; }
         public virtual global::System.Boolean @MoveCurrentTo(global::System.Object @item) { return default; }
         public virtual void @Refresh() { }
-        public virtual global::System.ComponentModel.SortDescriptionCollection @SortDescriptions { get; }
+        public virtual global::System.ComponentModel.SortDescriptionCollection @SortDescriptions { get { return field ??= new global::System.ComponentModel.SortDescriptionCollection(); } }
         public CollectionView() { }
     }
     public class CollectionViewGroup
