@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Media;
+using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Graph;
@@ -280,5 +285,60 @@ public class ReportsTests
 
         Assert.Same(Lethality.Instance, f0.Unit);
         Assert.Equal(new double[] { 1, 2, 2, 2 }, f0.Values.Select(a => a.Value));
+    }
+
+    // a downloaded logger's dataset: the brand names the logger, the logger its channel (the database keeps both)
+    internal static Dataset Downloaded(string channel, params double[] values)
+    {
+        var dataset = Make(values);
+        dataset.Device.SetName("TempLogger");
+        dataset.Device.Channels[0].Name = channel;
+        return dataset;
+    }
+
+    // a report saved and reopened as the program does: the report part of the .mtff that Save writes (MTFFReport), read
+    // back as VelleNixFileFormat.Load does (the file's header needs Windows), and Save to the database, read back by MTDB
+    internal static MTReport[] SavedAndReopened(MTReport report)
+    {
+        var bytes = ((IEnumerable<byte>)typeof(MTFFReport).GetMethod("GetReportBytes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new MTFFReport(report), null)).Skip(4).ToArray();
+        var file = new MTFFReport((ByteBinSerializerHelper)SerializerHelper.DeserializeFromFile(bytes), null).Report;
+        report.Save(SaveDestination.Database);
+        return new[] { file, LORRIRIA.MTDB.GetReport(report.DatabaseKey) };
+    }
+
+    [Fact]
+    public void GraphReopensWithItsMathChannelsValueLinesAnnotationBackgroundAndZoom()
+    {
+        var temps = new double[] { 95, 105, 118, 122, 121, 110, 99 };
+        var room = Downloaded("Room", temps);
+        var door = Downloaded("Door", temps.Select(t => t - 3).ToArray());
+        var graph = new MTGraph(room);
+        graph.AddDataset(door);
+        foreach (var math in new ViewStateMathChannel[] { new DSViewStateMathAbs(), new DSViewStateMathAverage(), new DSViewStateMathDelta(),
+            new DSViewStateMathStandardDeviation(), new DSViewStateMaxChannel(), new DSViewStateMinChannel(), new DSViewStateSubChannel(), new F0SterilizationSingleMathChannel(),
+            new FdSterilizationSingleMathChannel(), new FhSterilizationSingleMathChannel(), new PasteurizationSingleMathChannel() })
+        {
+            math.AddDataset(room, 0);
+            if (math.MaxAllowedChannels > 1) math.AddDataset(door, 0);
+            graph.Children.Add(math);
+        }
+        graph.ValueLines.Add(new FixedValueLine());
+        ((FixedValueLineVM)new ValueLinePropertiesVM(graph).SelectedItem).Value = 100;
+        var average = new AverageValueLine();
+        graph.ValueLines.Add(average);
+        average.Channels.Add(graph.Providers.First());
+        graph.Annotations.Add(new GraphAnnotation("Door opened") { Position = new Point(T0.AddMinutes(2).ToUniversalTime().Ticks, 0.5) });
+        graph.BackgroundBrush = new SolidColorBrush(Color.FromRgb(255, 255, 224));
+        graph.ChangeHorizontalScale(T0.AddMinutes(1), T0.AddMinutes(4));
+
+        foreach (MTGraph reopened in SavedAndReopened(graph))
+        {
+            Assert.Equal(graph.Children.Select(c => c.GetType()), reopened.Children.Select(c => c.GetType()));
+            Assert.Equal(graph.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))), reopened.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))));
+            Assert.Equal(new[] { "100.00 °C", "110.00 °C" }, reopened.ValueLines.Select(l => l.FullLabel.Split(':').Last().Trim()));
+            Assert.Equal(graph.Annotations.Select(a => a.AnnotationText + a.Position), reopened.Annotations.Select(a => a.AnnotationText + a.Position));
+            Assert.Equal(Color.FromRgb(255, 255, 224), ((SolidColorBrush)reopened.BackgroundBrush).Color);
+            Assert.Equal(graph.Axes.Select(a => a.Plotter.Visible), reopened.Axes.Select(a => a.Plotter.Visible));
+        }
     }
 }

@@ -3,6 +3,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [System.Serializable]
     public class F0SterilizationSingleMathChannel : SterilizationSingleMathChannel
     {
+        public F0SterilizationSingleMathChannel() { }
+
+        protected F0SterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         protected override void SetTitle()
         {
             this.Title = "F0";

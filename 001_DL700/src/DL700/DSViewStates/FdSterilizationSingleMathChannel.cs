@@ -3,6 +3,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [System.Serializable]
     public class FdSterilizationSingleMathChannel : SterilizationSingleMathChannel
     {
+        public FdSterilizationSingleMathChannel() { }
+
+        protected FdSterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         protected override void SetTitle()
         {
             this.Title = "FD";

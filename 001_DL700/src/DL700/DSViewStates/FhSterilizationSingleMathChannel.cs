@@ -3,6 +3,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [System.Serializable]
     public class FhSterilizationSingleMathChannel : SterilizationSingleMathChannel
     {
+        public FhSterilizationSingleMathChannel() { }
+
+        protected FhSterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         protected override void SetTitle()
         {
             this.Title = "FH";

@@ -52,10 +52,10 @@ namespace LORRIRIA.Reports.Graph
             Rect vp = _chart.Viewport.Visible.ToRect();
             DateTime minTime = new DateTime((long)vp.Left).ToLocalTime();
             DebugOut.WriteLine(DebugSeverity.Info, string.Format("MTGraph::GetObjectData minTime"));
-            info.AddValue("backgroundBrush", ColorHelper.ToRgba32((BackgroundBrush as SolidColorBrush).Color));
+            info.AddValue("BackgroundBrush", ColorHelper.ToRgba32((BackgroundBrush as SolidColorBrush).Color));
             info.AddValue("providers", Providers.ToList());
-            info.AddValue("viewport", vp);
-            info.AddValue("axes", axes.Select(a => a.Plotter.Visible.ToRect()).ToList());
+            info.AddValue("plotterViewport", vp);
+            info.AddValue("plotterViews", axes.Select(a => a.Plotter.Visible.ToRect()).ToList());
             info.AddValue("minTimeOffset", new DateTimeOffset(minTime).Offset);
             if (tempPlaces == null)
                 tempPlaces = new List<Tuple<AxisPlacement, int>>();
@@ -68,8 +68,8 @@ namespace LORRIRIA.Reports.Graph
                 else
                     tempPlaces.Add(new Tuple<AxisPlacement, int>(axis.Axis.Placement, _chart.RightPanel.Children.IndexOf(axis.Axis) / 2));
             }
-            info.AddValue("axisPlacement", tempPlaces);
-            info.AddValue("annotations", Annotations.ToArray());
+            info.AddValue("axesLocations", tempPlaces);
+            info.AddValue("Annotations", Annotations.ToArray());
             if (ValueLines.Count > 0)
                 info.AddValue("valueLines", ValueLines.ToArray());
         }

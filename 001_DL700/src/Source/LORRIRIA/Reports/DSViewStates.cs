@@ -97,6 +97,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathAbs : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathAbs() { }
+
+        protected DSViewStateMathAbs(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.AbsoluteValueChannelDesc; }
@@ -111,6 +116,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathAverage : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathAverage() { }
+
+        protected DSViewStateMathAverage(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.AverageChannelDesc; }
@@ -125,6 +135,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathDelta : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathDelta() { }
+
+        protected DSViewStateMathDelta(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.DeltaChannelDesc; }
@@ -139,6 +154,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathStandardDeviation : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathStandardDeviation() { }
+
+        protected DSViewStateMathStandardDeviation(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.StandardDeviationChannelDesc; }
@@ -153,6 +173,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMaxChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateMaxChannel() { }
+
+        protected DSViewStateMaxChannel(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.MaxChannelDesc; }
@@ -167,6 +192,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMinChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateMinChannel() { }
+
+        protected DSViewStateMinChannel(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.MinChannelDesc; }
@@ -481,6 +511,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateSubChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateSubChannel() { }
+
+        protected DSViewStateSubChannel(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
         public override string Description
         {
             get { return MathChannelRes.SubtractionChannelDesc; }

@@ -12,6 +12,11 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class PasteurizationSingleMathChannel : SterilizationSingleMathChannel
     {
+        public PasteurizationSingleMathChannel() { }
+
+        protected PasteurizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         /// <summary>
         /// gets a description of the mathchannels usage 
         /// </summary>

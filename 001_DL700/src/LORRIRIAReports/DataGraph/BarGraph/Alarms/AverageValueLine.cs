@@ -11,6 +11,11 @@ namespace LORRIRIA.Reports.Graph
     [Serializable]
     public sealed class AverageValueLine : MultiChannelCalculatedValueLine
     {
+        public AverageValueLine() { }
+
+        private AverageValueLine(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
         #region Properties
 
         /// <summary>

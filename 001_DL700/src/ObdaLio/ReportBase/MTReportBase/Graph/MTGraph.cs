@@ -130,6 +130,13 @@ namespace LORRIRIA.Reports.Graph
 
         protected MultiChannelCalculatedValueLine() { }
 
+        protected MultiChannelCalculatedValueLine(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            var serializer = context.Context as ISerializerDestination;
+            _tempChannels = ((long[])info.GetValue("Channels", typeof(long[]))).Select(a => serializer.FetchDSVS(a)).ToArray();
+        }
+
         private void Channels_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.NewItems != null)

@@ -197,6 +197,7 @@ namespace LORRIRIA.Reports.Graph
                 this.Unit = channel.View.Unit;
             }
             base.ProcessReportAttached();
+            this.UpdateValue(); // a reopened line's unit came before its report: rounded now
         }
 
         /// <summary>Called when the line unit changed.</summary>
