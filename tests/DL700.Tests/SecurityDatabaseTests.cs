@@ -227,6 +227,30 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void SignedGraph_ReopensSignedAndLocked_AndKeepsBothWhenSavedAgain()
+        {
+            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
+                graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+                Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                graph.Lock("Lock#1");
+
+                var reopened = ReportsTests.SavedAndReopened(graph); // from a file and from the database
+                Assert.All(reopened, r => Assert.True(r.IsSigned && r.IsLocked && r.SignedUser.UserName == user.Username));
+                reopened[1].Save(LORRIRIA.Reports.SaveDestination.Database);
+                var again = LORRIRIA.MTDB.GetReport(reopened[1].DatabaseKey);
+                Assert.True(again.IsSigned && again.IsLocked);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();

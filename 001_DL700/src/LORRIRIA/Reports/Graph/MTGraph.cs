@@ -88,6 +88,7 @@ namespace LORRIRIA.Reports.Graph
 		{
 			InitializeDefaultGraph();
 			FinalizeInit();
+			_isInitializing = false;
 		}
 
 		#region Deserialization

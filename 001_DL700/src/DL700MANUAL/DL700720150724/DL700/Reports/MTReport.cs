@@ -908,7 +908,7 @@ namespace LORRIRIA.Reports
         /// <summary>Util function to set the last modified user to currently logged in, and set the modified date to this instant.</summary>
         protected void UpdateLastUser()
         {
-            if (isInitializing)
+            if (IsInitializing)
             {
                 return;
             }
