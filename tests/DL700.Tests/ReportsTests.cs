@@ -175,23 +175,53 @@ public class ReportsTests
     }
 
     [Theory]
-    [InlineData(typeof(MinStatistic), "10.00")]
-    [InlineData(typeof(MaxStatistic), "40.00")]
-    [InlineData(typeof(AvgStatistic), "25.00")]
-    [InlineData(typeof(MedianStatistic), "25.00")]
-    [InlineData(typeof(DeltaStatistic), "30.00")]
-    [InlineData(typeof(RowDeltaStatistic), "30.00")]
-    [InlineData(typeof(MKTStatistic), "30.64")]
+    [InlineData(typeof(MinStatistic), "10.00 °C")]
+    [InlineData(typeof(MaxStatistic), "40.00 °C")]
+    [InlineData(typeof(AvgStatistic), "25.00 °C")]
+    [InlineData(typeof(MedianStatistic), "25.00 °C")]
+    [InlineData(typeof(DeltaStatistic), "30.00 °C")]
+    [InlineData(typeof(RowDeltaStatistic), "30.00 °C")]
+    [InlineData(typeof(MKTStatistic), "30.64 °C")]
     [InlineData(typeof(CountStatistic), "4")]
     public void StatisticOfKnownReadings(Type kind, string expected)
     {
-        var view = new DatasetViewState(Make(Temps), 0);
-        var children = new DataViewChildrenCollection { view };
+        var report = new MTStatisticsView(Make(Temps)); // a statistics report of the dataset
         var stat = (Statistic)Activator.CreateInstance(kind);
+        report.Statistics.Add(stat); // Manage statistics' Add
 
-        var result = stat.GetResult(new ClippedDatasetVM(view, children.DateRangeVM), false);
+        var result = report.StatList.Single().Stats[stat.UniqueName].Result; // what its column shows
 
         Assert.Equal(expected.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), result.ToString());
+    }
+
+    // Manage statistics (ItemManagementDialog) shows a statistic in the panel of its DataTemplate there; the user types into
+    // the panel's boxes. The stand-in WPF reads no XAML: the XAML files are read, and what each named box binds is set.
+    static void SetOnItsPanel(object item, params (string Path, object Value)[] typed)
+    {
+        string src = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "001_DL700");
+        string Xaml(string name) => System.IO.Directory.GetFiles(src, name, System.IO.SearchOption.AllDirectories).Select(System.IO.File.ReadAllText).Single();
+        var templates = System.Text.RegularExpressions.Regex.Matches(Xaml("ItemManagementDialog.xaml"), @"DataType=""\{x:Type statTypes:(\w+)\}""><statPanels:(\w+) />");
+        string panel = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;
+        string panelXaml = Xaml(panel + ".xaml");
+        foreach (var (path, value) in typed)
+        {
+            Assert.Contains("\"{Binding " + path + "}\"", panelXaml);
+            item.GetType().GetProperty(path).SetValue(item, value);
+        }
+    }
+
+    [Fact]
+    public void F0StatisticWithItsParametersSetShowsTheLethalityAndTheSterilizationSummary()
+    {
+        var report = new MTStatisticsView(Make(new double[] { 110, 121.1, 121.1, 131.1, 95 }));
+        var f0 = new F0Statistic();
+        report.Statistics.Add(f0); // Manage statistics' Add
+        SetOnItsPanel(f0, ("Tref", 121.1), ("Z", 10.0), ("Tmin", 100.0), ("trefSeconds", 60), ("DisplayData", true));
+
+        // one reading a minute: each minute counts 10^((T - Tref) / z) at the lower of its two readings, none below Tmin
+        double f = Math.Pow(10, (110 - 121.1) / 10) + 1 + 1 + 0;
+        Assert.Equal(Math.Round(f, 2) + " " + LORRIRIA.Properties.Resources.MinuteAbbreviation, report.StatList.Single().Stats[f0.UniqueName].Result);
+        Assert.Same(f0, report.SterilizationInfo.Single().Statistic);
     }
 
     [Fact]
@@ -210,19 +240,13 @@ public class ReportsTests
     }
 
     [Fact]
-    public void StatisticsRowShowsEachStatisticsResultOfItsChannelWhereTheStatisticsColumnBinds()
+    public void StatisticsReportsRowOfAChannelHidesWithIt()
     {
-        var view = new DatasetViewState(Make(Temps), 0);
-        var children = new DataViewChildrenCollection { view };
-        var stats = new Statistic[] { new MinStatistic(), new MaxStatistic(), new CountStatistic() };
+        var report = new MTStatisticsView(Make(Temps));
+        var row = report.StatList.Single(); // the row whose column of statistic s binds "Stats[" + s.UniqueName + "].Result"
 
-        // a row of MTStatisticsView's StatList; its column of statistic s binds "Stats[" + s.UniqueName + "].Result"
-        var row = new StatisticsGridRow(stats, new ClippedDatasetVM(view, children.DateRangeVM));
-
-        string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-        Assert.Equal(new object[] { "10" + sep + "00 °C", "40" + sep + "00 °C", 4 }, stats.Select(s => row.Stats[s.UniqueName].Result));
         Assert.True(row.Visible);
-        view.Visible = false;
+        report.Children.Single().Visible = false;
         Assert.False(row.Visible);
     }
 
@@ -250,20 +274,6 @@ public class ReportsTests
 
         Assert.Throws<MathChannelException>(() => math.AddDataset(dataset, 1));
         Assert.Throws<MathChannelException>(() => math.AddDataset(dataset, 0));
-    }
-
-    [Fact]
-    public void MathChannelPanelPassesTheAveragingModeOnToTheSelectedChannel()
-    {
-        var report = new PhantomReport("Cold room");
-        report.AddDataset(Make(Temps));
-        var math = new DSViewStateMathAverage();
-        report.Children.Add(math);
-        var panel = new MathChannelPropertiesVM(report) { SelectedMathChannel = math };
-
-        panel.SelectedAveragingMode = AveragingMode.Interpolation;
-
-        Assert.Equal(AveragingMode.Interpolation, math.AveragingMode);
     }
 
     [Fact]
@@ -322,6 +332,7 @@ public class ReportsTests
             if (math.MaxAllowedChannels > 1) math.AddDataset(door, 0);
             graph.Children.Add(math);
         }
+        new MathChannelPropertiesVM(graph) { SelectedMathChannel = graph.Children.OfType<DSViewStateMathAverage>().Single(), SelectedAveragingMode = AveragingMode.Interpolation };
         graph.ValueLines.Add(new FixedValueLine());
         ((FixedValueLineVM)new ValueLinePropertiesVM(graph).SelectedItem).Value = 100;
         var average = new AverageValueLine();
@@ -335,6 +346,7 @@ public class ReportsTests
         {
             Assert.Equal(graph.Children.Select(c => c.GetType()), reopened.Children.Select(c => c.GetType()));
             Assert.Equal(graph.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))), reopened.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))));
+            Assert.Equal(AveragingMode.Interpolation, reopened.Children.OfType<DSViewStateMathAverage>().Single().AveragingMode);
             Assert.Equal(new[] { "100.00 °C", "110.00 °C" }, reopened.ValueLines.Select(l => l.FullLabel.Split(':').Last().Trim()));
             Assert.Equal(graph.Annotations.Select(a => a.AnnotationText + a.Position), reopened.Annotations.Select(a => a.AnnotationText + a.Position));
             Assert.Equal(Color.FromRgb(255, 255, 224), ((SolidColorBrush)reopened.BackgroundBrush).Color);

@@ -11,5 +11,9 @@ namespace LORRIRIA.Reports.Statistics.Statistics_Selection
     /// </summary>
     public partial class SterilizationTemplate : UserControl
     {
+        public SterilizationTemplate()
+        {
+            InitializeComponent();
+        }
     }
 }
