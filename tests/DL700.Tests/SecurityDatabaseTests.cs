@@ -251,6 +251,39 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void ReportProperties_ShowTheSignatureOrThatTheReportIsNotSigned()
+        {
+            User user = NewUser(UserPermissions.SignReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
+                graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+                LORRIRIA.ReportPropertiesWindow Properties() // the Report properties command's window; WPF raises DataContextChanged
+                {
+                    var window = new LORRIRIA.ReportPropertiesWindow { DataContext = graph };
+                    typeof(LORRIRIA.ReportPropertiesWindow).GetMethod("window_DataContextChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window, default(System.Windows.DependencyPropertyChangedEventArgs) });
+                    return window;
+                }
+
+                var unsigned = Properties();
+                Assert.Equal(Resources.ReportNotSigned, unsigned.txtNoSig.Text);
+                Assert.Equal(System.Windows.Visibility.Visible, unsigned.txtNoSig.Visibility);
+
+                var sign = new Signature(Secure.CurrentUser, false, "values out of range", DateTime.Now);
+                Assert.True(graph.Sign(sign));
+                var signed = Properties();
+                Assert.Equal(string.Format(Resources.ElectronicSignatureRejectedText, "A", "L", user.Username, sign.SignTime), signed.txtSig.Text);
+                Assert.Equal(System.Windows.Visibility.Visible, signed.pnlSig.Visibility);
+                Assert.Equal(System.Windows.Visibility.Collapsed, signed.txtNoSig.Visibility);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();

@@ -28,6 +28,28 @@ namespace LORRIRIA
             InitializeComponent();
         }
 
+        /// <summary>Shows the report's signature (accepted or rejected, by whom, when and its meaning) or that it is not signed.</summary>
+        private void window_DataContextChanged( object sender, DependencyPropertyChangedEventArgs e )
+        {
+            var sig = DataContext is MTReport report ? report.SignedUser : ( DataContext as DirectoryClasses.IReportPreview )?.SignedUser;
+            if ( !Secure.IsEnabled )
+                return;
+            if ( sig != null )
+            {
+                var message = sig.ChangesAccepted ? Properties.Resources.ElectronicSignatureAcceptedText : Properties.Resources.ElectronicSignatureRejectedText;
+                txtSig.Text = String.Format( message, sig.FirstName, sig.LastName, sig.UserName, sig.SignTime );
+                txtReason.Text = String.Format( Properties.Resources.ElectronicSignatureMeaningFormat, sig.Comment );
+                pnlSig.Visibility = Visibility.Visible;
+                txtNoSig.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                txtNoSig.Text = Properties.Resources.ReportNotSigned;
+                txtNoSig.Visibility = Visibility.Visible;
+                pnlSig.Visibility = Visibility.Collapsed;
+            }
+        }
+
         private void Button_Click( object sender, RoutedEventArgs e )
         {
             DialogResult = true;
