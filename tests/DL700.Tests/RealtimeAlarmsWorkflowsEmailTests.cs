@@ -176,14 +176,19 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void RealtimePastAHundredReadingsStoresTheSavedDatasetThroughTheDatabaseSerializer()
+        public void RealtimeReadingsAreStoredInTheDatabaseAndOpenWithTheirDataset()
         {
             var realtime = new RealtimeDataset(Readings(20), DateTime.MinValue);
-            realtime.AddReadings(Enumerable.Range(1, 150).Select(i => new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i))).ToArray());
+            realtime.Device.SetName("TempLogger"); // the brand names an attached logger
+            LORRIRIA.MTDB.ImportDataset(realtime.Dataset); // the realtime start (CreateRealtimeDataset)
+            var window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(System.Windows.DependencyObject).GetConstructor(Type.EmptyTypes).Invoke(window, null); // its dispatcher
+            var add = typeof(MainWindow).GetMethod("AddRealtimeReadingsToDataset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-            // what MainWindow hands to MTDB.ImportRealTimeReadings, which past 100 points stores it whole (DBImportDataset),
-            // read back as MTDB.GetDatasetByID does
-            var stored = ((LORRIRIA.Reports.Alarms.DatasetAlarmsStore)SerializerHelper.DeserializeFromDB(SerializerHelper.SerializeToDB(realtime.Dataset))).GetPopulatedDataset();
+            // the main window's realtime queue hands on each reading: single points first, past 100 the whole dataset
+            for (int i = 1; i <= 150; i++)
+                add.Invoke(window, new object[] { realtime, new[] { new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i)) } });
+            var stored = LORRIRIA.MTDB.GetDatasetByID(realtime.Dataset.DatabaseKey); // opened from the database
 
             Assert.Equal(151, stored.Readings.Count);
             Assert.Equal(realtime.Readings.Select(a => a.ChannelValues[0].Value), stored.Readings.Select(a => a.ChannelValues[0].Value));

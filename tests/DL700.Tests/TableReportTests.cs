@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.Grid;
 using VelleNix;
 using Xunit;
@@ -44,14 +45,22 @@ public class TableReportTests
         Assert.Equal(T0.AddMinutes(2), table.List[3].Time);
     }
 
+    // the ribbon's Timeslice (GraphCommands.Timeslice, bound in MainWindow.xaml) on the current report: its Executed handler
+    static void Timeslice(MTReport current)
+    {
+        var window = (LORRIRIA.MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+        typeof(System.Windows.DependencyObject).GetConstructor(Type.EmptyTypes).Invoke(window, null); // the window's property store
+        window.CurrentReport = current;
+        typeof(LORRIRIA.MainWindow).GetMethod("Timeslice_Executed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(window, new object[] { window, null });
+    }
+
     [Fact]
     public void TimesliceShowsOnlyTheRowsInItsRangeAndEnablesCopySelected()
     {
         var table = TableOfTwoLoggers(new TimeMarker { Label = "Door opened", Time = T0.AddSeconds(90) });
         var range = table.Children.DateRangeVM;
 
-        range.Visible = true; // the graph's Timeslice command
-        range.ZoomSliceToExtents.Execute(null);
+        Timeslice(new MTGraph(table)); // on the graph of the same readings
         Assert.Equal(5, table.List.Count(r => r.Visibility == System.Windows.Visibility.Visible));
         range.StartTicks = T0.AddSeconds(30).ToUniversalTime().Ticks; // the range's ends dragged on the graph
         range.EndTicks = T0.AddMinutes(2).ToUniversalTime().Ticks;
