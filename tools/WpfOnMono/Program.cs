@@ -213,6 +213,8 @@ void EmitType(StringBuilder sb, INamedTypeSymbol t, string ind)
                 else if (!p.IsStatic && p.Type is INamedTypeSymbol { TypeKind: TypeKind.Class, IsStatic: false } pt && ((InStub(pt) || pt.Name is "ObservableCollection" or "List") && (p.SetMethod == null || pt.Name.EndsWith("Collection"))
                     || !pt.IsAbstract && pt.AllInterfaces.Any(i => i.ToDisplayString() == "System.Collections.IEnumerable") && pt.InstanceConstructors.Any(c => c.Parameters.Length == 0 && c.DeclaredAccessibility == Accessibility.Public)))
                     sb.AppendLine($"{mi}{Acc(p)} {virt}{T(p.Type)} @{p.Name} {{ get {{ return field ??= new {T(p.Type)}(); }}{(p.SetMethod != null ? " set { field = value; }" : "")} }}"); // a collection or part the caller fills
+                else if (!p.IsStatic && p.SetMethod == null && p.Type.ToDisplayString() == "System.Collections.IList")
+                    sb.AppendLine($"{mi}{Acc(p)} {virt}{T(p.Type)} @{p.Name} {{ get {{ return field ??= new global::System.Collections.ArrayList(); }} }}"); // a selection the caller reads and fills
                 else sb.AppendLine($"{mi}{Acc(p)} {st}{virt}{T(p.Type)} @{p.Name} {{ get; {(p.SetMethod != null || isStruct ? "set; " : "")}}}");
                 break;
             case IMethodSymbol ms:
