@@ -750,7 +750,7 @@ namespace System.Windows.Controls
     {
         public ListBox() { }
         public void @ScrollIntoView(global::System.Object @item) { }
-        public global::System.Collections.IList @SelectedItems { get; }
+        public global::System.Collections.IList @SelectedItems { get { return field ??= new global::System.Collections.ArrayList(); } }
     }
     public class ListBoxItem : global::System.Windows.Controls.ContentControl
     {
@@ -873,8 +873,8 @@ namespace System.Windows.Controls
     }
     public class SelectionChangedEventArgs : global::System.Windows.RoutedEventArgs
     {
-        public global::System.Collections.IList @AddedItems { get; }
-        public global::System.Collections.IList @RemovedItems { get; }
+        public global::System.Collections.IList @AddedItems { get { return field ??= new global::System.Collections.ArrayList(); } }
+        public global::System.Collections.IList @RemovedItems { get { return field ??= new global::System.Collections.ArrayList(); } }
         public SelectionChangedEventArgs() { }
     }
     public delegate void SelectionChangedEventHandler(global::System.Object @sender, global::System.Windows.Controls.SelectionChangedEventArgs @e);
@@ -1058,7 +1058,7 @@ namespace System.Windows.Controls.Primitives
     {
         protected void @BeginUpdateSelectedItems() { }
         protected void @EndUpdateSelectedItems() { }
-        public global::System.Collections.IList @SelectedItems { get; }
+        public global::System.Collections.IList @SelectedItems { get { return field ??= new global::System.Collections.ArrayList(); } }
         public MultiSelector() { }
     }
     public class Popup : global::System.Windows.FrameworkElement
@@ -1149,7 +1149,7 @@ namespace System.Windows.Data
     }
     public class BindingGroup : global::System.Windows.DependencyObject
     {
-        public global::System.Collections.IList @Items { get; }
+        public global::System.Collections.IList @Items { get { return field ??= new global::System.Collections.ArrayList(); } }
         public global::System.Boolean @ValidateWithoutUpdate() { return default; }
         public BindingGroup() { }
     }
