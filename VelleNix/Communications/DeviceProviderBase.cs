@@ -45,6 +45,7 @@ namespace VelleNix.Communications
 
         protected void Detach(Device device)
         {
+            device.StopRealtime(); // its stream is gone: polling it would raise errors until the logger is back
             Devices.Remove(device);
             DeviceFactory.Remove(device);
             LoggerRemoved?.Invoke(device);

@@ -2,7 +2,7 @@
 # DependencyPropertyDescriptor, DependencyObject's Equals and parts of Dispatcher unimplemented (they throw), lacks
 # Dispatcher.Invoke(Action) and makes a thread's dispatcher only when asked for the current one. The program freezes the brushes
 # it keeps, watches its graph lines through a descriptor, posts to its error list through a window's dispatcher (BeginInvoke:
-# here nothing is posted, as no message loop runs) and runs its device and view handlers through Invoke. This writes a copy of
+# queued for the frames its thread pushes) and runs its device and view handlers through Invoke. This writes a copy of
 # Mono's assembly, same name and key, in which those members return (nothing, false, 0, null; a descriptor from
 # FromProperty/FromName; Equals compares references), Invoke runs the delegate (see INVOKE_ACTION) and each dispatcher object
 # has its thread's dispatcher, beside the tests, where Mono loads it before the one in its GAC.
@@ -42,6 +42,14 @@ INVOKE_ACTION = ("\n    .method public hidebysig instance default void Invoke (c
                  "DONE:\tldloc.0\n\tcall instance object " + OP + "::get_Result()\n\tret\n"
                  "RUN:\tldarg.1\n\tldarg.2\n\tcallvirt instance object class [mscorlib]System.Delegate::DynamicInvoke(object[])\n\tret\n    }\n")
 
+# BeginInvoke(Delegate, params object[]), through which the main window posts (resuming realtime, its error list): queued at
+# Normal priority for the dispatcher thread's frames, run when a frame is pushed (a thread that pushes none never runs it)
+BEGIN_INVOKE = ("{\n\t.maxstack 4\n\t.locals init (" + OP + " V_0)\n"
+                "\tldarg.0\n\tldc.i4.s 9\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
+                "\tstloc.0\n\tldloc.0\n\tldarg.2\n\tstfld object[] System.Windows.Threading.DispatcherOperation::delegate_args\n"
+                "\tldarg.0\n\tldc.i4.s 9\n\tldloc.0\n\tcall instance void " + D + "::Queue(valuetype System.Windows.Threading.DispatcherPriority, " + OP + ")\n"
+                "\tldloc.0\n\tret\n    } // end of method Dispatcher::BeginInvoke")
+
 
 def body(header):
     returns, name = re.search(r"default (.+?) ([\w']+) \(", header).groups()
@@ -70,6 +78,9 @@ def patch(text):
             block = re.sub(r"\{.*?\} // end of method Dispatcher::Invoke", lambda m: body_, block, count=1, flags=re.S)
             if "'method', object[] args)" in invoke.group(1):
                 block = INVOKE_ACTION + block
+            count += 1
+        elif scope == "Dispatcher" and "DispatcherOperation BeginInvoke (class [mscorlib]System.Delegate 'method', object[] args)" in block:
+            block = re.sub(r"\{.*?\} // end of method Dispatcher::BeginInvoke", lambda m: BEGIN_INVOKE, block, count=1, flags=re.S)
             count += 1
         elif scope in CLASSES and block.startswith("\n    .method ") and THROW.search(block):
             header = block[:block.index("{")]

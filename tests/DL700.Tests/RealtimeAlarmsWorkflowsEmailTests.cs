@@ -196,6 +196,88 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void RealtimeGoesOnIntoTheSameDatasetAfterTheLoggerIsUnpluggedAndPluggedInAgain()
+        {
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.AppDomainManagerAssembly = typeof(StartAndSharedTests.ProgramDomain).Assembly.FullName;
+            setup.AppDomainManagerType = typeof(StartAndSharedTests.ProgramDomain).FullName;
+            AppDomain domain = AppDomain.CreateDomain("realtime", null, setup); // the main window's search and static events stay there
+            try
+            {
+                var run = (RealtimeReconnect)domain.CreateInstanceAndUnwrap(typeof(RealtimeReconnect).Assembly.FullName, typeof(RealtimeReconnect).FullName);
+                Assert.Equal("readings before and after: 2+, more", run.Run(Settings.Default.PrefDir));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>The main window on a UI thread (as in <see cref="StartAndSharedTests.ProgramStart"/>) reading a logger in realtime.</summary>
+        public class RealtimeReconnect : MarshalByRefObject
+        {
+            // runs what the main window's dispatcher was handed until done (or the time is up)
+            private static bool Pump(Func<bool> done, int seconds)
+            {
+                for (int i = 0; i < seconds * 20 && !done(); i++)
+                {
+                    var frame = new System.Windows.Threading.DispatcherFrame();
+                    System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
+                    System.Windows.Threading.Dispatcher.PushFrame(frame);
+                    System.Threading.Thread.Sleep(50);
+                }
+                return done();
+            }
+
+            public string Run(string prefDir)
+            {
+                string result = null;
+                Settings.Default.PrefDir = prefDir;
+                TestRun.ReadSettings();
+                if (System.Reflection.Assembly.GetEntryAssembly() == null) AppDomain.CurrentDomain.ExecuteAssembly(typeof(App).Assembly.Location);
+                Settings.Default.ShowDataOnRealTime = false; // no graph window
+                var ui = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+                        var window = new MainWindow();
+                        var app = new App { MainWindow = window }; // as App's start shows it; WPF's Application is then Current
+                        typeof(System.Windows.Application).GetField("<Current>k__BackingField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, app);
+                        if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
+                            typeof(MainWindow).GetMethod("window_Initialized", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
+                        Pump(() => window.Devices.Count > 0, 20);
+                        var device = window.Devices.Single();
+                        var rate = new Device.ReadingRateInfo(1);
+                        window.ProcessRealTimeDevices(new[] { device }, rate, DateTime.MinValue); // the realtime start, after its dialog
+                        device.StartRealtime(rate, DateTime.Now, DateTime.MinValue);
+                        var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
+                        string before = Pump(() => dataset.Readings.Count >= 2, 20) ? "2+" : dataset.Readings.Count.ToString();
+
+                        UsbDriver.Detach(logger);
+                        new System.Threading.Thread(CommManager.Search).Start(); // the search timer notices the logger is gone...
+                        System.Threading.Thread.Sleep(1500); // ...while the UI thread is busy: the logger's realtime poll comes first
+                        Pump(() => false, 3);
+                        int count = dataset.Readings.Count;
+
+                        UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+                        CommManager.Search();
+                        string after = Pump(() => dataset.Readings.Count > count + 1, 20) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
+                        result = "readings before and after: " + before + ", " + after;
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ex.ToString();
+                    }
+                });
+                ui.SetApartmentState(System.Threading.ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                return result;
+            }
+        }
+
+        [Fact]
         public void EmailArrivesAtTheSmtpServerWithItsRecipientsSubjectAndBody()
         {
             EmailHelper.Send("a@example.com; b@example.com", "Test mail", "Readings are fine.", false);
