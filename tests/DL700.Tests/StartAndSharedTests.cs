@@ -21,52 +21,41 @@ namespace DL700.Tests
     public class StartAndSharedTests
     {
         [Fact]
-        public void StartSetsTheDatabaseReadAndTheUIThreadsTaskFactory()
+        public void FirstStartMakesTheFirstAccountLogsItInAndOpensTheMainWindow_OrEndsWhenTheUserClosesTheDialog()
         {
-            CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
-            Exception failed = null;
-            var ui = new Thread(() =>
-            {
-                try
-                {
-                    VelleNix.Dataset.FetchFromDatabase = null;
-                    SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
-                    var app = new App();
-                    // the secured edition's login (or first account) comes next: the user cancels it, and the program ends
-                    Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => { foreach (System.Windows.Window window in app.Windows) window.Close(); }));
-                    typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
-                    Assert.NotNull(VelleNix.Dataset.FetchFromDatabase);
-                    Assert.NotNull(UITaskFactoryHelper.UIFactory);
-                }
-                catch (Exception ex)
-                {
-                    failed = ex;
-                }
-            });
-            ui.SetApartmentState(ApartmentState.STA); // as the program's Main: its windows need it
-            ui.Start();
-            ui.Join();
-            LocalizeDictionary.Instance.Culture = uiCulture;
-            Assert.True(failed == null, failed?.ToString());
+            InProgramDomain(start => Assert.Equal(new[] { "LORRIRIA.MainWindow", "Ann", "True", "True" }, start.StartProgram(NewFolder(), true)));
+            InProgramDomain(start => Assert.Equal(new[] { null, null, "True", "True" }, start.StartProgram(NewFolder(), false)));
         }
 
         [Fact]
         public void AttachedLoggerIsInTheMainWindowsDeviceListAfterStart()
         {
             string loggers = Environment.GetEnvironmentVariable(UsbDriver.Setting);
+            try
+            {
+                Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
+                InProgramDomain(start => Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(UsbDriver.Setting, loggers);
+            }
+        }
+
+        private static string NewFolder() => Path.Combine(Path.GetTempPath(), "dl700-start-" + Guid.NewGuid().ToString("N"));
+
+        private static void InProgramDomain(Action<ProgramStart> test)
+        {
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
             setup.AppDomainManagerAssembly = typeof(ProgramDomain).Assembly.FullName;
             setup.AppDomainManagerType = typeof(ProgramDomain).FullName;
             AppDomain domain = AppDomain.CreateDomain("start", null, setup); // the started search and the window's static events stay there
             try
             {
-                Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
-                var start = (ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName);
-                Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir));
+                test((ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName));
             }
             finally
             {
-                Environment.SetEnvironmentVariable(UsbDriver.Setting, loggers);
                 AppDomain.Unload(domain);
             }
         }
@@ -80,12 +69,74 @@ namespace DL700.Tests
         /// <summary>The main window on a UI thread, which then runs what the device search hands it until a logger is in its device list.</summary>
         public class ProgramStart : MarshalByRefObject
         {
+            private static void Prepare(string prefDir)
+            {
+                Settings.Default.PrefDir = prefDir; // and the program is the entry assembly (Mono ignores ProgramDomain's)
+                TestRun.ReadSettings();
+                if (Assembly.GetEntryAssembly() == null) AppDomain.CurrentDomain.ExecuteAssembly(typeof(App).Assembly.Location);
+            }
+
+            /// <summary>
+            /// App's start on a UI thread, in a preferences folder of its own (no users yet): the user makes the first account
+            /// and logs in with it, or closes the first dialog; then the main window, its user, the database read and UI task factory.
+            /// </summary>
+            public string[] StartProgram(string prefDir, bool answer)
+            {
+                Prepare(prefDir);
+                string[] result = null;
+                var ui = new Thread(() =>
+                {
+                    try
+                    {
+                        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
+                        var app = new App();
+                        if (answer)
+                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Answer(app)));
+                        typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
+                        result = new[] { app.MainWindow?.GetType().FullName, LORRIRIA.Security.Secure.CurrentUser?.FirstName,
+                            (VelleNix.Dataset.FetchFromDatabase != null).ToString(), (UITaskFactoryHelper.UIFactory != null).ToString() };
+                    }
+                    catch (Exception ex)
+                    {
+                        result = new[] { ex.ToString() };
+                    }
+                });
+                ui.SetApartmentState(ApartmentState.STA); // as the program's Main: its windows need it
+                ui.Start();
+                ui.Join();
+                return result;
+            }
+
+            // the user at the dialog the start shows (ShowDialog runs what is queued): the new account's fields, then the login
+            private static void Answer(App app)
+            {
+                foreach (System.Windows.Window window in app.Windows)
+                {
+                    if (window is LORRIRIA.Security.AccountSetupDialog setup)
+                    {
+                        setup.txtFirstName.Text = "Ann";
+                        setup.txtLastName.Text = "Lee";
+                        setup.txtEmail.Text = "ann@lab.example";
+                        setup.txtPassword.Password = setup.txtPasswordConfirm.Password = "Secret#1";
+                        Click(setup);
+                        if (setup.DialogResult == true) // the login next
+                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Answer(app)));
+                    }
+                    else if (window is LORRIRIA.Security.LoginDialog login)
+                    {
+                        login.txtUsername.Text = LORRIRIA.Security.Secure.CurrentUserName;
+                        login.txtPassword.Password = "Secret#1";
+                        Click(login);
+                    }
+                }
+            }
+
+            private static void Click(System.Windows.Window dialog) => dialog.GetType().GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, null });
+
             public string[] OpenMainWindow(string prefDir)
             {
                 string[] serials = null;
-                Settings.Default.PrefDir = prefDir; // the run's, and the program is the entry assembly (Mono ignores ProgramDomain's)
-                TestRun.ReadSettings();
-                if (Assembly.GetEntryAssembly() == null) AppDomain.CurrentDomain.ExecuteAssembly(typeof(App).Assembly.Location);
+                Prepare(prefDir);
                 var ui = new Thread(() =>
                 {
                     try

@@ -430,9 +430,8 @@ namespace System.Windows.Input
         public global::System.Int32 @Add(global::System.Windows.Input.InputGesture @inputGesture) { return default; }
         public InputGestureCollection() { }
     }
-    public class InputManager : global::System.Windows.Threading.DispatcherObject
+    public partial class InputManager : global::System.Windows.Threading.DispatcherObject
     {
-        public static global::System.Windows.Input.InputManager @Current { get; }
         public event global::System.Windows.Input.PreProcessInputEventHandler @PreProcessInput;
         public InputManager() { }
     }

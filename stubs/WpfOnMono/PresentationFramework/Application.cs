@@ -8,6 +8,13 @@ namespace System.Windows
 {
     public partial class Application
     {
+        public Application()
+        {
+            Current = this; // the application whose Windows the windows join (Window.cs)
+        }
+
+        public static Application Current { get; private set; }
+
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             for (var type = component.GetType(); type != null; type = type.BaseType)
