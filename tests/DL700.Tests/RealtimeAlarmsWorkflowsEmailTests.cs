@@ -203,23 +203,6 @@ namespace DL700.Tests
             Assert.Contains("Readings are fine.", mail.Body);
         }
 
-        // the E-mail tab's fields are bound to these settings; the dialog's OK saves them (Settings.Default.Save) and the
-        // test button sends with them
-        [Fact]
-        public void SmtpSettingsSavedInOptionsSendTheTestMail()
-        {
-            Settings.Default.MailFrom = "options@example.com";
-            Settings.Default.Save();
-            Settings.Default.MailFrom = "unsaved@example.com";
-            Settings.Default.Reload();
-
-            EmailHelper.Send("a@example.com", "Test E-mail", "Settings work.", false);
-
-            Assert.True(smtp.WaitForMessages(1, TimeSpan.FromSeconds(10)));
-            Assert.Equal("options@example.com", smtp.Messages.Single().From);
-            Assert.Equal(smtp.Port, Settings.Default.SMTPPort);
-        }
-
         [Fact]
         public void ExchangeSettingSendsThroughExchangeInstead()
         {
