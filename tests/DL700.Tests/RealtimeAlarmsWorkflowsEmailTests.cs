@@ -333,24 +333,30 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void SavedWorkflowKeepsItsTriggerModeTriggersAndActions()
+        public void WorkflowMadeInTheManagementDialogIsKeptInThePreferences()
         {
-            var workflow = Workflow(new StopDeviceWorkFlowAction(), new WorkflowSettings());
-            workflow.Enabled = false;
-            workflow.TriggerMode = WorkFlowTriggerMode.And;
-            workflow.Actions.Add(new SendEmailWorkFlowAction { Recipient = new Contact { Email = "ops@example.com" }, Subject = "Stopped [Serial]" });
-            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            var stream = new MemoryStream();
+            var management = new LORRIRIA.Workflows.VMs.WorkflowManagementVM(new ViewService(new System.Windows.Window()));
+            // the user in the edit dialog that Add opens (ShowDialog runs what is queued): name, a time trigger, all triggers, a stop, Save
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                var edit = (LORRIRIA.Workflows.VMs.EditWorkFlowVM)System.Windows.Application.Current.Windows.OfType<LORRIRIA.Workflows.UI.EditWorkFlowDialog>().Single().DataContext;
+                edit.Name = "Evening stop";
+                var trigger = edit.Triggers.Single();
+                trigger.SelectedTrigger = trigger.AvailableTriggers.OfType<TimeWorkFlowTrigger>().Single();
+                ((TimeWorkFlowTrigger)trigger.SelectedTrigger).StartTime = DateTime.Today.AddHours(18);
+                edit.AnyTrigger = false;
+                edit.AddActionCommand.Execute(edit.AvailableActions.OfType<StopDeviceWorkFlowAction>().Single());
+                edit.SaveCommand.Execute(null);
+            }));
+            management.AddCommand.Execute(null);
 
-            formatter.Serialize(stream, workflow);
-            stream.Position = 0;
-            var loaded = (WorkFlow)formatter.Deserialize(stream);
-
+            typeof(Preferences).GetField("workflows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null); // as at the next start
+            var loaded = Preferences.Workflows.Single(a => a.Name == "Evening stop");
             Assert.Equal(WorkFlowTriggerMode.And, loaded.TriggerMode);
-            Assert.Equal(WorkflowStatus.Disabled, loaded.Status);
-            Assert.Equal(device.SerialNumber, ((SerialWorkFlowTarget)loaded.Triggers.Single().Target).Serial);
-            Assert.Equal("Stopped [Serial]", loaded.Actions.OfType<SendEmailWorkFlowAction>().Single().Subject);
-            Assert.IsType<StopDeviceWorkFlowAction>(loaded.Actions[0]);
+            Assert.Equal(DateTime.Today.AddHours(18), ((TimeWorkFlowTrigger)loaded.Triggers.Single()).StartTime);
+            Assert.IsType<AllDevicesWorkFlowTarget>(loaded.Triggers.Single().Target);
+            Assert.IsType<StopDeviceWorkFlowAction>(loaded.Actions.Single());
+            loaded.Enabled = false;
         }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace System.Windows
     {
         private DispatcherFrame modal;
         private bool? dialogResult;
+        private bool _showingAsDialog; // WPF's own name: the program reads it (IsModal)
 
         public Window()
         {
@@ -27,9 +28,11 @@ namespace System.Windows
         public bool? ShowDialog()
         {
             var frame = modal = new DispatcherFrame();
+            _showingAsDialog = true;
             Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false));
             Dispatcher.PushFrame(frame);
             modal = null;
+            _showingAsDialog = false;
             return dialogResult;
         }
 
