@@ -316,7 +316,7 @@ namespace System.Windows
         @Bottom = unchecked((global::System.Int32)(2)),
         @Stretch = unchecked((global::System.Int32)(3)),
     }
-    public class Window : global::System.Windows.Controls.ContentControl
+    public partial class Window : global::System.Windows.Controls.ContentControl
     {
         public Window() { }
         public global::System.Boolean @Activate() { return default; }
@@ -324,19 +324,16 @@ namespace System.Windows
         public event global::System.EventHandler @Closed;
         public event global::System.ComponentModel.CancelEventHandler @Closing;
         public event global::System.EventHandler @ContentRendered;
-        public global::System.Boolean? @DialogResult { get; set; }
         public static global::System.Windows.Window @GetWindow(global::System.Windows.DependencyObject @dependencyObject) { return default; }
         public void @Hide() { }
         public global::System.Double @Left { get; set; }
         protected virtual void @OnClosed(global::System.EventArgs @e) { }
-        protected virtual void @OnClosing(global::System.ComponentModel.CancelEventArgs @e) { }
         protected virtual void @OnContentRendered(global::System.EventArgs @e) { }
         protected virtual void @OnSourceInitialized(global::System.EventArgs @e) { }
         public global::System.Windows.Window @Owner { get; set; }
         public global::System.Windows.ResizeMode @ResizeMode { get; set; }
         public void @Show() { }
         public global::System.Boolean @ShowActivated { get; set; }
-        public global::System.Boolean? @ShowDialog() { return default; }
         public global::System.Boolean @ShowInTaskbar { get; set; }
         public global::System.Windows.SizeToContent @SizeToContent { get; set; }
         public event global::System.EventHandler @StateChanged;
