@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Xml.Linq;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
@@ -102,6 +103,24 @@ namespace DL700.Tests
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
+        // the user of the dialogs the program shows: the stand-in WPF hands each dialog to its Window.User (stubs/WpfOnMono)
+        private static void WithUser(Action<System.Windows.Window> user, Action test)
+        {
+            FieldInfo shown = typeof(System.Windows.Window).GetField("User");
+            shown.SetValue(null, user);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                shown.SetValue(null, null);
+            }
+        }
+
+        private static object Call(object target, string handler, params object[] args) =>
+            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(target, args);
+
         [Fact]
         public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
         {
@@ -138,6 +157,33 @@ namespace DL700.Tests
             {
                 Secure.LogoutCurrentUser();
             }
+        }
+
+        [Fact]
+        public void SameUser_LogsInAgain_AfterUserInformationAndLogOut()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                User user = NewUser(UserPermissions.DownloadData);
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                var app = (LORRIRIA.App)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.App));
+                app.MainWindow = window;
+                WithUser(w =>
+                {
+                    if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
+                    {
+                        login.txtUsername.Text = user.Username;
+                        login.txtPassword.Password = "Secret#1";
+                        Call(login, "OK_Click", null, null);
+                    }
+                }, () =>
+                {
+                    Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+                    Call(window, "miChangeUserInfo_Click", null, null);
+                    Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
+                    Assert.Same(user, Secure.CurrentUser);
+                });
+            });
         }
 
         [Fact]

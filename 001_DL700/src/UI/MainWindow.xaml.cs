@@ -60,10 +60,10 @@ namespace LORRIRIA
             string originalValue = null;
             Window accountDialog = new AccountSetupDialog(Secure.CurrentUser);
             accountDialog.Owner = this;
-            Secure.CurrentUser.PropertyChanging += (o, args) => originalValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
+            Secure.CurrentUser.PropertyChanging += (o, args) => originalValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(o, null));
             Secure.CurrentUser.PropertyChanged += delegate(object o, PropertyChangedEventArgs args)
                                                       {
-                                                          string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
+                                                          string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(o, null));
                                                           if (originalValue != newValue)
                                                               changes.Add( "" + args.PropertyName +"");
                                                       };
