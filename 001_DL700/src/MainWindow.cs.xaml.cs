@@ -519,7 +519,8 @@ namespace LORRIRIA
                 {
                     try
                     {
-                        CurrentReport.Unlock(dlg.Input);
+                        if (!CurrentReport.Unlock(dlg.Input))
+                            throw new InvalidOperationException();
 
                         using (var unlockReasonDialog = new LORRIRIA.Reports.ReasonDialog(LORRIRIA.Properties.Resources.UnlockReason))
                         {

@@ -273,6 +273,45 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void Unlock_WithAWrongPassword_LeavesTheReportLocked_AndWritesNoUnlockEntry()
+        {
+            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            FieldInfo application = typeof(System.Windows.Application).GetField("<Current>k__BackingField", BindingFlags.NonPublic | BindingFlags.Static);
+            try
+            {
+                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
+                collection.StoreObject(report);
+                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
+                report.CollectionSaver = collection;
+                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                report.Lock("Lock#1");
+                // the main window showing the report: its base constructors make its property store, and the report's change
+                // handler asks the application's windows (the stand-in WPF has no Application.Current of its own)
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                typeof(System.Windows.Window).GetConstructor(Type.EmptyTypes).Invoke(window, null);
+                application.SetValue(null, FormatterServices.GetUninitializedObject(typeof(LORRIRIA.App)));
+                window.CurrentReport = report;
+
+                WithUser(w =>
+                {
+                    if (w is LORRIRIA.SimplePasswordDialog password)
+                        password.txtEnterPassword.Password = "wrong";
+                    w.DialogResult = true; // OK (and a reason, if asked)
+                }, () => Call(window, "UnlockCommand_Executed", null, null));
+
+                Assert.True(report.IsLocked);
+                Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
+            }
+            finally
+            {
+                application.SetValue(null, null);
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();
