@@ -57,7 +57,7 @@ namespace DL700.Tests
 
         // the trial's start recorded in the folder no setting moves and in a new preferences folder; the record kept there
         // before is put back afterwards, so no run leaves an expired trial behind
-        private static void WithTrialStartedAt(DateTime start, Action test)
+        private static void WithTrialStartedAt(DateTime start, Action test, DateTime? lastSeen = null)
         {
             string kept = Path.Combine((string)typeof(Secure).GetProperty("TrialFolder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "mtsecure");
             Assert.True(Secure.TrialDaysLeft > -1000); // the folder's database and its record exist
@@ -73,6 +73,8 @@ namespace DL700.Tests
                         {
                             connection.Open();
                             new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + start.Ticks + "' WHERE PropertyName = 'TrialStart'", connection).ExecuteNonQuery();
+                            if (lastSeen != null)
+                                new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + lastSeen.Value.Ticks + "' WHERE PropertyName = 'TrialLastSeen'", connection).ExecuteNonQuery();
                         }
                     StartOver();
                     test();
@@ -341,6 +343,13 @@ namespace DL700.Tests
             Assert.True(Secure.TrialDaysLeftAt(start, start - TimeSpan.FromDays(1)) <= 0);
 
             WithTrialStartedAt(DateTime.UtcNow + TimeSpan.FromDays(1), () => Assert.True(Secure.IsTrialExpired)); // the clock set back
+        }
+
+        [Fact]
+        public void Trial_ExpiresWithAClockSetBackInsideItsPeriod()
+        {
+            DateTime now = DateTime.UtcNow; // day 20 of a trial started 40 days ago, whose day 40 the program saw
+            WithTrialStartedAt(now - TimeSpan.FromDays(20), () => Assert.True(Secure.IsTrialExpired), now + TimeSpan.FromDays(20));
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace LORRIRIA.Security
     {
         internal static readonly TimeSpan TrialPeriod = TimeSpan.FromDays(30);
         private const string TrialStartProperty = "TrialStart";
+        private const string TrialLastSeenProperty = "TrialLastSeen";
         private const string SettingsProperty = "SecuritySettings";
 
         private const string SecureSchema =
@@ -45,6 +46,7 @@ namespace LORRIRIA.Security
         private static SecureEntities _db;
         private static readonly object _auditLock = new object();
         private static DateTime? _trialStart;
+        private static DateTime? _trialLastSeen;
 
         static Secure()
         {
@@ -340,7 +342,8 @@ namespace LORRIRIA.Security
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), PrivateLabel.PrivateLabel.LabelingInformation.DirectoryRelativePath ?? string.Empty); }
         }
 
-        /// <summary>Days left of the trial, counted from its start (recorded on first use).</summary>
+        /// <summary>Days left of the trial, counted from its start (recorded on first use); a clock set before the latest time
+        /// the program saw (recorded beside the start) counts as expired.</summary>
         public static int TrialDaysLeft
         {
             get
@@ -348,7 +351,7 @@ namespace LORRIRIA.Security
                 if (_trialStart == null)
                 {
                     // read with a plain command: every command's CanExecute asks for it
-                    long? start = null;
+                    long? start = null, seen = null;
                     foreach (string folder in new[] { TrialFolder, DataFolder })
                         using (SQLiteConnection connection = Open("mtsecure", SecureSchema, folder))
                         {
@@ -357,8 +360,13 @@ namespace LORRIRIA.Security
                             string recorded = select.ExecuteScalar() as string;
                             if (recorded != null && (start == null || long.Parse(recorded) < start))
                                 start = long.Parse(recorded);
+                            select.Parameters["@name"].Value = TrialLastSeenProperty;
+                            recorded = select.ExecuteScalar() as string;
+                            if (recorded != null && (seen == null || long.Parse(recorded) > seen))
+                                seen = long.Parse(recorded);
                         }
                     start = start ?? DateTime.UtcNow.Ticks;
+                    seen = Math.Max(seen ?? 0, DateTime.UtcNow.Ticks);
                     foreach (string folder in new[] { TrialFolder, DataFolder })
                         using (SQLiteConnection connection = Open("mtsecure", SecureSchema, folder))
                         {
@@ -366,10 +374,14 @@ namespace LORRIRIA.Security
                             write.Parameters.AddWithValue("@name", TrialStartProperty);
                             write.Parameters.AddWithValue("@value", start.Value.ToString());
                             write.ExecuteNonQuery();
+                            write.Parameters["@name"].Value = TrialLastSeenProperty;
+                            write.Parameters["@value"].Value = seen.Value.ToString();
+                            write.ExecuteNonQuery();
                         }
                     _trialStart = new DateTime(start.Value, DateTimeKind.Utc);
+                    _trialLastSeen = new DateTime(seen.Value, DateTimeKind.Utc);
                 }
-                return TrialDaysLeftAt(_trialStart.Value, DateTime.UtcNow);
+                return DateTime.UtcNow < _trialLastSeen ? 0 : TrialDaysLeftAt(_trialStart.Value, DateTime.UtcNow);
             }
         }
 
