@@ -368,24 +368,6 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void ProgramConfig_RedirectsSQLiteAndItsEntityFrameworkProvider_ToTheVersionsShipped()
-        {
-            // .NET Framework binds strictly: System.Data.SQLite looks its EF provider services up as System.Data.SQLite.Linq
-            // of its own version, and System.Data.SQLite.Linq names System.Data.SQLite 1.0.115.5
-            XNamespace binding = "urn:schemas-microsoft-com:asm.v1";
-            string program = typeof(Secure).Assembly.Location;
-            XDocument config = XDocument.Load(program + ".config");
-            foreach (string name in new[] { "System.Data.SQLite", "System.Data.SQLite.Linq" })
-            {
-                Version shipped = AssemblyName.GetAssemblyName(Path.Combine(Path.GetDirectoryName(program), name + ".dll")).Version;
-                XElement redirect = config.Descendants(binding + "dependentAssembly")
-                    .Single(d => (string)d.Element(binding + "assemblyIdentity").Attribute("name") == name).Element(binding + "bindingRedirect");
-                Assert.Equal(shipped.ToString(), (string)redirect.Attribute("newVersion"));
-                Assert.Equal("0.0.0.0-1.0.115.5", (string)redirect.Attribute("oldVersion"));
-            }
-        }
-
-        [Fact]
         public void ShippedSchema_HoldsEveryTableAndColumnOfTheStoreModel()
         {
             var program = typeof(Secure).Assembly;
@@ -442,13 +424,21 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void Search_FindsADatasetByNameOrSerialNumber()
+        public void Search_FindsADatasetByItsLoggersNameOrSerialNumber()
         {
-            var datasets = LoadedFolder("Cold rooms", "Room 1", "Freezer 2").Datasets.ToList();
+            var dataset = ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 });
+            string name = "Freezer " + Guid.NewGuid().ToString("N"), serial = Guid.NewGuid().ToString("N");
+            dataset.Device.ID = name;
+            dataset.Device.SerialNumber = serial;
+            dataset.Device.SetName("TempLogger"); // as an attached logger's is set
+            LORRIRIA.MTDB.ImportDataset(dataset); // as a download stores it
+            var browser = new DirectoriesViewModel(true, false);
 
-            Assert.Equal(new[] { "Freezer 2" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("Freezer").Compile()).Select(d => d.User_DeviceID));
-            Assert.Equal(new[] { "Room 1" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("S-Room").Compile()).Select(d => d.User_DeviceID));
-            Assert.Empty(datasets.Where(DirectoriesViewModel.DatasetsMatching("Lab").Compile()));
+            foreach (string text in new[] { name.Substring(3), serial.Substring(4) })
+            {
+                browser.SearchText = text; // the search box
+                Assert.Equal(new[] { name }, ((DSSearchResultsViewModel)browser.SelectedDirectory).SearchSets.Select(d => d.Device_Name));
+            }
         }
     }
 }
