@@ -336,10 +336,10 @@ namespace DL700.Tests
         public void WorkflowMadeInTheManagementDialogIsKeptInThePreferences()
         {
             var management = new LORRIRIA.Workflows.VMs.WorkflowManagementVM(new ViewService(new System.Windows.Window()));
-            // the user in the edit dialog that Add opens (ShowDialog runs what is queued): name, a time trigger, all triggers, a stop, Save
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            // the user in the edit dialog that Add opens: name, a time trigger, all triggers, a stop, Save
+            TestRun.WithUser(window =>
             {
-                var edit = (LORRIRIA.Workflows.VMs.EditWorkFlowVM)System.Windows.Application.Current.Windows.OfType<LORRIRIA.Workflows.UI.EditWorkFlowDialog>().Single().DataContext;
+                var edit = (LORRIRIA.Workflows.VMs.EditWorkFlowVM)window.DataContext;
                 edit.Name = "Evening stop";
                 var trigger = edit.Triggers.Single();
                 trigger.SelectedTrigger = trigger.AvailableTriggers.OfType<TimeWorkFlowTrigger>().Single();
@@ -347,8 +347,7 @@ namespace DL700.Tests
                 edit.AnyTrigger = false;
                 edit.AddActionCommand.Execute(edit.AvailableActions.OfType<StopDeviceWorkFlowAction>().Single());
                 edit.SaveCommand.Execute(null);
-            }));
-            management.AddCommand.Execute(null);
+            }, () => management.AddCommand.Execute(null));
 
             typeof(Preferences).GetField("workflows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null); // as at the next start
             var loaded = Preferences.Workflows.Single(a => a.Name == "Evening stop");

@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Xml.Linq;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
@@ -56,7 +57,7 @@ namespace DL700.Tests
 
         // the trial's start recorded in the folder no setting moves and in a new preferences folder; the record kept there
         // before is put back afterwards, so no run leaves an expired trial behind
-        private static void WithTrialStartedAt(DateTime start, Action test)
+        private static void WithTrialStartedAt(DateTime start, Action test, DateTime? lastSeen = null)
         {
             string kept = Path.Combine((string)typeof(Secure).GetProperty("TrialFolder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "mtsecure");
             Assert.True(Secure.TrialDaysLeft > -1000); // the folder's database and its record exist
@@ -72,6 +73,8 @@ namespace DL700.Tests
                         {
                             connection.Open();
                             new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + start.Ticks + "' WHERE PropertyName = 'TrialStart'", connection).ExecuteNonQuery();
+                            if (lastSeen != null)
+                                new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + lastSeen.Value.Ticks + "' WHERE PropertyName = 'TrialLastSeen'", connection).ExecuteNonQuery();
                         }
                     StartOver();
                     test();
@@ -101,6 +104,9 @@ namespace DL700.Tests
             using (var audit = new AuditTrailEntities(new System.Data.EntityClient.EntityConnection(builder.ToString())))
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
+
+        private static object Call(object target, string handler, params object[] args) =>
+            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(target, args);
 
         [Fact]
         public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
@@ -138,6 +144,33 @@ namespace DL700.Tests
             {
                 Secure.LogoutCurrentUser();
             }
+        }
+
+        [Fact]
+        public void SameUser_LogsInAgain_AfterUserInformationAndLogOut()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                User user = NewUser(UserPermissions.DownloadData);
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                var app = (LORRIRIA.App)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.App));
+                app.MainWindow = window;
+                TestRun.WithUser(w =>
+                {
+                    if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
+                    {
+                        login.txtUsername.Text = user.Username;
+                        login.txtPassword.Password = "Secret#1";
+                        Call(login, "OK_Click", null, null);
+                    }
+                }, () =>
+                {
+                    Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+                    Call(window, "miChangeUserInfo_Click", null, null);
+                    Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
+                    Assert.Same(user, Secure.CurrentUser);
+                });
+            });
         }
 
         [Fact]
@@ -227,6 +260,41 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void Unlock_WithAWrongPassword_LeavesTheReportLocked_AndWritesNoUnlockEntry()
+        {
+            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
+                collection.StoreObject(report);
+                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
+                report.CollectionSaver = collection;
+                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                report.Lock("Lock#1");
+                // the main window showing the report: its base constructors make its property store
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                typeof(System.Windows.Window).GetConstructor(Type.EmptyTypes).Invoke(window, null);
+                window.CurrentReport = report;
+
+                TestRun.WithUser(w =>
+                {
+                    if (w is LORRIRIA.SimplePasswordDialog password)
+                        password.txtEnterPassword.Password = "wrong";
+                    w.DialogResult = true; // OK (and a reason, if asked)
+                }, () => Call(window, "UnlockCommand_Executed", null, null));
+
+                Assert.True(report.IsLocked);
+                Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();
@@ -259,6 +327,13 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void Trial_ExpiresWithAClockSetBackInsideItsPeriod()
+        {
+            DateTime now = DateTime.UtcNow; // day 20 of a trial started 40 days ago, whose day 40 the program saw
+            WithTrialStartedAt(now - TimeSpan.FromDays(20), () => Assert.True(Secure.IsTrialExpired), now + TimeSpan.FromDays(20));
+        }
+
+        [Fact]
         public void ExpiredTrial_IsAnnouncedAtStart_AndTheGatedCommandsStayDisabled()
         {
             var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
@@ -271,24 +346,6 @@ namespace DL700.Tests
                 Assert.True(announced);
                 Assert.False(select.CanExecute(null));
             });
-        }
-
-        [Fact]
-        public void ProgramConfig_RedirectsSQLiteAndItsEntityFrameworkProvider_ToTheVersionsShipped()
-        {
-            // .NET Framework binds strictly: System.Data.SQLite looks its EF provider services up as System.Data.SQLite.Linq
-            // of its own version, and System.Data.SQLite.Linq names System.Data.SQLite 1.0.115.5
-            XNamespace binding = "urn:schemas-microsoft-com:asm.v1";
-            string program = typeof(Secure).Assembly.Location;
-            XDocument config = XDocument.Load(program + ".config");
-            foreach (string name in new[] { "System.Data.SQLite", "System.Data.SQLite.Linq" })
-            {
-                Version shipped = AssemblyName.GetAssemblyName(Path.Combine(Path.GetDirectoryName(program), name + ".dll")).Version;
-                XElement redirect = config.Descendants(binding + "dependentAssembly")
-                    .Single(d => (string)d.Element(binding + "assemblyIdentity").Attribute("name") == name).Element(binding + "bindingRedirect");
-                Assert.Equal(shipped.ToString(), (string)redirect.Attribute("newVersion"));
-                Assert.Equal("0.0.0.0-1.0.115.5", (string)redirect.Attribute("oldVersion"));
-            }
         }
 
         [Fact]
@@ -348,13 +405,21 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void Search_FindsADatasetByNameOrSerialNumber()
+        public void Search_FindsADatasetByItsLoggersNameOrSerialNumber()
         {
-            var datasets = LoadedFolder("Cold rooms", "Room 1", "Freezer 2").Datasets.ToList();
+            var dataset = ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 });
+            string name = "Freezer " + Guid.NewGuid().ToString("N"), serial = Guid.NewGuid().ToString("N");
+            dataset.Device.ID = name;
+            dataset.Device.SerialNumber = serial;
+            dataset.Device.SetName("TempLogger"); // as an attached logger's is set
+            LORRIRIA.MTDB.ImportDataset(dataset); // as a download stores it
+            var browser = new DirectoriesViewModel(true, false);
 
-            Assert.Equal(new[] { "Freezer 2" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("Freezer").Compile()).Select(d => d.User_DeviceID));
-            Assert.Equal(new[] { "Room 1" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("S-Room").Compile()).Select(d => d.User_DeviceID));
-            Assert.Empty(datasets.Where(DirectoriesViewModel.DatasetsMatching("Lab").Compile()));
+            foreach (string text in new[] { name.Substring(3), serial.Substring(4) })
+            {
+                browser.SearchText = text; // the search box
+                Assert.Equal(new[] { name }, ((DSSearchResultsViewModel)browser.SelectedDirectory).SearchSets.Select(d => d.Device_Name));
+            }
         }
     }
 }

@@ -90,9 +90,8 @@ namespace DL700.Tests
                     {
                         SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
                         var app = new App();
-                        if (answer)
-                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Answer(app)));
-                        typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null });
+                        TestRun.WithUser(answer ? Answer : (Action<System.Windows.Window>)null,
+                            () => typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null }));
                         result = new[] { app.MainWindow?.GetType().FullName, LORRIRIA.Security.Secure.CurrentUser?.FirstName,
                             (VelleNix.Dataset.FetchFromDatabase != null).ToString(), (UITaskFactoryHelper.UIFactory != null).ToString() };
                     }
@@ -107,27 +106,22 @@ namespace DL700.Tests
                 return result;
             }
 
-            // the user at the dialog the start shows (ShowDialog runs what is queued): the new account's fields, then the login
-            private static void Answer(App app)
+            // the user at each dialog the start shows: the new account's fields, then the login
+            private static void Answer(System.Windows.Window window)
             {
-                foreach (System.Windows.Window window in app.Windows)
+                if (window is LORRIRIA.Security.AccountSetupDialog setup)
                 {
-                    if (window is LORRIRIA.Security.AccountSetupDialog setup)
-                    {
-                        setup.txtFirstName.Text = "Ann";
-                        setup.txtLastName.Text = "Lee";
-                        setup.txtEmail.Text = "ann@lab.example";
-                        setup.txtPassword.Password = setup.txtPasswordConfirm.Password = "Secret#1";
-                        Click(setup);
-                        if (setup.DialogResult == true) // the login next
-                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Answer(app)));
-                    }
-                    else if (window is LORRIRIA.Security.LoginDialog login)
-                    {
-                        login.txtUsername.Text = LORRIRIA.Security.Secure.CurrentUserName;
-                        login.txtPassword.Password = "Secret#1";
-                        Click(login);
-                    }
+                    setup.txtFirstName.Text = "Ann";
+                    setup.txtLastName.Text = "Lee";
+                    setup.txtEmail.Text = "ann@lab.example";
+                    setup.txtPassword.Password = setup.txtPasswordConfirm.Password = "Secret#1";
+                    Click(setup);
+                }
+                else if (window is LORRIRIA.Security.LoginDialog login)
+                {
+                    login.txtUsername.Text = LORRIRIA.Security.Secure.CurrentUserName;
+                    login.txtPassword.Password = "Secret#1";
+                    Click(login);
                 }
             }
 

@@ -32,6 +32,21 @@ internal static class TestRun
         }
     }
 
+    // the user of the dialogs the program shows: the stand-in WPF hands each dialog to its Window.User (stubs/WpfOnMono)
+    internal static void WithUser(Action<System.Windows.Window> user, Action test)
+    {
+        var shown = typeof(System.Windows.Window).GetField("User");
+        shown.SetValue(null, user);
+        try
+        {
+            test();
+        }
+        finally
+        {
+            shown.SetValue(null, null);
+        }
+    }
+
     // Mono's settings give a value that was not read before a Save an empty one from then on (in user.config too): each is read first
     internal static void ReadSettings()
     {

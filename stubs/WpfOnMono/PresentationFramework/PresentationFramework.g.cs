@@ -324,7 +324,6 @@ namespace System.Windows
         public void @Hide() { }
         public global::System.Double @Left { get; set; }
         protected virtual void @OnClosed(global::System.EventArgs @e) { }
-        protected virtual void @OnClosing(global::System.ComponentModel.CancelEventArgs @e) { }
         protected virtual void @OnContentRendered(global::System.EventArgs @e) { }
         protected virtual void @OnSourceInitialized(global::System.EventArgs @e) { }
         public global::System.Windows.Window @Owner { get; set; }

@@ -1,18 +1,21 @@
-// Stand-in for WPF's windows under Mono (test runs only): a window is in its application's Windows from its creation until
-// it closes, and ShowDialog, as WPF's modal loop, runs what is queued on the thread's dispatcher (where a test puts the user's
-// input, with BeginInvoke) until the dialog is answered (DialogResult, which closes it) or closed, and returns its
-// DialogResult; once nothing more is queued it ends unanswered, as a dialog the user closed.
+// Stand-in for WPF's windows and modal dialogs under Mono (test runs only): a window is in its application's Windows from
+// its creation until it closes. No window is shown, so a test plays the user: the handler it sets in User gets each window
+// as ShowDialog shows it and fills and clicks it as a person would (none set: the dialog closes with no result). As in WPF,
+// setting DialogResult while the dialog shows closes it: OnClosing raises Closing, a handler that cancels keeps it open with
+// no result, and ShowDialog returns the result.
 using System.Collections;
 using System.Collections.Generic;
-using System.Windows.Threading;
+using System.ComponentModel;
 
 namespace System.Windows
 {
     public partial class Window
     {
-        private DispatcherFrame modal;
-        private bool? dialogResult;
+        /// <summary>The user of a test run: gets each window that ShowDialog shows.</summary>
+        public static Action<Window> User;
+
         private bool _showingAsDialog; // WPF's own name: the program reads it (IsModal)
+        private bool? dialogResult;
 
         public Window()
         {
@@ -22,25 +25,38 @@ namespace System.Windows
         public bool? DialogResult
         {
             get { return dialogResult; }
-            set { dialogResult = value; Close(); }
+            set
+            {
+                dialogResult = value;
+                if (!_showingAsDialog)
+                    return;
+                var e = new CancelEventArgs();
+                OnClosing(e);
+                if (e.Cancel)
+                    dialogResult = null;
+                else
+                    Close();
+            }
         }
 
         public bool? ShowDialog()
         {
-            var frame = modal = new DispatcherFrame();
+            dialogResult = null;
             _showingAsDialog = true;
-            Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false));
-            Dispatcher.PushFrame(frame);
-            modal = null;
-            _showingAsDialog = false;
+            User?.Invoke(this);
+            Close();
             return dialogResult;
         }
 
         public void Close()
         {
-            if (modal != null)
-                modal.Continue = false;
+            _showingAsDialog = false;
             Application.Current?.Windows.Remove(this);
+        }
+
+        protected virtual void OnClosing(CancelEventArgs e)
+        {
+            Closing?.Invoke(this, e);
         }
     }
 
