@@ -19,12 +19,14 @@ internal static class TestRun
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void FreshPreferences()
     {
-        LORRIRIA.Properties.Settings.Default.PrefDir = Path.Combine(Path.GetTempPath(), "dl700-tests-" + Guid.NewGuid().ToString("N"));
+        string prefDir = Path.Combine(Path.GetTempPath(), "dl700-tests-" + Guid.NewGuid().ToString("N"));
+        // and its own default preferences folder (Mono reads it from XDG_DATA_HOME), where the trial's start and the settings
+        // (user.config, placed when the settings are first read) are kept: a fresh machine, not one an earlier run left
+        if (Type.GetType("Mono.Runtime") != null)
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", prefDir);
+        LORRIRIA.Properties.Settings.Default.PrefDir = prefDir;
         if (Type.GetType("Mono.Runtime") != null)
         {
-            // and its own default preferences folder (Mono reads it from XDG_DATA_HOME), where the trial's start is kept:
-            // a fresh machine, not one whose trial an earlier run started
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", LORRIRIA.Properties.Settings.Default.PrefDir);
             // the program is the entry assembly, as when it runs (its usage statistics name its version): under Mono its
             // Main returns at once, the stand-in WPF application has no message loop
             AppDomain.CurrentDomain.ExecuteAssembly(typeof(LORRIRIA.App).Assembly.Location);
