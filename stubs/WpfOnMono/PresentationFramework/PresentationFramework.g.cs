@@ -171,22 +171,6 @@ namespace System.Windows
         public static global::System.Collections.IEnumerable @GetChildren(global::System.Windows.FrameworkElement @current) { return default; }
         public static global::System.Windows.DependencyObject @GetParent(global::System.Windows.DependencyObject @current) { return default; }
     }
-    public class MessageBox
-    {
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon, global::System.Windows.MessageBoxResult @defaultResult, global::System.Windows.MessageBoxOptions @options) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon, global::System.Windows.MessageBoxResult @defaultResult) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText, global::System.String @caption) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.String @messageBoxText) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon, global::System.Windows.MessageBoxResult @defaultResult, global::System.Windows.MessageBoxOptions @options) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon, global::System.Windows.MessageBoxResult @defaultResult) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button, global::System.Windows.MessageBoxImage @icon) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText, global::System.String @caption, global::System.Windows.MessageBoxButton @button) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText, global::System.String @caption) { return default; }
-        public static global::System.Windows.MessageBoxResult @Show(global::System.Windows.Window @owner, global::System.String @messageBoxText) { return default; }
-        public MessageBox() { }
-    }
     public enum MessageBoxButton : global::System.Int32
     {
         @OK = unchecked((global::System.Int32)(0)),
