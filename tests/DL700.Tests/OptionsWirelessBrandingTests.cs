@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
+using System.Windows;
+using System.Windows.Media;
 using System.Xml.Linq;
 using LORRIRIA.ErrorReporting;
 using LORRIRIA.PreferenceUI;
@@ -41,23 +45,48 @@ namespace DL700.Tests
             return result;
         }
 
-        [Fact]
-        public void UnitPreferencesAreSavedAndLoadedBackAndDecideTheUnitAndColourShown()
+        // the Options dialog's button handler, the user answering its question (the stand-in WPF's MessageBox.Answer)
+        private static void Click(LORRIRIA.SettingsDialog dialog, string handler, MessageBoxResult answer = MessageBoxResult.None)
         {
-            var units = new System.Collections.ObjectModel.ObservableCollection<LORRIRIA.UnitItem>(LORRIRIA.Preferences.Units.Select(u => u.Clone()));
-            var temperature = units.Single(u => u.Name == VelleNix.Units.UnitType.Temperature.GetDescription());
-            temperature.PrefIndex = temperature.Subitems.IndexOf(VelleNix.Units.TemperatureF.Instance);
-            temperature.Color = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(1, 2, 3));
+            typeof(MessageBox).GetProperty("Answer").SetValue(null, answer);
+            try { typeof(LORRIRIA.SettingsDialog).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null }); }
+            finally { typeof(MessageBox).GetProperty("Answer").SetValue(null, MessageBoxResult.None); }
+        }
 
-            LORRIRIA.Preferences.Units = units; // written to its preferences file and read back from it
-
-            var loaded = LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name);
-            Assert.NotSame(temperature, loaded);
-            Assert.Equal(temperature.PrefIndex, loaded.PrefIndex);
-            var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.DLHum, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
-            Assert.Same(VelleNix.Units.TemperatureF.Instance, LORRIRIA.UnitConverter.GetPreferenceUnit(device.Channels[0], true, false));
-            var graph = new LORRIRIA.Reports.Graph.MTGraph(new Dataset(device, new Device.ReadingRateInfo(60), new System.Collections.Generic.List<Device.ReadingValue>(), false));
-            Assert.Equal(System.Windows.Media.Color.FromRgb(1, 2, 3), graph.Providers.Single().LineBrush.Color);
+        // a row of the Units tab as its unit box, colour button, scale check box and range boxes set it, then OK
+        [Fact]
+        public void UnitsTabRowIsSavedByOKAndDecidesTheUnitColourAndScaleOfTheConversionAndTheGraph()
+        {
+            var dialog = new LORRIRIA.SettingsDialog();
+            var temperature = ((IEnumerable<LORRIRIA.UnitItem>)dialog.tabUnits.DataContext).Single(u => u.Name == VelleNix.Units.UnitType.Temperature.GetDescription());
+            try
+            {
+                temperature.PrefIndex = temperature.Subitems.IndexOf(VelleNix.Units.TemperatureF.Instance);
+                temperature.Color = new SolidColorBrush(Color.FromRgb(1, 2, 3));
+                temperature.ApplyScale = true;
+                temperature.Min = temperature.Max = 50;
+                Click(dialog, "btnOK_Click");
+                Assert.Null(dialog.DialogResult); // ValidateUnitScales refuses an empty range
+                temperature.Max = 100;
+                Click(dialog, "btnOK_Click");
+                Assert.True(dialog.DialogResult);
+                var saved = LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name); // read back from its file
+                Assert.NotSame(temperature, saved);
+                Assert.Equal(new object[] { true, 50.0, 100.0 }, new object[] { saved.ApplyScale, saved.Min, saved.Max });
+                var dataset = ReportsTests.Make(DateTime.Today, new double[] { 10, 20 });
+                Assert.Same(VelleNix.Units.TemperatureF.Instance, LORRIRIA.UnitConverter.GetPreferenceUnit(dataset.Device.Channels[0], true, false));
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(dataset);
+                Assert.Equal(Color.FromRgb(1, 2, 3), graph.Providers.Single().LineBrush.Color);
+                Assert.Same(VelleNix.Units.TemperatureF.Instance, graph.Providers.Single().View.Unit);
+                graph.AutoscaleAxisOfType(VelleNix.Units.UnitType.Temperature); // as a new graph report's axes are scaled
+                var scale = new LORRIRIA.Reports.Graph.VerticalGraphScaleManagementVM(graph, true).Items.Single();
+                Assert.Equal(new[] { 50.0, 100.0 }, new[] { Math.Round(scale.Min, 6), Math.Round(scale.Max, 6) });
+            }
+            finally
+            {
+                Click(new LORRIRIA.SettingsDialog(), "btnClearUnits_Click", MessageBoxResult.Yes);
+            }
+            Assert.Equal(0, LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name).PrefIndex);
         }
 
         [Fact]
@@ -141,6 +170,7 @@ namespace DL700.Tests
         public void CommunicationsPanelPassesSearchChoicesToCommManagerAndSavesThem()
         {
             var before = CommManager.EnabledInterfaces;
+            bool usb = Settings.Default.AllowUSBSearch, serial = Settings.Default.AllowSerialSearch;
             try
             {
                 Settings.Default.AllowUSBSearch = true;
@@ -159,6 +189,8 @@ namespace DL700.Tests
             finally
             {
                 CommManager.EnabledInterfaces = before;
+                Settings.Default.AllowUSBSearch = usb;
+                Settings.Default.AllowSerialSearch = serial;
             }
         }
 

@@ -58,13 +58,14 @@ namespace LORRIRIA.Reports.DSViewStates
         /// <summary>The cooling flags shown on this view (by reading index).</summary>
         public AnnotationDictionary CoolingFlags { get; private set; }
 
-        /// <summary>The unit a new view of this channel shows: the engineering unit when enabled, otherwise the display unit.</summary>
+        /// <summary>The unit a new view of this channel shows: the engineering unit when enabled, otherwise the unit chosen for
+        /// its type (Options, Units tab), otherwise the display unit.</summary>
         public static Unit SelectUnit(Dataset set, int channel)
         {
             var chan = set.Device.Channels[channel];
             if (chan.IsEngineeringUnitEnabled && chan.EngineeringUnit != null)
                 return chan.EngineeringUnit;
-            return chan.HasThermocouple ? chan.DisplayUnit : chan.DisplayUnit ?? chan.SensorUnit;
+            return chan.DisplayUnit == null ? (chan.HasThermocouple ? null : chan.SensorUnit) : UnitConverter.GetPreferenceUnit(chan, true, false);
         }
 
         public override IList<DateTime> Time
