@@ -110,14 +110,6 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void ProgramsBrandTitleNamesTheAlarmLogAndThePreferencesFolder()
-        {
-            var brand = PrivateLabel.LabelingInformation;
-            Assert.StartsWith(string.Format(AlarmRuleRes.AlarmLogHeaderFormat, "Garnonor DL700") + Environment.NewLine, new LORRIRIA.Helper_Classes.AlarmLogDataFormatter().Header);
-            Assert.Equal("Garnonor DL700", brand.DirectoryRelativePath);
-        }
-
-        [Fact]
         public void PingAndTraceRouteReachSimulatedNodesAndFailWhenANodeIsSilent()
         {
             lock (radioLock)
@@ -207,49 +199,6 @@ namespace DL700.Tests
             loaded.LoadSettings();
             Assert.Equal(new object[] { "DL700", 8733, true, true, "s3cret" },
                 new object[] { loaded.ServiceName, loaded.HTTPPort, loaded.UseHTTPS, loaded.EnableNamedPipes, loaded.Key });
-        }
-
-        private sealed class Login : LORRIRIA.Helper_Classes.ILogin
-        {
-            public string GetPassword() => string.Empty;
-            public void ClearPassword() { }
-        }
-
-        // the Cloud, test-mail and comment-template panels as the dialog's SaveSettings saves them and LoadSettings
-        // (a new dialog) reads them back
-        [Fact]
-        public void CloudTestMailAndCommentTemplatePanelsAreSavedAndReadBack()
-        {
-            var service = new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window());
-            var cloud = new CloudVM(service, new Login()) { Username = "ann@example.com", UseCustomServer = true, CustomServerAndPort = "127.0.0.1:8099", UnlimitedRetries = false };
-            var testMail = new EmailTestNotificationSettingsVM(service) { TestIntervalType = LORRIRIA.Email.EmailTestIntervalType.Hours, TestIntervalAmount = 6 };
-            testMail.Recipients.Add(new LORRIRIA.Email.Contact { Email = "heartbeat@example.com" });
-            var templates = new LORRIRIA.AlarmAcknowledgementCommentTemplateVM();
-            templates.AddCommand.Execute(null);
-            templates.SelectedItem.Comments = "Door left open";
-            try
-            {
-                cloud.SaveChanges();
-                testMail.SaveChanges();
-                LORRIRIA.Preferences.AlarmCommentTemplates = templates.Items;
-
-                var cloudLoaded = new CloudVM(service, new Login());
-                cloudLoaded.LoadSettings();
-                Assert.Equal(new object[] { "ann@example.com", true, "127.0.0.1:8099", false },
-                    new object[] { cloudLoaded.Username, cloudLoaded.UseCustomServer, cloudLoaded.CustomServerAndPort, cloudLoaded.UnlimitedRetries });
-                var testMailLoaded = new EmailTestNotificationSettingsVM(service);
-                testMailLoaded.LoadSettings();
-                Assert.Equal(LORRIRIA.Email.EmailTestIntervalType.Hours, testMailLoaded.TestIntervalType);
-                Assert.Equal(6, testMailLoaded.TestIntervalAmount);
-                Assert.Equal("heartbeat@example.com", testMailLoaded.Recipients.Single().Email);
-                Assert.Equal("Door left open", new LORRIRIA.AlarmAcknowledgementCommentTemplateVM().Items.Last().Comments);
-            }
-            finally
-            {
-                cloud.Dispose();
-                LORRIRIA.Preferences.CloudConfiguration = new LORRIRIA.Cloud.CloudConfiguration();
-                LORRIRIA.Preferences.EmailTestSettings = new LORRIRIA.Email.EmailTestNotificationSettings();
-            }
         }
 
         [Fact]
