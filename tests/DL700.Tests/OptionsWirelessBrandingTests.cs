@@ -89,6 +89,61 @@ namespace DL700.Tests
             Assert.Equal(0, LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name).PrefIndex);
         }
 
+        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them, then OK
+        [Fact]
+        public void TimeFormatAndColumnHeadersSavedByOKAreReadBackAndShownByANewTable()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                var dialog = new LORRIRIA.SettingsDialog();
+                Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
+                Settings.Default.DefaultViewHeaderText = (int)LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID;
+                Click(dialog, "btnOK_Click");
+                Settings.Default.Reload();
+                TestRun.ReadSettings();
+
+                var t0 = new DateTime(2024, 5, 1, 15, 0, 0); // a logger reading twice a second
+                var readings = new[] { 20.0, 20.5 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, t0.AddSeconds(i * 0.5))).ToList();
+                var report = new LORRIRIA.Reports.PhantomReport("Fast");
+                report.AddDataset(new Dataset(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), new Device.ReadingRateInfo(0.5), readings, false));
+                var table = new LORRIRIA.Reports.Grid.MTGrid(report);
+                object time = table.Grid.ColumnTime.Binding; // the time column's binding, its format as the table shows it
+                Assert.Equal("15:00:00.5", table.List[1].Time.ToString((string)time.GetType().GetProperty("StringFormat").GetValue(time)));
+                Assert.Equal(LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID, report.Children[0].HeaderMode);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                Settings.Default.TimeFormat = Settings.Default.DefaultViewHeaderText = 0;
+                Settings.Default.Save();
+            }
+        }
+
+        // the Graph tab's line thickness and background as the user sets them, OK; then its reset to the defaults, OK
+        [Fact]
+        public void LineThicknessSavedByOKStartsNewLinesAndTheGraphResetRestoresTheGraphTabsDefaults()
+        {
+            var dialog = new LORRIRIA.SettingsDialog();
+            Settings.Default.LineThickness = 3;
+            Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
+            Settings.Default.ShowTimeZone = true;
+            dialog.btnGraphBGColor.SelectedColor = new SolidColorBrush(Colors.Black);
+            Click(dialog, "btnOK_Click");
+            LORRIRIA.Reports.Graph.MTGraph Graph() => new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(DateTime.Today, new double[] { 10 }));
+            Assert.Equal(3, Graph().Providers.Single().LineThickness);
+
+            dialog = new LORRIRIA.SettingsDialog();
+            Click(dialog, "btnGraphReset_Click", MessageBoxResult.Yes);
+            Click(dialog, "btnOK_Click");
+            Settings.Default.Reload();
+            TestRun.ReadSettings();
+            Assert.Equal(new object[] { 1, 0, false, System.Drawing.Color.White.ToArgb() },
+                new object[] { Settings.Default.LineThickness, Settings.Default.TimeFormat, Settings.Default.ShowTimeZone, Settings.Default.GridBG.ToArgb() });
+            Assert.Equal(1, Graph().Providers.Single().LineThickness);
+        }
+
         [Fact]
         public void EachBrandNamesTheLoggersItSupportsAndTheProgramsBrandSupportsOnlyThose()
         {

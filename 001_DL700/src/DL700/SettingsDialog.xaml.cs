@@ -141,13 +141,7 @@ namespace LORRIRIA
             }
             txtSMTPPassword.Password = password;
             (Settings.Default.PreserveFolderStructure ? cbiPreserveFolderStructure : cbiImportSingleFolder).IsSelected = true;
-            var include = (GraphNamingInclude)Settings.Default.GraphNamingInclude;
-            cbTitleDeviceType.IsChecked = include.HasFlag(GraphNamingInclude.Type);
-            cbTitleSerial.IsChecked = include.HasFlag(GraphNamingInclude.Serial);
-            cbTitleDeviceID.IsChecked = include.HasFlag(GraphNamingInclude.ID);
-            cbTitleDLDate.IsChecked = include.HasFlag(GraphNamingInclude.DownloadDate);
-            var gridBG = Settings.Default.GridBG;
-            btnGraphBGColor.SelectedColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(gridBG.A, gridBG.R, gridBG.G, gridBG.B));
+            LoadGraphSettings();
             var cloudInfo = PrivateLabel.PrivateLabel.LabelingInformation.CloudInfo;
             if (cloudInfo.LoginDetailsView != null)
                 CloudLoggedOutContent.Content = Activator.CreateInstance(cloudInfo.LoginDetailsView);
@@ -168,6 +162,20 @@ namespace LORRIRIA
             StatisticsPrintSettingsVM = new PrintSettingsViewModel(printSettings.GetSettings(ReportType.Statistics), GraphPrintSettingsVM.AvailablePageSizes);
 
             DataContext = this;
+        }
+
+        /// <summary>
+        /// Loads the graph settings that the Graph tab's controls show without a binding
+        /// </summary>
+        private void LoadGraphSettings()
+        {
+            var include = (GraphNamingInclude)Settings.Default.GraphNamingInclude;
+            cbTitleDeviceType.IsChecked = include.HasFlag(GraphNamingInclude.Type);
+            cbTitleSerial.IsChecked = include.HasFlag(GraphNamingInclude.Serial);
+            cbTitleDeviceID.IsChecked = include.HasFlag(GraphNamingInclude.ID);
+            cbTitleDLDate.IsChecked = include.HasFlag(GraphNamingInclude.DownloadDate);
+            var gridBG = Settings.Default.GridBG;
+            btnGraphBGColor.SelectedColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(gridBG.A, gridBG.R, gridBG.G, gridBG.B));
         }
 
         /// <summary>
@@ -554,15 +562,16 @@ namespace LORRIRIA
         {
             if(System.Windows.MessageBox.Show(OptionsRes.ConfirmResetGraphSettings, Properties.Resources.AreYouSure, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                Settings.Default.Time24Hour = Boolean.Parse(Settings.Default.Properties["Time24Hour"].DefaultValue.ToString());
+                Settings.Default.TimeFormat = Int32.Parse(Settings.Default.Properties["TimeFormat"].DefaultValue.ToString());
                 Settings.Default.TimeUTC = Boolean.Parse(Settings.Default.Properties["TimeUTC"].DefaultValue.ToString());
-                Settings.Default.TimeUTCAbbrev = Boolean.Parse(Settings.Default.Properties["TimeUTCAbbrev"].DefaultValue.ToString());
+                Settings.Default.ShowTimeZone = Boolean.Parse(Settings.Default.Properties["ShowTimeZone"].DefaultValue.ToString());
                 Settings.Default.GraphTitleNamingMethod = Int32.Parse(Settings.Default.Properties["GraphTitleNamingMethod"].DefaultValue.ToString());
                 Settings.Default.GraphNamingInclude = Int32.Parse(Settings.Default.Properties["GraphNamingInclude"].DefaultValue.ToString());
                 Settings.Default.GridBG = System.Drawing.Color.FromName(Settings.Default.Properties["GridBG"].DefaultValue.ToString());
                 Settings.Default.LineThickness = Int32.Parse(Settings.Default.Properties["LineThickness"].DefaultValue.ToString());
 
                 Settings.Default.Save();
+                LoadGraphSettings();
             }
         }
         #endregion

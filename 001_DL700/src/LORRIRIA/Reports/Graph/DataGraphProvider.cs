@@ -28,7 +28,7 @@ namespace LORRIRIA.Reports.Graph
         private MTGraph _parentGraph;
         private ViewStateBase _view;
         private Color _lineColor = Colors.Black;
-        private double _lineThickness = 1;
+        private double _lineThickness = Properties.Settings.Default.LineThickness;
 
         public event EventHandler<GraphSelectionChangedEventArgs> GraphSelectionChanged;
 

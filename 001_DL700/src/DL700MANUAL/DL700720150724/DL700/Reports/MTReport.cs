@@ -934,7 +934,7 @@ namespace LORRIRIA.Reports
             {
                 if (subsecs.Length > 0)
                 {
-                    timeformat = Regex.Replace(timeformat, @"(h+:mm:ss)", @"$1." + subsecs);
+                    timeformat = Regex.Replace(timeformat, @"([hH]+:mm:ss)", @"$1." + subsecs);
                 }
             }
             return timeformat;
