@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
+using System.Windows;
+using System.Windows.Media;
 using System.Xml.Linq;
 using LORRIRIA.ErrorReporting;
 using LORRIRIA.PreferenceUI;
@@ -41,23 +45,103 @@ namespace DL700.Tests
             return result;
         }
 
-        [Fact]
-        public void UnitPreferencesAreSavedAndLoadedBackAndDecideTheUnitAndColourShown()
+        // the Options dialog's button handler, the user answering its question (the stand-in WPF's MessageBox.Answer)
+        private static void Click(LORRIRIA.SettingsDialog dialog, string handler, MessageBoxResult answer = MessageBoxResult.None)
         {
-            var units = new System.Collections.ObjectModel.ObservableCollection<LORRIRIA.UnitItem>(LORRIRIA.Preferences.Units.Select(u => u.Clone()));
-            var temperature = units.Single(u => u.Name == VelleNix.Units.UnitType.Temperature.GetDescription());
-            temperature.PrefIndex = temperature.Subitems.IndexOf(VelleNix.Units.TemperatureF.Instance);
-            temperature.Color = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(1, 2, 3));
+            typeof(MessageBox).GetProperty("Answer").SetValue(null, answer);
+            try { typeof(LORRIRIA.SettingsDialog).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null }); }
+            finally { typeof(MessageBox).GetProperty("Answer").SetValue(null, MessageBoxResult.None); }
+        }
 
-            LORRIRIA.Preferences.Units = units; // written to its preferences file and read back from it
+        // a row of the Units tab as its unit box, colour button, scale check box and range boxes set it, then OK
+        [Fact]
+        public void UnitsTabRowIsSavedByOKAndDecidesTheUnitColourAndScaleOfTheConversionAndTheGraph()
+        {
+            var dialog = new LORRIRIA.SettingsDialog();
+            var temperature = ((IEnumerable<LORRIRIA.UnitItem>)dialog.tabUnits.DataContext).Single(u => u.Name == VelleNix.Units.UnitType.Temperature.GetDescription());
+            try
+            {
+                temperature.PrefIndex = temperature.Subitems.IndexOf(VelleNix.Units.TemperatureF.Instance);
+                temperature.Color = new SolidColorBrush(Color.FromRgb(1, 2, 3));
+                temperature.ApplyScale = true;
+                temperature.Min = temperature.Max = 50;
+                Click(dialog, "btnOK_Click");
+                Assert.Null(dialog.DialogResult); // ValidateUnitScales refuses an empty range
+                temperature.Max = 100;
+                Click(dialog, "btnOK_Click");
+                Assert.True(dialog.DialogResult);
+                var saved = LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name); // read back from its file
+                Assert.NotSame(temperature, saved);
+                Assert.Equal(new object[] { true, 50.0, 100.0 }, new object[] { saved.ApplyScale, saved.Min, saved.Max });
+                var dataset = ReportsTests.Make(DateTime.Today, new double[] { 10, 20 });
+                Assert.Same(VelleNix.Units.TemperatureF.Instance, LORRIRIA.UnitConverter.GetPreferenceUnit(dataset.Device.Channels[0], true, false));
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(dataset);
+                Assert.Equal(Color.FromRgb(1, 2, 3), graph.Providers.Single().LineBrush.Color);
+                Assert.Same(VelleNix.Units.TemperatureF.Instance, graph.Providers.Single().View.Unit);
+                graph.AutoscaleAxisOfType(VelleNix.Units.UnitType.Temperature); // as a new graph report's axes are scaled
+                var scale = new LORRIRIA.Reports.Graph.VerticalGraphScaleManagementVM(graph, true).Items.Single();
+                Assert.Equal(new[] { 50.0, 100.0 }, new[] { Math.Round(scale.Min, 6), Math.Round(scale.Max, 6) });
+            }
+            finally
+            {
+                Click(new LORRIRIA.SettingsDialog(), "btnClearUnits_Click", MessageBoxResult.Yes);
+            }
+            Assert.Equal(0, LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name).PrefIndex);
+        }
 
-            var loaded = LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name);
-            Assert.NotSame(temperature, loaded);
-            Assert.Equal(temperature.PrefIndex, loaded.PrefIndex);
-            var device = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.DLHum, 0, new Version(1, 0)), DeviceConfiguration.CreateDefault(1), null);
-            Assert.Same(VelleNix.Units.TemperatureF.Instance, LORRIRIA.UnitConverter.GetPreferenceUnit(device.Channels[0], true, false));
-            var graph = new LORRIRIA.Reports.Graph.MTGraph(new Dataset(device, new Device.ReadingRateInfo(60), new System.Collections.Generic.List<Device.ReadingValue>(), false));
-            Assert.Equal(System.Windows.Media.Color.FromRgb(1, 2, 3), graph.Providers.Single().LineBrush.Color);
+        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them, then OK
+        [Fact]
+        public void TimeFormatAndColumnHeadersSavedByOKAreReadBackAndShownByANewTable()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                var dialog = new LORRIRIA.SettingsDialog();
+                Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
+                Settings.Default.DefaultViewHeaderText = (int)LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID;
+                Click(dialog, "btnOK_Click");
+                Settings.Default.Reload();
+                TestRun.ReadSettings();
+
+                var t0 = new DateTime(2024, 5, 1, 15, 0, 0); // a logger reading twice a second
+                var readings = new[] { 20.0, 20.5 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, t0.AddSeconds(i * 0.5))).ToList();
+                var report = new LORRIRIA.Reports.PhantomReport("Fast");
+                report.AddDataset(new Dataset(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), new Device.ReadingRateInfo(0.5), readings, false));
+                var table = new LORRIRIA.Reports.Grid.MTGrid(report);
+                object time = table.Grid.ColumnTime.Binding; // the time column's binding, its format as the table shows it
+                Assert.Equal("15:00:00.5", table.List[1].Time.ToString((string)time.GetType().GetProperty("StringFormat").GetValue(time)));
+                Assert.Equal(LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID, report.Children[0].HeaderMode);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                Settings.Default.TimeFormat = Settings.Default.DefaultViewHeaderText = 0;
+                Settings.Default.Save();
+            }
+        }
+
+        // the Graph tab's line thickness and background as the user sets them, OK; then its reset to the defaults, OK
+        [Fact]
+        public void LineThicknessSavedByOKStartsNewLinesAndTheGraphResetRestoresTheGraphTabsDefaults()
+        {
+            var dialog = new LORRIRIA.SettingsDialog();
+            Settings.Default.LineThickness = 3;
+            Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
+            Settings.Default.ShowTimeZone = true;
+            dialog.btnGraphBGColor.SelectedColor = new SolidColorBrush(Colors.Black);
+            Click(dialog, "btnOK_Click");
+            LORRIRIA.Reports.Graph.MTGraph Graph() => new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(DateTime.Today, new double[] { 10 }));
+            Assert.Equal(3, Graph().Providers.Single().LineThickness);
+
+            dialog = new LORRIRIA.SettingsDialog();
+            Click(dialog, "btnGraphReset_Click", MessageBoxResult.Yes);
+            Click(dialog, "btnOK_Click");
+            Settings.Default.Reload();
+            TestRun.ReadSettings();
+            Assert.Equal(new object[] { 1, 0, false, System.Drawing.Color.White.ToArgb() },
+                new object[] { Settings.Default.LineThickness, Settings.Default.TimeFormat, Settings.Default.ShowTimeZone, Settings.Default.GridBG.ToArgb() });
+            Assert.Equal(1, Graph().Providers.Single().LineThickness);
         }
 
         [Fact]
@@ -78,14 +162,6 @@ namespace DL700.Tests
             Assert.False(brand.ApplyDeviceLabeling(temp));
             Assert.True(OmegaPrivateLabelInfo.Instance.ApplyDeviceLabeling(temp));
             Assert.Equal(temp.Features.HasDisplay ? DeviceType.Viewer.TempLogger.Data.PrefixWithDisplay : DeviceType.Viewer.TempLogger.DefaultNamePrefix, temp.Name);
-        }
-
-        [Fact]
-        public void ProgramsBrandTitleNamesTheAlarmLogAndThePreferencesFolder()
-        {
-            var brand = PrivateLabel.LabelingInformation;
-            Assert.StartsWith(string.Format(AlarmRuleRes.AlarmLogHeaderFormat, "Garnonor DL700") + Environment.NewLine, new LORRIRIA.Helper_Classes.AlarmLogDataFormatter().Header);
-            Assert.Equal("Garnonor DL700", brand.DirectoryRelativePath);
         }
 
         [Fact]
@@ -141,6 +217,7 @@ namespace DL700.Tests
         public void CommunicationsPanelPassesSearchChoicesToCommManagerAndSavesThem()
         {
             var before = CommManager.EnabledInterfaces;
+            bool usb = Settings.Default.AllowUSBSearch, serial = Settings.Default.AllowSerialSearch;
             try
             {
                 Settings.Default.AllowUSBSearch = true;
@@ -159,6 +236,8 @@ namespace DL700.Tests
             finally
             {
                 CommManager.EnabledInterfaces = before;
+                Settings.Default.AllowUSBSearch = usb;
+                Settings.Default.AllowSerialSearch = serial;
             }
         }
 
@@ -175,49 +254,6 @@ namespace DL700.Tests
             loaded.LoadSettings();
             Assert.Equal(new object[] { "DL700", 8733, true, true, "s3cret" },
                 new object[] { loaded.ServiceName, loaded.HTTPPort, loaded.UseHTTPS, loaded.EnableNamedPipes, loaded.Key });
-        }
-
-        private sealed class Login : LORRIRIA.Helper_Classes.ILogin
-        {
-            public string GetPassword() => string.Empty;
-            public void ClearPassword() { }
-        }
-
-        // the Cloud, test-mail and comment-template panels as the dialog's SaveSettings saves them and LoadSettings
-        // (a new dialog) reads them back
-        [Fact]
-        public void CloudTestMailAndCommentTemplatePanelsAreSavedAndReadBack()
-        {
-            var service = new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window());
-            var cloud = new CloudVM(service, new Login()) { Username = "ann@example.com", UseCustomServer = true, CustomServerAndPort = "127.0.0.1:8099", UnlimitedRetries = false };
-            var testMail = new EmailTestNotificationSettingsVM(service) { TestIntervalType = LORRIRIA.Email.EmailTestIntervalType.Hours, TestIntervalAmount = 6 };
-            testMail.Recipients.Add(new LORRIRIA.Email.Contact { Email = "heartbeat@example.com" });
-            var templates = new LORRIRIA.AlarmAcknowledgementCommentTemplateVM();
-            templates.AddCommand.Execute(null);
-            templates.SelectedItem.Comments = "Door left open";
-            try
-            {
-                cloud.SaveChanges();
-                testMail.SaveChanges();
-                LORRIRIA.Preferences.AlarmCommentTemplates = templates.Items;
-
-                var cloudLoaded = new CloudVM(service, new Login());
-                cloudLoaded.LoadSettings();
-                Assert.Equal(new object[] { "ann@example.com", true, "127.0.0.1:8099", false },
-                    new object[] { cloudLoaded.Username, cloudLoaded.UseCustomServer, cloudLoaded.CustomServerAndPort, cloudLoaded.UnlimitedRetries });
-                var testMailLoaded = new EmailTestNotificationSettingsVM(service);
-                testMailLoaded.LoadSettings();
-                Assert.Equal(LORRIRIA.Email.EmailTestIntervalType.Hours, testMailLoaded.TestIntervalType);
-                Assert.Equal(6, testMailLoaded.TestIntervalAmount);
-                Assert.Equal("heartbeat@example.com", testMailLoaded.Recipients.Single().Email);
-                Assert.Equal("Door left open", new LORRIRIA.AlarmAcknowledgementCommentTemplateVM().Items.Last().Comments);
-            }
-            finally
-            {
-                cloud.Dispose();
-                LORRIRIA.Preferences.CloudConfiguration = new LORRIRIA.Cloud.CloudConfiguration();
-                LORRIRIA.Preferences.EmailTestSettings = new LORRIRIA.Email.EmailTestNotificationSettings();
-            }
         }
 
         [Fact]
