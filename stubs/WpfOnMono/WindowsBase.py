@@ -1,11 +1,12 @@
 # Stand-in for a part of WPF's WindowsBase under Mono (test runs only): Mono's WindowsBase leaves Freezable,
 # DependencyPropertyDescriptor, DependencyObject's Equals and parts of Dispatcher unimplemented (they throw), lacks
-# Dispatcher.Invoke(Action) and makes a thread's dispatcher only when asked for the current one. The program freezes the brushes
+# Dispatcher.Invoke(Action), makes a thread's dispatcher only when asked for the current one and refuses null as the value of a
+# property of a reference type (SetValue). The program freezes the brushes
 # it keeps, watches its graph lines through a descriptor, posts to its error list through a window's dispatcher (BeginInvoke:
 # here nothing is posted, as no message loop runs) and runs its device and view handlers through Invoke. This writes a copy of
 # Mono's assembly, same name and key, in which those members return (nothing, false, 0, null; a descriptor from
-# FromProperty/FromName; Equals compares references), Invoke runs the delegate (see INVOKE_ACTION) and each dispatcher object
-# has its thread's dispatcher, beside the tests, where Mono loads it before the one in its GAC.
+# FromProperty/FromName; Equals compares references), Invoke runs the delegate (see INVOKE_ACTION), each dispatcher object
+# has its thread's dispatcher and null is a valid value where WPF takes it, beside the tests, where Mono loads it before the one in its GAC.
 import re, subprocess, sys, tempfile, os
 
 CLASSES = ("DependencyObject", "Freezable", "DependencyPropertyDescriptor", "Dispatcher")
@@ -80,6 +81,15 @@ def patch(text):
     # the descriptor's constructor names a property instead of copying a missing member descriptor
     text = text.replace("\tIL_0001:  ldnull \n\tIL_0002:  call instance void class [System]System.ComponentModel.PropertyDescriptor::'.ctor'(class [System]System.ComponentModel.MemberDescriptor)",
                         "\tIL_0001:  ldstr \"DependencyProperty\"\n\tIL_0002:  ldnull\n\tIL_0003:  call instance void class [System]System.ComponentModel.PropertyDescriptor::'.ctor'(string, class [mscorlib]System.Attribute[])", 1)
+    # null is a valid value of a property of a reference (or nullable) type, as in WPF (Mono refuses it in SetValue)
+    T = "class [mscorlib]System.Type"
+    PROPERTY_TYPE = "\tcall instance " + T + " class System.Windows.DependencyProperty::get_PropertyType()\n"
+    text = text.replace("\tIL_0000:  ldarg.0 \n\tIL_0001:  call instance " + T + " class System.Windows.DependencyProperty::get_PropertyType()\n"
+                        "\tIL_0006:  ldarg.1 \n\tIL_0007:  callvirt instance bool " + T + "::IsInstanceOfType(object)\n\tIL_000c:  ret \n    } // end of method DependencyProperty::IsValidType",
+                        "\tldarg.1\n\tbrtrue VALUE\n\tldarg.0\n" + PROPERTY_TYPE + "\tcall " + T + " class [mscorlib]System.Nullable::GetUnderlyingType(" + T + ")\n\tbrtrue NULLABLE\n"
+                        "\tldarg.0\n" + PROPERTY_TYPE + "\tcallvirt instance bool " + T + "::get_IsValueType()\n\tldc.i4.0\n\tceq\n\tret\n"
+                        "NULLABLE:\tldc.i4.1\n\tret\n"
+                        "VALUE:\tldarg.0\n" + PROPERTY_TYPE + "\tldarg.1\n\tcallvirt instance bool " + T + "::IsInstanceOfType(object)\n\tret\n    } // end of method DependencyProperty::IsValidType", 1)
     # a dispatcher object belongs to its thread's dispatcher, made when the first object is (Mono makes none: Dispatcher is null)
     text = text.replace("\tIL_000c:  stfld class [mscorlib]System.Threading.Thread System.Windows.Threading.DispatcherObject::base_thread\n\tIL_0011:  ret",
                         "\tIL_000c:  stfld class [mscorlib]System.Threading.Thread System.Windows.Threading.DispatcherObject::base_thread\n"
