@@ -1,7 +1,7 @@
 // Stand-in for the logger hardware: a simulated data logger at the far end of a USB link.
 // It keeps the configuration written to it, records readings at its reading rate from its start
 // time, and answers the commands of the real loggers (start, stop, download, realtime, reset,
-// configuration/calibration/unit writes, serial number, display screenshot, buttons, firmware image (revision from
+// configuration/calibration/unit/alarm writes, serial number, display screenshot, buttons, firmware image (revision from
 // its first bytes), battery passivation (loggers without display), zero-air and nitrogen calibration (the CO2 model)).
 using System;
 using System.Collections.Generic;
@@ -29,6 +29,12 @@ namespace VelleNix.Simulation
             model = new ModelInformation(deviceModel, subtype, new Version(1, 0));
             config = DeviceConfiguration.CreateDefault(channels);
             config.SerialNumber = serialNumber;
+            if (DeviceFactory.Create(model, config, null).Features.AlarmFeatures.HasAlarm)
+            {
+                // a model with alarms keeps an alarm block per channel (all off until one is written)
+                config.AlarmBlocks = config.AlarmBlocks.Select(_ => new Configuration.AlarmSettingsConfigParameter().Bytes).ToArray();
+            }
+
             IsConnected = true;
         }
 

@@ -177,6 +177,9 @@ namespace DL700.Tests
             var dialog = new DevicePropertiesDialog(device);
             dialog.Device.ID = "Freezer 2"; // the General page's device ID box
             dialog.Device.EngineeringUnitStatus.Enabled = true; // the engineering units page's check box
+            var alarm = dialog.Device.Channels[0].AlarmSettings; // the alarm page (enabled by HasAlarmSettings): its check boxes and slider
+            alarm.Status.IsEnabled = alarm.Status.IsHighAlarmEnabled = true;
+            alarm.AlarmSetpoint.High = 30.5;
             Assert.NotEqual("Freezer 2", device.ID);
 
             typeof(DevicePropertiesDialog).GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
@@ -186,6 +189,8 @@ namespace DL700.Tests
             Assert.Equal("Freezer 2", device.ID);
             Assert.True(device.EngineeringUnitStatus.Enabled);
             Assert.True(device.IsEngineeringUnitEnabled(0));
+            Assert.True(device.Channels[0].AlarmSettings.Status.IsHighAlarmEnabled);
+            Assert.Equal(30.5, device.Channels[0].AlarmSettings.AlarmSetpoint.High);
         }
 
         [Fact]
