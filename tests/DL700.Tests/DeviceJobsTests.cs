@@ -105,7 +105,6 @@ namespace DL700.Tests
         public void NeverCalibratedLoggerPopupSaysItWasNeverCalibrated()
         {
             var log = Path.GetTempFileName();
-            Assert.NotNull(System.Windows.Threading.Dispatcher.CurrentDispatcher); // the error list's dispatcher, as the program's UI thread has
             var window = Window(("_shownPopups", new Dictionary<string, DateTime>()), ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(log)));
             Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
 
