@@ -55,11 +55,9 @@ namespace LORRIRIA
             AppendLogError(string.Format(Properties.Resources.DeviceRestartRequiredFormat, ((Device)sender).SerialNumber));
         }
 
-        /// <summary>A logger was started: written to the audit trail.</summary>
+        /// <summary>A logger was started: its audit entry is written where the start completes (device_StartCompleted, the batch start), once.</summary>
         private void MTDevice_DeviceStarted(object sender, EventArgs e)
         {
-            var device = (Device)sender;
-            Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.StartedDeviceFormat, device.SerialNumber, device.ID));
         }
 
         /// <summary>A logger's alarms were armed (it started with alarms on): written to the debug log.</summary>

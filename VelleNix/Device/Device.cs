@@ -247,8 +247,10 @@ namespace VelleNix
                 var source = template ?? this;
                 source.SyncChannelSettings();
                 var cfg = source.config.Clone();
+                cfg.SerialNumber = config.SerialNumber;
                 cfg.ID = config.ID;
                 cfg.Password = config.Password;
+                cfg.Calibration = config.Calibration;
                 cfg.CalibrationDate = config.CalibrationDate;
                 cfg.TimeZone = TimeZoneInfo.Local.StandardName;
                 if (!isDelay && !cfg.IsPushbuttonEnabled)

@@ -8,6 +8,8 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Xml.Linq;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Configuration;
@@ -17,6 +19,7 @@ using VelleNix.Units;
 using LORRIRIA;
 using LORRIRIA.Wizards;
 using LORRIRIA.Helper_Classes;
+using LORRIRIA.Security;
 using ActiproSoftware.Windows.Controls.Wizard;
 using Xunit;
 
@@ -66,18 +69,19 @@ namespace DL700.Tests
         }
 
         // The main window as its handlers see it, without its window: the fields a handler reads are set by the test.
-        private static MainWindow Window(params (string field, object value)[] fields)
+        internal static MainWindow Window(params (string field, object value)[] fields)
         {
             var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(DispatcherObject).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(window, null); // made on this (the UI) thread
             foreach (var (field, value) in fields)
                 typeof(MainWindow).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
             return window;
         }
 
-        private static object Call(MainWindow window, string handler, params object[] args) =>
+        internal static object Call(MainWindow window, string handler, params object[] args) =>
             typeof(MainWindow).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
 
-        private static CustomDataGrid Selecting(Device selected)
+        internal static CustomDataGrid Selecting(Device selected)
         {
             var grid = new CustomDataGrid { SelectedItem = selected };
             typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -302,6 +306,69 @@ namespace DL700.Tests
 
             Assert.False(device.IsRunning);
             Assert.Equal(4, device.Download().Readings.Count);
+        }
+
+        private static void PumpUntil(Func<bool> done) // the UI thread's frames, which run what the program's workers Invoke on it
+        {
+            for (int i = 0; i < 250 && !done(); i++)
+            {
+                var frame = new DispatcherFrame();
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+                Dispatcher.PushFrame(frame);
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialAndCalibration()
+        {
+            var first = AttachOther(Device.DeviceModel.DLHumDew);
+            var second = AttachOther(Device.DeviceModel.DLHumDew);
+            second.Channels[0].Calibration[0] = 1.5;
+            second.WriteCalibration(new DateTime(2026, 3, 4), false);
+            string serial = second.SerialNumber;
+            var template = (Device)new StartDialog(new[] { first }, true).DataContext; // the batch start dialog's settings, from the first logger
+            var batch = new BatchStartLogWindow(template, true, false);
+            var log = (TextBox)typeof(BatchStartLogWindow).GetField("txtLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(batch);
+
+            typeof(BatchStartLogWindow).GetMethod("Window_Loaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
+            PumpUntil(() => log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, first.SerialNumber, first.ID))
+                && log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, serial, second.ID)));
+            typeof(BatchStartLogWindow).GetMethod("btnStop_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
+            second.Refresh();
+
+            Assert.True(second.IsRunning);
+            Assert.Equal(serial, second.SerialNumber);
+            Assert.Equal(1.5, second.Channels[0].Calibration[0]);
+        }
+
+        [Fact]
+        public void QuickStartShortcutStartsTheSelectedLoggerWithOneAuditEntry()
+        {
+            // the main window's XAML joins the command (Ctrl+D, Q) to its work: the binding's Executed, not a button's Click as well
+            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            var xaml = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "../../../../001_DL700/src/MainWindow.xaml"));
+            const string quickStart = "{x:Static local:DeviceCommands.QuickStart}";
+            string executed = (string)xaml.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == quickStart).Attribute("Executed");
+            Assert.DoesNotContain(xaml.Descendants().Where(b => (string)b.Attribute("Command") == quickStart), b => b.Attribute("Click") != null);
+
+            var window = Window(("lstDevices", Selecting(device)), ("_devices", new ObservableCollection<Device>()), ("addRemoveLock", new object()), ("_shownPopups", new Dictionary<string, DateTime>()),
+                ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(Path.GetTempFileName())), ("delayStartTimers", new List<Tuple<Device, Timer>>()));
+            Call(window, "Device_LoggerAttached", device);
+            var user = SecurityDatabaseTests.NewUser(UserPermissions.StartStopDevice);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                Call(window, executed, window, null); // what WPF runs for the shortcut
+                PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+
+            Assert.True(device.IsRunning);
+            Assert.Single(SecurityDatabaseTests.AuditTrail(), e => e.EndsWith(string.Format(LORRIRIA.Properties.AuditTrailRes.StartedDeviceFormat, device.SerialNumber, device.ID)));
         }
 
         [Fact]

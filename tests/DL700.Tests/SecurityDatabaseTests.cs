@@ -84,13 +84,13 @@ namespace DL700.Tests
             }
         }
 
-        private static User NewUser(UserPermissions permissions, string password = "Secret#1")
+        internal static User NewUser(UserPermissions permissions, string password = "Secret#1")
         {
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
             return Secure.CreateUser(name, password, "A", "L", name + "@x.example", Secure.CreateGroup("Operators", permissions));
         }
 
-        private static List<string> AuditTrail()
+        internal static List<string> AuditTrail()
         {
             var builder = new System.Data.EntityClient.EntityConnectionStringBuilder
             {
