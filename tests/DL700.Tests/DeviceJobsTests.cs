@@ -48,7 +48,7 @@ namespace DL700.Tests
             others.ForEach(UsbDriver.Detach);
         }
 
-        private static Device Attach(Device.DeviceModel model, uint subtype, out SimulatedLogger simulated, bool wireless = false)
+        internal static Device Attach(Device.DeviceModel model, uint subtype, out SimulatedLogger simulated, bool wireless = false)
         {
             var serial = "J" + Guid.NewGuid().ToString("N").Substring(0, 8);
             simulated = wireless ? UsbDriver.AttachWireless(model, serial, 2, subtype) : UsbDriver.Attach(model, serial, 2, subtype);

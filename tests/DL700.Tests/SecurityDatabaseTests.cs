@@ -5,12 +5,15 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Input;
 using System.Xml.Linq;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using LORRIRIA.Security.Audit;
+using VelleNix.Communications;
 using Xunit;
 
 namespace DL700.Tests
@@ -264,13 +267,25 @@ namespace DL700.Tests
             var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
             System.Windows.Input.ICommand select = graph.GraphCommands.OfType<LORRIRIA.Helper_Classes.CommandViewModel>().ElementAt(2).Command;
             Assert.True(select.CanExecute(null));
+            var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
+            wireless.Claim();
+            var window = DeviceJobsTests.Window(("lstDevices", DeviceJobsTests.Selecting(wireless)));
+            Func<string, bool> canExecute = handler => // the main window's Release and Locate commands on the claimed board logger
+            {
+                var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
+                DeviceJobsTests.Call(window, handler, window, e);
+                return e.CanExecute;
+            };
+            Assert.True(canExecute("Release_CanExecute") && canExecute("Locate_CanExecute"));
             WithTrialStartedAt(DateTime.UtcNow - Secure.TrialPeriod - TimeSpan.FromDays(1), () =>
             {
                 bool announced = false;
                 Secure.TrialCheckInitialized += (s, e) => announced = Secure.IsTrialExpired; // as the main window subscribes its PerformTrialCheck
                 Assert.True(announced);
                 Assert.False(select.CanExecute(null));
+                Assert.False(canExecute("Release_CanExecute") || canExecute("Locate_CanExecute"));
             });
+            UsbDriver.Detach(logger);
         }
 
         [Fact]

@@ -123,12 +123,12 @@ namespace LORRIRIA
 
         private void Release_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = lstDevices.SelectedItems.OfType<MiWiDevice>().Any(d => d.IsMine);
+            e.CanExecute = lstDevices.SelectedItems.OfType<MiWiDevice>().Any(d => d.IsMine) && !Secure.IsTrialExpired;
         }
 
         private void Locate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = lstDevices.SelectedItems.OfType<BoardWMiWiDevice>().Any();
+            e.CanExecute = lstDevices.SelectedItems.OfType<BoardWMiWiDevice>().Any() && !Secure.IsTrialExpired;
         }
 
         /// <summary>
