@@ -201,14 +201,23 @@ namespace DL700.Tests
         {
             device.SetPassword("1234");
             var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
-            var lines = ((TextBox)viewer.Content).Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            var window = Window();
+            Device parsed = null;
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => // the user pastes the dump into the device parser and presses OK
+            {
+                var vm = (ErrorDeviceParseVM)window.OwnedWindows.OfType<ErrorDeviceParseDialog>().Single().DataContext;
+                vm.ReportText = ((TextBox)viewer.Content).Text;
+                vm.OkCommand.Execute(null);
+            }));
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => // then reads the properties of the device parsed, and closes them
+            {
+                var properties = window.OwnedWindows.OfType<DevicePropertiesDialog>().Single();
+                parsed = properties.Device;
+                properties.DialogResult = false;
+            }));
 
-            // the device parser's reading of a pasted dump: hex bytes; past 271 of them a 16-byte model block, else the first loggers' 4
-            var bytes = lines.SelectMany(l => l.Split(' ')).Select(b => byte.Parse(b, System.Globalization.NumberStyles.AllowHexSpecifier)).ToList();
-            int modelBlock = bytes.Count > 271 ? 16 : 4;
-            var parsed = Device.CreateVirtualDevice(META: bytes.Take(modelBlock).ToArray(), DATA: bytes.Skip(modelBlock).ToArray());
+            Call(window, "DeviceParser_Click", null, null);
 
-            Assert.Equal(16, modelBlock);
             Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
             Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
             Assert.Equal(device.SerialNumber, parsed.SerialNumber);
