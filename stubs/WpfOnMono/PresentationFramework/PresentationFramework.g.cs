@@ -316,15 +316,13 @@ namespace System.Windows
         @Bottom = unchecked((global::System.Int32)(2)),
         @Stretch = unchecked((global::System.Int32)(3)),
     }
-    public class Window : global::System.Windows.Controls.ContentControl
+    public partial class Window : global::System.Windows.Controls.ContentControl
     {
         public Window() { }
         public global::System.Boolean @Activate() { return default; }
-        public void @Close() { }
         public event global::System.EventHandler @Closed;
         public event global::System.ComponentModel.CancelEventHandler @Closing;
         public event global::System.EventHandler @ContentRendered;
-        public global::System.Boolean? @DialogResult { get; set; }
         public static global::System.Windows.Window @GetWindow(global::System.Windows.DependencyObject @dependencyObject) { return default; }
         public void @Hide() { }
         public global::System.Double @Left { get; set; }
@@ -336,7 +334,6 @@ namespace System.Windows
         public global::System.Windows.ResizeMode @ResizeMode { get; set; }
         public void @Show() { }
         public global::System.Boolean @ShowActivated { get; set; }
-        public global::System.Boolean? @ShowDialog() { return default; }
         public global::System.Boolean @ShowInTaskbar { get; set; }
         public global::System.Windows.SizeToContent @SizeToContent { get; set; }
         public event global::System.EventHandler @StateChanged;
@@ -346,11 +343,6 @@ namespace System.Windows
         public global::System.Windows.WindowStartupLocation @WindowStartupLocation { get; set; }
         public global::System.Windows.WindowState @WindowState { get; set; }
         public global::System.Windows.WindowStyle @WindowStyle { get; set; }
-    }
-    public class WindowCollection
-    {
-        public global::System.Collections.IEnumerator @GetEnumerator() { return default; }
-        public WindowCollection() { }
     }
     public enum WindowStartupLocation : global::System.Int32
     {
