@@ -62,6 +62,7 @@ namespace VelleNix
         protected Device(ModelInformation modelInformation, DeviceConfiguration configuration, CommStream stream)
         {
             ModelInformation = modelInformation;
+            Name = modelInformation.Model.ToString(); // until the brand's labelling names it (a device read from a file keeps it)
             config = configuration;
             Stream = stream;
             Features = CreateFeatures();

@@ -3,8 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
+using System.Threading;
+using System.Windows.Shell;
+using System.Windows.Threading;
 using LORRIRIA;
+using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Exporters;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
@@ -168,7 +173,7 @@ public class FilesExportTests : IDisposable
         Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, Mtb.LastError);
     }
 
-    static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]")
+    static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]", string serial = "TL123")
     {
         var sb = new StringBuilder("Delta Logger export\r\n");
         Action<string, string> kv = (k, v) => sb.Append('"').Append(k).Append("\",\"").Append(v).Append("\"\r\n");
@@ -184,7 +189,7 @@ public class FilesExportTests : IDisposable
             kv(k, "45352.25");
         kv("TimeZone", "UTC");
         kv("ReadingRate", "1m");
-        kv("SerialNumber", "TL123");
+        kv("SerialNumber", serial);
         kv("UserID", "Room 4");
         foreach (var k in new[] { "AlarmEnabled", "AlarmActive", "WarnActive", "AlarmAllowClear", "AlarmLowEnabled", "AlarmHighEnabled", "WarnLowEnabled",
                                   "WarnHighEnabled", "TriggerEnabledLow", "TriggerEnabledHigh", "TriggerFillMemory", "EngineeringUnitsEnabled", "EngineeringUnitsPrompt" })
@@ -242,6 +247,51 @@ public class FilesExportTests : IDisposable
 
         Assert.Null(CSV.Read(path));
         Assert.Equal(LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator, CSV.LastError);
+    }
+
+    // Starts an import on this thread as on the UI thread, then runs what the import's worker hands the thread's dispatcher until
+    // done (WPF's synchronization context is the dispatcher's, which Mono lacks: the worker's events come from the thread pool)
+    static void OnUIThread(Action start, Func<bool> done)
+    {
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        try
+        {
+            start();
+            for (int i = 0; i < 400 && !done(); i++)
+            {
+                var frame = new DispatcherFrame();
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false)); // after what the worker hands it (SystemIdle)
+                Dispatcher.PushFrame(frame);
+                Thread.Sleep(50);
+            }
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+        }
+    }
+
+    // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV and a PocketPC XML are stored in
+    // the folder imported into and listed there; a malformed file is refused with its message
+    [Fact]
+    public void ImportFilesStoresTheDatasetsInTheirFolder_AndRefusesAMalformedFile()
+    {
+        var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
+        string csv = Path.Combine(dir, "export.csv"), xml = Path.Combine(dir, "pocket.xml"), bad = Path.Combine(dir, "bad.csv");
+        File.WriteAllText(csv, DeltaLoggerCsv(device, serial: "TL-IMPORT"));
+        File.WriteAllText(bad, DeltaLoggerCsv(device, "[Device"));
+        device.SerialNumber = "PPC-IMPORT";
+        PocketPCXML.SerializeToXML(device.ModelInfo, device.Configuration,
+            new ReadingBlock { FirstReadingUtc = new DateTime(2024, 3, 1, 8, 0, 0, DateTimeKind.Utc), RateSeconds = 60, Values = { new[] { 21.5 } } }.ToBytes(), xml);
+        string folder = "Imported " + Guid.NewGuid().ToString("N");
+
+        ImportResultsDialog dialog = null;
+        OnUIThread(() => ImportResultsDialog.Import(null, new[] { csv, xml, bad }, null, folder, null, (s, e) => dialog = (ImportResultsDialog)s), () => dialog != null);
+
+        Assert.Equal(new[] { LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator },
+            dialog.lstResults.ItemsSource.Cast<ImportResult>().Select(r => r.Status));
+        Assert.Equal(new[] { "TL-IMPORT", "PPC-IMPORT" }, new DSDirectoryViewModel(MTDB.GetDatasetFolder(folder), null).Datasets.Select(d => d.Dataset.Serial));
     }
 
     // UISave's save filter: pairs of text and pattern, the report file first, the OpenXml export second (FilterIndex 2)

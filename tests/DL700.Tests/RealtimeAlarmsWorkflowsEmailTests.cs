@@ -120,7 +120,7 @@ namespace DL700.Tests
             Assert.Equal(Device.ReadingAlarmThresholdType.HighLimit, next[1].ChannelValues[0].MetAlarmThresholds.Single().Type);
         }
 
-        [WindowsFact]
+        [Fact]
         public void AcknowledgementCommentsAnnotateTheAlarmedReadingAndTemplatesKeepASelection()
         {
             var dataset = Readings(35);

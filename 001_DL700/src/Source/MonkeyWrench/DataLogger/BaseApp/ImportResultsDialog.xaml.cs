@@ -404,7 +404,7 @@ namespace LORRIRIA
             if (!this.Dispatcher.CheckAccess())
             {
                 ProgressChangedEventHandler method = new ProgressChangedEventHandler(this.worker_ProgressChanged);
-                base.Dispatcher.Invoke(DispatcherPriority.SystemIdle, method, new object[] { sender, e });
+                base.Dispatcher.Invoke(DispatcherPriority.SystemIdle, method, sender, e);
             }
             else if (e.ProgressPercentage >= 0)
             {
@@ -418,7 +418,7 @@ namespace LORRIRIA
             if (!this.Dispatcher.CheckAccess())
             {
                 RunWorkerCompletedEventHandler method = new RunWorkerCompletedEventHandler(this.worker_RunWorkerCompleted);
-                base.Dispatcher.Invoke(DispatcherPriority.SystemIdle, method, new object[] { sender, e });
+                base.Dispatcher.Invoke(DispatcherPriority.SystemIdle, method, sender, e);
             }
             else
             {
