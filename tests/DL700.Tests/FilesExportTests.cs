@@ -304,6 +304,26 @@ public class FilesExportTests : IDisposable
         Assert.Equal("*.xlsx", parts[3]);
     }
 
+    // A CSV dropped from Explorer on a subfolder of the database browser (the tree raises ExplorerDragImport with the folder's id):
+    // the main window imports it into that folder
+    [Fact]
+    public void CsvDroppedOnASubfolderIsImportedIntoIt()
+    {
+        string path = Path.Combine(dir, "dropped.csv");
+        File.WriteAllText(path, DeltaLoggerCsv(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), serial: "TL-DROP"));
+        string drops = "Drops " + Guid.NewGuid().ToString("N");
+        var folder = MTDB.GetDatasetFolder(drops + @"\Site 4");
+        _ = new DSDirectoryViewModel(MTDB.GetDatasetFolder(drops), null).Datasets;     // its folder opened in the browser
+        var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+        window.taskbarInfo = new TaskbarItemInfo { ProgressState = TaskbarItemProgressState.Paused }; // the import's end sets None
+
+        OnUIThread(() => typeof(MainWindow).GetMethod("DatasetViewTree_ExplorerDragImport", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(window, new object[] { null, new ExplorerDragImportEventArgs(DirectoryTreeView.ExplorerDragImportEvent, new[] { path }, new string[0], folder.DirectoryID) }),
+            () => window.taskbarInfo.ProgressState == TaskbarItemProgressState.None);
+
+        Assert.Equal(folder.DirectoryID, MTDB.DSSearchWhere(a => a.Serial == "TL-DROP").Single().DirectoryID);
+    }
+
     // Batch export (MainWindow's BatchExport_Click): a saved report of two loggers, the second reading 30 s after the first,
     // written by index range as one chunk of a large file; the chunk reopens as a LogFile
     [WindowsFact]

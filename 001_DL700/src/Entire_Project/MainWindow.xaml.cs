@@ -315,7 +315,7 @@ namespace LORRIRIA
         private void DatasetViewTree_ExplorerDragImport(DirectoryTreeView sender, ExplorerDragImportEventArgs e)
         {
             string destinationFolderPath = string.Empty;
-            for (var folder = FindDirectory(MTDB.DSRoot, e.DestinationFolderID); folder != null && folder.Parent != null; folder = folder.Parent)
+            for (var folder = FindDirectory(MTDB.DSRoot, e.DestinationFolderID); folder != null && folder.ParentID > 0; folder = folder.Parent)
                 destinationFolderPath = folder.Name + @"\" + destinationFolderPath;
             Import(e.Files, e.Folders, destinationFolderPath);
         }
