@@ -347,6 +347,22 @@ namespace DL700.Tests
             Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
         }
 
+        // A search result moved to another folder (the folder chosen in Move to folder, or the one it is dropped on): listed there
+        [Fact]
+        public void SearchResult_MovedToAnotherFolder_IsListedThere()
+        {
+            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
+            dataset.Device.SerialNumber = "MOVE-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            LORRIRIA.MTDB.ImportDataset(dataset);
+            var browser = new DirectoriesViewModel(true, false);
+            browser.SearchText = dataset.Device.SerialNumber;
+            var moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + Guid.NewGuid().ToString("N"));
+
+            new DSDirectoryViewModel(moved, null).CopyObjectsHere(((DSSearchResultsViewModel)browser.SelectedDirectory).Datasets);
+
+            Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
+        }
+
         [Fact]
         public void Search_FindsADatasetByNameOrSerialNumber()
         {

@@ -404,13 +404,13 @@ namespace LORRIRIA
         {
             foreach (LORRIRIA.Database.Dataset dataset in toMove)
             {
-                LORRIRIA.Database.DSDirectory directory = dataset.Directory;
                 LORRIRIA.Database.Dataset dataset2 = db.Datasets.FirstOrDefault<LORRIRIA.Database.Dataset>((Expression<Func<LORRIRIA.Database.Dataset, bool>>)(a => a.DatasetID == dataset.DatasetID));
                 if (dataset2 != null)
                 {
-                    dataset.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)dataset.Directory);
+                    LORRIRIA.Database.DSDirectory directory = dataset2.Directory;
+                    dataset.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
                     dataset2.Directory = dest;
-                    if (directory != null && directory == MTDB.RecycleDSDirectory && dest != MTDB.RecycleDSDirectory)
+                    if (directory != null && directory.DirectoryID == MTDB.RecycleDSDirectory.DirectoryID && dest != MTDB.RecycleDSDirectory)
                     {
                         Secure.WriteToAuditTrail(string.Format(AuditTrailRes.RestoredDatasetFormat, (object)dataset.GetFullString()));
                         continue;
@@ -466,13 +466,13 @@ namespace LORRIRIA
         {
             foreach (LORRIRIA.Database.Report report in toMove)
             {
-                LORRIRIA.Database.RPTDirectory directory = report.Directory;
                 LORRIRIA.Database.Report report2 = db.Reports.FirstOrDefault<LORRIRIA.Database.Report>((Expression<Func<LORRIRIA.Database.Report, bool>>)(a => a.ReportID == report.ReportID));
                 if (report2 != null)
                 {
-                    report.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)report.Directory);
+                    LORRIRIA.Database.RPTDirectory directory = report2.Directory;
+                    report.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
                     report2.Directory = dest;
-                    if (directory != null && directory == MTDB.RecycleRPTDirectory)
+                    if (directory != null && directory.DirectoryID == MTDB.RecycleRPTDirectory.DirectoryID)
                         Secure.WriteToAuditTrail(string.Format(AuditTrailRes.RestoredReportFormat, (object)report.Title));
                     else if (dest == MTDB.RecycleRPTDirectory)
                         Secure.WriteToAuditTrail(string.Format(AuditTrailRes.MovedReportToTrashFormat, (object)report.Title));
