@@ -612,6 +612,7 @@ namespace VelleNix
             {
                 var channel = Channels[i];
                 if (i < config.Calibration.Length) channel.Calibration = config.Calibration[i].ToList();
+                if (i < config.ChannelNames.Length && config.ChannelNames[i].Length > 0) channel.Name = config.ChannelNames[i];
                 if (i < config.AlarmBlocks.Length && config.AlarmBlocks[i].Length > 0)
                 {
                     channel.AlarmSettingsConfigParameter = channel.AlarmSettingsConfigParameter ?? new AlarmSettingsConfigParameter();
@@ -660,6 +661,7 @@ namespace VelleNix
         protected virtual void SyncChannelSettings()
         {
             config.Calibration = Channels.Select(c => c.Calibration.ToArray()).ToArray();
+            config.ChannelNames = Channels.Select(c => c.Name ?? string.Empty).ToArray();
             config.AlarmBlocks = Channels.Select(c => BlockOf(c.AlarmSettingsConfigParameter)).ToArray();
             config.EngineeringUnitBlocks = Channels.Select(c => BlockOf(c.EngineeringUnitConfigParameter)).ToArray();
             config.EngineeringUnitsEnabled = EngineeringUnitStatus.Enabled;

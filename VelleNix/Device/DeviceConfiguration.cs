@@ -75,6 +75,8 @@ namespace VelleNix
         public byte[][] EngineeringUnitBlocks = new byte[0][];
         /// <summary>The other blocks the logger keeps (lifetime counters, error code, wireless status), by <see cref="Configuration.ConfigTypes"/>.</summary>
         public Dictionary<int, byte[]> Blocks = new Dictionary<int, byte[]>();
+        /// <summary>The user's names of the channels (empty where a channel has none).</summary>
+        public string[] ChannelNames = new string[0];
 
         public DeviceConfiguration Clone() => FromBytes(ToBytes());
 
@@ -144,6 +146,9 @@ namespace VelleNix
                     w.Write(b.Value);
                 }
 
+                w.Write(ChannelNames.Length);
+                foreach (var name in ChannelNames) w.Write(name ?? string.Empty);
+
                 w.Flush();
                 if (ms.Length < 256) ms.SetLength(256); // the logger's configuration memory is at least a page (what the device parser reads after a 16-byte model block)
                 return ms.ToArray();
@@ -197,6 +202,12 @@ namespace VelleNix
                 {
                     int key = r.ReadInt32();
                     c.Blocks[key] = r.ReadBytes(r.ReadInt32());
+                }
+
+                if (r.BaseStream.Length - r.BaseStream.Position >= 4) // a block written before the names were kept ends here or in the padding
+                {
+                    c.ChannelNames = new string[r.ReadInt32()];
+                    for (int i = 0; i < c.ChannelNames.Length; i++) c.ChannelNames[i] = r.ReadString();
                 }
 
                 return c;

@@ -43,6 +43,22 @@ public class ReportsTests
         Assert.Equal(8, report.Datapoints);
     }
 
+    // A report of a logger stored in the database (opened from the browser, Dataset.Fetch), saved to the database and opened
+    // again: the channel the user named keeps its name, the other one is titled by what it measures
+    [Fact]
+    public void ReportSavedToTheDatabaseKeepsItsChannelNames()
+    {
+        var dataset = Make(Temps, new double[] { 50, 55, 60, 65 });
+        dataset.Device.SerialNumber = "NAMES-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        dataset.Device.Channels[0].Name = "Probe 1";
+        var report = new PhantomReport("Cold room");
+        report.AddDataset(LORRIRIA.DBTables.Dataset.Fetch(LORRIRIA.MTDB.ImportDataset(dataset)));
+
+        report.Save(SaveDestination.Database);
+
+        Assert.Equal(new[] { "Probe 1", "Humidity" }, LORRIRIA.MTDB.GetReport(report.DatabaseKey).Children.Select(v => v.Title));
+    }
+
     [Fact]
     public void ViewConvertsItsReadingsWhenItsUnitChanges()
     {

@@ -82,8 +82,8 @@ namespace LORRIRIA.Helper_Classes
             deviceSelector.ChainSelector(unitSelector);
             surrogateSelector.ChainSelector(deviceSelector);
             //this if statement will only need to be changed if there are more than two types of transfer files
-            if (helper is DBSerializerHelper)
-                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new DataViewChildrenCollectionSurrogate());
+            if (helper is DBSerializerHelper) // the database's collection row links the views itself
+                deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new DataViewChildrenCollectionSurrogateThree());
             else
                 deviceSelector.AddSurrogate(typeof(LORRIRIA.Reports.DataViewChildrenCollection), new StreamingContext(StreamingContextStates.All, helper), new DataViewChildrenCollectionSurrogate());
             return surrogateSelector;

@@ -28,7 +28,7 @@ namespace LORRIRIA.Reports.DSViewStates
             ChannelIndex = channelIndex;
             ViewBaseUnit = Channel.SensorUnit;
             _currentUnit = SelectUnit(dataset, channelIndex);
-            Title = Channel.Name;
+            Title = string.IsNullOrWhiteSpace(Channel.Name) ? Channel.Description : Channel.Name;
             Init();
         }
 
