@@ -155,8 +155,8 @@ public class FilesExportTests : IDisposable
         Assert.Equal(ChannelMode.Voltage50mV, ((OctProChannel)channels[1]).Mode);
         Assert.Equal("psi", channels[1].EngineeringUnit.Label);
         Assert.Equal(2.0, channels[1].EngineeringUnit.DisplayGain);
-        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, dataset.Readings[0].ChannelValues.Select(v => Math.Round(v.Value, 6)));
-        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, dataset.Readings[1].ChannelValues.Select(v => Math.Round(v.Value, 6)));
+        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, channels.Select(c => Math.Round(dataset.Readings[0].ChannelValues[c.Number - 1].Value, 6)));
+        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, channels.Select(c => Math.Round(dataset.Readings[1].ChannelValues[c.Number - 1].Value, 6)));
         Assert.Equal(new DateTime(2024, 3, 1, 8, 1, 0), dataset.Readings[1].TimeStamp);
     }
 
@@ -171,6 +171,20 @@ public class FilesExportTests : IDisposable
         Assert.False(Mtb.TryGetDataset(path, out Dataset dataset));
         Assert.Null(dataset);
         Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, Mtb.LastError);
+    }
+
+    // An .mtb file read by Import files and stored: each reading holds a value per channel of the logger, so the ambient
+    // channel (the ninth, after the eight inputs) is stored and its view shows its readings
+    [Fact]
+    public void MtbReadingsAreStoredAndShownByTheirChannel()
+    {
+        string path = Path.Combine(dir, "stored.mtb");
+        File.WriteAllBytes(path, MtbFile());
+
+        long id = MTDB.ImportDataset(ImportResultsDialog.ReadDataset(path, new ImportResult(path, string.Empty)));
+
+        var ambient = new DatasetViewState(DBTables.Dataset.Fetch(id), 8);
+        Assert.Equal(new[] { 21.5, 22.0 }, ambient.Values.Select(v => Math.Round(v.Value, 6)));
     }
 
     static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]", string serial = "TL123")

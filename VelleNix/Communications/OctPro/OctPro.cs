@@ -89,7 +89,8 @@ namespace VelleNix.Communications.OctPro
             OnPropertyChanged(null);
         }
 
-        /// <summary>Readings as 16-bit little-endian values, one per enabled channel, from the start date at the reading rate; calibration applied.</summary>
+        /// <summary>Readings as 16-bit little-endian values, one per enabled channel, from the start date at the reading rate; calibration applied.
+        /// A reading holds a value for every channel of the device (no data for the disabled ones).</summary>
         public override Dataset TranslateDataToReading(byte[] data, bool isRealtime = false, ReadingRateInfo readingRate = null)
         {
             var channels = Channels.Where(c => c.Enabled).ToList();
@@ -98,12 +99,12 @@ namespace VelleNix.Communications.OctPro
             var readings = new List<ReadingValue>(count);
             for (int r = 0; r < count; r++)
             {
-                var values = new List<ReadingData>(channels.Count);
+                var values = Channels.Select(c => new ReadingData(0, ReadingStatus.NoData)).ToList();
                 for (int c = 0; c < channels.Count; c++)
                 {
                     double raw = BitConverter.ToInt16(data, (r * channels.Count + c) * 2);
                     var cal = channels[c].Calibration;
-                    values.Add(new ReadingData(cal.Count > 1 ? raw * cal[1] + cal[0] : raw + cal[0], ReadingStatus.OK));
+                    values[Channels.IndexOf(channels[c])] = new ReadingData(cal.Count > 1 ? raw * cal[1] + cal[0] : raw + cal[0], ReadingStatus.OK);
                 }
 
                 readings.Add(new ReadingValue(values, StartDate.AddSeconds(r * rate.Seconds)));
