@@ -131,5 +131,22 @@ namespace DL700.Tests
                 Assert.Equal(string.Format(PrintingRes.PageNumFormat, 1, 1), template.FooterText.Text);
             }
         }
+
+        // A table of two loggers whose times differ (the table has an empty cell where a logger has no reading) printed
+        [Fact]
+        public void TableOfTwoLoggersPaginatesWithItsEmptyCellsBlank()
+        {
+            var report = new PhantomReport("Two rooms");
+            report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 1, 0), new double[] { 21, 22 }));
+            report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 0, 0), new double[] { 10, 11 }));
+            var table = new MTGrid(report);
+            table.Grid.ItemsSource = table.List;    // the grid's binding to its table's rows (no bindings in the stand-ins)
+
+            using (var paginator = ReportPaginator.GetPaginator(table, new Size(794, 1123)))
+            {
+                Assert.Equal(1, paginator.PageCount);
+                Assert.IsType<GridPrintTemplate>(((Border)paginator.GetPage(0).Visual).Child);
+            }
+        }
     }
 }

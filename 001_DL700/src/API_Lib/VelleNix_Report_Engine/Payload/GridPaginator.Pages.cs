@@ -54,7 +54,7 @@ namespace LORRIRIA.Printing
         private static string CellText(PropertyDescription property, object row)
         {
             object value = property.PropertyFetcher(row);
-            if (property.Converter != null)
+            if (property.Converter != null && value != null)
                 value = property.Converter.Convert(value, typeof(string), property.ConverterParameter, CultureInfo.CurrentCulture);
             var formattable = value as IFormattable;
             return formattable != null && property.StringFormat != null ? formattable.ToString(property.StringFormat, CultureInfo.CurrentCulture) : Convert.ToString(value);
