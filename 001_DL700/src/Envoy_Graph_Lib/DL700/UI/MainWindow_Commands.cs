@@ -256,6 +256,7 @@ namespace LORRIRIA
             if (export)
             {
                 var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                MTReport report = CurrentReport; // a dependency property: read on the UI thread, not in the worker
 
                 ObdaLio.ProgressDialog prog = new ObdaLio.ProgressDialog(Properties.Resources.ExportingEllipsis, false);
                 prog.Owner = Application.Current.MainWindow;
@@ -265,15 +266,7 @@ namespace LORRIRIA
 
                 prog.RunWorkerThreadShowDialog(((sender2, e2) =>
                 {
-                    try
-                    {
-                        Helpers.CopyToExcel(CurrentReport, maxRows, displayChart, crop, culture);
-                    }
-                    catch (Exception ex)
-                    {
-                        e2.Result = ex;
-                        e2.Cancel = true;
-                    }
+                    Helpers.CopyToExcel(report, maxRows, displayChart, crop, culture); // an error reaches prog.Error, shown below
                 }));
 
                 if (prog.Error != null)
