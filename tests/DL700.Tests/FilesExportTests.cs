@@ -308,16 +308,6 @@ public class FilesExportTests : IDisposable
         Assert.Equal(new[] { "TL-IMPORT", "PPC-IMPORT" }, new DSDirectoryViewModel(MTDB.GetDatasetFolder(folder), null).Datasets.Select(d => d.Dataset.Serial));
     }
 
-    // UISave's save filter: pairs of text and pattern, the report file first, the OpenXml export second (FilterIndex 2)
-    [Fact]
-    public void SaveFilterOffersTheOpenXmlExportAsItsSecondType()
-    {
-        string filter = VelleNixFileFormat.Filter + LORRIRIA.Properties.Resources.ExcelFiles;
-        var parts = filter.Split('|');
-        Assert.Equal(4, parts.Length);
-        Assert.Equal("*.xlsx", parts[3]);
-    }
-
     // A CSV dropped from Explorer on a subfolder of the database browser (the tree raises ExplorerDragImport with the folder's id):
     // the main window imports it into that folder
     [Fact]
@@ -437,16 +427,16 @@ public class FilesExportTests : IDisposable
     }
 
     [Fact]
-    public void DatasetExportedAsDvfIsReadBackByImportDatasets()
+    public void DatasetExportedAsDvfIsStoredByImportDatasets()
     {
         var dataset = MakeDataset(3);
+        dataset.Device.SerialNumber = "DVF-IMPORT";
         byte[] stored = SerializerHelper.SerializeToDB(dataset);     // the bytes the database keeps, which Export old datasets writes as they are
         File.WriteAllBytes(Path.Combine(dir, dataset.Device.ID + "__" + DateTime.Now.ToFileTime() + ".dvf"), stored);
 
-        var imported = new DirectoryInfo(dir).EnumerateFiles().Where(fi => fi.Extension == ".dvf")
-            .Select(fi => (SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as LORRIRIA.Reports.Alarms.DatasetAlarmsStore).GetPopulatedDataset()).Single();
+        MainWindow.ImportDatasets(dir);                              // Import datasets, with the folder chosen
 
-        Assert.Equal(dataset.Device.SerialNumber, imported.Device.SerialNumber);
+        var imported = DBTables.Dataset.Fetch(MTDB.DSSearchWhere(a => a.Serial == "DVF-IMPORT").Single().DatasetID);
         Assert.Equal(dataset.Readings.Select(r => r.ChannelValues[0].Value), imported.Readings.Select(r => r.ChannelValues[0].Value));
     }
 

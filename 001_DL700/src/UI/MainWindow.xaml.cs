@@ -437,12 +437,18 @@ namespace LORRIRIA
             fbd.ShowNewFolderButton = false;
             if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                DirectoryInfo di = new DirectoryInfo(fbd.SelectedPath);
-                foreach (FileInfo fi in di.EnumerateFiles())
-                {
-                    if (fi.Extension != ".dvf") continue;
-                    MTDB.ImportDataset((Helper_Classes.SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as DatasetAlarmsStore).GetPopulatedDataset(), null);
-                }
+                ImportDatasets(fbd.SelectedPath);
+            }
+        }
+
+        /// <summary>Imports the datasets of a folder's .dvf files (what Export old datasets writes) into the database.</summary>
+        internal static void ImportDatasets(string folder)
+        {
+            DirectoryInfo di = new DirectoryInfo(folder);
+            foreach (FileInfo fi in di.EnumerateFiles())
+            {
+                if (fi.Extension != ".dvf") continue;
+                MTDB.ImportDataset((Helper_Classes.SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as DatasetAlarmsStore).GetPopulatedDataset(), null);
             }
         }
         private void btnThrow_Click(object sender, ExecuteRoutedEventArgs e)
