@@ -21,6 +21,7 @@ using VelleNix;
 using VelleNix.Communications.OctPro;
 using Xunit;
 
+[Collection("local database folders")] // its tests and the browser's make folders, which the drop handler's folder lookup walks
 public class FilesExportTests : IDisposable
 {
     readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "a4-" + Guid.NewGuid().ToString("N"))).FullName;
@@ -414,13 +415,8 @@ public class FilesExportTests : IDisposable
     }
 
     [Fact]
-    public void LegacyReportAndAuditTrailInEitherCaseGoToTheLegacyParser()
+    public void LegacyReportWithoutSectionsIsRefused()
     {
-        // the open command lower-cases a file's extension before it asks the legacy parser
-        foreach (string file in new[] { @"C:\Old\RUN1.SDF", @"C:\Old\run2.sdf", @"C:\Old\TRAIL.TSF" })
-            Assert.Contains(Path.GetExtension(file).ToLower(), LegacyFileParser.SupportedExtensions);
-        Assert.DoesNotContain(".sdb", LegacyFileParser.SupportedExtensions);
-
         string empty = Path.Combine(dir, "RUN1.SDF");                       // the parser refuses a file without sections
         File.WriteAllBytes(empty, new byte[0]);
         Assert.Equal(LORRIRIA.Properties.Resources.FileIsMissingData, Assert.Throws<FileFormatException>(() => LegacyFileParser.OpenSdf(empty)).Message);

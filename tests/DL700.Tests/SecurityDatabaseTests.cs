@@ -18,6 +18,7 @@ namespace DL700.Tests
     // Secure's users and settings go through the SecureEntities model and its audit trail through the AuditTrailEntities model,
     // on plain SQLite files of the preferences folder (under Mono through the copy of System.Data.Entity with EF's schema
     // resources that the test build writes beside the tests: stubs/WpfOnMono/SystemDataEntity.cs).
+    [Collection("local database folders")]
     public class SecurityDatabaseTests
     {
         private static readonly string[] SecureState = { "_db", "_trialStart" };
