@@ -21,6 +21,7 @@ namespace DL700.Tests
     // Secure's users and settings go through the SecureEntities model and its audit trail through the AuditTrailEntities model,
     // on plain SQLite files of the preferences folder (under Mono through the copy of System.Data.Entity with EF's schema
     // resources that the test build writes beside the tests: stubs/WpfOnMono/SystemDataEntity.cs).
+    [Collection("local database folders")]
     public class SecurityDatabaseTests
     {
         private static readonly string[] SecureState = { "_db", "_trialStart" };
@@ -416,6 +417,22 @@ namespace DL700.Tests
             Assert.All(folder.Datasets, d => Assert.Contains(folder.OpenDatasetsCommand, d.CommandsVM.CommandList));
             Assert.Equal(new[] { Resources.NewFolder, Resources.RenameFolder }, folder.MenuItems.Take(2).Select(m => m.Name));
             Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
+        }
+
+        // A search result moved to another folder (the folder chosen in Move to folder, or the one it is dropped on): listed there
+        [Fact]
+        public void SearchResult_MovedToAnotherFolder_IsListedThere()
+        {
+            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
+            dataset.Device.SerialNumber = "MOVE-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            LORRIRIA.MTDB.ImportDataset(dataset);
+            var browser = new DirectoriesViewModel(true, false);
+            browser.SearchText = dataset.Device.SerialNumber;
+            var moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + Guid.NewGuid().ToString("N"));
+
+            new DSDirectoryViewModel(moved, null).CopyObjectsHere(((DSSearchResultsViewModel)browser.SelectedDirectory).Datasets);
+
+            Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
         }
 
         [Fact]
