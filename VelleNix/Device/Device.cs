@@ -62,6 +62,7 @@ namespace VelleNix
         protected Device(ModelInformation modelInformation, DeviceConfiguration configuration, CommStream stream)
         {
             ModelInformation = modelInformation;
+            Name = modelInformation.Model.ToString(); // until the brand's labelling names it (a device read from a file keeps it)
             config = configuration;
             Stream = stream;
             Features = CreateFeatures();
@@ -247,8 +248,10 @@ namespace VelleNix
                 var source = template ?? this;
                 source.SyncChannelSettings();
                 var cfg = source.config.Clone();
+                cfg.SerialNumber = config.SerialNumber;
                 cfg.ID = config.ID;
                 cfg.Password = config.Password;
+                cfg.Calibration = config.Calibration;
                 cfg.CalibrationDate = config.CalibrationDate;
                 cfg.TimeZone = TimeZoneInfo.Local.StandardName;
                 if (!isDelay && !cfg.IsPushbuttonEnabled)
@@ -611,6 +614,7 @@ namespace VelleNix
             {
                 var channel = Channels[i];
                 if (i < config.Calibration.Length) channel.Calibration = config.Calibration[i].ToList();
+                if (i < config.ChannelNames.Length && config.ChannelNames[i].Length > 0) channel.Name = config.ChannelNames[i];
                 if (i < config.AlarmBlocks.Length && config.AlarmBlocks[i].Length > 0)
                 {
                     channel.AlarmSettingsConfigParameter = channel.AlarmSettingsConfigParameter ?? new AlarmSettingsConfigParameter();
@@ -659,6 +663,7 @@ namespace VelleNix
         protected virtual void SyncChannelSettings()
         {
             config.Calibration = Channels.Select(c => c.Calibration.ToArray()).ToArray();
+            config.ChannelNames = Channels.Select(c => c.Name ?? string.Empty).ToArray();
             config.AlarmBlocks = Channels.Select(c => BlockOf(c.AlarmSettingsConfigParameter)).ToArray();
             config.EngineeringUnitBlocks = Channels.Select(c => BlockOf(c.EngineeringUnitConfigParameter)).ToArray();
             config.EngineeringUnitsEnabled = EngineeringUnitStatus.Enabled;

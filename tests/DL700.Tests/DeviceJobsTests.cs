@@ -8,6 +8,8 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Xml.Linq;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Configuration;
@@ -17,6 +19,7 @@ using VelleNix.Units;
 using LORRIRIA;
 using LORRIRIA.Wizards;
 using LORRIRIA.Helper_Classes;
+using LORRIRIA.Security;
 using ActiproSoftware.Windows.Controls.Wizard;
 using Xunit;
 
@@ -45,7 +48,7 @@ namespace DL700.Tests
             others.ForEach(UsbDriver.Detach);
         }
 
-        private static Device Attach(Device.DeviceModel model, uint subtype, out SimulatedLogger simulated, bool wireless = false)
+        internal static Device Attach(Device.DeviceModel model, uint subtype, out SimulatedLogger simulated, bool wireless = false)
         {
             var serial = "J" + Guid.NewGuid().ToString("N").Substring(0, 8);
             simulated = wireless ? UsbDriver.AttachWireless(model, serial, 2, subtype) : UsbDriver.Attach(model, serial, 2, subtype);
@@ -66,18 +69,19 @@ namespace DL700.Tests
         }
 
         // The main window as its handlers see it, without its window: the fields a handler reads are set by the test.
-        private static MainWindow Window(params (string field, object value)[] fields)
+        internal static MainWindow Window(params (string field, object value)[] fields)
         {
             var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(DispatcherObject).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(window, null); // made on this (the UI) thread
             foreach (var (field, value) in fields)
                 typeof(MainWindow).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
             return window;
         }
 
-        private static object Call(MainWindow window, string handler, params object[] args) =>
+        internal static object Call(MainWindow window, string handler, params object[] args) =>
             typeof(MainWindow).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
 
-        private static CustomDataGrid Selecting(Device selected)
+        internal static CustomDataGrid Selecting(Device selected)
         {
             var grid = new CustomDataGrid { SelectedItem = selected };
             typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -105,7 +109,6 @@ namespace DL700.Tests
         public void NeverCalibratedLoggerPopupSaysItWasNeverCalibrated()
         {
             var log = Path.GetTempFileName();
-            Assert.NotNull(System.Windows.Threading.Dispatcher.CurrentDispatcher); // the error list's dispatcher, as the program's UI thread has
             var window = Window(("_shownPopups", new Dictionary<string, DateTime>()), ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(log)));
             Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
 
@@ -177,6 +180,9 @@ namespace DL700.Tests
             var dialog = new DevicePropertiesDialog(device);
             dialog.Device.ID = "Freezer 2"; // the General page's device ID box
             dialog.Device.EngineeringUnitStatus.Enabled = true; // the engineering units page's check box
+            var alarm = dialog.Device.Channels[0].AlarmSettings; // the alarm page (enabled by HasAlarmSettings): its check boxes and slider
+            alarm.Status.IsEnabled = alarm.Status.IsHighAlarmEnabled = true;
+            alarm.AlarmSetpoint.High = 30.5;
             Assert.NotEqual("Freezer 2", device.ID);
 
             typeof(DevicePropertiesDialog).GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
@@ -186,6 +192,8 @@ namespace DL700.Tests
             Assert.Equal("Freezer 2", device.ID);
             Assert.True(device.EngineeringUnitStatus.Enabled);
             Assert.True(device.IsEngineeringUnitEnabled(0));
+            Assert.True(device.Channels[0].AlarmSettings.Status.IsHighAlarmEnabled);
+            Assert.Equal(30.5, device.Channels[0].AlarmSettings.AlarmSetpoint.High);
         }
 
         [Fact]
@@ -193,14 +201,23 @@ namespace DL700.Tests
         {
             device.SetPassword("1234");
             var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
-            var lines = ((TextBox)viewer.Content).Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            var window = Window();
+            Device parsed = null;
+            TestRun.WithUser(dialog =>
+            {
+                if (dialog is ErrorDeviceParseDialog parser) // the user pastes the dump into the device parser and presses OK
+                {
+                    var vm = (ErrorDeviceParseVM)parser.DataContext;
+                    vm.ReportText = ((TextBox)viewer.Content).Text;
+                    vm.OkCommand.Execute(null);
+                }
+                else if (dialog is DevicePropertiesDialog properties) // then reads the properties of the device parsed, and closes them
+                {
+                    parsed = properties.Device;
+                    properties.DialogResult = false;
+                }
+            }, () => Call(window, "DeviceParser_Click", null, null));
 
-            // the device parser's reading of a pasted dump: hex bytes; past 271 of them a 16-byte model block, else the first loggers' 4
-            var bytes = lines.SelectMany(l => l.Split(' ')).Select(b => byte.Parse(b, System.Globalization.NumberStyles.AllowHexSpecifier)).ToList();
-            int modelBlock = bytes.Count > 271 ? 16 : 4;
-            var parsed = Device.CreateVirtualDevice(META: bytes.Take(modelBlock).ToArray(), DATA: bytes.Skip(modelBlock).ToArray());
-
-            Assert.Equal(16, modelBlock);
             Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
             Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
             Assert.Equal(device.SerialNumber, parsed.SerialNumber);
@@ -298,6 +315,69 @@ namespace DL700.Tests
 
             Assert.False(device.IsRunning);
             Assert.Equal(4, device.Download().Readings.Count);
+        }
+
+        private static void PumpUntil(Func<bool> done) // the UI thread's frames, which run what the program's workers Invoke on it
+        {
+            for (int i = 0; i < 250 && !done(); i++)
+            {
+                var frame = new DispatcherFrame();
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+                Dispatcher.PushFrame(frame);
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialAndCalibration()
+        {
+            var first = AttachOther(Device.DeviceModel.DLHumDew);
+            var second = AttachOther(Device.DeviceModel.DLHumDew);
+            second.Channels[0].Calibration[0] = 1.5;
+            second.WriteCalibration(new DateTime(2026, 3, 4), false);
+            string serial = second.SerialNumber;
+            var template = (Device)new StartDialog(new[] { first }, true).DataContext; // the batch start dialog's settings, from the first logger
+            var batch = new BatchStartLogWindow(template, true, false);
+            var log = (TextBox)typeof(BatchStartLogWindow).GetField("txtLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(batch);
+
+            typeof(BatchStartLogWindow).GetMethod("Window_Loaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
+            PumpUntil(() => log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, first.SerialNumber, first.ID))
+                && log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, serial, second.ID)));
+            typeof(BatchStartLogWindow).GetMethod("btnStop_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
+            second.Refresh();
+
+            Assert.True(second.IsRunning);
+            Assert.Equal(serial, second.SerialNumber);
+            Assert.Equal(1.5, second.Channels[0].Calibration[0]);
+        }
+
+        [Fact]
+        public void QuickStartShortcutStartsTheSelectedLoggerWithOneAuditEntry()
+        {
+            // the main window's XAML joins the command (Ctrl+D, Q) to its work: the binding's Executed, not a button's Click as well
+            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            var xaml = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "../../../../001_DL700/src/MainWindow.xaml"));
+            const string quickStart = "{x:Static local:DeviceCommands.QuickStart}";
+            string executed = (string)xaml.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == quickStart).Attribute("Executed");
+            Assert.DoesNotContain(xaml.Descendants().Where(b => (string)b.Attribute("Command") == quickStart), b => b.Attribute("Click") != null);
+
+            var window = Window(("lstDevices", Selecting(device)), ("_devices", new ObservableCollection<Device>()), ("addRemoveLock", new object()), ("_shownPopups", new Dictionary<string, DateTime>()),
+                ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(Path.GetTempFileName())), ("delayStartTimers", new List<Tuple<Device, Timer>>()));
+            Call(window, "Device_LoggerAttached", device);
+            var user = SecurityDatabaseTests.NewUser(UserPermissions.StartStopDevice);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                Call(window, executed, window, null); // what WPF runs for the shortcut
+                PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+
+            Assert.True(device.IsRunning);
+            Assert.Single(SecurityDatabaseTests.AuditTrail(), e => e.EndsWith(string.Format(LORRIRIA.Properties.AuditTrailRes.StartedDeviceFormat, device.SerialNumber, device.ID)));
         }
 
         [Fact]

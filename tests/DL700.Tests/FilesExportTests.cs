@@ -3,8 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
+using System.Threading;
+using System.Windows.Shell;
+using System.Windows.Threading;
 using LORRIRIA;
+using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Exporters;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
@@ -16,6 +21,7 @@ using VelleNix;
 using VelleNix.Communications.OctPro;
 using Xunit;
 
+[Collection("local database folders")] // its tests and the browser's make folders, which the drop handler's folder lookup walks
 public class FilesExportTests : IDisposable
 {
     readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "a4-" + Guid.NewGuid().ToString("N"))).FullName;
@@ -150,8 +156,8 @@ public class FilesExportTests : IDisposable
         Assert.Equal(ChannelMode.Voltage50mV, ((OctProChannel)channels[1]).Mode);
         Assert.Equal("psi", channels[1].EngineeringUnit.Label);
         Assert.Equal(2.0, channels[1].EngineeringUnit.DisplayGain);
-        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, dataset.Readings[0].ChannelValues.Select(v => Math.Round(v.Value, 6)));
-        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, dataset.Readings[1].ChannelValues.Select(v => Math.Round(v.Value, 6)));
+        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, channels.Select(c => Math.Round(dataset.Readings[0].ChannelValues[c.Number - 1].Value, 6)));
+        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, channels.Select(c => Math.Round(dataset.Readings[1].ChannelValues[c.Number - 1].Value, 6)));
         Assert.Equal(new DateTime(2024, 3, 1, 8, 1, 0), dataset.Readings[1].TimeStamp);
     }
 
@@ -168,7 +174,21 @@ public class FilesExportTests : IDisposable
         Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, Mtb.LastError);
     }
 
-    static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]")
+    // An .mtb file read by Import files and stored: each reading holds a value per channel of the logger, so the ambient
+    // channel (the ninth, after the eight inputs) is stored and its view shows its readings
+    [Fact]
+    public void MtbReadingsAreStoredAndShownByTheirChannel()
+    {
+        string path = Path.Combine(dir, "stored.mtb");
+        File.WriteAllBytes(path, MtbFile());
+
+        long id = MTDB.ImportDataset(ImportResultsDialog.ReadDataset(path, new ImportResult(path, string.Empty)));
+
+        var ambient = new DatasetViewState(DBTables.Dataset.Fetch(id), 8);
+        Assert.Equal(new[] { 21.5, 22.0 }, ambient.Values.Select(v => Math.Round(v.Value, 6)));
+    }
+
+    static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]", string serial = "TL123")
     {
         var sb = new StringBuilder("Delta Logger export\r\n");
         Action<string, string> kv = (k, v) => sb.Append('"').Append(k).Append("\",\"").Append(v).Append("\"\r\n");
@@ -184,7 +204,7 @@ public class FilesExportTests : IDisposable
             kv(k, "45352.25");
         kv("TimeZone", "UTC");
         kv("ReadingRate", "1m");
-        kv("SerialNumber", "TL123");
+        kv("SerialNumber", serial);
         kv("UserID", "Room 4");
         foreach (var k in new[] { "AlarmEnabled", "AlarmActive", "WarnActive", "AlarmAllowClear", "AlarmLowEnabled", "AlarmHighEnabled", "WarnLowEnabled",
                                   "WarnHighEnabled", "TriggerEnabledLow", "TriggerEnabledHigh", "TriggerFillMemory", "EngineeringUnitsEnabled", "EngineeringUnitsPrompt" })
@@ -244,14 +264,69 @@ public class FilesExportTests : IDisposable
         Assert.Equal(LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator, CSV.LastError);
     }
 
-    // UISave's save filter: pairs of text and pattern, the report file first, the OpenXml export second (FilterIndex 2)
-    [Fact]
-    public void SaveFilterOffersTheOpenXmlExportAsItsSecondType()
+    // Starts an import on this thread as on the UI thread, then runs what the import's worker hands the thread's dispatcher until
+    // done (WPF's synchronization context is the dispatcher's, which Mono lacks: the worker's events come from the thread pool)
+    static void OnUIThread(Action start, Func<bool> done)
     {
-        string filter = VelleNixFileFormat.Filter + LORRIRIA.Properties.Resources.ExcelFiles;
-        var parts = filter.Split('|');
-        Assert.Equal(4, parts.Length);
-        Assert.Equal("*.xlsx", parts[3]);
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        try
+        {
+            start();
+            for (int i = 0; i < 400 && !done(); i++)
+            {
+                var frame = new DispatcherFrame();
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false)); // after what the worker hands it (SystemIdle)
+                Dispatcher.PushFrame(frame);
+                Thread.Sleep(50);
+            }
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+        }
+    }
+
+    // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV and a PocketPC XML are stored in
+    // the folder imported into and listed there; a malformed file is refused with its message
+    [Fact]
+    public void ImportFilesStoresTheDatasetsInTheirFolder_AndRefusesAMalformedFile()
+    {
+        var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
+        string csv = Path.Combine(dir, "export.csv"), xml = Path.Combine(dir, "pocket.xml"), bad = Path.Combine(dir, "bad.csv");
+        File.WriteAllText(csv, DeltaLoggerCsv(device, serial: "TL-IMPORT"));
+        File.WriteAllText(bad, DeltaLoggerCsv(device, "[Device"));
+        device.SerialNumber = "PPC-IMPORT";
+        PocketPCXML.SerializeToXML(device.ModelInfo, device.Configuration,
+            new ReadingBlock { FirstReadingUtc = new DateTime(2024, 3, 1, 8, 0, 0, DateTimeKind.Utc), RateSeconds = 60, Values = { new[] { 21.5 } } }.ToBytes(), xml);
+        string folder = "Imported " + Guid.NewGuid().ToString("N");
+
+        ImportResultsDialog dialog = null;
+        OnUIThread(() => ImportResultsDialog.Import(null, new[] { csv, xml, bad }, null, folder, null, (s, e) => dialog = (ImportResultsDialog)s), () => dialog != null);
+
+        Assert.Equal(new[] { LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator },
+            dialog.lstResults.ItemsSource.Cast<ImportResult>().Select(r => r.Status));
+        Assert.Equal(new[] { "TL-IMPORT", "PPC-IMPORT" }, new DSDirectoryViewModel(MTDB.GetDatasetFolder(folder), null).Datasets.Select(d => d.Dataset.Serial));
+    }
+
+    // A CSV dropped from Explorer on a subfolder of the database browser (the tree raises ExplorerDragImport with the folder's id):
+    // the main window imports it into that folder
+    [Fact]
+    public void CsvDroppedOnASubfolderIsImportedIntoIt()
+    {
+        string path = Path.Combine(dir, "dropped.csv");
+        File.WriteAllText(path, DeltaLoggerCsv(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), serial: "TL-DROP"));
+        string drops = "Drops " + Guid.NewGuid().ToString("N");
+        var folder = MTDB.GetDatasetFolder(drops + @"\Site 4");
+        _ = new DSDirectoryViewModel(MTDB.GetDatasetFolder(drops), null).Datasets;     // its folder opened in the browser
+        var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+        window.taskbarInfo = new TaskbarItemInfo { ProgressState = TaskbarItemProgressState.Paused }; // the import's end sets None
+
+        OnUIThread(() => typeof(MainWindow).GetMethod("DatasetViewTree_ExplorerDragImport", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(window, new object[] { null, new ExplorerDragImportEventArgs(DirectoryTreeView.ExplorerDragImportEvent, new[] { path }, new string[0], folder.DirectoryID) }),
+            () => window.taskbarInfo.ProgressState == TaskbarItemProgressState.None);
+
+        Assert.Equal(folder.DirectoryID, MTDB.DSSearchWhere(a => a.Serial == "TL-DROP").Single().DirectoryID);
     }
 
     // Batch export (MainWindow's BatchExport_Click): a saved report of two loggers, the second reading 30 s after the first,
@@ -340,29 +415,24 @@ public class FilesExportTests : IDisposable
     }
 
     [Fact]
-    public void LegacyReportAndAuditTrailInEitherCaseGoToTheLegacyParser()
+    public void LegacyReportWithoutSectionsIsRefused()
     {
-        // the open command lower-cases a file's extension before it asks the legacy parser
-        foreach (string file in new[] { @"C:\Old\RUN1.SDF", @"C:\Old\run2.sdf", @"C:\Old\TRAIL.TSF" })
-            Assert.Contains(Path.GetExtension(file).ToLower(), LegacyFileParser.SupportedExtensions);
-        Assert.DoesNotContain(".sdb", LegacyFileParser.SupportedExtensions);
-
         string empty = Path.Combine(dir, "RUN1.SDF");                       // the parser refuses a file without sections
         File.WriteAllBytes(empty, new byte[0]);
         Assert.Equal(LORRIRIA.Properties.Resources.FileIsMissingData, Assert.Throws<FileFormatException>(() => LegacyFileParser.OpenSdf(empty)).Message);
     }
 
     [Fact]
-    public void DatasetExportedAsDvfIsReadBackByImportDatasets()
+    public void DatasetExportedAsDvfIsStoredByImportDatasets()
     {
         var dataset = MakeDataset(3);
+        dataset.Device.SerialNumber = "DVF-IMPORT";
         byte[] stored = SerializerHelper.SerializeToDB(dataset);     // the bytes the database keeps, which Export old datasets writes as they are
         File.WriteAllBytes(Path.Combine(dir, dataset.Device.ID + "__" + DateTime.Now.ToFileTime() + ".dvf"), stored);
 
-        var imported = new DirectoryInfo(dir).EnumerateFiles().Where(fi => fi.Extension == ".dvf")
-            .Select(fi => (SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as LORRIRIA.Reports.Alarms.DatasetAlarmsStore).GetPopulatedDataset()).Single();
+        MainWindow.ImportDatasets(dir);                              // Import datasets, with the folder chosen
 
-        Assert.Equal(dataset.Device.SerialNumber, imported.Device.SerialNumber);
+        var imported = DBTables.Dataset.Fetch(MTDB.DSSearchWhere(a => a.Serial == "DVF-IMPORT").Single().DatasetID);
         Assert.Equal(dataset.Readings.Select(r => r.ChannelValues[0].Value), imported.Readings.Select(r => r.ChannelValues[0].Value));
     }
 

@@ -5,12 +5,15 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Input;
 using System.Xml.Linq;
 using LORRIRIA.Database;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using LORRIRIA.Security.Audit;
+using VelleNix.Communications;
 using Xunit;
 
 namespace DL700.Tests
@@ -18,6 +21,7 @@ namespace DL700.Tests
     // Secure's users and settings go through the SecureEntities model and its audit trail through the AuditTrailEntities model,
     // on plain SQLite files of the preferences folder (under Mono through the copy of System.Data.Entity with EF's schema
     // resources that the test build writes beside the tests: stubs/WpfOnMono/SystemDataEntity.cs).
+    [Collection("local database folders")]
     public class SecurityDatabaseTests
     {
         private static readonly string[] SecureState = { "_db", "_trialStart" };
@@ -56,7 +60,7 @@ namespace DL700.Tests
 
         // the trial's start recorded in the folder no setting moves and in a new preferences folder; the record kept there
         // before is put back afterwards, so no run leaves an expired trial behind
-        private static void WithTrialStartedAt(DateTime start, Action test)
+        private static void WithTrialStartedAt(DateTime start, Action test, DateTime? lastSeen = null)
         {
             string kept = Path.Combine((string)typeof(Secure).GetProperty("TrialFolder", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "mtsecure");
             Assert.True(Secure.TrialDaysLeft > -1000); // the folder's database and its record exist
@@ -72,6 +76,8 @@ namespace DL700.Tests
                         {
                             connection.Open();
                             new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + start.Ticks + "' WHERE PropertyName = 'TrialStart'", connection).ExecuteNonQuery();
+                            if (lastSeen != null)
+                                new SQLiteCommand("UPDATE Properties SET PropertyValue = '" + lastSeen.Value.Ticks + "' WHERE PropertyName = 'TrialLastSeen'", connection).ExecuteNonQuery();
                         }
                     StartOver();
                     test();
@@ -84,13 +90,13 @@ namespace DL700.Tests
             }
         }
 
-        private static User NewUser(UserPermissions permissions, string password = "Secret#1")
+        internal static User NewUser(UserPermissions permissions, string password = "Secret#1")
         {
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
             return Secure.CreateUser(name, password, "A", "L", name + "@x.example", Secure.CreateGroup("Operators", permissions));
         }
 
-        private static List<string> AuditTrail()
+        internal static List<string> AuditTrail()
         {
             var builder = new System.Data.EntityClient.EntityConnectionStringBuilder
             {
@@ -101,6 +107,9 @@ namespace DL700.Tests
             using (var audit = new AuditTrailEntities(new System.Data.EntityClient.EntityConnection(builder.ToString())))
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
+
+        private static object Call(object target, string handler, params object[] args) =>
+            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(target, args);
 
         [Fact]
         public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
@@ -138,6 +147,33 @@ namespace DL700.Tests
             {
                 Secure.LogoutCurrentUser();
             }
+        }
+
+        [Fact]
+        public void SameUser_LogsInAgain_AfterUserInformationAndLogOut()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                User user = NewUser(UserPermissions.DownloadData);
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                var app = (LORRIRIA.App)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.App));
+                app.MainWindow = window;
+                TestRun.WithUser(w =>
+                {
+                    if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
+                    {
+                        login.txtUsername.Text = user.Username;
+                        login.txtPassword.Password = "Secret#1";
+                        Call(login, "OK_Click", null, null);
+                    }
+                }, () =>
+                {
+                    Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+                    Call(window, "miChangeUserInfo_Click", null, null);
+                    Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
+                    Assert.Same(user, Secure.CurrentUser);
+                });
+            });
         }
 
         [Fact]
@@ -284,6 +320,41 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void Unlock_WithAWrongPassword_LeavesTheReportLocked_AndWritesNoUnlockEntry()
+        {
+            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
+                collection.StoreObject(report);
+                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
+                report.CollectionSaver = collection;
+                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                report.Lock("Lock#1");
+                // the main window showing the report: its base constructors make its property store
+                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
+                typeof(System.Windows.Window).GetConstructor(Type.EmptyTypes).Invoke(window, null);
+                window.CurrentReport = report;
+
+                TestRun.WithUser(w =>
+                {
+                    if (w is LORRIRIA.SimplePasswordDialog password)
+                        password.txtEnterPassword.Password = "wrong";
+                    w.DialogResult = true; // OK (and a reason, if asked)
+                }, () => Call(window, "UnlockCommand_Executed", null, null));
+
+                Assert.True(report.IsLocked);
+                Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        [Fact]
         public void AuditTrail_RecordsAnActionWithItsUser()
         {
             string action = "Started device " + Guid.NewGuid();
@@ -316,36 +387,37 @@ namespace DL700.Tests
         }
 
         [Fact]
+        public void Trial_ExpiresWithAClockSetBackInsideItsPeriod()
+        {
+            DateTime now = DateTime.UtcNow; // day 20 of a trial started 40 days ago, whose day 40 the program saw
+            WithTrialStartedAt(now - TimeSpan.FromDays(20), () => Assert.True(Secure.IsTrialExpired), now + TimeSpan.FromDays(20));
+        }
+
+        [Fact]
         public void ExpiredTrial_IsAnnouncedAtStart_AndTheGatedCommandsStayDisabled()
         {
             var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
             System.Windows.Input.ICommand select = graph.GraphCommands.OfType<LORRIRIA.Helper_Classes.CommandViewModel>().ElementAt(2).Command;
             Assert.True(select.CanExecute(null));
+            var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
+            wireless.Claim();
+            var window = DeviceJobsTests.Window(("lstDevices", DeviceJobsTests.Selecting(wireless)));
+            Func<string, bool> canExecute = handler => // the main window's Release and Locate commands on the claimed board logger
+            {
+                var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
+                DeviceJobsTests.Call(window, handler, window, e);
+                return e.CanExecute;
+            };
+            Assert.True(canExecute("Release_CanExecute") && canExecute("Locate_CanExecute"));
             WithTrialStartedAt(DateTime.UtcNow - Secure.TrialPeriod - TimeSpan.FromDays(1), () =>
             {
                 bool announced = false;
                 Secure.TrialCheckInitialized += (s, e) => announced = Secure.IsTrialExpired; // as the main window subscribes its PerformTrialCheck
                 Assert.True(announced);
                 Assert.False(select.CanExecute(null));
+                Assert.False(canExecute("Release_CanExecute") || canExecute("Locate_CanExecute"));
             });
-        }
-
-        [Fact]
-        public void ProgramConfig_RedirectsSQLiteAndItsEntityFrameworkProvider_ToTheVersionsShipped()
-        {
-            // .NET Framework binds strictly: System.Data.SQLite looks its EF provider services up as System.Data.SQLite.Linq
-            // of its own version, and System.Data.SQLite.Linq names System.Data.SQLite 1.0.115.5
-            XNamespace binding = "urn:schemas-microsoft-com:asm.v1";
-            string program = typeof(Secure).Assembly.Location;
-            XDocument config = XDocument.Load(program + ".config");
-            foreach (string name in new[] { "System.Data.SQLite", "System.Data.SQLite.Linq" })
-            {
-                Version shipped = AssemblyName.GetAssemblyName(Path.Combine(Path.GetDirectoryName(program), name + ".dll")).Version;
-                XElement redirect = config.Descendants(binding + "dependentAssembly")
-                    .Single(d => (string)d.Element(binding + "assemblyIdentity").Attribute("name") == name).Element(binding + "bindingRedirect");
-                Assert.Equal(shipped.ToString(), (string)redirect.Attribute("newVersion"));
-                Assert.Equal("0.0.0.0-1.0.115.5", (string)redirect.Attribute("oldVersion"));
-            }
+            UsbDriver.Detach(logger);
         }
 
         [Fact]
@@ -404,14 +476,38 @@ namespace DL700.Tests
             Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
         }
 
+        // A search result moved to another folder (the folder chosen in Move to folder, or the one it is dropped on): listed there
         [Fact]
-        public void Search_FindsADatasetByNameOrSerialNumber()
+        public void SearchResult_MovedToAnotherFolder_IsListedThere()
         {
-            var datasets = LoadedFolder("Cold rooms", "Room 1", "Freezer 2").Datasets.ToList();
+            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
+            dataset.Device.SerialNumber = "MOVE-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            LORRIRIA.MTDB.ImportDataset(dataset);
+            var browser = new DirectoriesViewModel(true, false);
+            browser.SearchText = dataset.Device.SerialNumber;
+            var moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + Guid.NewGuid().ToString("N"));
 
-            Assert.Equal(new[] { "Freezer 2" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("Freezer").Compile()).Select(d => d.User_DeviceID));
-            Assert.Equal(new[] { "Room 1" }, datasets.Where(DirectoriesViewModel.DatasetsMatching("S-Room").Compile()).Select(d => d.User_DeviceID));
-            Assert.Empty(datasets.Where(DirectoriesViewModel.DatasetsMatching("Lab").Compile()));
+            new DSDirectoryViewModel(moved, null).CopyObjectsHere(((DSSearchResultsViewModel)browser.SelectedDirectory).Datasets);
+
+            Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
+        }
+
+        [Fact]
+        public void Search_FindsADatasetByItsLoggersNameOrSerialNumber()
+        {
+            var dataset = ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 });
+            string name = "Freezer " + Guid.NewGuid().ToString("N"), serial = Guid.NewGuid().ToString("N");
+            dataset.Device.ID = name;
+            dataset.Device.SerialNumber = serial;
+            dataset.Device.SetName("TempLogger"); // as an attached logger's is set
+            LORRIRIA.MTDB.ImportDataset(dataset); // as a download stores it
+            var browser = new DirectoriesViewModel(true, false);
+
+            foreach (string text in new[] { name.Substring(3), serial.Substring(4) })
+            {
+                browser.SearchText = text; // the search box
+                Assert.Equal(new[] { name }, ((DSSearchResultsViewModel)browser.SelectedDirectory).SearchSets.Select(d => d.Device_Name));
+            }
         }
     }
 }

@@ -60,10 +60,10 @@ namespace LORRIRIA
             string originalValue = null;
             Window accountDialog = new AccountSetupDialog(Secure.CurrentUser);
             accountDialog.Owner = this;
-            Secure.CurrentUser.PropertyChanging += (o, args) => originalValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
+            Secure.CurrentUser.PropertyChanging += (o, args) => originalValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(o, null));
             Secure.CurrentUser.PropertyChanged += delegate(object o, PropertyChangedEventArgs args)
                                                       {
-                                                          string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(Secure.CurrentUser, null));
+                                                          string newValue = Convert.ToString(typeof(User).GetProperty(args.PropertyName).GetValue(o, null));
                                                           if (originalValue != newValue)
                                                               changes.Add( "" + args.PropertyName +"");
                                                       };
@@ -437,12 +437,18 @@ namespace LORRIRIA
             fbd.ShowNewFolderButton = false;
             if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                DirectoryInfo di = new DirectoryInfo(fbd.SelectedPath);
-                foreach (FileInfo fi in di.EnumerateFiles())
-                {
-                    if (fi.Extension != ".dvf") continue;
-                    MTDB.ImportDataset((Helper_Classes.SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as DatasetAlarmsStore).GetPopulatedDataset(), null);
-                }
+                ImportDatasets(fbd.SelectedPath);
+            }
+        }
+
+        /// <summary>Imports the datasets of a folder's .dvf files (what Export old datasets writes) into the database.</summary>
+        internal static void ImportDatasets(string folder)
+        {
+            DirectoryInfo di = new DirectoryInfo(folder);
+            foreach (FileInfo fi in di.EnumerateFiles())
+            {
+                if (fi.Extension != ".dvf") continue;
+                MTDB.ImportDataset((Helper_Classes.SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as DatasetAlarmsStore).GetPopulatedDataset(), null);
             }
         }
         private void btnThrow_Click(object sender, ExecuteRoutedEventArgs e)
