@@ -3,7 +3,7 @@
 # Dispatcher.Invoke(Action), makes a thread's dispatcher only when asked for the current one and refuses null as the value of a
 # property of a reference type (SetValue). The program freezes the brushes
 # it keeps, watches its graph lines through a descriptor, posts to its error list through a window's dispatcher (BeginInvoke:
-# queued for the frames its thread pushes) and runs its device and view handlers through Invoke. This writes a copy of
+# from another thread queued for the frames its thread pushes) and runs its device and view handlers through Invoke. This writes a copy of
 # Mono's assembly, same name and key, in which those members return (nothing, false, 0, null; a descriptor from
 # FromProperty/FromName; Equals compares references), Invoke runs the delegate (see INVOKE_ACTION), each dispatcher object
 # has its thread's dispatcher and null is a valid value where WPF takes it, beside the tests, where Mono loads it before the one in its GAC.
@@ -43,10 +43,12 @@ INVOKE_ACTION = ("\n    .method public hidebysig instance default void Invoke (c
                  "DONE:\tldloc.0\n\tcall instance object " + OP + "::get_Result()\n\tret\n"
                  "RUN:\tldarg.1\n\tldarg.2\n\tcallvirt instance object class [mscorlib]System.Delegate::DynamicInvoke(object[])\n\tret\n    }\n")
 
-# BeginInvoke(Delegate, params object[]), through which the main window posts (resuming realtime, its error list): queued at
-# Normal priority for the dispatcher thread's frames, run when a frame is pushed (a thread that pushes none never runs it)
+# BeginInvoke(Delegate, params object[]), through which the main window posts (resuming realtime, its error list): from another
+# thread queued at Normal priority for the dispatcher thread's frames, run when a frame is pushed (a thread that pushes none never
+# runs it); on the dispatcher's own thread nothing is posted (a test's window made without its constructor posts to its error list)
 BEGIN_INVOKE = ("{\n\t.maxstack 4\n\t.locals init (" + OP + " V_0)\n"
-                "\tldarg.0\n\tldc.i4.s 9\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
+                "\tldarg.0\n\tcall instance bool " + D + "::CheckAccess()\n\tbrfalse POST\n\tldnull\n\tret\n"
+                "POST:\tldarg.0\n\tldc.i4.s 9\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
                 "\tstloc.0\n\tldloc.0\n\tldarg.2\n\tstfld object[] System.Windows.Threading.DispatcherOperation::delegate_args\n"
                 "\tldarg.0\n\tldc.i4.s 9\n\tldloc.0\n\tcall instance void " + D + "::Queue(valuetype System.Windows.Threading.DispatcherPriority, " + OP + ")\n"
                 "\tldloc.0\n\tret\n    } // end of method Dispatcher::BeginInvoke")

@@ -242,8 +242,7 @@ namespace DL700.Tests
                     {
                         var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
                         var window = new MainWindow();
-                        var app = new App { MainWindow = window }; // as App's start shows it; WPF's Application is then Current
-                        typeof(System.Windows.Application).GetField("<Current>k__BackingField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, app);
+                        new App { MainWindow = window }; // as App's start shows it
                         if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
                             typeof(MainWindow).GetMethod("window_Initialized", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
                         Pump(() => window.Devices.Count > 0, 20);
