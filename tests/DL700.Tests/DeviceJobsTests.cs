@@ -317,17 +317,6 @@ namespace DL700.Tests
             Assert.Equal(4, device.Download().Readings.Count);
         }
 
-        private static void PumpUntil(Func<bool> done) // the UI thread's frames, which run what the program's workers Invoke on it
-        {
-            for (int i = 0; i < 250 && !done(); i++)
-            {
-                var frame = new DispatcherFrame();
-                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-                Dispatcher.PushFrame(frame);
-                Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialAndCalibration()
         {
@@ -341,7 +330,7 @@ namespace DL700.Tests
             var log = (TextBox)typeof(BatchStartLogWindow).GetField("txtLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(batch);
 
             typeof(BatchStartLogWindow).GetMethod("Window_Loaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
-            PumpUntil(() => log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, first.SerialNumber, first.ID))
+            TestRun.PumpUntil(() => log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, first.SerialNumber, first.ID))
                 && log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, serial, second.ID)));
             typeof(BatchStartLogWindow).GetMethod("btnStop_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
             second.Refresh();
@@ -369,7 +358,7 @@ namespace DL700.Tests
             try
             {
                 Call(window, executed, window, null); // what WPF runs for the shortcut
-                PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
+                TestRun.PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
             }
             finally
             {

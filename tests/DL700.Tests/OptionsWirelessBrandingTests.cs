@@ -102,7 +102,6 @@ namespace DL700.Tests
                 Settings.Default.DefaultViewHeaderText = (int)LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID;
                 Click(dialog, "btnOK_Click");
                 Settings.Default.Reload();
-                TestRun.ReadSettings();
 
                 var t0 = new DateTime(2024, 5, 1, 15, 0, 0); // a logger reading twice a second
                 var readings = new[] { 20.0, 20.5 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, t0.AddSeconds(i * 0.5))).ToList();
@@ -138,7 +137,6 @@ namespace DL700.Tests
             Click(dialog, "btnGraphReset_Click", MessageBoxResult.Yes);
             Click(dialog, "btnOK_Click");
             Settings.Default.Reload();
-            TestRun.ReadSettings();
             Assert.Equal(new object[] { 1, 0, false, System.Drawing.Color.White.ToArgb() },
                 new object[] { Settings.Default.LineThickness, Settings.Default.TimeFormat, Settings.Default.ShowTimeZone, Settings.Default.GridBG.ToArgb() });
             Assert.Equal(1, Graph().Providers.Single().LineThickness);

@@ -176,18 +176,77 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void RealtimePastAHundredReadingsStoresTheSavedDatasetThroughTheDatabaseSerializer()
+        public void RealtimeReadingsAreStoredInTheDatabaseAndOpenWithTheirDataset()
         {
             var realtime = new RealtimeDataset(Readings(20), DateTime.MinValue);
-            realtime.AddReadings(Enumerable.Range(1, 150).Select(i => new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i))).ToArray());
+            realtime.Device.SetName("TempLogger"); // the brand names an attached logger
+            LORRIRIA.MTDB.ImportDataset(realtime.Dataset); // the realtime start (CreateRealtimeDataset)
+            var window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(System.Windows.DependencyObject).GetConstructor(Type.EmptyTypes).Invoke(window, null); // its dispatcher
+            var add = typeof(MainWindow).GetMethod("AddRealtimeReadingsToDataset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-            // what MainWindow hands to MTDB.ImportRealTimeReadings, which past 100 points stores it whole (DBImportDataset),
-            // read back as MTDB.GetDatasetByID does
-            var stored = ((LORRIRIA.Reports.Alarms.DatasetAlarmsStore)SerializerHelper.DeserializeFromDB(SerializerHelper.SerializeToDB(realtime.Dataset))).GetPopulatedDataset();
+            // the main window's realtime queue hands on each reading: single points first, past 100 the whole dataset
+            for (int i = 1; i <= 150; i++)
+                add.Invoke(window, new object[] { realtime, new[] { new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i)) } });
+            var stored = LORRIRIA.MTDB.GetDatasetByID(realtime.Dataset.DatabaseKey); // opened from the database
 
             Assert.Equal(151, stored.Readings.Count);
             Assert.Equal(realtime.Readings.Select(a => a.ChannelValues[0].Value), stored.Readings.Select(a => a.ChannelValues[0].Value));
             Assert.Equal(realtime.Device.SerialNumber, stored.Device.SerialNumber);
+        }
+
+        [Fact]
+        public void RealtimeGoesOnIntoTheSameDatasetAfterTheLoggerIsUnpluggedAndPluggedInAgain()
+        {
+            StartAndSharedTests.InProgramDomain<RealtimeReconnect>(run => Assert.Equal("readings before and after: 2+, more", run.Run(Settings.Default.PrefDir)));
+        }
+
+        /// <summary>The main window on a UI thread (as in <see cref="StartAndSharedTests.ProgramStart"/>) reading a logger in realtime.</summary>
+        public class RealtimeReconnect : MarshalByRefObject
+        {
+            public string Run(string prefDir)
+            {
+                string result = null;
+                StartAndSharedTests.ProgramStart.Prepare(prefDir);
+                Settings.Default.ShowDataOnRealTime = false; // no graph window
+                var ui = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+                        var window = new MainWindow();
+                        new App { MainWindow = window }; // as App's start shows it
+                        if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
+                            typeof(MainWindow).GetMethod("window_Initialized", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
+                        TestRun.PumpUntil(() => window.Devices.Count > 0);
+                        var device = window.Devices.Single();
+                        var rate = new Device.ReadingRateInfo(1);
+                        window.ProcessRealTimeDevices(new[] { device }, rate, DateTime.MinValue); // the realtime start, after its dialog
+                        device.StartRealtime(rate, DateTime.Now, DateTime.MinValue);
+                        var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
+                        string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
+
+                        UsbDriver.Detach(logger);
+                        new System.Threading.Thread(CommManager.Search).Start(); // the search timer notices the logger is gone...
+                        System.Threading.Thread.Sleep(1500); // ...while the UI thread is busy: the logger's realtime poll comes first
+                        TestRun.PumpUntil(() => false, 3);
+                        int count = dataset.Readings.Count;
+
+                        UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+                        CommManager.Search();
+                        string after = TestRun.PumpUntil(() => dataset.Readings.Count > count + 1) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
+                        result = "readings before and after: " + before + ", " + after;
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ex.ToString();
+                    }
+                });
+                ui.SetApartmentState(System.Threading.ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                return result;
+            }
         }
 
         [Fact]

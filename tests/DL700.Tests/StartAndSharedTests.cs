@@ -23,8 +23,8 @@ namespace DL700.Tests
         [Fact]
         public void FirstStartMakesTheFirstAccountLogsItInAndOpensTheMainWindow_OrEndsWhenTheUserClosesTheDialog()
         {
-            InProgramDomain(start => Assert.Equal(new[] { "LORRIRIA.MainWindow", "Ann", "True", "True" }, start.StartProgram(NewFolder(), true)));
-            InProgramDomain(start => Assert.Equal(new[] { null, null, "True", "True" }, start.StartProgram(NewFolder(), false)));
+            InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "LORRIRIA.MainWindow", "Ann", "True", "True" }, start.StartProgram(NewFolder(), true)));
+            InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { null, null, "True", "True" }, start.StartProgram(NewFolder(), false)));
         }
 
         [Fact]
@@ -34,7 +34,7 @@ namespace DL700.Tests
             try
             {
                 Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
-                InProgramDomain(start => Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir)));
+                InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir)));
             }
             finally
             {
@@ -44,7 +44,7 @@ namespace DL700.Tests
 
         private static string NewFolder() => Path.Combine(Path.GetTempPath(), "dl700-start-" + Guid.NewGuid().ToString("N"));
 
-        private static void InProgramDomain(Action<ProgramStart> test)
+        internal static void InProgramDomain<T>(Action<T> test) where T : MarshalByRefObject
         {
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
             setup.AppDomainManagerAssembly = typeof(ProgramDomain).Assembly.FullName;
@@ -52,7 +52,7 @@ namespace DL700.Tests
             AppDomain domain = AppDomain.CreateDomain("start", null, setup); // the started search and the window's static events stay there
             try
             {
-                test((ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName));
+                test((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
             }
             finally
             {
@@ -69,10 +69,11 @@ namespace DL700.Tests
         /// <summary>The main window on a UI thread, which then runs what the device search hands it until a logger is in its device list.</summary>
         public class ProgramStart : MarshalByRefObject
         {
-            private static void Prepare(string prefDir)
+            internal static void Prepare(string prefDir)
             {
                 Settings.Default.PrefDir = prefDir; // and the program is the entry assembly (Mono ignores ProgramDomain's)
-                TestRun.ReadSettings();
+                TestRun.KeepSettings();
+                Settings.Default.CallUpgrade = false; // Upgrade would reload what an earlier test in this run saved (another PrefDir)
                 if (Assembly.GetEntryAssembly() == null) AppDomain.CurrentDomain.ExecuteAssembly(typeof(App).Assembly.Location);
             }
 
@@ -138,18 +139,12 @@ namespace DL700.Tests
                         var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
                         if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
                             typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
-                        for (int i = 0; i < 400 && window.Devices.Count == 0; i++)
-                        {
-                            var frame = new DispatcherFrame();
-                            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-                            Dispatcher.PushFrame(frame);
-                            Thread.Sleep(50);
-                        }
+                        TestRun.PumpUntil(() => window.Devices.Count > 0);
                         serials = window.Devices.Select(d => d.SerialNumber).ToArray();
                     }
                     catch (Exception ex)
                     {
-                        serials = new[] { ex.ToString() }; 
+                        serials = new[] { ex.ToString() };
                     }
                 });
                 ui.SetApartmentState(ApartmentState.STA);

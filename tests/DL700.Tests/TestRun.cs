@@ -30,7 +30,7 @@ internal static class TestRun
             // the program is the entry assembly, as when it runs (its usage statistics name its version): under Mono its
             // Main returns at once, the stand-in WPF application has no message loop
             AppDomain.CurrentDomain.ExecuteAssembly(typeof(LORRIRIA.App).Assembly.Location);
-            ReadSettings();
+            KeepSettings();
         }
     }
 
@@ -49,11 +49,31 @@ internal static class TestRun
         }
     }
 
-    // Mono's settings give a value that was not read before a Save an empty one from then on (in user.config too): each is read first
-    internal static void ReadSettings()
+    // runs the UI thread's frames (what the program's workers and timers hand it) until done or the time is up
+    internal static bool PumpUntil(Func<bool> done, int seconds = 20)
     {
-        foreach (System.Configuration.SettingsProperty setting in LORRIRIA.Properties.Settings.Default.Properties)
-            _ = LORRIRIA.Properties.Settings.Default[setting.Name];
+        for (int i = 0; i < seconds * 20 && !done(); i++)
+        {
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
+            System.Threading.Thread.Sleep(50);
+        }
+        return done();
+    }
+
+    // Mono's settings write each value that was not set in this run (a default, one read back) empty, and read it empty from then
+    // on: before each Save every value is read and marked as set, so all are written as they are
+    internal static void KeepSettings()
+    {
+        var settings = LORRIRIA.Properties.Settings.Default;
+        settings.SettingsSaving += (sender, e) =>
+        {
+            foreach (System.Configuration.SettingsProperty setting in settings.Properties)
+                _ = settings[setting.Name];
+            foreach (System.Configuration.SettingsPropertyValue value in settings.PropertyValues)
+                value.PropertyValue = value.PropertyValue;
+        };
     }
 }
 
