@@ -1455,9 +1455,9 @@ namespace System.Windows.Shell
     }
     public class TaskbarItemInfo : global::System.Windows.Freezable
     {
+        public TaskbarItemInfo() { }
         public global::System.Windows.Shell.TaskbarItemProgressState @ProgressState { get; set; }
         public global::System.Double @ProgressValue { get; set; }
-        public TaskbarItemInfo() { }
         protected override global::System.Windows.Freezable CreateInstanceCore() { return default; }
     }
     public enum TaskbarItemProgressState : global::System.Int32
