@@ -353,17 +353,11 @@ namespace DL700.Tests
             var window = Window(("lstDevices", Selecting(device)), ("_devices", new ObservableCollection<Device>()), ("addRemoveLock", new object()), ("_shownPopups", new Dictionary<string, DateTime>()),
                 ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(Path.GetTempFileName())), ("delayStartTimers", new List<Tuple<Device, Timer>>()));
             Call(window, "Device_LoggerAttached", device);
-            var user = SecurityDatabaseTests.NewUser(UserPermissions.StartStopDevice);
-            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
-            try
+            SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
             {
                 Call(window, executed, window, null); // what WPF runs for the shortcut
                 TestRun.PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
-            }
-            finally
-            {
-                Secure.LogoutCurrentUser();
-            }
+            });
 
             Assert.True(device.IsRunning);
             Assert.Single(SecurityDatabaseTests.AuditTrail(), e => e.EndsWith(string.Format(LORRIRIA.Properties.AuditTrailRes.StartedDeviceFormat, device.SerialNumber, device.ID)));

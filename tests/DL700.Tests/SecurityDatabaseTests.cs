@@ -90,6 +90,32 @@ namespace DL700.Tests
             }
         }
 
+        // a user with these permissions logged in for the test, logged out after it
+        internal static void LoggedIn(UserPermissions permissions, Action<User> test)
+        {
+            User user = NewUser(permissions);
+            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
+            try
+            {
+                test(user);
+            }
+            finally
+            {
+                Secure.LogoutCurrentUser();
+            }
+        }
+
+        // a graph kept in a report collection (where its signature and lock are saved)
+        private static LORRIRIA.Reports.Graph.MTGraph InCollection()
+        {
+            var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
+            var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
+            collection.StoreObject(report);
+            report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
+            report.CollectionSaver = collection;
+            return report;
+        }
+
         internal static User NewUser(UserPermissions permissions, string password = "Secret#1")
         {
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -237,15 +263,9 @@ namespace DL700.Tests
         [Fact]
         public void SignedReport_IsLockedWithAPassword_AndUnlockedOnlyWithIt()
         {
-            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
-            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
-            try
+            LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
-                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
-                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
-                collection.StoreObject(report);
-                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
-                report.CollectionSaver = collection;
+                var report = InCollection();
 
                 Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now))); // the signature dialog's
                 Assert.True(report.IsSigned);
@@ -255,19 +275,13 @@ namespace DL700.Tests
                 Assert.False(report.Unlock("wrong"));
                 Assert.True(report.Unlock("Lock#1"));
                 Assert.False(report.IsLocked);
-            }
-            finally
-            {
-                Secure.LogoutCurrentUser();
-            }
+            });
         }
 
         [Fact]
         public void SignedGraph_ReopensSignedAndLocked_AndKeepsBothWhenSavedAgain()
         {
-            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
-            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
-            try
+            LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
                 var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
                 graph.Save(LORRIRIA.Reports.SaveDestination.Database);
@@ -279,19 +293,13 @@ namespace DL700.Tests
                 reopened[1].Save(LORRIRIA.Reports.SaveDestination.Database);
                 var again = LORRIRIA.MTDB.GetReport(reopened[1].DatabaseKey);
                 Assert.True(again.IsSigned && again.IsLocked);
-            }
-            finally
-            {
-                Secure.LogoutCurrentUser();
-            }
+            });
         }
 
         [Fact]
         public void ReportProperties_ShowTheSignatureOrThatTheReportIsNotSigned()
         {
-            User user = NewUser(UserPermissions.SignReports);
-            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
-            try
+            LoggedIn(UserPermissions.SignReports, user =>
             {
                 var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
                 graph.Save(LORRIRIA.Reports.SaveDestination.Database);
@@ -312,25 +320,15 @@ namespace DL700.Tests
                 Assert.Equal(string.Format(Resources.ElectronicSignatureRejectedText, "A", "L", user.Username, sign.SignTime), signed.txtSig.Text);
                 Assert.Equal(System.Windows.Visibility.Visible, signed.pnlSig.Visibility);
                 Assert.Equal(System.Windows.Visibility.Collapsed, signed.txtNoSig.Visibility);
-            }
-            finally
-            {
-                Secure.LogoutCurrentUser();
-            }
+            });
         }
 
         [Fact]
         public void Unlock_WithAWrongPassword_LeavesTheReportLocked_AndWritesNoUnlockEntry()
         {
-            User user = NewUser(UserPermissions.SignReports | UserPermissions.LockUnlockReports);
-            Assert.Equal(LoginValidationResult.Valid, Secure.Login(user.Username, "Secret#1"));
-            try
+            LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
-                var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
-                var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
-                collection.StoreObject(report);
-                report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
-                report.CollectionSaver = collection;
+                var report = InCollection();
                 Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
                 report.Lock("Lock#1");
                 // the main window showing the report: its base constructors make its property store
@@ -347,11 +345,7 @@ namespace DL700.Tests
 
                 Assert.True(report.IsLocked);
                 Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
-            }
-            finally
-            {
-                Secure.LogoutCurrentUser();
-            }
+            });
         }
 
         [Fact]
