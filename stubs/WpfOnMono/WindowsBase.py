@@ -33,25 +33,28 @@ INVOKE_ACTION = ("\n    .method public hidebysig instance default void Invoke (c
                  "\t.locals init (" + OP + " V_0, int32 V_1)\n"
                  "\tldarg.0\n\tcall instance bool " + D + "::CheckAccess()\n\tbrtrue RUN\n"
                  "\tldarg.0\n\tldfld class [mscorlib]System.Threading.Thread " + D + "::base_thread\n\tcallvirt instance bool class [mscorlib]System.Threading.Thread::get_IsAlive()\n\tbrfalse RUN\n"
-                 "\tldarg.0\n\tldc.i4.s 10\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
-                 "\tstloc.0\n\tldloc.0\n\tldarg.2\n\tstfld object[] System.Windows.Threading.DispatcherOperation::delegate_args\n"
-                 "\tldarg.0\n\tldc.i4.s 10\n\tldloc.0\n\tcall instance void " + D + "::Queue(valuetype System.Windows.Threading.DispatcherPriority, " + OP + ")\n"
+                 "\tldarg.0\n\tldarg.1\n\tldarg.2\n\tldc.i4.s 10\n\tcall instance " + OP + " " + D + "::Post(class [mscorlib]System.Delegate, object[], valuetype System.Windows.Threading.DispatcherPriority)\n\tstloc.0\n"
                  "WAIT:\tldloc.0\n\tcall instance valuetype System.Windows.Threading.DispatcherOperationStatus " + OP + "::get_Status()\n\tldc.i4.2\n\tbeq DONE\n"
                  "\tldloc.1\n\tldc.i4 10000\n\tbge TIMEOUT\n\tldloc.1\n\tldc.i4.1\n\tadd\n\tstloc.1\n"
                  "\tldc.i4.1\n\tcall void class [mscorlib]System.Threading.Thread::Sleep(int32)\n\tbr WAIT\n"
                  "TIMEOUT:\tnewobj instance void class [mscorlib]System.TimeoutException::'.ctor'()\n\tthrow\n"
                  "DONE:\tldloc.0\n\tcall instance object " + OP + "::get_Result()\n\tret\n"
-                 "RUN:\tldarg.1\n\tldarg.2\n\tcallvirt instance object class [mscorlib]System.Delegate::DynamicInvoke(object[])\n\tret\n    }\n")
+                 "RUN:\tldarg.1\n\tldarg.2\n\tcallvirt instance object class [mscorlib]System.Delegate::DynamicInvoke(object[])\n\tret\n    }\n"
+                 # the delegate and its arguments queued at a priority for the frames of the dispatcher's thread
+                 "\n    .method private hidebysig instance default " + OP + " Post (class [mscorlib]System.Delegate 'method', object[] args, valuetype System.Windows.Threading.DispatcherPriority priority) cil managed\n    {\n\t.maxstack 4\n"
+                 "\t.locals init (" + OP + " V_0)\n"
+                 "\tldarg.0\n\tldarg.3\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
+                 "\tstloc.0\n\tldloc.0\n\tldarg.2\n\tstfld object[] System.Windows.Threading.DispatcherOperation::delegate_args\n"
+                 "\tldarg.0\n\tldarg.3\n\tldloc.0\n\tcall instance void " + D + "::Queue(valuetype System.Windows.Threading.DispatcherPriority, " + OP + ")\n"
+                 "\tldloc.0\n\tret\n    }\n")
 
 # BeginInvoke(Delegate, params object[]), through which the main window posts (resuming realtime, its error list): from another
 # thread queued at Normal priority for the dispatcher thread's frames, run when a frame is pushed (a thread that pushes none never
 # runs it); on the dispatcher's own thread nothing is posted (a test's window made without its constructor posts to its error list)
-BEGIN_INVOKE = ("{\n\t.maxstack 4\n\t.locals init (" + OP + " V_0)\n"
+BEGIN_INVOKE = ("{\n\t.maxstack 4\n"
                 "\tldarg.0\n\tcall instance bool " + D + "::CheckAccess()\n\tbrfalse POST\n\tldnull\n\tret\n"
-                "POST:\tldarg.0\n\tldc.i4.s 9\n\tldarg.1\n\tnewobj instance void " + OP + "::'.ctor'(" + D + ", valuetype System.Windows.Threading.DispatcherPriority, class [mscorlib]System.Delegate)\n"
-                "\tstloc.0\n\tldloc.0\n\tldarg.2\n\tstfld object[] System.Windows.Threading.DispatcherOperation::delegate_args\n"
-                "\tldarg.0\n\tldc.i4.s 9\n\tldloc.0\n\tcall instance void " + D + "::Queue(valuetype System.Windows.Threading.DispatcherPriority, " + OP + ")\n"
-                "\tldloc.0\n\tret\n    } // end of method Dispatcher::BeginInvoke")
+                "POST:\tldarg.0\n\tldarg.1\n\tldarg.2\n\tldc.i4.s 9\n\tcall instance " + OP + " " + D + "::Post(class [mscorlib]System.Delegate, object[], valuetype System.Windows.Threading.DispatcherPriority)\n"
+                "\tret\n    } // end of method Dispatcher::BeginInvoke")
 
 
 def body(header):

@@ -78,9 +78,6 @@ namespace DL700.Tests
             return window;
         }
 
-        internal static object Call(MainWindow window, string handler, params object[] args) =>
-            typeof(MainWindow).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
-
         internal static CustomDataGrid Selecting(Device selected)
         {
             var grid = new CustomDataGrid { SelectedItem = selected };
@@ -97,12 +94,12 @@ namespace DL700.Tests
         {
             var window = Window(("_devices", new ObservableCollection<Device> { device }));
             bool? closeDuringDownload = null;
-            device.ProgressChanged += (s, e) => closeDuringDownload = (bool)Call(window, "ConfirmDownloadAndSave");
+            device.ProgressChanged += (s, e) => closeDuringDownload = (bool)TestRun.Call(window, "ConfirmDownloadAndSave");
             device.Download();
 
             Assert.False(closeDuringDownload); // asked, and the question was not answered Yes
             Assert.Equal(DeviceStatus.Ready, device.Status);
-            Assert.True((bool)Call(window, "ConfirmDownloadAndSave"));
+            Assert.True((bool)TestRun.Call(window, "ConfirmDownloadAndSave"));
         }
 
         [Fact]
@@ -112,7 +109,7 @@ namespace DL700.Tests
             var window = Window(("_shownPopups", new Dictionary<string, DateTime>()), ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(log)));
             Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
 
-            Call(window, "DisplayCalPopups", new List<Device> { device });
+            TestRun.Call(window, "DisplayCalPopups", new List<Device> { device });
 
             var text = File.ReadAllText(log);
             Assert.Contains(Resource("DeviceHasNeverBeenCalibrated"), text);
@@ -127,8 +124,8 @@ namespace DL700.Tests
             Assert.IsAssignableFrom<ICO2>(co2);
             Assert.IsNotAssignableFrom<ICO2>(device);
 
-            Call(Window(("lstDevices", Selecting(co2))), "ZeroAir_Executed", null, null);
-            Call(Window(("lstDevices", Selecting(co2))), "ZeroCO2_Executed", null, null);
+            TestRun.Call(Window(("lstDevices", Selecting(co2))), "ZeroAir_Executed", null, null);
+            TestRun.Call(Window(("lstDevices", Selecting(co2))), "ZeroCO2_Executed", null, null);
 
             Assert.Equal("FreshAirCalibration NitrogenCalibration", string.Join(" ", simulated.GasCalibrations));
             Assert.Equal(DateTime.Today, co2.CalibrationDate.Date);
@@ -143,7 +140,7 @@ namespace DL700.Tests
             Assert.True(usb.Features.CanPerformBatteryPassivationTest);
             Assert.False(device.Features.CanPerformBatteryPassivationTest);
 
-            Call(Window(("lstDevices", Selecting(usb))), "BatteryPassivationTest_Executed", null, null);
+            TestRun.Call(Window(("lstDevices", Selecting(usb))), "BatteryPassivationTest_Executed", null, null);
             for (int i = 0; i < 100 && simulated.PassivationTests == 0; i++) Thread.Sleep(20);
 
             Assert.Equal(1, simulated.PassivationTests);
@@ -216,7 +213,7 @@ namespace DL700.Tests
                     parsed = properties.Device;
                     properties.DialogResult = false;
                 }
-            }, () => Call(window, "DeviceParser_Click", null, null));
+            }, () => TestRun.Call(window, "DeviceParser_Click", null, null));
 
             Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
             Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
@@ -263,7 +260,7 @@ namespace DL700.Tests
             Exception error = null;
             wireless.DownloadCompleted += (s, e) =>
             {
-                try { Call(window, "device_DownloadCompleted", s, e); }
+                try { TestRun.Call(window, "device_DownloadCompleted", s, e); }
                 catch (Exception ex) { error = ex; }
                 done.Set();
             };
@@ -352,10 +349,10 @@ namespace DL700.Tests
 
             var window = Window(("lstDevices", Selecting(device)), ("_devices", new ObservableCollection<Device>()), ("addRemoveLock", new object()), ("_shownPopups", new Dictionary<string, DateTime>()),
                 ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(Path.GetTempFileName())), ("delayStartTimers", new List<Tuple<Device, Timer>>()));
-            Call(window, "Device_LoggerAttached", device);
+            TestRun.Call(window, "Device_LoggerAttached", device);
             SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
             {
-                Call(window, executed, window, null); // what WPF runs for the shortcut
+                TestRun.Call(window, executed, window, null); // what WPF runs for the shortcut
                 TestRun.PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
             });
 

@@ -134,9 +134,6 @@ namespace DL700.Tests
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
-        private static object Call(object target, string handler, params object[] args) =>
-            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(target, args);
-
         [Fact]
         public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
         {
@@ -190,13 +187,13 @@ namespace DL700.Tests
                     {
                         login.txtUsername.Text = user.Username;
                         login.txtPassword.Password = "Secret#1";
-                        Call(login, "OK_Click", null, null);
+                        TestRun.Call(login, "OK_Click", null, null);
                     }
                 }, () =>
                 {
                     Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                    Call(window, "miChangeUserInfo_Click", null, null);
-                    Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
+                    TestRun.Call(window, "miChangeUserInfo_Click", null, null);
+                    TestRun.Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
                     Assert.Same(user, Secure.CurrentUser);
                 });
             });
@@ -341,7 +338,7 @@ namespace DL700.Tests
                     if (w is LORRIRIA.SimplePasswordDialog password)
                         password.txtEnterPassword.Password = "wrong";
                     w.DialogResult = true; // OK (and a reason, if asked)
-                }, () => Call(window, "UnlockCommand_Executed", null, null));
+                }, () => TestRun.Call(window, "UnlockCommand_Executed", null, null));
 
                 Assert.True(report.IsLocked);
                 Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
@@ -399,7 +396,7 @@ namespace DL700.Tests
             Func<string, bool> canExecute = handler => // the main window's Release and Locate commands on the claimed board logger
             {
                 var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
-                DeviceJobsTests.Call(window, handler, window, e);
+                TestRun.Call(window, handler, window, e);
                 return e.CanExecute;
             };
             Assert.True(canExecute("Release_CanExecute") && canExecute("Locate_CanExecute"));

@@ -116,17 +116,16 @@ namespace DL700.Tests
                     setup.txtLastName.Text = "Lee";
                     setup.txtEmail.Text = "ann@lab.example";
                     setup.txtPassword.Password = setup.txtPasswordConfirm.Password = "Secret#1";
-                    Click(setup);
+                    TestRun.Call(setup, "OK_Click", setup, null);
                 }
                 else if (window is LORRIRIA.Security.LoginDialog login)
                 {
                     login.txtUsername.Text = LORRIRIA.Security.Secure.CurrentUserName;
                     login.txtPassword.Password = "Secret#1";
-                    Click(login);
+                    TestRun.Call(login, "OK_Click", login, null);
                 }
             }
 
-            private static void Click(System.Windows.Window dialog) => dialog.GetType().GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, null });
 
             public string[] OpenMainWindow(string prefDir)
             {

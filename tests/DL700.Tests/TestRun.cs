@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 // A test of code that serializes the OS version (the .mtff header): Mono refuses, so there the test is skipped; on Windows it runs.
@@ -48,6 +49,10 @@ internal static class TestRun
             shown.SetValue(null, null);
         }
     }
+
+    // a handler or method of the program's, called as WPF or the program calls it
+    internal static object Call(object target, string handler, params object[] args) =>
+        target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(target, args);
 
     // runs the UI thread's frames (what the program's workers and timers hand it) until done or the time is up
     internal static bool PumpUntil(Func<bool> done, int seconds = 20)
