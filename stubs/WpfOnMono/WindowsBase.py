@@ -1,6 +1,6 @@
 # Stand-in for a part of WPF's WindowsBase under Mono (test runs only): Mono's WindowsBase leaves Freezable,
 # DependencyPropertyDescriptor, DependencyObject's Equals and parts of Dispatcher unimplemented (they throw), lacks
-# Dispatcher.Invoke(Action), makes a thread's dispatcher only when asked for the current one and refuses null as the value of a
+# Dispatcher.Invoke(Action) and Invoke<T>(Func<T>), makes a thread's dispatcher only when asked for the current one and refuses null as the value of a
 # property of a reference type (SetValue). The program freezes the brushes
 # it keeps, watches its graph lines through a descriptor, posts to its error list through a window's dispatcher (BeginInvoke:
 # from another thread queued for the frames its thread pushes) and runs its device and view handlers through Invoke. This writes a copy of
@@ -29,6 +29,10 @@ INVOKE = {
 INVOKE_ACTION = ("\n    .method public hidebysig instance default void Invoke (class [mscorlib]System.Action callback) cil managed\n    {\n\t.maxstack 8\n"
                  "\tIL_0000:  ldarg.0\n\tIL_0001:  ldarg.1\n\tIL_0002:  ldnull\n\tIL_0003:  call instance object " + D + "::RunOrPost(class [mscorlib]System.Delegate, object[])\n"
                  "\tIL_0008:  pop\n\tIL_0009:  ret\n    }\n"
+                 # Invoke<T>(Func<T>), which Mono lacks too (the main window's interop service asks its devices through it)
+                 "\n    .method public hidebysig instance default !!0 Invoke<T> (class [mscorlib]System.Func`1<!!0> callback) cil managed\n    {\n\t.maxstack 8\n"
+                 "\tldarg.0\n\tldarg.1\n\tldnull\n\tcall instance object " + D + "::RunOrPost(class [mscorlib]System.Delegate, object[])\n"
+                 "\tunbox.any !!0\n\tret\n    }\n"
                  "\n    .method private hidebysig instance default object RunOrPost (class [mscorlib]System.Delegate 'method', object[] args) cil managed\n    {\n\t.maxstack 4\n"
                  "\t.locals init (" + OP + " V_0, int32 V_1)\n"
                  "\tldarg.0\n\tcall instance bool " + D + "::CheckAccess()\n\tbrtrue RUN\n"

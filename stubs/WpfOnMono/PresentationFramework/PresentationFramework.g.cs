@@ -929,19 +929,6 @@ namespace System.Windows.Controls
         public static readonly global::System.Windows.RoutedEvent @UnselectedEvent;
         public TreeViewItem() { }
     }
-    public class UIElementCollection
-    {
-        public virtual global::System.Int32 @Add(global::System.Windows.UIElement @element) { return default; }
-        public virtual void @Clear() { }
-        public virtual global::System.Boolean @Contains(global::System.Windows.UIElement @element) { return default; }
-        public virtual global::System.Int32 @Count { get; }
-        public virtual global::System.Collections.IEnumerator @GetEnumerator() { return default; }
-        public virtual global::System.Int32 @IndexOf(global::System.Windows.UIElement @element) { return default; }
-        public virtual void @Insert(global::System.Int32 @index, global::System.Windows.UIElement @element) { }
-        public virtual void @Remove(global::System.Windows.UIElement @element) { }
-        public virtual global::System.Windows.UIElement this[global::System.Int32 @index] { get { return default; } set { } }
-        public UIElementCollection() { }
-    }
     public class UserControl : global::System.Windows.Controls.ContentControl
     {
         public UserControl() { }

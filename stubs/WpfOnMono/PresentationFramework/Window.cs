@@ -1,8 +1,8 @@
 // Stand-in for WPF's windows and modal dialogs under Mono (test runs only): a window is in its application's Windows from
 // its creation until it closes. No window is shown, so a test plays the user: the handler it sets in User gets each window
-// as ShowDialog shows it and fills and clicks it as a person would (none set: the dialog closes with no result). As in WPF,
+// as ShowDialog shows it and fills and clicks it as a person would (none set: the dialog closes with no result, false). As in WPF,
 // setting DialogResult while the dialog shows closes it: OnClosing raises Closing, a handler that cancels keeps it open with
-// no result, and ShowDialog returns the result.
+// no result, and ShowDialog returns the result (false for none, as WPF).
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -45,7 +45,7 @@ namespace System.Windows
             _showingAsDialog = true;
             User?.Invoke(this);
             Close();
-            return dialogResult;
+            return dialogResult ??= false;
         }
 
         public void Close()
