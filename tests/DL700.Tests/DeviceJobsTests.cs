@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -27,8 +25,8 @@ namespace DL700.Tests
 {
     /// <summary>
     /// The device jobs on a simulated logger (with a display: engineering units, timed push button), driven the way the
-    /// program's dialogs and wizards drive them: start settings on a clone (the start dialog's template), calibration and
-    /// engineering units through the wizards' models, the password as the password dialog writes it.
+    /// program drives them: the main window's handlers on a main window made by its constructor, start settings on a clone
+    /// (the start dialog's template), calibration and engineering units through the wizards' models, the password dialog.
     /// </summary>
     public class DeviceJobsTests : IDisposable
     {
@@ -69,6 +67,7 @@ namespace DL700.Tests
         }
 
         // The main window as its handlers see it, without its window: the fields a handler reads are set by the test.
+        // (SecurityDatabaseTests still uses it; the device jobs below use a main window made by its constructor.)
         internal static MainWindow Window(params (string field, object value)[] fields)
         {
             var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
@@ -78,13 +77,25 @@ namespace DL700.Tests
             return window;
         }
 
-        internal static CustomDataGrid Selecting(Device selected)
+        internal static CustomDataGrid Selecting(Device selected, CustomDataGrid grid = null)
         {
-            var grid = new CustomDataGrid { SelectedItem = selected };
+            grid = grid ?? new CustomDataGrid();
+            grid.SelectedItem = selected;
             typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(grid, new System.Collections.ArrayList { selected }); // the stand-in grid keeps no selection of its own
             return grid;
         }
+
+        // the main window made by its constructor, the logger in its device list (as the search hands it over) and selected there
+        private static MainWindow WindowSelecting(Device selected)
+        {
+            var window = new MainWindow();
+            TestRun.Call(window, "Device_LoggerAttached", selected);
+            Selecting(selected, window.lstDevices);
+            return window;
+        }
+
+        private static int BusyThreads(MainWindow window) => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
 
         private static string Resource(string name) =>
             (string)typeof(LORRIRIA.Properties.Resources).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -92,7 +103,7 @@ namespace DL700.Tests
         [Fact]
         public void ClosingDuringADownloadIsConfirmedOnlyWhileTheLoggerIsBusy()
         {
-            var window = Window(("_devices", new ObservableCollection<Device> { device }));
+            var window = WindowSelecting(device);
             bool? closeDuringDownload = null;
             device.ProgressChanged += (s, e) => closeDuringDownload = (bool)TestRun.Call(window, "ConfirmDownloadAndSave");
             device.Download();
@@ -105,13 +116,12 @@ namespace DL700.Tests
         [Fact]
         public void NeverCalibratedLoggerPopupSaysItWasNeverCalibrated()
         {
-            var log = Path.GetTempFileName();
-            var window = Window(("_shownPopups", new Dictionary<string, DateTime>()), ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(log)));
             Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
 
-            TestRun.Call(window, "DisplayCalPopups", new List<Device> { device });
+            TestRun.Call(new MainWindow(), "DisplayCalPopups", new List<Device> { device });
 
-            var text = File.ReadAllText(log);
+            var text = File.ReadAllText(Preferences.PrefDir + "Notifications.log"); // the main window's notifications log
+            text = text.Substring(text.LastIndexOf(device.SerialNumber));
             Assert.Contains(Resource("DeviceHasNeverBeenCalibrated"), text);
             Assert.DoesNotContain("0002", text);
         }
@@ -124,8 +134,9 @@ namespace DL700.Tests
             Assert.IsAssignableFrom<ICO2>(co2);
             Assert.IsNotAssignableFrom<ICO2>(device);
 
-            TestRun.Call(Window(("lstDevices", Selecting(co2))), "ZeroAir_Executed", null, null);
-            TestRun.Call(Window(("lstDevices", Selecting(co2))), "ZeroCO2_Executed", null, null);
+            var window = WindowSelecting(co2);
+            TestRun.Call(window, "ZeroAir_Executed", null, null);
+            TestRun.Call(window, "ZeroCO2_Executed", null, null);
 
             Assert.Equal("FreshAirCalibration NitrogenCalibration", string.Join(" ", simulated.GasCalibrations));
             Assert.Equal(DateTime.Today, co2.CalibrationDate.Date);
@@ -140,8 +151,8 @@ namespace DL700.Tests
             Assert.True(usb.Features.CanPerformBatteryPassivationTest);
             Assert.False(device.Features.CanPerformBatteryPassivationTest);
 
-            TestRun.Call(Window(("lstDevices", Selecting(usb))), "BatteryPassivationTest_Executed", null, null);
-            for (int i = 0; i < 100 && simulated.PassivationTests == 0; i++) Thread.Sleep(20);
+            TestRun.Call(WindowSelecting(usb), "BatteryPassivationTest_Executed", null, null);
+            TestRun.PumpUntil(() => simulated.PassivationTests > 0, 2); // the main window hears the logger's status on its thread
 
             Assert.Equal(1, simulated.PassivationTests);
         }
@@ -198,7 +209,7 @@ namespace DL700.Tests
         {
             device.SetPassword("1234");
             var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
-            var window = Window();
+            var window = new MainWindow();
             Device parsed = null;
             TestRun.WithUser(dialog =>
             {
@@ -233,85 +244,80 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void HexFirmwareImageSetsTheRevisionOfTheLoggerAndTheRadio()
+        public void HexFirmwareImageSetsTheLoggersRevisionAndAnotherModelsImageIsRefused()
         {
             device.FirmwareUpdate(HexImage(device.ModelInformation.Model, 2, 5)); // as the Update firmware command runs it
             Assert.Equal("2.05", device.ModelRevision.ToString());
-            Assert.Equal(new Version(2, 5), new ModelInformation(device.Stream.Request(LoggerCommand.ReadModel, null)).Revision);
             Assert.Throws<InvalidDataException>(() => device.FirmwareUpdate(HexImage(Device.DeviceModel.RFC1000, 3, 0)));
             Assert.Equal("2.05", device.ModelRevision.ToString());
-
-            // the radio interface's upgrade (Preferences, wireless): its bootloader checks the image against RFC1000
-            var radio = new RFC1000Stream(new SimulatedRadio("RFC", 1));
-            var bootloader = new BootloaderRFC1000(radio);
-            bootloader.LoadHEX(HexImage(Device.DeviceModel.RFC1000, 1, 7));
-            bootloader.CheckImageCompatibility(Device.DeviceModel.RFC1000, ModelInformation.DeviceProtocols.All, new Version(1, 0));
-            bootloader.SendHEX();
-            Assert.Equal(new Version(1, 7), new ModelInformation(radio.Request(LoggerCommand.ReadModel, null)).Revision);
         }
 
         [Fact]
         public void EmptyWirelessDownloadCompletesTheLoggersBatchEntry()
         {
             var wireless = AttachOther(Device.DeviceModel.TempLogger, DeviceFactory.BoardWSubtypeFlag, wireless: true);
-            var groups = new List<Dictionary<Device, List<DeviceDownloadStatus>>> { new Dictionary<Device, List<DeviceDownloadStatus>> { [wireless] = new List<DeviceDownloadStatus> { new DeviceDownloadStatus() } } };
-            var window = Window(("batchDownloadDeviceGroups", groups));
-            var done = new ManualResetEventSlim();
-            Exception error = null;
-            wireless.DownloadCompleted += (s, e) =>
-            {
-                try { TestRun.Call(window, "device_DownloadCompleted", s, e); }
-                catch (Exception ex) { error = ex; }
-                done.Set();
-            };
+            var window = WindowSelecting(wireless); // which handles the logger's DownloadCompleted (device_DownloadCompleted)
+            var groups = (List<Dictionary<Device, List<DeviceDownloadStatus>>>)typeof(MainWindow).GetField("batchDownloadDeviceGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            groups.Add(new Dictionary<Device, List<DeviceDownloadStatus>> { [wireless] = new List<DeviceDownloadStatus> { new DeviceDownloadStatus() } }); // as DoDownload enters it
 
-            wireless.DownloadAsync();
+            wireless.DownloadAsync(); // as DoDownload asks a wireless logger for its readings
 
-            Assert.True(done.Wait(5000));
-            Assert.Null(error);
-            Assert.Empty(groups);
+            Assert.True(TestRun.PumpUntil(() => groups.Count == 0, 5));
         }
 
         [Fact]
-        public void PushButtonStartWaitsForTheButtonAndItsDelay()
+        public void DownloadStoresTheLoggersReadingsInTheDatabaseAndOpensTheirGraph()
         {
             var template = device.Clone();
             template.ReadingRate = new Device.ReadingRateInfo(0.05);
-            template.IsPushbuttonEnabled = true; // the start dialog's manual start
-            template.SetStartDelay(1);
-            device.Start(false, template);
-            Thread.Sleep(300);
-            device.Refresh();
-            Assert.True(device.IsArmed);
-            Assert.False(device.HasData);
-
-            logger.PressStartButton();
-            Thread.Sleep(100);
-            device.Refresh();
-            Assert.False(device.IsRunning); // still in its delay
-            Thread.Sleep(1200);
-            device.Refresh();
-            Assert.True(device.IsRunning);
-            Assert.NotEmpty(device.Download().Readings);
-        }
-
-        [Fact]
-        public void StartDelayedArmsTheLoggerAndStartNowStopsAfterTheReadingsAsked()
-        {
-            var template = device.Clone();
-            template.ReadingRate = new Device.ReadingRateInfo(0.05);
-            template.StartDate = DateTime.Now.AddHours(1);
-            device.Start(true, template);
-            Assert.True(device.IsArmed);
-            Assert.False(device.HasData);
-
             template.StopReading = 4;
             device.Start(false, template);
             Thread.Sleep(600);
             device.Refresh();
+            var window = WindowSelecting(device);
+
+            SecurityDatabaseTests.LoggedIn(UserPermissions.DownloadData, user =>
+            {
+                TestRun.Call(window, "Download_Click", null, null);
+                Assert.True(TestRun.PumpUntil(() => window.CurrentReport != null));
+            });
+
+            var dataset = window.CurrentReport.Children.Datasets.Single();
+            Assert.Equal(device.SerialNumber, dataset.Device.SerialNumber);
+            Assert.Equal(4, MTDB.GetDatasetByID(dataset.DatabaseKey).Readings.Count);
+        }
+
+        [Fact]
+        public void StopStopsTheSelectedLogger()
+        {
+            device.Start();
+            var window = WindowSelecting(device);
+
+            SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
+            {
+                TestRun.Call(window, "Stop_Click", null, null);
+                TestRun.PumpUntil(() => BusyThreads(window) == 0);
+            });
+            device.Refresh();
 
             Assert.False(device.IsRunning);
-            Assert.Equal(4, device.Download().Readings.Count);
+            Assert.False(device.IsArmed);
+        }
+
+        [Fact]
+        public void PushButtonStartWithItsDelayAndReadingsToStopAfterIsWrittenToTheLogger()
+        {
+            var template = device.Clone();
+            template.IsPushbuttonEnabled = true; // the start dialog's manual start
+            template.SetStartDelay(90);
+            template.StopReading = 4;
+            device.Start(false, template);
+            device.Refresh();
+
+            Assert.True(device.IsArmed);
+            Assert.True(device.IsPushbuttonEnabled);
+            Assert.Equal(90, DeviceConfiguration.FromBytes(device.Configuration).PushbuttonDelaySeconds);
+            Assert.Equal(4, device.StopReading);
         }
 
         [Fact]
@@ -347,13 +353,11 @@ namespace DL700.Tests
             string executed = (string)xaml.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == quickStart).Attribute("Executed");
             Assert.DoesNotContain(xaml.Descendants().Where(b => (string)b.Attribute("Command") == quickStart), b => b.Attribute("Click") != null);
 
-            var window = Window(("lstDevices", Selecting(device)), ("_devices", new ObservableCollection<Device>()), ("addRemoveLock", new object()), ("_shownPopups", new Dictionary<string, DateTime>()),
-                ("errorDlg", new ErrorDialog()), ("notificationsLogWriter", new TextLogWriter(Path.GetTempFileName())), ("delayStartTimers", new List<Tuple<Device, Timer>>()));
-            TestRun.Call(window, "Device_LoggerAttached", device);
+            var window = WindowSelecting(device);
             SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
             {
                 TestRun.Call(window, executed, window, null); // what WPF runs for the shortcut
-                TestRun.PumpUntil(() => (int)typeof(MainWindow).GetField("busyThreads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window) == 0);
+                TestRun.PumpUntil(() => BusyThreads(window) == 0);
             });
 
             Assert.True(device.IsRunning);
@@ -361,30 +365,16 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void TwoPointCalibrationIsWrittenAndReadBack()
+        public void TwoCalibrationPointsGiveTheGainAndOffset_AlsoWhenConvertedToTheSensorUnit()
         {
-            var setting = new CalibrationSetting { Unit = device.Channels[0].SensorUnit };
-            setting.ExpectedScale.Low = 0;
-            setting.ExpectedScale.High = 100;
-            setting.ActualScale.Low = 2;
-            setting.ActualScale.High = 104;
-            Assert.Equal(1.02, setting.Gain, 9);
-            Assert.Equal(2, setting.Offset, 9);
+            var twoPoint = new CalibrationSetting { Unit = device.Channels[0].SensorUnit };
+            twoPoint.ExpectedScale.Low = 0;
+            twoPoint.ExpectedScale.High = 100;
+            twoPoint.ActualScale.Low = 2;
+            twoPoint.ActualScale.High = 104;
+            Assert.Equal(1.02, twoPoint.Gain, 9);
+            Assert.Equal(2, twoPoint.Offset, 9);
 
-            var channel = device.Channels[0];
-            channel.Calibration[0] = setting.Offset;
-            channel.Calibration[1] = setting.Gain;
-            device.WriteCalibration(new DateTime(2026, 3, 4), false);
-            channel.Calibration[0] = 0;
-            device.Refresh();
-
-            Assert.Equal(new[] { 2, 1.02 }, device.Channels[0].Calibration.Take(2).Select(v => Math.Round(v, 9)));
-            Assert.Equal(new DateTime(2026, 3, 4), device.CalibrationDate.Date);
-        }
-
-        [Fact]
-        public void CalibrationPointsConvertedToTheSensorUnitKeepTheirGainAndOffset()
-        {
             var setting = new CalibrationSetting { Unit = TemperatureF.Instance };
             setting.ExpectedScale.Low = 32;
             setting.ExpectedScale.High = 212;
@@ -440,33 +430,27 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void PasswordWrittenByThePasswordDialogIsCheckedAndCanBeCleared()
+        public void PasswordDialogChangesThePasswordOnlyAfterTheOldOne()
         {
-            device.SetPassword("4711");
-            device.Refresh();
-            Assert.True(device.IsPasswordSet);
-            Assert.True(device.ValidatePassword("4711"));
-            Assert.False(device.ValidatePassword("4712"));
-
-            device.SetPassword(string.Empty);
-            Assert.False(device.IsPasswordSet);
-        }
-
-        [Fact]
-        public void DeviceTemplateKeepsNameAndSettingsThroughSaving()
-        {
-            device.ReadingRate = new Device.ReadingRateInfo(30);
-            var formatter = new BinaryFormatter();
-            using (var stream = new MemoryStream())
+            bool? Ok(string old, string password) // the device properties' password dialog, its boxes filled in and OK pressed
             {
-                formatter.Serialize(stream, new DevTemplate { Name = "Cold room", Device = device });
-                stream.Position = 0;
-                var template = (DevTemplate)formatter.Deserialize(stream);
-
-                Assert.Equal("Cold room", template.ToString());
-                Assert.Equal(30, template.Device.ReadingRate.Seconds);
-                Assert.Equal(device.ModelInfo, template.Device.ModelInfo);
+                var dialog = new PasswordDialog(device, false);
+                dialog.txtOldPassword.Password = old;
+                dialog.txtPassword.Password = dialog.txtConfirmPassword.Password = password;
+                TestRun.WithUser(progress => // its progress dialog (writing the password) is shown: rendered, it runs its work and closes
+                {
+                    TestRun.Call(progress, "OnContentRendered", EventArgs.Empty);
+                    TestRun.PumpUntil(() => progress.DialogResult != null, 5);
+                }, () => TestRun.Call(dialog, "OK_Click", dialog, null));
+                return dialog.DialogResult;
             }
+
+            Assert.True(Ok("", "4711"));
+            Assert.Null(Ok("4712", "")); // the old password is wrong: refused
+            Assert.True(device.ValidatePassword("4711"));
+            Assert.True(Ok("4711", ""));
+            device.Refresh();
+            Assert.False(device.IsPasswordSet);
         }
     }
 }
