@@ -253,6 +253,9 @@ namespace VelleNix
                 cfg.Password = config.Password;
                 cfg.Calibration = config.Calibration;
                 cfg.CalibrationDate = config.CalibrationDate;
+                cfg.ChannelNames = config.ChannelNames;
+                cfg.LeadScreenUID = config.LeadScreenUID;
+                cfg.Owner = config.Owner;
                 cfg.TimeZone = TimeZoneInfo.Local.StandardName;
                 if (!isDelay && !cfg.IsPushbuttonEnabled)
                 {

@@ -315,10 +315,13 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialAndCalibration()
+        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialCalibrationChannelNamesAndCloudID()
         {
             var first = AttachOther(Device.DeviceModel.DLHumDew);
             var second = AttachOther(Device.DeviceModel.DLHumDew);
+            first.Channels[0].Name = "Cooler";
+            second.Channels[0].Name = "Freezer";
+            var cloud = ((DeviceConfiguration)typeof(Device).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(second)).LeadScreenUID = Guid.NewGuid(); // as the cloud claims it
             second.Channels[0].Calibration[0] = 1.5;
             second.WriteCalibration(new DateTime(2026, 3, 4), false);
             string serial = second.SerialNumber;
@@ -331,10 +334,13 @@ namespace DL700.Tests
                 && log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, serial, second.ID)));
             typeof(BatchStartLogWindow).GetMethod("btnStop_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
             second.Refresh();
+            second.CheckDeviceForCloud();
 
             Assert.True(second.IsRunning);
             Assert.Equal(serial, second.SerialNumber);
             Assert.Equal(1.5, second.Channels[0].Calibration[0]);
+            Assert.Equal("Freezer", second.Channels[0].Name);
+            Assert.Equal(cloud, second.CloudInfo.LeadScreenUID);
         }
 
         [Fact]
