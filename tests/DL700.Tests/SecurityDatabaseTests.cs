@@ -483,6 +483,47 @@ namespace DL700.Tests
             Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
         }
 
+        // A dataset and a report deleted from the search results (the browser's Delete: to the recycle bin), then the bins' Restore
+        // deleted items: each goes back to its own folder
+        [Fact]
+        public void SearchResults_DeletedToTheRecycleBin_AreRestoredIntoTheirFolders()
+        {
+            string key = Guid.NewGuid().ToString("N");
+            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
+            dataset.Device.SerialNumber = "RA-" + key;
+            var site = LORRIRIA.MTDB.GetDatasetFolder("Site " + key);
+            LORRIRIA.MTDB.ImportDataset(dataset, site);
+            var report = new LORRIRIA.Reports.PhantomReport("Rep " + key);
+            report.Save(LORRIRIA.Reports.SaveDestination.Database);
+            var weekly = LORRIRIA.MTDB.GetReportFolder("Weekly " + key);
+            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single(), weekly);
+            var browser = new DirectoriesViewModel(true, true);
+            void RestoreAll(DirectoryViewModel bin, LORRIRIA.Database.Directory items)
+            {
+                LORRIRIA.MTDB.PopulateFolder(items); // the bin opened in the tree lists its items
+                (browser.SelectedDirectory = bin).MenuItems.Single(m => m?.Name == Resources.RestoreDeletedItems).Command.Execute(null);
+            }
+
+            LoggedIn(UserPermissions.MoveDeleteDatasets | UserPermissions.MoveDeleteReports, user =>
+            {
+                browser.SearchText = "RA-" + key;
+                var datasets = (DSSearchResultsViewModel)browser.SelectedDirectory;
+                datasets.SelectedSets.Add(datasets.Datasets.Single());
+                datasets.DeleteDatasetsCommand.Command.Execute(null);
+                RestoreAll(browser.Directories[0].Children.OfType<DSRecycleDirectoryViewModel>().Single(), LORRIRIA.MTDB.RecycleDSDirectory);
+
+                browser.SelectedDirectory = browser.Directories[1]; // a report folder: the search lists reports
+                browser.SearchText = "Rep " + key;
+                var reports = (RPTSearchResultsViewModel)browser.SelectedDirectory;
+                reports.SelectedSets.Add(reports.Reports.Single());
+                reports.DeleteReportsCommand.Command.Execute(null);
+                RestoreAll(browser.Directories[1].Children.OfType<RPTRecycleDirectoryViewModel>().Single(), LORRIRIA.MTDB.RecycleRPTDirectory);
+            });
+
+            Assert.Equal(site.DirectoryID, LORRIRIA.MTDB.DSSearchWhere(d => d.Serial == "RA-" + key).Single().DirectoryID);
+            Assert.Equal(weekly.DirectoryID, LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single().DirectoryID);
+        }
+
         [Fact]
         public void Search_FindsADatasetByItsLoggersNameOrSerialNumber()
         {

@@ -408,7 +408,7 @@ namespace LORRIRIA
                 if (dataset2 != null)
                 {
                     LORRIRIA.Database.DSDirectory directory = dataset2.Directory;
-                    dataset.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
+                    dataset2.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
                     dataset2.Directory = dest;
                     if (directory != null && directory.DirectoryID == MTDB.RecycleDSDirectory.DirectoryID && dest != MTDB.RecycleDSDirectory)
                     {
@@ -470,7 +470,7 @@ namespace LORRIRIA
                 if (report2 != null)
                 {
                     LORRIRIA.Database.RPTDirectory directory = report2.Directory;
-                    report.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
+                    report2.OldDirectory = MTDB.GetWholeDirectoryString((LORRIRIA.Database.Directory)directory);
                     report2.Directory = dest;
                     if (directory != null && directory.DirectoryID == MTDB.RecycleRPTDirectory.DirectoryID)
                         Secure.WriteToAuditTrail(string.Format(AuditTrailRes.RestoredReportFormat, (object)report.Title));
