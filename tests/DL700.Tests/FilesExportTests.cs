@@ -310,13 +310,17 @@ public class FilesExportTests : IDisposable
     }
 
     // A CSV dropped from Explorer on a subfolder of the database browser (the tree raises ExplorerDragImport with the folder's id):
-    // the main window imports it into that folder
+    // the main window imports it into that folder, also after a restore made another folder's subfolder that was never opened
     [Fact]
     public void CsvDroppedOnASubfolderIsImportedIntoIt()
     {
         string path = Path.Combine(dir, "dropped.csv");
         File.WriteAllText(path, DeltaLoggerCsv(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), serial: "TL-DROP"));
         string drops = "Drops " + Guid.NewGuid().ToString("N");
+        MTDB.ImportDataset(MakeDataset(1), MTDB.GetDatasetFolder(drops + @"\Site 3\Room 1"));
+        MTDB.MoveDSFolderToRecycle(MTDB.GetDatasetFolder(drops + @"\Site 3"));
+        MTDB.PopulateFolder(MTDB.RecycleDSDirectory); // the bin opened, its Restore deleted items: "Site 3" made again, not opened
+        MTDB.RestoreDeletedDatasets();
         var folder = MTDB.GetDatasetFolder(drops + @"\Site 4");
         _ = new DSDirectoryViewModel(MTDB.GetDatasetFolder(drops), null).Datasets;     // its folder opened in the browser
         var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));

@@ -322,7 +322,7 @@ namespace LORRIRIA
 
         private static LORRIRIA.Database.Directory FindDirectory(LORRIRIA.Database.Directory folder, long id)
         {
-            return folder.DirectoryID == id ? folder : folder.Children.Select(a => FindDirectory(a, id)).FirstOrDefault(a => a != null);
+            return folder.DirectoryID == id ? folder : !folder.Children.IsLoaded ? null : folder.Children.Select(a => FindDirectory(a, id)).FirstOrDefault(a => a != null);
         }
 
         private void Import(IEnumerable<string> files, IEnumerable<string> folders, string destinationFolderPath = "")
