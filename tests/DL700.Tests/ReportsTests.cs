@@ -11,6 +11,7 @@ using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
+using Microsoft.Research.DynamicDataDisplay.Charts;
 using VelleNix;
 using VelleNix.Units;
 using Xunit;
@@ -153,6 +154,38 @@ public class ReportsTests
         scale.HorizontalScale.End = T0.AddMinutes(3);
         scale.SaveCommand.Execute(null);
         Assert.Equal(T0.AddMinutes(1).ToUniversalTime().Ticks, graph.Axes.First().Plotter.Visible.XMin);
+    }
+
+    // The time axis labels and the cursor read a reading's time in the Options time format (and its date): when the graph opens,
+    // after Options (the main window calls ForceUpdateTimeLabels) and after a resize
+    [Fact]
+    public void TimeLabelsAndCursorShowTheReadingsTimeInTheOptionsTimeFormat()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+        try
+        {
+            var at = new DateTime(2024, 5, 1, 14, 5, 30);
+            var graph = new MTGraph(Make(at, Temps));
+            double x = at.ToUniversalTime().Ticks;
+            string[] Texts() => new[] { graph.Chart.MainHorizontalAxis.LabelProvider.CustomFormatter(new LabelTickInfo<double> { Tick = x }), graph.Chart.MouseCursor.XTextMapping(x) };
+            Assert.All(Texts(), t => Assert.Equal("2:05:30 PM" + Environment.NewLine + "5/1/2024", t));
+
+            LORRIRIA.Properties.Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
+            TestRun.Call(graph, "ForceUpdateTimeLabels");
+            Assert.All(Texts(), t => Assert.Equal("14:05:30" + Environment.NewLine + "5/1/2024", t));
+
+            // resized: grown past the height below which it had been (Mono lays nothing out, so the heights are set)
+            typeof(MTGraph).GetField("_smallHeight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graph, true);
+            typeof(MTGraph).GetField("_hysteresisHeight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graph, -1.0);
+            TestRun.Call(graph, "chart_SizeChanged", null, null);
+            Assert.Equal("14:05:30" + Environment.NewLine + "5/1/2024", Texts()[0]);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            LORRIRIA.Properties.Settings.Default.TimeFormat = 0;
+        }
     }
 
     [Fact]

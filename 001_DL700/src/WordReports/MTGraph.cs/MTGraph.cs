@@ -372,15 +372,11 @@ namespace LORRIRIA.Reports.Graph
 
         private void UpdateTimeBase()
         {
-            string timeFormat = "HH:mm:ss";
-            if (Settings.Default.ShowTimeZone)
-                timeFormat += " K";
-            string timeBaseString = GetTimeBaseString(Children.Datasets.Select(a => a.ReadingRate.Seconds)); 
-            string timeDateFormat = string.Format(timeFormat, timeBaseString, Helpers.GetShortDateFormat());
+            string timeDateFormat = GetLabelFormat(!_smallHeight);
 
 
-            ((HorizontalAxis)_chart.MainHorizontalAxis).LabelProvider.CustomFormatter = (a) => { return VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(a.Tick).Date.ToString(timeDateFormat); };
-            _chart.MouseCursor.XTextMapping = (a) => { return VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(a).Date.ToString(timeDateFormat); };
+            ((HorizontalAxis)_chart.MainHorizontalAxis).LabelProvider.CustomFormatter = (a) => { return VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(a.Tick).ToString(timeDateFormat); };
+            _chart.MouseCursor.XTextMapping = (a) => { return VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(a).ToString(timeDateFormat); };
         }
 
         internal void ForceUpdateTimeLabels()

@@ -53,7 +53,7 @@ namespace LORRIRIA.Reports.Graph
                     this._smallHeight = true;
                     this._hysteresisHeight = horizontalAxis.ActualHeight * 4;
                     lastBaseAxis = this.GetLabelFormat(false);
-                    horizontalAxis.LabelProvider.CustomFormatter = (LabelTickInfo<double> t) => lastBaseAxis;
+                    horizontalAxis.LabelProvider.CustomFormatter = (LabelTickInfo<double> t) => VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(t.Tick).ToString(lastBaseAxis);
                     return;
                 }
             }
@@ -61,7 +61,7 @@ namespace LORRIRIA.Reports.Graph
             {
                 this._smallHeight = false;
                 lastBaseAxis = this.GetLabelFormat(true);
-                horizontalAxis.LabelProvider.CustomFormatter = (LabelTickInfo<double> t) => lastBaseAxis;
+                horizontalAxis.LabelProvider.CustomFormatter = (LabelTickInfo<double> t) => VelleNix.DateTimeExtensions.MicrosoftOADateToDateTime(t.Tick).ToString(lastBaseAxis);
             }
         }
 
