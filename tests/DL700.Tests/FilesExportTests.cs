@@ -323,8 +323,8 @@ public class FilesExportTests : IDisposable
         MTDB.RestoreDeletedDatasets();
         var folder = MTDB.GetDatasetFolder(drops + @"\Site 4");
         _ = new DSDirectoryViewModel(MTDB.GetDatasetFolder(drops), null).Datasets;     // its folder opened in the browser
-        var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
-        window.taskbarInfo = new TaskbarItemInfo { ProgressState = TaskbarItemProgressState.Paused }; // the import's end sets None
+        var window = new MainWindow();
+        window.taskbarInfo.ProgressState = TaskbarItemProgressState.Paused; // the import's end sets None
 
         OnUIThread(() => typeof(MainWindow).GetMethod("DatasetViewTree_ExplorerDragImport", BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(window, new object[] { null, new ExplorerDragImportEventArgs(DirectoryTreeView.ExplorerDragImportEvent, new[] { path }, new string[0], folder.DirectoryID) }),
