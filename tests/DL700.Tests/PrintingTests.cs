@@ -132,7 +132,8 @@ namespace DL700.Tests
             }
         }
 
-        // A table of two loggers whose times differ (the table has an empty cell where a logger has no reading) printed
+        // A table of two loggers whose times differ printed: each value under its time as the table shows it, the cell blank
+        // where a logger has no reading
         [Fact]
         public void TableOfTwoLoggersPaginatesWithItsEmptyCellsBlank()
         {
@@ -145,7 +146,12 @@ namespace DL700.Tests
             using (var paginator = ReportPaginator.GetPaginator(table, new Size(794, 1123)))
             {
                 Assert.Equal(1, paginator.PageCount);
-                Assert.IsType<GridPrintTemplate>(((Border)paginator.GetPage(0).Visual).Child);
+                var grid = (Grid)((GridPrintTemplate)((Border)paginator.GetPage(0).Visual).Child).GridPanel.Children[0];
+                var cells = grid.Children.OfType<TextBlock>().Select(c => c.Text).ToList();
+                int columns = cells.Count / (table.List.Count + 1); // the headings, then a row per time; the loggers' columns last
+                string F(double value) => value.ToString("0.00"); // the channel's value format, as the table shows it
+                Assert.Equal(new[] { "|" + F(10), F(21) + "|" + F(11), F(22) + "|" },
+                    Enumerable.Range(1, table.List.Count).Select(r => string.Join("|", cells.Skip(r * columns + columns - 2).Take(2))));
             }
         }
     }

@@ -57,6 +57,8 @@ namespace LORRIRIA.Printing
             if (property.Converter != null && value != null)
                 value = property.Converter.Convert(value, typeof(string), property.ConverterParameter, CultureInfo.CurrentCulture);
             var formattable = value as IFormattable;
+            if (formattable != null && property.StringFormat != null && property.StringFormat.Contains("{")) // a composite format, as a binding's StringFormat takes it (a channel's "{0:0.00}")
+                return string.Format(CultureInfo.CurrentCulture, property.StringFormat, value);
             return formattable != null && property.StringFormat != null ? formattable.ToString(property.StringFormat, CultureInfo.CurrentCulture) : Convert.ToString(value);
         }
 
