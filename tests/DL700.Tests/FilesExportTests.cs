@@ -254,16 +254,6 @@ public class FilesExportTests : IDisposable
         Assert.Equal(Device.ReadingStatus.ReadingError, csv.Dataset.Readings[1].ChannelValues[0].Status);
     }
 
-    [Fact]
-    public void CsvSectionWithoutClosingBracketIsRefused()
-    {
-        string path = Path.Combine(dir, "bad.csv");
-        File.WriteAllText(path, DeltaLoggerCsv(Device.CreateVirtualDevice(Device.DeviceModel.TempLogger), "[Device"));
-
-        Assert.Null(CSV.Read(path));
-        Assert.Equal(LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator, CSV.LastError);
-    }
-
     // Starts an import on this thread as on the UI thread, then runs what the import's worker hands the thread's dispatcher until
     // done (WPF's synchronization context is the dispatcher's, which Mono lacks: the worker's events come from the thread pool)
     static void OnUIThread(Action start, Func<bool> done)

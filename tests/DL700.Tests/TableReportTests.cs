@@ -45,13 +45,12 @@ public class TableReportTests
         Assert.Equal(T0.AddMinutes(2), table.List[3].Time);
     }
 
-    // the ribbon's Timeslice (GraphCommands.Timeslice, bound in MainWindow.xaml) on the current report: its Executed handler
-    static void Timeslice(MTReport current)
+    // the ribbon's Timeslice (GraphCommands.Timeslice, bound in MainWindow.xaml) on a report opened in the main window: its Executed handler
+    static void Timeslice(MTReport report)
     {
-        var window = (LORRIRIA.MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
-        typeof(System.Windows.DependencyObject).GetConstructor(Type.EmptyTypes).Invoke(window, null); // the window's property store
-        window.CurrentReport = current;
-        typeof(LORRIRIA.MainWindow).GetMethod("Timeslice_Executed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(window, new object[] { window, null });
+        var window = new LORRIRIA.MainWindow();
+        window.CheckDisplayReport(report); // opened in a report window, the current report
+        TestRun.Call(window, "Timeslice_Executed", window, null);
     }
 
     [Fact]

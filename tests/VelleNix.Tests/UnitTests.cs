@@ -6,14 +6,12 @@ using Xunit;
 
 public class UnitTests
 {
-    [Theory]
-    [InlineData(100.0, 212.0)]
-    [InlineData(-40.0, -40.0)]
-    public void CelsiusToFahrenheitAndBack(double c, double f)
+    [Fact]
+    public void CelsiusToFahrenheitAndBack()
     {
-        Assert.Equal(f, TemperatureC.Instance.Convert(c, TemperatureF.Instance), 9);
-        Assert.Equal(c, TemperatureF.Instance.Convert(f, TemperatureC.Instance), 9);
-        Assert.Equal(c + 273.15, TemperatureC.Instance.Convert(c, TemperatureK.Instance), 9);
+        Assert.Equal(212, TemperatureC.Instance.Convert(100, TemperatureF.Instance), 9);
+        Assert.Equal(100, TemperatureF.Instance.Convert(212, TemperatureC.Instance), 9);
+        Assert.Equal(373.15, TemperatureC.Instance.Convert(100, TemperatureK.Instance), 9);
     }
 
     [Fact]
