@@ -64,6 +64,43 @@ public class ReportsTests
         Assert.Equal(new[] { "Probe 1", "Humidity" }, LORRIRIA.MTDB.GetReport(report.DatabaseKey).Children.Select(v => v.Title));
     }
 
+    // the main window made by its constructor, as App's start shows it: the datasets read from the database, the window
+    // Application's MainWindow (where the program reaches it)
+    internal static LORRIRIA.MainWindow ShownMainWindow()
+    {
+        VelleNix.Dataset.FetchFromDatabase = LORRIRIA.DBTables.Dataset.Fetch;
+        var window = new LORRIRIA.MainWindow();
+        new LORRIRIA.App { MainWindow = window };
+        return window;
+    }
+
+    // The database browser's Open on two stored datasets of a logger (the browser opens what it lists through the main window's
+    // CreateAndDisplayReportFromDatasets): one graph of both opens in a report window of the main window, its current report
+    [Fact]
+    public void DatasetsOpenedFromTheBrowserShowInOneGraphWindowOfTheMainWindow()
+    {
+        var window = ShownMainWindow();
+        string serial = "OPEN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        foreach (var temps in new[] { Temps, new double[] { 5, 6 } })
+        {
+            var dataset = Make(temps);
+            dataset.Device.SerialNumber = serial;
+            LORRIRIA.MTDB.ImportDataset(dataset);
+        }
+        var browser = new LORRIRIA.DirectoryClasses.DirectoriesViewModel(true, false);
+        var root = (LORRIRIA.DirectoryClasses.DSDirectoryViewModel)browser.Directories[0];
+        browser.SelectedDirectory = root; // the browser's root folder selected
+        foreach (var stored in root.Datasets.Where(d => d.Dataset.Serial == serial))
+            root.SelectedSets.Add(stored);
+
+        root.OpenDatasetsCommand.Command.Execute(null);
+
+        var opened = window.dockSite.Documents.OfType<LORRIRIA.Reports.Grid.ReportWindow>().Single();
+        Assert.IsType<MTGraph>(opened.ReportItem);
+        Assert.Same(opened.ReportItem, window.CurrentReport);
+        Assert.Equal(new[] { "10 20 30 40", "5 6" }, opened.ReportItem.Children.Select(v => string.Join(" ", v.Values.Select(a => a.Value))).OrderBy(a => a));
+    }
+
     [Fact]
     public void ViewConvertsItsReadingsWhenItsUnitChanges()
     {
@@ -134,7 +171,12 @@ public class ReportsTests
 
         Assert.Same(graph.Providers.Single(p => p.View.Unit == TemperatureC.Instance), line.Channel);
         Assert.Same(line.Channel, vm.SelectedChannel.Item);
-        new ByteBinSerializerHelper().StoreObject(graph);    // the report's lines are written with it, as a save does
+        foreach (MTGraph reopened in SavedAndReopened(graph))
+        {
+            var kept = reopened.ValueLines.OfType<MeanKineticTemperatureValueLine>().Single();
+            Assert.Same(TemperatureC.Instance, kept.Channel.View.Unit);
+            Assert.Equal(line.FullLabel, kept.FullLabel);
+        }
     }
 
     [Fact]
