@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using System.Text.RegularExpressions;
 using LORRIRIA.Reports.Grid;
 using Xunit;
 
@@ -25,6 +27,29 @@ public class StringsTests
                 .Where(p => string.IsNullOrEmpty((string)p.GetValue(null, null)))
                 .Select(p => t.Name + "." + p.Name)).ToList();
         Assert.Empty(empty);
+    }
+
+    // each text a XAML file names through WPFLocalizeExtension ("Assembly:Dictionary:Key", as <lex:FELoc Key=.../> or {lex:Loc ...})
+    // is in that assembly's .resx (the dictionary's resources), where the extension finds it: else the element shows its key
+    [Fact]
+    public void EveryKeyAXamlFileNamesIsInItsResx()
+    {
+        string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..");
+        var keys = new[] { "001_DL700", "005_ObdaLio" }.SelectMany(part => Directory.GetFiles(Path.Combine(root, part), "*.xaml", SearchOption.AllDirectories))
+            .Select(File.ReadAllText)
+            .SelectMany(xaml => Regex.Matches(xaml, @"xmlns:(\w+)=""clr-namespace:WPFLocalizeExtension").Cast<Match>().Select(lex => lex.Groups[1].Value)
+                .SelectMany(lex => Regex.Matches(xaml, "<" + lex + @":\w+[^>]*?\sKey=""([^""]+)""|\{" + lex + @":\w+\s+(?:Key=)?([^,}\s]+)").Cast<Match>())
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value)).Distinct().ToList();
+        Assert.NotEmpty(keys);
+
+        string Text(string key)
+        {
+            string[] parts = key.Split(':');
+            var assembly = Assembly.Load(parts[0]);
+            string resource = assembly.GetManifestResourceNames().Single(n => n.EndsWith("." + parts[1] + ".resources"));
+            return new ResourceManager(resource.Substring(0, resource.Length - ".resources".Length), assembly).GetString(parts[2]);
+        }
+        Assert.Empty(keys.Where(key => string.IsNullOrEmpty(Text(key))));
     }
 
     [Fact]
