@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
-using LORRIRIA.ErrorReporting;
 using LORRIRIA.PreferenceUI;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
@@ -293,21 +292,30 @@ namespace DL700.Tests
             }
         }
 
+        // The Tools tab's Throw on the main window: the error reaches App's handler of errors nothing handled, whose error window
+        // writes the error report as it opens (ErrorHandler.SerializeException) and shows where: the program's build, then the error
+        // in XML, its message without the characters XML refuses (Throw's holds all of ASCII), its stack trace frame by frame
         [Fact]
-        public void ExceptionIsWrittenWithItsMessageDataAndInnerException()
+        public void ErrorThrownInTheMainWindowIsWrittenToTheReportTheErrorWindowShows()
         {
-            var error = new InvalidOperationException("save failed", new IOException("disk <full>"));
-            error.Data["File"] = "a.mtff";
-            try { throw error; } catch (InvalidOperationException) { }
+            var error = Assert.Throws<TargetInvocationException>(() => TestRun.Call(new LORRIRIA.MainWindow(), "btnThrow_Click", null, null)).InnerException;
+            var unhandled = (System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)typeof(System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)
+                .GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[] { System.Windows.Threading.Dispatcher.CurrentDispatcher, error });
+            string shown = null;
+            TestRun.WithUser(window =>
+            {
+                TestRun.Call(window, "Window_Loaded", window, null); // WPF raises Loaded as the window opens
+                shown = ((LORRIRIA.ErrorHandler)window).txtPath.Text;
+            }, () => TestRun.Call(Application.Current, "Application_DispatcherUnhandledException", Application.Current, unhandled));
 
-            var element = new ExceptionXElement(error);
-
-            Assert.Equal("System.InvalidOperationException", element.Name.LocalName);
-            Assert.Equal("save failed", element.Element("Message").Value);
-            Assert.NotEmpty(element.Element("StackTrace").Elements("Frame"));
-            Assert.Equal("a.mtff", element.Element("Data").Element("File").Value);
-            Assert.Equal("disk &lt;full&gt;", element.Element("System.IO.IOException").Element("Message").Value);
-            Assert.Null(new ExceptionXElement(error, true).Element("StackTrace"));
+            Assert.True(unhandled.Handled);
+            string report = File.ReadAllText(shown);
+            File.Delete(shown);
+            Assert.StartsWith("DL700 " + LORRIRIA.Helpers.BuildString + Environment.NewLine + "<System.DivideByZeroException>", report);
+            string end = "</System.DivideByZeroException>";
+            var xml = XElement.Parse(report.Substring(report.IndexOf('<'), report.IndexOf(end) + end.Length - report.IndexOf('<')));
+            Assert.StartsWith("My message here", xml.Element("Message").Value);
+            Assert.Contains(xml.Element("StackTrace").Elements("Frame"), frame => frame.Value.Contains("btnThrow_Click"));
         }
 
         private static int FreePort()
