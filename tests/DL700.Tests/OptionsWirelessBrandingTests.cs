@@ -298,7 +298,9 @@ namespace DL700.Tests
         [Fact]
         public void ErrorThrownInTheMainWindowIsWrittenToTheReportTheErrorWindowShows()
         {
-            var error = Assert.Throws<TargetInvocationException>(() => TestRun.Call(new LORRIRIA.MainWindow(), "btnThrow_Click", null, null)).InnerException;
+            var main = new LORRIRIA.MainWindow();
+            var error = Assert.Throws<TargetInvocationException>(() => TestRun.Call(main, "btnThrow_Click", null, null)).InnerException;
+            TestRun.Close(main);
             var unhandled = (System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)typeof(System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)
                 .GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[] { System.Windows.Threading.Dispatcher.CurrentDispatcher, error });
             string shown = null;

@@ -74,31 +74,46 @@ public class ReportsTests
         return window;
     }
 
+    // closes the main window as the user does, its reports not saved (Do not save for each, in the dialog that asks)
+    internal static void CloseWithoutSaving(LORRIRIA.MainWindow window) => TestRun.WithUser(dialog =>
+    {
+        foreach (LORRIRIA.SaveItem item in ((LORRIRIA.MultisaveDialog)dialog).lstItems.ItemsSource)
+            item.Decision = LORRIRIA.SaveDecision.NoSave;
+        TestRun.Call(dialog, "btnOK_Click", dialog, null);
+    }, () => TestRun.Close(window));
+
     // The database browser's Open on two stored datasets of a logger (the browser opens what it lists through the main window's
     // CreateAndDisplayReportFromDatasets): one graph of both opens in a report window of the main window, its current report
     [Fact]
     public void DatasetsOpenedFromTheBrowserShowInOneGraphWindowOfTheMainWindow()
     {
         var window = ShownMainWindow();
-        string serial = "OPEN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        foreach (var temps in new[] { Temps, new double[] { 5, 6 } })
+        try
         {
-            var dataset = Make(temps);
-            dataset.Device.SerialNumber = serial;
-            LORRIRIA.MTDB.ImportDataset(dataset);
+            string serial = "OPEN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            foreach (var temps in new[] { Temps, new double[] { 5, 6 } })
+            {
+                var dataset = Make(temps);
+                dataset.Device.SerialNumber = serial;
+                LORRIRIA.MTDB.ImportDataset(dataset);
+            }
+            var browser = new LORRIRIA.DirectoryClasses.DirectoriesViewModel(true, false);
+            var root = (LORRIRIA.DirectoryClasses.DSDirectoryViewModel)browser.Directories[0];
+            browser.SelectedDirectory = root; // the browser's root folder selected
+            foreach (var stored in root.Datasets.Where(d => d.Dataset.Serial == serial))
+                root.SelectedSets.Add(stored);
+
+            root.OpenDatasetsCommand.Command.Execute(null);
+
+            var opened = window.dockSite.Documents.OfType<LORRIRIA.Reports.Grid.ReportWindow>().Single();
+            Assert.IsType<MTGraph>(opened.ReportItem);
+            Assert.Same(opened.ReportItem, window.CurrentReport);
+            Assert.Equal(new[] { "10 20 30 40", "5 6" }, opened.ReportItem.Children.Select(v => string.Join(" ", v.Values.Select(a => a.Value))).OrderBy(a => a));
         }
-        var browser = new LORRIRIA.DirectoryClasses.DirectoriesViewModel(true, false);
-        var root = (LORRIRIA.DirectoryClasses.DSDirectoryViewModel)browser.Directories[0];
-        browser.SelectedDirectory = root; // the browser's root folder selected
-        foreach (var stored in root.Datasets.Where(d => d.Dataset.Serial == serial))
-            root.SelectedSets.Add(stored);
-
-        root.OpenDatasetsCommand.Command.Execute(null);
-
-        var opened = window.dockSite.Documents.OfType<LORRIRIA.Reports.Grid.ReportWindow>().Single();
-        Assert.IsType<MTGraph>(opened.ReportItem);
-        Assert.Same(opened.ReportItem, window.CurrentReport);
-        Assert.Equal(new[] { "10 20 30 40", "5 6" }, opened.ReportItem.Children.Select(v => string.Join(" ", v.Values.Select(a => a.Value))).OrderBy(a => a));
+        finally
+        {
+            CloseWithoutSaving(window);
+        }
     }
 
     [Fact]

@@ -51,6 +51,7 @@ public class TableReportTests
         var window = new LORRIRIA.MainWindow();
         window.CheckDisplayReport(report); // opened in a report window, the current report
         TestRun.Call(window, "Timeslice_Executed", window, null);
+        ReportsTests.CloseWithoutSaving(window);
     }
 
     [Fact]
