@@ -34,6 +34,7 @@ namespace DL700.Tests
         private readonly Device device;
 
         private readonly List<SimulatedLogger> others = new List<SimulatedLogger>();
+        private readonly List<MainWindow> windows = new List<MainWindow>();
 
         public DeviceJobsTests()
         {
@@ -42,6 +43,7 @@ namespace DL700.Tests
 
         public void Dispose()
         {
+            windows.ForEach(ReportsTests.CloseWithoutSaving);
             UsbDriver.Detach(logger);
             others.ForEach(UsbDriver.Detach);
         }
@@ -87,11 +89,19 @@ namespace DL700.Tests
         }
 
         // the main window made by its constructor, the logger in its device list (as the search hands it over) and selected there
-        private static MainWindow WindowSelecting(Device selected)
+        private MainWindow WindowSelecting(Device selected)
         {
-            var window = new MainWindow();
+            var window = NewWindow();
             TestRun.Call(window, "Device_LoggerAttached", selected);
             Selecting(selected, window.lstDevices);
+            return window;
+        }
+
+        // a main window made by its constructor, closed as the test ends (its reports not saved)
+        private MainWindow NewWindow()
+        {
+            var window = new MainWindow();
+            windows.Add(window);
             return window;
         }
 
@@ -118,7 +128,7 @@ namespace DL700.Tests
         {
             Assert.Equal(VelleNix.Extensions.MTEPOCH, device.CalibrationDate);
 
-            TestRun.Call(new MainWindow(), "DisplayCalPopups", new List<Device> { device });
+            TestRun.Call(NewWindow(), "DisplayCalPopups", new List<Device> { device });
 
             var text = File.ReadAllText(Preferences.PrefDir + "Notifications.log"); // the main window's notifications log
             text = text.Substring(text.LastIndexOf(device.SerialNumber));
@@ -209,7 +219,7 @@ namespace DL700.Tests
         {
             device.SetPassword("1234");
             var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
-            var window = new MainWindow();
+            var window = NewWindow();
             Device parsed = null;
             TestRun.WithUser(dialog =>
             {

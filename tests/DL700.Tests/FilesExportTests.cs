@@ -321,6 +321,7 @@ public class FilesExportTests : IDisposable
             () => window.taskbarInfo.ProgressState == TaskbarItemProgressState.None);
 
         Assert.Equal(folder.DirectoryID, MTDB.DSSearchWhere(a => a.Serial == "TL-DROP").Single().DirectoryID);
+        TestRun.Close(window);
     }
 
     // Batch export (MainWindow's BatchExport_Click): a saved report of two loggers, the second reading 30 s after the first,
