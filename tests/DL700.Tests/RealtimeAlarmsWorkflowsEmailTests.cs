@@ -299,7 +299,10 @@ namespace DL700.Tests
             }
             finally
             {
-                EmailSettingsTestTimer.Stop();
+                var options = new LORRIRIA.PreferenceUI.EmailTestNotificationSettingsVM(new ViewService(new System.Windows.Window()));
+                options.LoadSettings();
+                options.IsAutoTestEnabled = false;
+                options.SaveChanges(); // the options turn the test mail off: its timer stops and, running, no longer sets itself again
             }
 
             Assert.Equal(new[] { "heartbeat@example.com" }, smtp.Messages.First().Recipients);

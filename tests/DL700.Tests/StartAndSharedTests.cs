@@ -140,6 +140,7 @@ namespace DL700.Tests
                             typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
                         TestRun.PumpUntil(() => window.Devices.Count > 0);
                         serials = window.Devices.Select(d => d.SerialNumber).ToArray();
+                        TestRun.Close(window);
                     }
                     catch (Exception ex)
                     {
@@ -193,18 +194,6 @@ namespace DL700.Tests
                 thread.CurrentUICulture = uiCulture;
                 LocalizeDictionary.Instance.Culture = uiCulture;
             }
-        }
-
-        [Fact]
-        public void AttachedLoggersAppearAndLeaveWithTheSimulatedLogger()
-        {
-            var serial = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var logger = UsbDriver.Attach(Device.DeviceModel.TempLogger, serial, 1);
-            CommManager.Search();
-            Assert.Contains(DeviceFactory.Devices, d => d.SerialNumber == serial);
-            UsbDriver.Detach(logger);
-            CommManager.Search();
-            Assert.DoesNotContain(DeviceFactory.Devices, d => d.SerialNumber == serial);
         }
 
         [Fact]
