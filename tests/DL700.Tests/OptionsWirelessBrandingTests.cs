@@ -310,7 +310,7 @@ namespace DL700.Tests
             Assert.Null(new ExceptionXElement(error, true).Element("StackTrace"));
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             l.Start();

@@ -34,7 +34,7 @@ namespace DL700.Tests
             try
             {
                 Environment.SetEnvironmentVariable(UsbDriver.Setting, "DLHum:SIMSTART1:2");
-                InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir)));
+                InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SIMSTART1" }, start.OpenMainWindow(Settings.Default.PrefDir, ProgramStart.Loggers)));
             }
             finally
             {
@@ -127,49 +127,101 @@ namespace DL700.Tests
             }
 
 
-            public string[] OpenMainWindow(string prefDir)
+            /// <summary>
+            /// The main window as the program starts it, on a UI thread (after what the user set before, in this domain's settings):
+            /// what the test does with it there (the UI thread runs what the program's threads hand it while the test waits:
+            /// TestRun.PumpUntil), then its close.
+            /// </summary>
+            public string[] OpenMainWindow(string prefDir, Func<MainWindow, string[]> use, Action before = null)
             {
-                string[] serials = null;
+                string[] result = null;
                 Prepare(prefDir);
                 var ui = new Thread(() =>
                 {
                     try
                     {
+                        before?.Invoke();
                         var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
                         if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
                             typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
-                        TestRun.PumpUntil(() => window.Devices.Count > 0);
-                        serials = window.Devices.Select(d => d.SerialNumber).ToArray();
+                        result = use(window);
                         TestRun.Close(window);
                     }
                     catch (Exception ex)
                     {
-                        serials = new[] { ex.ToString() };
+                        result = new[] { ex.ToString() };
                     }
                 });
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 ui.Join();
-                return serials;
+                return result;
+            }
+
+            /// <summary>The serial numbers in the main window's device list once the device search has put a logger there.</summary>
+            public static string[] Loggers(MainWindow window)
+            {
+                TestRun.PumpUntil(() => window.Devices.Count > 0);
+                return window.Devices.Select(d => d.SerialNumber).ToArray();
             }
         }
 
+        // the user's layout of the device list (as the grid keeps it when a column is moved, resized or sorted), saved as the
+        // main window closes and restored by the next start's window
         [Fact]
         public void ColumnLayoutSavedAtCloseIsReadAtTheNextStart()
         {
-            Preferences.DeviceGridColumnInfo = new System.Collections.ObjectModel.ObservableCollection<ColumnInfo>
+            string prefDir = NewFolder();
+            InProgramDomain<ProgramStart>(start => start.OpenMainWindow(prefDir, window =>
             {
-                new ColumnInfo { Header = "SerialNumber", DisplayIndex = 1, Width = 120, Visible = true, SortDirection = System.ComponentModel.ListSortDirection.Descending },
-                new ColumnInfo { Header = "Battery", DisplayIndex = 0, Width = 40, Visible = false },
-            };
-            Preferences.SaveGridColumnInfo(); // as the main window closes
-
-            typeof(Preferences).GetField("deviceGridColumnInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null); // a new start
-            var layout = Preferences.DeviceGridColumnInfo;
-
-            Assert.Equal(new[] { "SerialNumber 1 120 True Descending", "Battery 0 40 False " },
-                layout.Select(c => string.Join(" ", c.Header, c.DisplayIndex, c.Width, c.Visible, c.SortDirection)));
+                window.lstDevices.ColumnInfo = new System.Collections.ObjectModel.ObservableCollection<ColumnInfo>
+                {
+                    new ColumnInfo { Header = "SerialNumber", DisplayIndex = 1, Width = 120, Visible = true, SortDirection = System.ComponentModel.ListSortDirection.Descending },
+                    new ColumnInfo { Header = "Battery", DisplayIndex = 0, Width = 40, Visible = false },
+                };
+                return null;
+            }));
+            InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SerialNumber 1 120 True Descending", "Battery 0 40 False " },
+                start.OpenMainWindow(prefDir, window => window.lstDevices.ColumnInfo.Select(c => string.Join(" ", c.Header, c.DisplayIndex, c.Width, c.Visible, c.SortDirection)).ToArray())));
         }
+
+        // the interop service the main window starts when the options enable it (HTTP, a user name and password): a client gets
+        // the loggers in the window's device list, and is refused with a wrong password
+        [Fact]
+        public void InteropServiceOfTheMainWindowGivesItsLoggersToAClientWithTheInteropPassword()
+        {
+            InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SIMINTEROP1", "refused" }, start.OpenMainWindow(Settings.Default.PrefDir, window =>
+            {
+                UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMINTEROP1", 2);
+                ProgramStart.Loggers(window);
+                var interop = new LORRIRIA.PreferenceUI.InteropVM();
+                interop.LoadSettings();
+                var client = System.Threading.Tasks.Task.Run(() =>
+                {
+                    using (var factory = new System.ServiceModel.ChannelFactory<IInteropService>(new System.ServiceModel.BasicHttpBinding(), interop.HTTPAddress))
+                    {
+                        var service = factory.CreateChannel();
+                        var answers = service.GetDevices(interop.UserName, interop.Key).ToList();
+                        try
+                        {
+                            service.GetDevices(interop.UserName, "wrong");
+                        }
+                        catch (System.ServiceModel.FaultException) // its reason (wrong credentials) is Mono's internal error there
+                        {
+                            answers.Add("refused");
+                        }
+                        return answers.ToArray();
+                    }
+                });
+                TestRun.PumpUntil(() => client.IsCompleted); // GetDevices asks the UI thread for the device list
+                Interop(false); // off again for the next start in this domain's settings, which the close saves
+                return client.Result;
+            }, () => Interop(true))));
+        }
+
+        // the interop page of the options, saved
+        private static void Interop(bool enabled) => new LORRIRIA.PreferenceUI.InteropVM
+            { EnableMaster = enabled, EnableHTTP = true, ServiceName = "DL700", HTTPPort = OptionsWirelessBrandingTests.FreePort(), UserName = "lab", Key = "s3cret" }.SaveChanges();
 
         [Fact]
         public void StartLoadsTheSavedLanguageAndCarriesEarlierSettingsOverOnce()
