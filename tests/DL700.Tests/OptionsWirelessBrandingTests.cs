@@ -320,7 +320,7 @@ namespace DL700.Tests
             Assert.Contains(xml.Element("StackTrace").Elements("Frame"), frame => frame.Value.Contains("btnThrow_Click"));
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             l.Start();
