@@ -42,7 +42,7 @@ namespace DL700.Tests
             }
         }
 
-        private static string NewFolder() => Path.Combine(Path.GetTempPath(), "dl700-start-" + Guid.NewGuid().ToString("N"));
+        private static string NewFolder() => Path.Combine(Path.GetTempPath(), "dl700-start-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 
         internal static void InProgramDomain<T>(Action<T> test) where T : MarshalByRefObject
         {

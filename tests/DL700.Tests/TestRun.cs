@@ -25,7 +25,7 @@ internal static class TestRun
         // (user.config, placed when the settings are first read) are kept: a fresh machine, not one an earlier run left
         if (Type.GetType("Mono.Runtime") != null)
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", prefDir);
-        LORRIRIA.Properties.Settings.Default.PrefDir = prefDir;
+        LORRIRIA.Properties.Settings.Default.PrefDir = prefDir + Path.DirectorySeparatorChar; // ending in a separator, as Options ends it
         if (Type.GetType("Mono.Runtime") != null)
         {
             // the program is the entry assembly, as when it runs (its usage statistics name its version): under Mono its

@@ -21,7 +21,8 @@ namespace LORRIRIA.PrivateLabel
         private GarnonorPrivateLabelInfo()
         {
             // the brand's title (its "Title" label without ".exe") names the window, mail, alarm log and preferences folder
-            SoftwareTitle = DirectoryRelativePath = System.IO.Path.GetFileNameWithoutExtension(GetInterfaceLabel("Title"));
+            SoftwareTitle = System.IO.Path.GetFileNameWithoutExtension(GetInterfaceLabel("Title"));
+            DirectoryRelativePath = SoftwareTitle + "\\"; // ending as Options ends a chosen folder: the program names its files PrefDir + name
         }
 
         public static GarnonorPrivateLabelInfo Instance
