@@ -67,6 +67,43 @@ internal static class TestRun
         return done();
     }
 
+    // Stops what a main window made by its constructor (and window_Initialized) started, so that no timer, thread or handler of it
+    // is left for later tests: the program's close (its closing handler stops the device search, the interop service, realtime,
+    // the test mail timer and the tray icon; then Closed), and what the program leaves to its end: the cloud readings upload timer
+    // (it sets itself again after each run, so it is handed one that does nothing before it is stopped), the two queues' threads,
+    // the offline timeout timer and the handlers window_Initialized joins to the program's static events. The search choice the
+    // close clears is the process's here, kept for the next test. A close refused (a logger busy or in realtime, a report not
+    // saved) fails the test.
+    internal static void Close(LORRIRIA.MainWindow window)
+    {
+        var searched = VelleNix.Communications.CommManager.EnabledInterfaces;
+        var closing = new System.ComponentModel.CancelEventArgs();
+        Call(window, "Window_Closing", window, closing);
+        VelleNix.Communications.CommManager.EnabledInterfaces = searched;
+        Call(window, "OnClosed", EventArgs.Empty);
+        window.Close();
+        var upload = Field("cloudReadingsUploadTimer");
+        var timer = (System.Threading.Timer)upload.GetValue(window);
+        upload.SetValue(window, new System.Threading.Timer(_ => { }));
+        timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+        foreach (var queue in new[] { Field("datasetImportQueue").GetValue(window), Field("realtimeReadingsQueue").GetValue(window) })
+            queue.GetType().GetMethod("CompleteAdding").Invoke(queue, null);
+        (Field("_offlineLoggerTimeoutTimer").GetValue(window) as System.Windows.Threading.DispatcherTimer)?.Stop();
+        foreach (var (source, name, handler) in new (object, string, string)[] { (typeof(VelleNix.Device), "DeviceInitialized", "Device_DeviceInitialized"),
+            (typeof(VelleNix.Communications.CommManager), "InterfaceAttached", "CommManager_InterfaceAttached"),
+            (typeof(VelleNix.Communications.CommManager), "InterfaceRemoved", "CommManager_InterfaceRemoved"),
+            (typeof(VelleNix.Communications.CommManager), "ExceptionThrown", "CommManager_ExceptionThrown"),
+            (WPFLocalizeExtension.Engine.LocalizeDictionary.Instance, "PropertyChanged", "LocalizeDictionary_PropertyChanged"),
+            (LORRIRIA.Properties.Settings.Default, "PropertyChanged", "Default_PropertyChanged") })
+        {
+            var e = (source as Type ?? source.GetType()).GetEvent(name);
+            e.RemoveEventHandler(source is Type ? null : source, Delegate.CreateDelegate(e.EventHandlerType, window, handler));
+        }
+        Assert.False(closing.Cancel, "the main window refused to close");
+    }
+
+    private static FieldInfo Field(string name) => typeof(LORRIRIA.MainWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+
     // Mono's settings write each value that was not set in this run (a default, one read back) empty, and read it empty from then
     // on: before each Save every value is read and marked as set, so all are written as they are
     internal static void KeepSettings()
