@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects.DataClasses;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -105,17 +104,6 @@ namespace DL700.Tests
             }
         }
 
-        // a graph kept in a report collection (where its signature and lock are saved)
-        private static LORRIRIA.Reports.Graph.MTGraph InCollection()
-        {
-            var report = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 }));
-            var collection = new LORRIRIA.Helper_Classes.ByteBinSerializerHelper();
-            collection.StoreObject(report);
-            report.LastSaveDestination = LORRIRIA.Reports.SaveDestination.Collection;
-            report.CollectionSaver = collection;
-            return report;
-        }
-
         internal static User NewUser(UserPermissions permissions, string password = "Secret#1")
         {
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -178,9 +166,9 @@ namespace DL700.Tests
             InNewPreferencesFolder(() =>
             {
                 User user = NewUser(UserPermissions.DownloadData);
-                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
-                var app = (LORRIRIA.App)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.App));
-                app.MainWindow = window;
+                var window = new LORRIRIA.MainWindow();
+                var app = new LORRIRIA.App { MainWindow = window }; // as App's start shows it, with its handler of the window's Log out
+                window.Logout += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), app, "MainWindow_Logout");
                 TestRun.WithUser(w =>
                 {
                     if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
@@ -193,9 +181,11 @@ namespace DL700.Tests
                 {
                     Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
                     TestRun.Call(window, "miChangeUserInfo_Click", null, null);
-                    TestRun.Call(app, "MainWindow_Logout", window, EventArgs.Empty); // Log out, and the login again
+                    TestRun.Call(window, "miLogout_Click", null, null); // Log out, and the login again
+                    Assert.Contains(user.Username + ": " + AuditTrailRes.LoggedOut, AuditTrail());
                     Assert.Same(user, Secure.CurrentUser);
                 });
+                TestRun.Close(window);
             });
         }
 
@@ -258,24 +248,6 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void SignedReport_IsLockedWithAPassword_AndUnlockedOnlyWithIt()
-        {
-            LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
-            {
-                var report = InCollection();
-
-                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now))); // the signature dialog's
-                Assert.True(report.IsSigned);
-                Assert.Equal(user.Username, report.SignedUser.UserName);
-                report.Lock("Lock#1");
-                Assert.True(report.IsLocked);
-                Assert.False(report.Unlock("wrong"));
-                Assert.True(report.Unlock("Lock#1"));
-                Assert.False(report.IsLocked);
-            });
-        }
-
-        [Fact]
         public void SignedGraph_ReopensSignedAndLocked_AndKeepsBothWhenSavedAgain()
         {
             LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
@@ -321,36 +293,33 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void Unlock_WithAWrongPassword_LeavesTheReportLocked_AndWritesNoUnlockEntry()
+        public void Unlock_NeedsTheReportsPassword_AndOnlyThenWritesItsEntry()
         {
             LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
-                var report = InCollection();
-                Assert.True(report.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
-                report.Lock("Lock#1");
-                // the main window showing the report: its base constructors make its property store
-                var window = (LORRIRIA.MainWindow)FormatterServices.GetUninitializedObject(typeof(LORRIRIA.MainWindow));
-                typeof(System.Windows.Window).GetConstructor(Type.EmptyTypes).Invoke(window, null);
-                window.CurrentReport = report;
-
-                TestRun.WithUser(w =>
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
+                graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+                Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                graph.Lock("Lock#1");
+                var window = new LORRIRIA.MainWindow();
+                window.CheckDisplayReport(graph); // opened in the main window: its current report
+                string entry = string.Format(AuditTrailRes.UnlockedReportFormat, graph.Title);
+                void Unlock(string password) => TestRun.WithUser(w => // the Unlock command
                 {
-                    if (w is LORRIRIA.SimplePasswordDialog password)
-                        password.txtEnterPassword.Password = "wrong";
+                    if (w is LORRIRIA.SimplePasswordDialog dialog)
+                        dialog.txtEnterPassword.Password = password;
                     w.DialogResult = true; // OK (and a reason, if asked)
                 }, () => TestRun.Call(window, "UnlockCommand_Executed", null, null));
 
-                Assert.True(report.IsLocked);
-                Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.UnlockedReportFormat, report.Title)));
+                Unlock("wrong");
+                Assert.True(graph.IsLocked);
+                Assert.DoesNotContain(AuditTrail(), e => e.Contains(entry));
+                Unlock("Lock#1");
+                Assert.Contains(AuditTrail(), e => e.Contains(entry));
+                // the window closed, the report saved (OK in the dialog that asks: to the database, where it is kept)
+                TestRun.WithUser(save => TestRun.Call(save, "btnOK_Click", save, null), () => TestRun.Close(window));
+                Assert.False(LORRIRIA.MTDB.GetReport(graph.DatabaseKey).IsLocked);
             });
-        }
-
-        [Fact]
-        public void AuditTrail_RecordsAnActionWithItsUser()
-        {
-            string action = "Started device " + Guid.NewGuid();
-            Secure.WriteToAuditTrail(action);
-            Assert.Equal(Secure.CurrentUserName + ": " + action, AuditTrail().Last());
         }
 
         [Fact]
@@ -392,22 +361,31 @@ namespace DL700.Tests
             Assert.True(select.CanExecute(null));
             var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
             wireless.Claim();
-            var window = DeviceJobsTests.Window(("lstDevices", DeviceJobsTests.Selecting(wireless)));
-            Func<string, bool> canExecute = handler => // the main window's Release and Locate commands on the claimed board logger
+            var window = new LORRIRIA.MainWindow();
+            window.lstDevices.SelectedItem = wireless; // the user selects the claimed board logger (the stand-in grid keeps no selection of its own)
+            typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window.lstDevices, new System.Collections.ArrayList { wireless });
+            Func<string, bool> canExecute = handler => // the main window's Release and Locate commands
             {
                 var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
                 TestRun.Call(window, handler, window, e);
                 return e.CanExecute;
             };
+            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
+            Func<object> announced = () => // the main window's trial check, as its start subscribes it
+            {
+                shown.SetValue(null, null);
+                Secure.TrialCheckInitialized += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), window, "Secure_TrialCheckInitialized");
+                return shown.GetValue(null);
+            };
+            Assert.Null(announced());
             Assert.True(canExecute("Release_CanExecute") && canExecute("Locate_CanExecute"));
             WithTrialStartedAt(DateTime.UtcNow - Secure.TrialPeriod - TimeSpan.FromDays(1), () =>
             {
-                bool announced = false;
-                Secure.TrialCheckInitialized += (s, e) => announced = Secure.IsTrialExpired; // as the main window subscribes its PerformTrialCheck
-                Assert.True(announced);
+                Assert.Equal(Resources.TrialExpiredMessage, announced());
                 Assert.False(select.CanExecute(null));
                 Assert.False(canExecute("Release_CanExecute") || canExecute("Locate_CanExecute"));
             });
+            TestRun.Close(window);
             UsbDriver.Detach(logger);
         }
 
@@ -442,25 +420,22 @@ namespace DL700.Tests
             }
         }
 
-        // a dataset folder as the database leaves it once its datasets are read (Entity Framework marks them loaded)
-        private static DSDirectory LoadedFolder(string name, params string[] loggers)
-        {
-            var folder = new DSDirectory { Name = name };
-            foreach (string logger in loggers)
-                folder.Datasets.Add(new Dataset { User_DeviceID = logger, Serial = "S-" + logger, DeviceType = "TempLogger" });
-            typeof(RelatedEnd).GetMethod("SetIsLoaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(folder.Datasets, new object[] { true });
-            return folder;
-        }
-
         [Fact]
-        public void OpeningAFolder_SelectsIt_AndListsItsDatasetsWithTheirCommands()
+        public void OpeningAFolder_ListsTheDatasetsStoredInIt_WithTheirCommands()
         {
-            var browser = new DirectoriesViewModel(false, false);
-            var folder = new DSDirectoryViewModel(LoadedFolder("Cold rooms", "Room 1", "Room 2"), null);
+            string name = "Cold rooms " + Guid.NewGuid().ToString("N");
+            var stored = LORRIRIA.MTDB.GetDatasetFolder(name);
+            foreach (string logger in new[] { "Room 1", "Room 2" })
+            {
+                var dataset = ReportsTests.Make(new DateTime(2024, 5, 1), new double[] { 10, 20 });
+                dataset.Device.ID = logger;
+                LORRIRIA.MTDB.ImportDataset(dataset, stored);
+            }
+            var browser = new DirectoriesViewModel(true, false);
+            var folder = (DSDirectoryViewModel)browser.Directories.Single().Children.Single(d => d.Name == name); // in the folder tree
 
-            browser.SelectedDirectory = folder;                 // the tree's selected item, bound TwoWay
+            browser.SelectedDirectory = folder; // the tree's selected item, bound TwoWay
 
-            Assert.Same(folder, browser.SelectedDirectory);
             Assert.Equal(new[] { "Room 1", "Room 2" }, folder.Datasets.Select(d => d.Device_Name));
             Assert.All(folder.Datasets, d => Assert.Contains(folder.OpenDatasetsCommand, d.CommandsVM.CommandList));
             Assert.Equal(new[] { Resources.NewFolder, Resources.RenameFolder }, folder.MenuItems.Take(2).Select(m => m.Name));
