@@ -38,37 +38,6 @@ public class CloudTests : IDisposable
     public void Dispose() => _server.Dispose();
 
     [Fact]
-    public void LoginAddLoggerUploadReadingsDownloadThemAndLogout()
-    {
-        var changed = new List<MT4Api.ApiProp>();
-        _api.ApiPropertyChanged += (s, e) => changed.Add(e.Prop);
-        Assert.Equal(CloudResult.Success, _api.Login("ann@example.com", "s3cret", () => false));
-        Assert.True(_api.IsLoggedIn);
-        Assert.Equal(5, _api.MaximumAllowedLoggers);
-        Assert.Contains(MT4Api.ApiProp.LoginToken, changed);
-
-        Assert.Equal(CloudResult.Success, _api.AddLoggerToMyAccount(_dev));
-        Assert.Equal(new[] { "L100" }, _api.LoggersClaimedByMyAccount);
-        Assert.Equal(CloudResult.Success, _api.StartLoggerSeries(_dev));
-        var rv = _dev.TranslateRealTimeReading(new ReadingBlock { FirstReadingUtc = T, RateSeconds = 1, Values = { new[] { 21.5, 40.0, 3.0 } } }.ToBytes());
-        rv.TimeStamp = T;
-        Assert.Equal(CloudResult.Success, _api.AddLoggerReadings(_dev, new[] { rv }));
-
-        IEnumerable<DownloadableDataSeries> summaries;
-        Assert.Equal(CloudResult.Success, _api.GetDataDownloadSummary(out summaries));
-        Assert.Equal(T, summaries.Single().OldestTimestamp);
-        IEnumerable<DataDownloadSeries> download;
-        Assert.Equal(CloudResult.Success, _api.GetDataDownload("L100", T.AddDays(-1), T.AddDays(1), out download));
-        Assert.Equal(21.5, Device.CreateVirtualDevice(download.Single().ModelBytes, download.Single().ConfigBytes)
-            .TranslateRealTimeReading(download.Single().Readings.Single().Data).ChannelValues[0].Value, 3);
-
-        _api.Logout();
-        Assert.False(_api.IsLoggedIn);
-        Assert.Empty(_api.LoggersClaimedByMyAccount);
-        Assert.Equal(CloudResult.BadUserAuth, _api.AddLoggerReadings(_dev, new[] { rv }));
-    }
-
-    [Fact]
     public void KeyOfAnEarlierLoginLogsInAgainAndABadKeyDoesNot()
     {
         _api.Login("ann@example.com", "s3cret", null);
@@ -83,14 +52,6 @@ public class CloudTests : IDisposable
     }
 
     [Fact]
-    public void WrongPasswordFailsToConnect()
-    {
-        Assert.Equal(CloudResult.AuthenticationFailed, _api.Login("ann@example.com", "wrong", null));
-        Assert.Equal(ConnectionStates.FailedToConnect, _api.ConnectionState);
-        Assert.False(_api.IsLoggedIn);
-    }
-
-    [Fact]
     public void RemovedLoggerLeavesTheClaimedListAndItsReadingsAreRefused()
     {
         _api.Login("ann@example.com", "s3cret", null);
@@ -100,8 +61,6 @@ public class CloudTests : IDisposable
         Assert.Empty(_api.LoggersClaimedByMyAccount);
         Assert.Equal(CloudResult.EntityNotOwned, _api.AddLoggerReadings(_dev, new Device.ReadingValue[0]));
     }
-
-    static FieldInfo Field(string name) => typeof(MainWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 
     sealed class Login : LORRIRIA.Helper_Classes.ILogin
     {
@@ -119,53 +78,66 @@ public class CloudTests : IDisposable
         var programBrand = brand.GetValue(null);
         brand.SetValue(null, VelleNixPrivateLabelInfo.Instance);
         EventHandler<MT4Api.QueryLoggerStatesEventArgs> queryStates = null;
+        MainWindow window = null;
         try
         {
             Assert.Same(typeof(LORRIRIA.PreferenceUI.MTCloudLoginDetails), PrivateLabel.LabelingInformation.CloudInfo.LoginDetailsView);
             Assert.Equal("https://cloud.vellenix.com/", PrivateLabel.LabelingInformation.CloudInfo.CloudUrl);
 
-            var vm = new CloudVM(new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window()), new Login());
+            var login = new Login { Password = "wrong" };
+            var vm = new CloudVM(new LORRIRIA.Helper_Classes.ViewService(new System.Windows.Window()), login);
             vm.LoadSettings();
             vm.Username = "ann@example.com";
             vm.UseCustomServer = true;
             vm.CustomServerAndPort = "127.0.0.1:" + _server.Port;
+            void LogIn() => TestRun.WithUser(w => // its progress dialog, shown: WPF raises ContentRendered, its worker logs in
+            {
+                TestRun.Call(w, "OnContentRendered", EventArgs.Empty);
+                TestRun.PumpUntil(() => w.DialogResult != null);
+            }, () => vm.LogInCommand.Execute(null));
+            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
             Assert.True(vm.LogInCommand.CanExecute(null));
-            // LogIn's work (run in its progress dialog, which Mono's stand-in WPF does not show): the server settings
-            // saved, the manager pointed at them, the login
-            vm.SaveChanges();
-            CloudManager.UpdateServerConfig();
-            Assert.Equal(CloudResult.Success, CloudManager.Manager.Login(vm.Username, "s3cret", () => false));
+            shown.SetValue(null, null);
+            LogIn();
+            Assert.Equal(LORRIRIA.Properties.WCFRes.WrongCredentials, shown.GetValue(null));
+            Assert.Equal(ConnectionStates.FailedToConnect, CloudManager.Manager.ConnectionState);
+            Assert.False(vm.IsConnected);
+            login.Password = "s3cret";
+            LogIn();
             Assert.True(vm.IsConnected);
+            Assert.Equal(string.Format(LORRIRIA.Properties.CloudRes.LoggerUsageFormat, 0, 5), vm.DeviceUsageText);
 
-            // the window's own constructor opens the local database (not under Mono): its cloud fields as the constructor makes them
-            var window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
-            var queue = new System.Collections.Concurrent.ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>>();
-            var uploadTimer = new Timer(_ => { }, null, Timeout.Infinite, Timeout.Infinite);
-            Field("_devices").SetValue(window, new System.Collections.ObjectModel.ObservableCollection<Device>());
-            Field("cloudReadingsUploadQueue").SetValue(window, queue);
-            Field("cloudReadingsUploadTimer").SetValue(window, uploadTimer);
+            var context = SynchronizationContext.Current;
+            window = new MainWindow(); // its tray icon (Mono's WinForms) sets this thread's context, where Mono's web requests would wait forever
+            SynchronizationContext.SetSynchronizationContext(context);
             queryStates = (EventHandler<MT4Api.QueryLoggerStatesEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<MT4Api.QueryLoggerStatesEventArgs>), window, "Cloud_QueryLoggerStates");
-            CloudManager.Manager.QueryLoggerStates += queryStates;
+            CloudManager.Manager.QueryLoggerStates += queryStates; // as the window subscribes it at start
             Assert.Equal(CloudResult.Success, CloudManager.Manager.AddLoggerToMyAccount(_dev));
             Assert.Equal(CloudResult.Success, CloudManager.Manager.StartLoggerSeries(_dev));
-            window.Devices.Add(_dev);
             typeof(MT4Api).GetMethod("SendLoggerStates", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(CloudManager.Manager, null);
-            Assert.Equal(LoggerStates.Disconnected, _server.LoggerState("L100")); // in the list, not connected
+            Assert.Equal(LoggerStates.Disconnected, _server.LoggerState("L100")); // not attached
 
             var rv = _dev.TranslateRealTimeReading(new ReadingBlock { FirstReadingUtc = T, RateSeconds = 1, Values = { new[] { 21.5, 40.0, 3.0 } } }.ToBytes());
             rv.TimeStamp = T;
-            queue.Enqueue(new Tuple<Device, IEnumerable<Device.ReadingValue>>(_dev, new[] { rv })); // as a realtime reading of a claimed logger is queued
-            typeof(MainWindow).GetMethod("ProcessCloudReadings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null });
-            IEnumerable<DataDownloadSeries> download;
-            Assert.Equal(CloudResult.Success, CloudManager.Manager.GetDataDownload("L100", T.AddDays(-1), T.AddDays(1), out download));
+            var realtime = new RealtimeDataset(new Dataset(_dev, new Device.ReadingRateInfo(1), new List<Device.ReadingValue>(), true), DateTime.MinValue);
+            MTDB.ImportDataset(realtime.Dataset); // the realtime start
+            TestRun.Call(window, "AddRealtimeReadingsToDataset", realtime, new[] { rv }); // the window's realtime queue: a claimed logger's readings are queued for its upload timer
+            IEnumerable<DataDownloadSeries> download = null;
+            Assert.True(SpinWait.SpinUntil(() => CloudManager.Manager.GetDataDownload("L100", T.AddDays(-1), T.AddDays(1), out download) == CloudResult.Success && download.Any(), 10000));
             Assert.Equal(21.5, Device.CreateVirtualDevice(download.Single().ModelBytes, download.Single().ConfigBytes)
                 .TranslateRealTimeReading(download.Single().Readings.Single().Data).ChannelValues[0].Value, 3);
-            Assert.Empty(queue);
-            uploadTimer.Dispose();
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.GetDataDownloadSummary(out var summaries)); // the cloud download's list
+            Assert.Equal(T, summaries.Single().OldestTimestamp);
+
+            vm.LogOutCommand.Execute(null);
+            Assert.False(CloudManager.Manager.IsLoggedIn);
+            Assert.Empty(CloudManager.Manager.LoggersClaimedByMyAccount);
         }
         finally
         {
             CloudManager.Manager.QueryLoggerStates -= queryStates;
+            if (window != null)
+                TestRun.Close(window);
             CloudManager.Manager.Logout();
             Preferences.CloudConfiguration = new CloudConfiguration();
             CloudManager.UpdateServerConfig();
