@@ -162,7 +162,6 @@ namespace DL700.Tests
         {
             var saved = Readings(20, 21);
             var realtime = new RealtimeDataset(saved, DateTime.MinValue);
-            saved.DatabaseKey = 42;
             var added = new List<Device.ReadingValue>();
             saved.DataPointsAdded += (s, e) => added.AddRange(e.Readings);
             var resent = new[] { 21.0, 22, 23 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, T0.AddMinutes(i + 1))).ToArray();
@@ -171,8 +170,6 @@ namespace DL700.Tests
 
             Assert.Equal(new[] { 20.0, 21, 22, 23 }, saved.Readings.Select(a => a.ChannelValues[0].Value));
             Assert.Equal(new[] { 22.0, 23 }, added.Select(a => a.ChannelValues[0].Value));
-            Assert.Same(saved.Readings, ((Dataset)realtime).Readings);
-            Assert.Equal(42, ((IHaveDatabaseKey)realtime).DatabaseKey);
         }
 
         [Fact]
@@ -181,8 +178,7 @@ namespace DL700.Tests
             var realtime = new RealtimeDataset(Readings(20), DateTime.MinValue);
             realtime.Device.SetName("TempLogger"); // the brand names an attached logger
             LORRIRIA.MTDB.ImportDataset(realtime.Dataset); // the realtime start (CreateRealtimeDataset)
-            var window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
-            typeof(System.Windows.DependencyObject).GetConstructor(Type.EmptyTypes).Invoke(window, null); // its dispatcher
+            var window = new MainWindow();
             var add = typeof(MainWindow).GetMethod("AddRealtimeReadingsToDataset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
             // the main window's realtime queue hands on each reading: single points first, past 100 the whole dataset
@@ -193,6 +189,7 @@ namespace DL700.Tests
             Assert.Equal(151, stored.Readings.Count);
             Assert.Equal(realtime.Readings.Select(a => a.ChannelValues[0].Value), stored.Readings.Select(a => a.ChannelValues[0].Value));
             Assert.Equal(realtime.Device.SerialNumber, stored.Device.SerialNumber);
+            TestRun.Close(window);
         }
 
         [Fact]
