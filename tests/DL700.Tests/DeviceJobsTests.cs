@@ -68,24 +68,11 @@ namespace DL700.Tests
             return d;
         }
 
-        // The main window as its handlers see it, without its window: the fields a handler reads are set by the test.
-        // (SecurityDatabaseTests still uses it; the device jobs below use a main window made by its constructor.)
-        internal static MainWindow Window(params (string field, object value)[] fields)
+        internal static void Selecting(Device selected, CustomDataGrid grid)
         {
-            var window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
-            typeof(DispatcherObject).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(window, null); // made on this (the UI) thread
-            foreach (var (field, value) in fields)
-                typeof(MainWindow).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
-            return window;
-        }
-
-        internal static CustomDataGrid Selecting(Device selected, CustomDataGrid grid = null)
-        {
-            grid = grid ?? new CustomDataGrid();
             grid.SelectedItem = selected;
             typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(grid, new System.Collections.ArrayList { selected }); // the stand-in grid keeps no selection of its own
-            return grid;
         }
 
         // the main window made by its constructor, the logger in its device list (as the search hands it over) and selected there

@@ -362,8 +362,7 @@ namespace DL700.Tests
             var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
             wireless.Claim();
             var window = new LORRIRIA.MainWindow();
-            window.lstDevices.SelectedItem = wireless; // the user selects the claimed board logger (the stand-in grid keeps no selection of its own)
-            typeof(System.Windows.Controls.Primitives.MultiSelector).GetField("<SelectedItems>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window.lstDevices, new System.Collections.ArrayList { wireless });
+            DeviceJobsTests.Selecting(wireless, window.lstDevices); // the user selects the claimed board logger
             Func<string, bool> canExecute = handler => // the main window's Release and Locate commands
             {
                 var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
