@@ -195,55 +195,34 @@ namespace DL700.Tests
         [Fact]
         public void RealtimeGoesOnIntoTheSameDatasetAfterTheLoggerIsUnpluggedAndPluggedInAgain()
         {
-            StartAndSharedTests.InProgramDomain<RealtimeReconnect>(run => Assert.Equal("readings before and after: 2+, more", run.Run(Settings.Default.PrefDir)));
+            StartAndSharedTests.InProgramDomain<StartAndSharedTests.ProgramStart>(start => Assert.Equal(new[] { "readings before and after: 2+, more" },
+                start.OpenMainWindow(Settings.Default.PrefDir, ReadInRealtimeAndReconnect, () => Settings.Default.ShowDataOnRealTime = false))); // no graph window
         }
 
-        /// <summary>The main window on a UI thread (as in <see cref="StartAndSharedTests.ProgramStart"/>) reading a logger in realtime.</summary>
-        public class RealtimeReconnect : MarshalByRefObject
+        // the main window (see StartAndSharedTests.ProgramStart) reading a logger in realtime, unplugged and plugged in again
+        private static string[] ReadInRealtimeAndReconnect(MainWindow window)
         {
-            public string Run(string prefDir)
-            {
-                string result = null;
-                StartAndSharedTests.ProgramStart.Prepare(prefDir);
-                Settings.Default.ShowDataOnRealTime = false; // no graph window
-                var ui = new System.Threading.Thread(() =>
-                {
-                    try
-                    {
-                        var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
-                        var window = new MainWindow();
-                        new App { MainWindow = window }; // as App's start shows it
-                        if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
-                            typeof(MainWindow).GetMethod("window_Initialized", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
-                        TestRun.PumpUntil(() => window.Devices.Count > 0);
-                        var device = window.Devices.Single();
-                        var rate = new Device.ReadingRateInfo(1);
-                        window.ProcessRealTimeDevices(new[] { device }, rate, DateTime.MinValue); // the realtime start, after its dialog
-                        device.StartRealtime(rate, DateTime.Now, DateTime.MinValue);
-                        var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
-                        string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
+            new App { MainWindow = window }; // as App's start shows it
+            var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+            StartAndSharedTests.ProgramStart.Loggers(window);
+            var device = window.Devices.Single();
+            var rate = new Device.ReadingRateInfo(1);
+            window.ProcessRealTimeDevices(new[] { device }, rate, DateTime.MinValue); // the realtime start, after its dialog
+            device.StartRealtime(rate, DateTime.Now, DateTime.MinValue);
+            var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
+            string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
 
-                        UsbDriver.Detach(logger);
-                        new System.Threading.Thread(CommManager.Search).Start(); // the search timer notices the logger is gone...
-                        System.Threading.Thread.Sleep(1500); // ...while the UI thread is busy: the logger's realtime poll comes first
-                        TestRun.PumpUntil(() => false, 3);
-                        int count = dataset.Readings.Count;
+            UsbDriver.Detach(logger);
+            new System.Threading.Thread(CommManager.Search).Start(); // the search timer notices the logger is gone...
+            System.Threading.Thread.Sleep(1500); // ...while the UI thread is busy: the logger's realtime poll comes first
+            TestRun.PumpUntil(() => false, 3);
+            int count = dataset.Readings.Count;
 
-                        UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
-                        CommManager.Search();
-                        string after = TestRun.PumpUntil(() => dataset.Readings.Count > count + 1) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
-                        result = "readings before and after: " + before + ", " + after;
-                    }
-                    catch (Exception ex)
-                    {
-                        result = ex.ToString();
-                    }
-                });
-                ui.SetApartmentState(System.Threading.ApartmentState.STA);
-                ui.Start();
-                ui.Join();
-                return result;
-            }
+            UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
+            CommManager.Search();
+            string after = TestRun.PumpUntil(() => dataset.Readings.Count > count + 1) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
+            window.Devices.Single().StopRealtime(); // as the user stops it before closing
+            return new[] { "readings before and after: " + before + ", " + after };
         }
 
         [Fact]
