@@ -247,15 +247,22 @@ namespace DL700.Tests
             Assert.Throws<ArgumentException>(() => NewUser(UserPermissions.DownloadData, "short"));
         }
 
+        // a graph saved to the database, signed (approved) by the user logged in and locked with "Lock#1"
+        private static LORRIRIA.Reports.Graph.MTGraph SignedAndLockedGraph()
+        {
+            var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
+            graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+            Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+            graph.Lock("Lock#1");
+            return graph;
+        }
+
         [Fact]
         public void SignedGraph_ReopensSignedAndLocked_AndKeepsBothWhenSavedAgain()
         {
             LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
-                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
-                graph.Save(LORRIRIA.Reports.SaveDestination.Database);
-                Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
-                graph.Lock("Lock#1");
+                var graph = SignedAndLockedGraph();
 
                 var reopened = ReportsTests.SavedAndReopened(graph); // from a file and from the database
                 Assert.All(reopened, r => Assert.True(r.IsSigned && r.IsLocked && r.SignedUser.UserName == user.Username));
@@ -297,10 +304,7 @@ namespace DL700.Tests
         {
             LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
             {
-                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
-                graph.Save(LORRIRIA.Reports.SaveDestination.Database);
-                Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
-                graph.Lock("Lock#1");
+                var graph = SignedAndLockedGraph();
                 var window = new LORRIRIA.MainWindow();
                 window.CheckDisplayReport(graph); // opened in the main window: its current report
                 string entry = string.Format(AuditTrailRes.UnlockedReportFormat, graph.Title);
