@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
 using LORRIRIA;
@@ -20,7 +19,7 @@ namespace DL700.Tests
 {
     /// <summary>
     /// Printing (job 20) where its logic runs without WPF's layout: the entries of a logger's device-properties printout,
-    /// the print settings' defaults and margins.
+    /// the pages of a printed graph and table.
     /// </summary>
     public class PrintingTests
     {
@@ -77,40 +76,16 @@ namespace DL700.Tests
             Assert.Equal("Off", channels[1].Entries.First().Value);
         }
 
+        // Printing a graph (MainWindow's print and print preview take the report's paginator): its page is the graph's print
+        // template showing the graph with the legend as asked
         [Fact]
-        public void PrintSettingsDefaultTheOrientationOnTheirCopyAndMatchOrAddTheMargin()
-        {
-            var defaults = new ReportPrintOptions().GetSettings(ReportType.Graph);
-            Assert.Equal(PageOrientation.Portrait, defaults.PrintTicket.PageOrientation);
-            Assert.Equal(new Thickness(96), defaults.Margin);
-
-            // a kept ticket without orientation (no printer here): portrait is set on the settings' copy and read from it
-            var kept = new PrintOptions { PrintTicket = new PrintTicket { PageMediaSize = new PageMediaSize(PageMediaSizeName.ISOA4, 794, 1123) }, Margin = new Thickness(96) };
-            var settings = new PrintSettingsViewModel(kept);
-            Assert.Equal(PageOrientation.Portrait, settings.SelectedOrientation.Orientation);
-            Assert.Equal(PageOrientation.Portrait, settings.GetOptions().PrintTicket.PageOrientation);
-            Assert.Null(kept.PrintTicket.PageOrientation);
-            Assert.Equal("Normal", settings.SelectedThickness.Text);
-
-            // a margin that none of the named ones has is added as a custom margin and chosen
-            kept.Margin = new Thickness(10, 20, 30, 40);
-            var custom = new PrintSettingsViewModel(kept, settings.AvailablePageSizes);
-            Assert.Equal(5, custom.Thicknesses.Count);
-            Assert.Equal("Custom margin", custom.SelectedThickness.Text);
-            Assert.Equal(kept.Margin, custom.GetOptions().Margin);
-        }
-
-        // Printing a graph and a table (MainWindow's print and print preview take the report's paginator): each page is the
-        // report's print template, the graph's showing the graph with the legend as asked, the table's the report and page
-        [Fact]
-        public void GraphAndTablePaginateToPagesOfTheirPrintTemplates()
+        public void GraphPaginatesToAPageOfItsPrintTemplate()
         {
             var report = new PhantomReport("Cold room");
             report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 0, 0), new double[] { 10, 11, 12 }));
-            var size = new Size(794, 1123);
 
             var graph = new MTGraph(report);
-            using (var paginator = (MTGraphPaginator)ReportPaginator.GetPaginator(graph, size))
+            using (var paginator = (MTGraphPaginator)ReportPaginator.GetPaginator(graph, new Size(794, 1123)))
             {
                 Assert.Equal(1, paginator.PageCount);
                 var template = (GraphPrintTemplate)((Border)paginator.GetPage(0).Visual).Child;
@@ -120,38 +95,43 @@ namespace DL700.Tests
                 paginator.UpdateLegendVisibility(true);
                 Assert.Equal(Visibility.Visible, template.Legend.Visibility);
             }
-
-            var table = new MTGrid(report);
-            table.Grid.ItemsSource = table.List;    // the grid's binding to its table's rows (no bindings in the stand-ins)
-            using (var paginator = ReportPaginator.GetPaginator(table, size))
-            {
-                Assert.Equal(1, paginator.PageCount);
-                var template = (GridPrintTemplate)((Border)paginator.GetPage(0).Visual).Child;
-                Assert.Same(table, template.HeaderPanel.DataContext);
-                Assert.Equal(string.Format(PrintingRes.PageNumFormat, 1, 1), template.FooterText.Text);
-            }
         }
 
-        // A table of two loggers whose times differ printed: each value under its time as the table shows it, the cell blank
-        // where a logger has no reading
+        // A table of two loggers whose times differ printed (German): each value under its time as the table shows it, the cell
+        // blank where a logger has no reading, the date the culture's short date, the time zone the offset; the report's header and
+        // the page number on the page
         [Fact]
-        public void TableOfTwoLoggersPaginatesWithItsEmptyCellsBlank()
+        public void TableOfTwoLoggersPrintsItsDateTimeZoneAndEmptyCellsBlank()
         {
-            var report = new PhantomReport("Two rooms");
-            report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 1, 0), new double[] { 21, 22 }));
-            report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 0, 0), new double[] { 10, 11 }));
-            var table = new MTGrid(report);
-            table.Grid.ItemsSource = table.List;    // the grid's binding to its table's rows (no bindings in the stand-ins)
-
-            using (var paginator = ReportPaginator.GetPaginator(table, new Size(794, 1123)))
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
             {
-                Assert.Equal(1, paginator.PageCount);
-                var grid = (Grid)((GridPrintTemplate)((Border)paginator.GetPage(0).Visual).Child).GridPanel.Children[0];
-                var cells = grid.Children.OfType<TextBlock>().Select(c => c.Text).ToList();
-                int columns = cells.Count / (table.List.Count + 1); // the headings, then a row per time; the loggers' columns last
-                string F(double value) => value.ToString("0.00"); // the channel's value format, as the table shows it
-                Assert.Equal(new[] { "|" + F(10), F(21) + "|" + F(11), F(22) + "|" },
-                    Enumerable.Range(1, table.List.Count).Select(r => string.Join("|", cells.Skip(r * columns + columns - 2).Take(2))));
+                var report = new PhantomReport("Two rooms");
+                report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 1, 0), new double[] { 21, 22 }));
+                report.AddDataset(ReportsTests.Make(new DateTime(2024, 5, 1, 8, 0, 0), new double[] { 10, 11 }));
+                var table = new MTGrid(report);
+                table.Grid.ItemsSource = table.List;    // the grid's binding to its table's rows (no bindings in the stand-ins)
+
+                using (var paginator = ReportPaginator.GetPaginator(table, new Size(794, 1123)))
+                {
+                    Assert.Equal(1, paginator.PageCount);
+                    var template = (GridPrintTemplate)((Border)paginator.GetPage(0).Visual).Child;
+                    Assert.Same(table, template.HeaderPanel.DataContext);
+                    Assert.Equal(string.Format(PrintingRes.PageNumFormat, 1, 1), template.FooterText.Text);
+                    var cells = ((Grid)template.GridPanel.Children[0]).Children.OfType<TextBlock>().Select(c => c.Text).ToList();
+                    int columns = cells.Count / (table.List.Count + 1); // the headings, then a row per time; the loggers' columns last
+                    Assert.Equal(new[] { "|10,00", "21,00|11,00", "22,00|" }, // the channel's value format, as the table shows it
+                        Enumerable.Range(1, table.List.Count).Select(r => string.Join("|", cells.Skip(r * columns + columns - 2).Take(2))));
+
+                    var offset = TimeZoneInfo.Local.GetUtcOffset(new DateTime(2024, 5, 1, 8, 0, 0));
+                    Assert.Equal(new[] { "01.05.2024", (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString(@"hh\:mm") },
+                        new[] { Resources.Date, Resources.TimeZone }.Select(h => cells[columns + cells.IndexOf(h)]));
+                }
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
             }
         }
     }

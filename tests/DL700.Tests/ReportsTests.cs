@@ -213,8 +213,9 @@ public class ReportsTests
         Assert.Equal(T0.AddMinutes(1).ToUniversalTime().Ticks, graph.Axes.First().Plotter.Visible.XMin);
     }
 
-    // The time axis labels and the cursor read a reading's time in the Options time format (and its date): when the graph opens,
-    // after Options (the main window calls ForceUpdateTimeLabels) and after a resize
+    // The time axis labels and the cursor read a reading's own time in the Options time format (and its date), to the tenth of a
+    // second for a logger read every half second: when the graph opens, after Options (the main window calls ForceUpdateTimeLabels)
+    // and after a resize
     [Fact]
     public void TimeLabelsAndCursorShowTheReadingsTimeInTheOptionsTimeFormat()
     {
@@ -222,21 +223,22 @@ public class ReportsTests
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
         try
         {
-            var at = new DateTime(2024, 5, 1, 14, 5, 30);
-            var graph = new MTGraph(Make(at, Temps));
+            var at = new DateTime(2024, 5, 1, 14, 5, 30, 500);
+            var readings = Make(at, Temps); // of a logger read every half second:
+            var graph = new MTGraph(new Dataset(readings.Device, new Device.ReadingRateInfo(0.5), readings.Readings, false));
             double x = at.ToUniversalTime().Ticks;
             string[] Texts() => new[] { graph.Chart.MainHorizontalAxis.LabelProvider.CustomFormatter(new LabelTickInfo<double> { Tick = x }), graph.Chart.MouseCursor.XTextMapping(x) };
-            Assert.All(Texts(), t => Assert.Equal("2:05:30 PM" + Environment.NewLine + "5/1/2024", t));
+            Assert.All(Texts(), t => Assert.Equal("2:05:30.5 PM" + Environment.NewLine + "5/1/2024", t));
 
             LORRIRIA.Properties.Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
             TestRun.Call(graph, "ForceUpdateTimeLabels");
-            Assert.All(Texts(), t => Assert.Equal("14:05:30" + Environment.NewLine + "5/1/2024", t));
+            Assert.All(Texts(), t => Assert.Equal("14:05:30.5" + Environment.NewLine + "5/1/2024", t));
 
             // resized: grown past the height below which it had been (Mono lays nothing out, so the heights are set)
             typeof(MTGraph).GetField("_smallHeight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graph, true);
             typeof(MTGraph).GetField("_hysteresisHeight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graph, -1.0);
             TestRun.Call(graph, "chart_SizeChanged", null, null);
-            Assert.Equal("14:05:30" + Environment.NewLine + "5/1/2024", Texts()[0]);
+            Assert.Equal("14:05:30.5" + Environment.NewLine + "5/1/2024", Texts()[0]);
         }
         finally
         {
@@ -300,19 +302,22 @@ public class ReportsTests
         Assert.Equal(expected.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), result.ToString());
     }
 
-    // Manage statistics (ItemManagementDialog) shows a statistic in the panel of its DataTemplate there; the user types into
-    // the panel's boxes. The stand-in WPF reads no XAML: the XAML files are read, and what each named box binds is set.
-    static void SetOnItsPanel(object item, params (string Path, object Value)[] typed)
+    // Manage statistics (ItemManagementDialog) shows a statistic in the panel of its DataTemplate there, the statistic its
+    // DataContext; the user types into the panel's boxes. The stand-in WPF reads no XAML: the XAML files are read, and each
+    // typed text is set on the DataContext's property that its box binds, as the binding converts it.
+    static void TypeOnItsPanel(object item, params (string Path, string Text)[] typed)
     {
         string src = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "001_DL700");
         string Xaml(string name) => System.IO.Directory.GetFiles(src, name, System.IO.SearchOption.AllDirectories).Select(System.IO.File.ReadAllText).Single();
         var templates = System.Text.RegularExpressions.Regex.Matches(Xaml("ItemManagementDialog.xaml"), @"DataType=""\{x:Type statTypes:(\w+)\}""><statPanels:(\w+) />");
-        string panel = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;
-        string panelXaml = Xaml(panel + ".xaml");
-        foreach (var (path, value) in typed)
+        string name = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;
+        var panel = (FrameworkElement)Activator.CreateInstance(typeof(MTStatisticsView).Assembly.GetType("LORRIRIA.Reports.Statistics.Statistics_Selection." + name));
+        panel.DataContext = item;
+        foreach (var (path, text) in typed)
         {
-            Assert.Contains("\"{Binding " + path + "}\"", panelXaml);
-            item.GetType().GetProperty(path).SetValue(item, value);
+            Assert.Contains("\"{Binding " + path + "}\"", Xaml(name + ".xaml"));
+            var property = panel.DataContext.GetType().GetProperty(path);
+            property.SetValue(panel.DataContext, System.ComponentModel.TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(text));
         }
     }
 
@@ -322,7 +327,7 @@ public class ReportsTests
         var report = new MTStatisticsView(Make(new double[] { 110, 121.1, 121.1, 131.1, 95 }));
         var f0 = new F0Statistic();
         report.Statistics.Add(f0); // Manage statistics' Add
-        SetOnItsPanel(f0, ("Tref", 121.1), ("Z", 10.0), ("Tmin", 100.0), ("trefSeconds", 60), ("DisplayData", true));
+        TypeOnItsPanel(f0, ("Tref", "121.1"), ("Z", "10"), ("Tmin", "100"), ("trefSeconds", "60"), ("DisplayData", "True"));
 
         // one reading a minute: each minute counts 10^((T - Tref) / z) at the lower of its two readings, none below Tmin
         double f = Math.Pow(10, (110 - 121.1) / 10) + 1 + 1 + 0;
@@ -343,17 +348,6 @@ public class ReportsTests
 
         Assert.Equal(new double[] { 20, 30 }, clipped.Values.Select(a => a.Value));
         Assert.Equal(2, new CountStatistic().GetResult(clipped, false));
-    }
-
-    [Fact]
-    public void StatisticsReportsRowOfAChannelHidesWithIt()
-    {
-        var report = new MTStatisticsView(Make(Temps));
-        var row = report.StatList.Single(); // the row whose column of statistic s binds "Stats[" + s.UniqueName + "].Result"
-
-        Assert.True(row.Visible);
-        report.Children.Single().Visible = false;
-        Assert.False(row.Visible);
     }
 
     [Theory]

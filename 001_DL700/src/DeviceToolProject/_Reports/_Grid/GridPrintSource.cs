@@ -53,13 +53,13 @@ namespace LORRIRIA.Reports.Grid
                     tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnReading.DisplayIndex, new PropertyDescription("ColumnReading", LORRIRIA.Properties.Resources.Reading, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).RowNumber : null)));
 
                 if (_sourceGrid.ColVisibleDate)
-                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnDate.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.Date, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, "d" + Helpers.GetShortDateFormat() + @"\H")));
+                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnDate.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.Date, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, Helpers.GetShortDateFormat())));
 
                 if (_sourceGrid.ColVisibleTime)
                     tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnTime.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.Time, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, MTReport.GetTimeBaseString(sourceGrid.Children.Datasets.Min(a => a.ReadingRate.Seconds)))));
 
                 if (_sourceGrid.ColVisibleTimeZone)
-                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnTimeZone.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.TimeZone, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, "t")));
+                    tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.ColumnTimeZone.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.TimeZone, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, "zzz")));
 
                 if (_sourceGrid.ColVisibleDelta)
                     tuple.Add(new Tuple<int, PropertyDescription>(_sourceGrid.Grid.deltaColumn.DisplayIndex, new PropertyDescription("ColumnDate", LORRIRIA.Properties.Resources.Delta, a => a is MTDataGridRow ? (object)(a as MTDataGridRow).Time : null, null, TimeDeltaSingleValueConverter.Instance, _sourceGrid.Grid.deltaColumn.TimeSync)));
