@@ -250,6 +250,8 @@ namespace VelleNix
 
         public static ReadingBlock FromBytes(byte[] bytes)
         {
+            if (bytes.Length == 0)
+                return new ReadingBlock(); // a dataset saved before its first reading (a realtime start) keeps no block
             using (var r = new BinaryReader(new MemoryStream(bytes)))
             {
                 var b = new ReadingBlock { FirstReadingUtc = new DateTime(r.ReadInt64(), DateTimeKind.Utc), RateSeconds = r.ReadDouble() };
