@@ -13,12 +13,12 @@ using PRIRONOR.Cloud.Common.DB;
 using PRIRONOR.Cloud.DB.API;
 using PRIRONOR.Cloud.DB.API.ApiData;
 using VelleNix;
+using VelleNix.Communications;
 using Xunit;
 
 // job 25: the program's cloud account (the MT4Api that CloudManager.Manager is) against the stand-in cloud server
 public class CloudTests : IDisposable
 {
-    static readonly DateTime T = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
     readonly CloudServer.Server _server;
     readonly MT4Api _api;
     readonly Device _dev = Device.CreateVirtualDevice(Device.DeviceModel.ADL200);
@@ -69,18 +69,23 @@ public class CloudTests : IDisposable
         public void ClearPassword() => Password = string.Empty;
     }
 
-    // A brand with a cloud service (the program's Garnonor has none), its account reached through the stand-in as the
-    // Cloud tab's custom server; the main window's handlers as it subscribes them at start.
+    // The main window started with a logger attached; then a brand with a cloud service (the program's Garnonor has none; the one
+    // that has, VelleNix, labels no logger model, so the logger is attached before), its account reached through the stand-in
+    // as the Cloud tab's custom server; the account claims the logger and the user starts realtime on it.
     [Fact]
     public void CloudTabLogsInAndTheMainWindowReportsItsClaimedLoggersStateAndUploadsTheirRealtimeReadings()
     {
         var brand = typeof(PrivateLabel).GetField("info", BindingFlags.NonPublic | BindingFlags.Static);
         var programBrand = brand.GetValue(null);
-        brand.SetValue(null, VelleNixPrivateLabelInfo.Instance);
-        EventHandler<MT4Api.QueryLoggerStatesEventArgs> queryStates = null;
-        MainWindow window = null;
+        var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "L100", 2);
+        var context = SynchronizationContext.Current;
+        var window = new MainWindow(); // its tray icon (Mono's WinForms) sets this thread's context, where Mono's web requests would wait forever
+        SynchronizationContext.SetSynchronizationContext(context);
         try
         {
+            TestRun.Call(window, DL700.Tests.SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Initialized"), window, EventArgs.Empty); // its start, as WPF raises Initialized
+            Assert.True(TestRun.PumpUntil(() => window.Devices.Any(d => d.SerialNumber == "L100"))); // its search finds the logger
+            brand.SetValue(null, VelleNixPrivateLabelInfo.Instance);
             Assert.Same(typeof(LORRIRIA.PreferenceUI.MTCloudLoginDetails), PrivateLabel.LabelingInformation.CloudInfo.LoginDetailsView);
             Assert.Equal("https://cloud.vellenix.com/", PrivateLabel.LabelingInformation.CloudInfo.CloudUrl);
 
@@ -107,27 +112,18 @@ public class CloudTests : IDisposable
             Assert.True(vm.IsConnected);
             Assert.Equal(string.Format(LORRIRIA.Properties.CloudRes.LoggerUsageFormat, 0, 5), vm.DeviceUsageText);
 
-            var context = SynchronizationContext.Current;
-            window = new MainWindow(); // its tray icon (Mono's WinForms) sets this thread's context, where Mono's web requests would wait forever
-            SynchronizationContext.SetSynchronizationContext(context);
-            queryStates = (EventHandler<MT4Api.QueryLoggerStatesEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<MT4Api.QueryLoggerStatesEventArgs>), window, "Cloud_QueryLoggerStates");
-            CloudManager.Manager.QueryLoggerStates += queryStates; // as the window subscribes it at start
-            Assert.Equal(CloudResult.Success, CloudManager.Manager.AddLoggerToMyAccount(_dev));
-            Assert.Equal(CloudResult.Success, CloudManager.Manager.StartLoggerSeries(_dev));
-            typeof(MT4Api).GetMethod("SendLoggerStates", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(CloudManager.Manager, null);
-            Assert.Equal(LoggerStates.Disconnected, _server.LoggerState("L100")); // not attached
-
-            var rv = _dev.TranslateRealTimeReading(new ReadingBlock { FirstReadingUtc = T, RateSeconds = 1, Values = { new[] { 21.5, 40.0, 3.0 } } }.ToBytes());
-            rv.TimeStamp = T;
-            var realtime = new RealtimeDataset(new Dataset(_dev, new Device.ReadingRateInfo(1), new List<Device.ReadingValue>(), true), DateTime.MinValue);
-            MTDB.ImportDataset(realtime.Dataset); // the realtime start
-            TestRun.Call(window, "AddRealtimeReadingsToDataset", realtime, new[] { rv }); // the window's realtime queue: a claimed logger's readings are queued for its upload timer
-            IEnumerable<DataDownloadSeries> download = null;
-            Assert.True(SpinWait.SpinUntil(() => CloudManager.Manager.GetDataDownload("L100", T.AddDays(-1), T.AddDays(1), out download) == CloudResult.Success && download.Any(), 10000));
-            Assert.Equal(21.5, Device.CreateVirtualDevice(download.Single().ModelBytes, download.Single().ConfigBytes)
-                .TranslateRealTimeReading(download.Single().Readings.Single().Data).ChannelValues[0].Value, 3);
+            var device = window.Devices.Single(d => d.SerialNumber == "L100");
+            Assert.Equal(CloudResult.Success, CloudManager.Manager.AddLoggerToMyAccount(device));
+            DL700.Tests.RealtimeAlarmsWorkflowsEmailTests.StartRealtime(window, device);
+            IEnumerable<DataDownloadSeries> download = null; // the window's upload timer sends what realtime read
+            Assert.True(TestRun.PumpUntil(() => CloudManager.Manager.GetDataDownload("L100", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddDays(1), out download) == CloudResult.Success && download.Any()));
+            var first = RealtimeAlarming.RealtimeDatasets.Single(d => d.Device == device).Readings[0];
+            Assert.Equal(first.ChannelValues[0].Value, Device.CreateVirtualDevice(download.Single().ModelBytes, download.Single().ConfigBytes)
+                .TranslateRealTimeReading(download.Single().Readings.First().Data).ChannelValues[0].Value, 3);
             Assert.Equal(CloudResult.Success, CloudManager.Manager.GetDataDownloadSummary(out var summaries)); // the cloud download's list
-            Assert.Equal(T, summaries.Single().OldestTimestamp);
+            Assert.Equal(first.TimeStamp.ToUniversalTime(), summaries.Single().OldestTimestamp, TimeSpan.FromMilliseconds(1)); // the cloud keeps milliseconds
+            // a minute after the login the account asks the main window for its claimed loggers' states, and sends them
+            Assert.True(TestRun.PumpUntil(() => _server.LoggerState("L100") == LoggerStates.Running, 70));
 
             vm.LogOutCommand.Execute(null);
             Assert.False(CloudManager.Manager.IsLoggedIn);
@@ -135,9 +131,9 @@ public class CloudTests : IDisposable
         }
         finally
         {
-            CloudManager.Manager.QueryLoggerStates -= queryStates;
-            if (window != null)
-                TestRun.Close(window);
+            window.Devices.ToList().ForEach(d => d.StopRealtime()); // as the user stops realtime before closing
+            ReportsTests.CloseWithoutSaving(window);
+            UsbDriver.Detach(logger);
             CloudManager.Manager.Logout();
             Preferences.CloudConfiguration = new CloudConfiguration();
             CloudManager.UpdateServerConfig();

@@ -172,31 +172,28 @@ namespace DL700.Tests
             Assert.Equal(new[] { 22.0, 23 }, added.Select(a => a.ChannelValues[0].Value));
         }
 
+        // The user starts realtime on the selected logger, unplugs it and plugs it in again: its readings go on into the same
+        // dataset, and the database holds them all
         [Fact]
-        public void RealtimeReadingsAreStoredInTheDatabaseAndOpenWithTheirDataset()
+        public void RealtimeGoesOnIntoTheSameDatasetAfterTheLoggerIsUnpluggedAndPluggedInAgain_AndIsStored()
         {
-            var realtime = new RealtimeDataset(Readings(20), DateTime.MinValue);
-            realtime.Device.SetName("TempLogger"); // the brand names an attached logger
-            LORRIRIA.MTDB.ImportDataset(realtime.Dataset); // the realtime start (CreateRealtimeDataset)
-            var window = new MainWindow();
-            var add = typeof(MainWindow).GetMethod("AddRealtimeReadingsToDataset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-
-            // the main window's realtime queue hands on each reading: single points first, past 100 the whole dataset
-            for (int i = 1; i <= 150; i++)
-                add.Invoke(window, new object[] { realtime, new[] { new Device.ReadingValue(new[] { new Device.ReadingData(20 + i % 7, Device.ReadingStatus.OK) }, T0.AddMinutes(i)) } });
-            var stored = LORRIRIA.MTDB.GetDatasetByID(realtime.Dataset.DatabaseKey); // opened from the database
-
-            Assert.Equal(151, stored.Readings.Count);
-            Assert.Equal(realtime.Readings.Select(a => a.ChannelValues[0].Value), stored.Readings.Select(a => a.ChannelValues[0].Value));
-            Assert.Equal(realtime.Device.SerialNumber, stored.Device.SerialNumber);
-            TestRun.Close(window);
+            StartAndSharedTests.InProgramDomain<StartAndSharedTests.ProgramStart>(start => Assert.Equal(new[] { "readings before and after: 2+, more", "stored: all" },
+                start.OpenMainWindow(Settings.Default.PrefDir, ReadInRealtimeAndReconnect, () => Settings.Default.ShowDataOnRealTime = false))); // no graph window
         }
 
-        [Fact]
-        public void RealtimeGoesOnIntoTheSameDatasetAfterTheLoggerIsUnpluggedAndPluggedInAgain()
+        // the realtime start as the user runs it: the logger selected, the command's handler (named in the main window's XAML),
+        // its dialog answered (a reading every second)
+        internal static void StartRealtime(MainWindow window, Device device)
         {
-            StartAndSharedTests.InProgramDomain<StartAndSharedTests.ProgramStart>(start => Assert.Equal(new[] { "readings before and after: 2+, more" },
-                start.OpenMainWindow(Settings.Default.PrefDir, ReadInRealtimeAndReconnect, () => Settings.Default.ShowDataOnRealTime = false))); // no graph window
+            DeviceJobsTests.Selecting(device, window.lstDevices);
+            TestRun.WithUser(dialog =>
+            {
+                if (dialog is RealtimeDialog realtime)
+                {
+                    realtime.txtInterval.Text = "1";
+                    TestRun.Call(realtime, "OK_Click", realtime, null);
+                }
+            }, () => TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Executed", "{x:Static local:DeviceCommands.RealtimeStart}"), window, null));
         }
 
         // the main window (see StartAndSharedTests.ProgramStart) reading a logger in realtime, unplugged and plugged in again
@@ -205,10 +202,7 @@ namespace DL700.Tests
             new App { MainWindow = window }; // as App's start shows it
             var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
             StartAndSharedTests.ProgramStart.Loggers(window);
-            var device = window.Devices.Single();
-            var rate = new Device.ReadingRateInfo(1);
-            window.ProcessRealTimeDevices(new[] { device }, rate, DateTime.MinValue); // the realtime start, after its dialog
-            device.StartRealtime(rate, DateTime.Now, DateTime.MinValue);
+            StartRealtime(window, window.Devices.Single());
             var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
             string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
 
@@ -222,7 +216,9 @@ namespace DL700.Tests
             CommManager.Search();
             string after = TestRun.PumpUntil(() => dataset.Readings.Count > count + 1) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
             window.Devices.Single().StopRealtime(); // as the user stops it before closing
-            return new[] { "readings before and after: " + before + ", " + after };
+            Func<Dataset, string> values = d => string.Join(" ", d.Readings.Select(a => a.ChannelValues[0].Value));
+            string stored = TestRun.PumpUntil(() => values(LORRIRIA.MTDB.GetDatasetByID(dataset.DatabaseKey)) == values(dataset), 5) ? "all" : "not all"; // reopened from the database
+            return new[] { "readings before and after: " + before + ", " + after, "stored: " + stored };
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Input;
 using System.Xml.Linq;
 using LORRIRIA.Database;
@@ -122,6 +123,15 @@ namespace DL700.Tests
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
+        // the handler the program's XAML names for an event of its root element, or of the CommandBinding of a command: WPF joins
+        // them as it loads the XAML, the stand-in WPF does not
+        internal static string XamlHandler(string xaml, string handler, string command = null)
+        {
+            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700/src", xaml)).Root;
+            return (string)(command == null ? root : root.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == command)).Attribute(handler);
+        }
+
         [Fact]
         public void FirstStart_MakesTheFirstAccount_WhichLogsInAllowedEverything()
         {
@@ -160,33 +170,54 @@ namespace DL700.Tests
             }
         }
 
+        // App's start with a user's account there: the user logs in, opens User information (closes it), logs out and logs in again
         [Fact]
         public void SameUser_LogsInAgain_AfterUserInformationAndLogOut()
         {
-            InNewPreferencesFolder(() =>
+            string prefDir = Path.Combine(Path.GetTempPath(), "dl700-secure-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            StartAndSharedTests.InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "logged out", "True" }, start.LogInAgain(prefDir)));
+        }
+
+        /// <summary>App's start in a domain of its own, as StartAndSharedTests.ProgramStart runs it, on a UI thread.</summary>
+        public class ProgramStart : MarshalByRefObject
+        {
+            public string[] LogInAgain(string prefDir)
             {
-                User user = NewUser(UserPermissions.DownloadData);
-                var window = new LORRIRIA.MainWindow();
-                var app = new LORRIRIA.App { MainWindow = window }; // as App's start shows it, with its handler of the window's Log out
-                window.Logout += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), app, "MainWindow_Logout");
-                TestRun.WithUser(w =>
+                StartAndSharedTests.ProgramStart.Prepare(prefDir);
+                string[] result = null;
+                var ui = new Thread(() =>
                 {
-                    if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
+                    try
                     {
-                        login.txtUsername.Text = user.Username;
-                        login.txtPassword.Password = "Secret#1";
-                        TestRun.Call(login, "OK_Click", null, null);
+                        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // App's UI task factory needs one
+                        User user = NewUser(UserPermissions.DownloadData);
+                        var app = new LORRIRIA.App();
+                        TestRun.WithUser(w =>
+                        {
+                            if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
+                            {
+                                login.txtUsername.Text = user.Username;
+                                login.txtPassword.Password = "Secret#1";
+                                TestRun.Call(login, "OK_Click", null, null);
+                            }
+                        }, () =>
+                        {
+                            TestRun.Call(app, "Application_Startup", app, null);
+                            TestRun.Call(app.MainWindow, "miChangeUserInfo_Click", null, null);
+                            TestRun.Call(app.MainWindow, "miLogout_Click", null, null); // Log out, and the login again
+                        });
+                        result = new[] { AuditTrail().Contains(user.Username + ": " + AuditTrailRes.LoggedOut) ? "logged out" : "not logged out", (Secure.CurrentUser == user).ToString() };
                     }
-                }, () =>
-                {
-                    Assert.True((bool)typeof(LORRIRIA.App).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                    TestRun.Call(window, "miChangeUserInfo_Click", null, null);
-                    TestRun.Call(window, "miLogout_Click", null, null); // Log out, and the login again
-                    Assert.Contains(user.Username + ": " + AuditTrailRes.LoggedOut, AuditTrail());
-                    Assert.Same(user, Secure.CurrentUser);
+                    catch (Exception ex)
+                    {
+                        result = new[] { ex.ToString() };
+                    }
                 });
-                TestRun.Close(window);
-            });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                return result;
+            }
         }
 
         [Fact]
@@ -279,10 +310,11 @@ namespace DL700.Tests
             {
                 var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
                 graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+                string changed = XamlHandler("MT_Cloud_-_Client/DL700/ReportPropertiesWindow.xaml", "DataContextChanged");
                 LORRIRIA.ReportPropertiesWindow Properties() // the Report properties command's window; WPF raises DataContextChanged
                 {
                     var window = new LORRIRIA.ReportPropertiesWindow { DataContext = graph };
-                    typeof(LORRIRIA.ReportPropertiesWindow).GetMethod("window_DataContextChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window, default(System.Windows.DependencyPropertyChangedEventArgs) });
+                    TestRun.Call(window, changed, window, default(System.Windows.DependencyPropertyChangedEventArgs));
                     return window;
                 }
 
@@ -365,30 +397,33 @@ namespace DL700.Tests
             Assert.True(select.CanExecute(null));
             var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
             wireless.Claim();
-            var window = new LORRIRIA.MainWindow();
-            DeviceJobsTests.Selecting(wireless, window.lstDevices); // the user selects the claimed board logger
-            Func<string, bool> canExecute = handler => // the main window's Release and Locate commands
-            {
-                var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
-                TestRun.Call(window, handler, window, e);
-                return e.CanExecute;
-            };
             var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
-            Func<object> announced = () => // the main window's trial check, as its start subscribes it
+            string initialized = XamlHandler("MainWindow.xaml", "Initialized");
+            // the main window's start (WPF raises Initialized as it loads the window's XAML) with the claimed board logger selected:
+            // what the start announced, and whether the window's Release and Locate commands can run
+            object[] Started()
             {
                 shown.SetValue(null, null);
-                Secure.TrialCheckInitialized += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), window, "Secure_TrialCheckInitialized");
-                return shown.GetValue(null);
-            };
-            Assert.Null(announced());
-            Assert.True(canExecute("Release_CanExecute") && canExecute("Locate_CanExecute"));
+                var window = new LORRIRIA.MainWindow();
+                TestRun.Call(window, initialized, window, EventArgs.Empty);
+                DeviceJobsTests.Selecting(wireless, window.lstDevices);
+                var started = new List<object> { shown.GetValue(null) };
+                foreach (string handler in new[] { "Release_CanExecute", "Locate_CanExecute" })
+                {
+                    var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));
+                    TestRun.Call(window, handler, window, e);
+                    started.Add(e.CanExecute);
+                }
+                TestRun.Close(window);
+                return started.ToArray();
+            }
+
+            Assert.Equal(new object[] { null, true, true }, Started());
             WithTrialStartedAt(DateTime.UtcNow - Secure.TrialPeriod - TimeSpan.FromDays(1), () =>
             {
-                Assert.Equal(Resources.TrialExpiredMessage, announced());
+                Assert.Equal(new object[] { Resources.TrialExpiredMessage, false, false }, Started());
                 Assert.False(select.CanExecute(null));
-                Assert.False(canExecute("Release_CanExecute") || canExecute("Locate_CanExecute"));
             });
-            TestRun.Close(window);
             UsbDriver.Detach(logger);
         }
 
