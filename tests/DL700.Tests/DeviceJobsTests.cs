@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -97,17 +96,36 @@ namespace DL700.Tests
         private static string Resource(string name) =>
             (string)typeof(LORRIRIA.Properties.Resources).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
+        // the handler the main window's XAML joins to a device command (its CommandBinding's Executed) or to a button's label (its Click)
+        private static string Handler(string name) =>
+            XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "../../../../001_DL700/src/MainWindow.xaml")).Descendants()
+                .Where(e => (string)e.Attribute("Command") == "{x:Static local:DeviceCommands." + name + "}" || (string)e.Attribute("Label") == name)
+                .Select(e => (string)e.Attribute("Executed") ?? (string)e.Attribute("Click")).Single(h => h != null);
+
+        // a call on the UI thread whose workers hand their completion to the thread's synchronization context: WPF's is the dispatcher's,
+        // which Mono lacks (the main window's tray icon leaves WinForms' there, whose messages nothing pumps): a plain one runs it on the pool
+        private static void WithWorkers(Action call)
+        {
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            try { call(); }
+            finally { SynchronizationContext.SetSynchronizationContext(context); }
+        }
+
         [Fact]
         public void ClosingDuringADownloadIsConfirmedOnlyWhileTheLoggerIsBusy()
         {
+            // the user closes the main window while its logger downloads and does not answer the question Yes; then after the download
             var window = WindowSelecting(device);
-            bool? closeDuringDownload = null;
-            device.ProgressChanged += (s, e) => closeDuringDownload = (bool)TestRun.Call(window, "ConfirmDownloadAndSave");
+            var closing = new System.ComponentModel.CancelEventArgs();
+            device.ProgressChanged += (s, e) => TestRun.Call(window, "Window_Closing", window, closing);
             device.Download();
 
-            Assert.False(closeDuringDownload); // asked, and the question was not answered Yes
+            Assert.True(closing.Cancel);
+            Assert.Equal(Resource("ConfirmCloseDuringDownload"), typeof(System.Windows.MessageBox).GetProperty("Shown").GetValue(null));
             Assert.Equal(DeviceStatus.Ready, device.Status);
-            Assert.True((bool)TestRun.Call(window, "ConfirmDownloadAndSave"));
+            windows.Remove(window);
+            TestRun.Close(window); // fails if the close is refused
         }
 
         [Fact]
@@ -204,9 +222,16 @@ namespace DL700.Tests
         [Fact]
         public void MemoryDumpReadsBackThroughTheDeviceParser()
         {
+            // the user dumps the selected logger's memory (the main window reads it and shows it in a viewer window)
             device.SetPassword("1234");
-            var viewer = new DataViewer(device.ModelInfo.Concat(device.Configuration).ToArray()); // as the memory dump shows it
-            var window = NewWindow();
+            var window = WindowSelecting(device);
+            DataViewer viewer = null;
+            WithWorkers(() =>
+            {
+                TestRun.Call(window, Handler("Memory dump"), window, null);
+                Assert.True(TestRun.PumpUntil(() => (viewer = System.Windows.Application.Current.Windows.OfType<DataViewer>().SingleOrDefault()) != null && BusyThreads(window) == 0));
+            });
+            viewer.Close();
             Device parsed = null;
             TestRun.WithUser(dialog =>
             {
@@ -221,7 +246,7 @@ namespace DL700.Tests
                     parsed = properties.Device;
                     properties.DialogResult = false;
                 }
-            }, () => TestRun.Call(window, "DeviceParser_Click", null, null));
+            }, () => TestRun.Call(window, Handler("Device parser"), window, null));
 
             Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
             Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
@@ -252,14 +277,26 @@ namespace DL700.Tests
         [Fact]
         public void EmptyWirelessDownloadCompletesTheLoggersBatchEntry()
         {
+            // the user claims a wireless logger that logged and was stopped, and downloads it; it was reset from elsewhere meanwhile
             var wireless = AttachOther(Device.DeviceModel.TempLogger, DeviceFactory.BoardWSubtypeFlag, wireless: true);
-            var window = WindowSelecting(wireless); // which handles the logger's DownloadCompleted (device_DownloadCompleted)
+            var simulated = others.Last();
+            var window = WindowSelecting(wireless);
+            TestRun.Call(window, Handler("Claim"), window, null);
+            wireless.Start();
+            wireless.Stop();
+            simulated.Exchange(LoggerCommand.Reset, null, null);
             var groups = (List<Dictionary<Device, List<DeviceDownloadStatus>>>)typeof(MainWindow).GetField("batchDownloadDeviceGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
-            groups.Add(new Dictionary<Device, List<DeviceDownloadStatus>> { [wireless] = new List<DeviceDownloadStatus> { new DeviceDownloadStatus() } }); // as DoDownload enters it
+            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown");
+            shown.SetValue(null, null);
 
-            wireless.DownloadAsync(); // as DoDownload asks a wireless logger for its readings
+            SecurityDatabaseTests.LoggedIn(UserPermissions.DownloadData, user =>
+            {
+                TestRun.Call(window, Handler("Download"), window, null);
+                Assert.True(TestRun.PumpUntil(() => shown.GetValue(null) != null, 5)); // the logger was asked: it has no readings, and says so
+            });
 
-            Assert.True(TestRun.PumpUntil(() => groups.Count == 0, 5));
+            Assert.Equal(string.Format(Resource("DeviceDoesNotContainDataFormat"), wireless.SerialNumber, wireless.ID), shown.GetValue(null));
+            Assert.Empty(groups);
         }
 
         [Fact]
@@ -275,7 +312,7 @@ namespace DL700.Tests
 
             SecurityDatabaseTests.LoggedIn(UserPermissions.DownloadData, user =>
             {
-                TestRun.Call(window, "Download_Click", null, null);
+                TestRun.Call(window, Handler("Download"), window, null);
                 Assert.True(TestRun.PumpUntil(() => window.CurrentReport != null));
             });
 
@@ -292,7 +329,7 @@ namespace DL700.Tests
 
             SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
             {
-                TestRun.Call(window, "Stop_Click", null, null);
+                TestRun.Call(window, Handler("Stop"), window, null);
                 TestRun.PumpUntil(() => BusyThreads(window) == 0);
             });
             device.Refresh();
@@ -395,24 +432,24 @@ namespace DL700.Tests
         [Fact]
         public void EngineeringUnitsWizardAppliesAUnitToTheLoggersChannel()
         {
-            // the wizard as it opens on the selected logger (Apply unit), without its window: the parts it reads are set
-            var window = (EngineeringUnitsWizard)FormatterServices.GetUninitializedObject(typeof(EngineeringUnitsWizard));
-            var wizard = new AeroWizard();
-            var finishPage = new WizardPage();
-            foreach (var (field, value) in new (string, object)[] { ("wizard", wizard), ("txtCurrentUnit", new TextBlock()), ("finishPage", finishPage) })
-                typeof(EngineeringUnitsWizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
-            typeof(EngineeringUnitsWizard).GetMethod("CreateDataContext", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { device });
-
-            var unit = ((UnitsWizard)wizard.Tag).MultipleUnits[0].Unit; // what the wizard's pages fill in
-            unit.Description = "Tank level";
-            unit.Label = "%";
-            unit.ReferenceUnitScale = new Scale(0, 100);
-            unit.EngineeringUnitScale = new Scale(10, 60);
-            typeof(EngineeringUnitsWizard).GetMethod("ApplyUnits", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
-            for (int i = 0; i < 250 && wizard.SelectedPage != finishPage; i++) Thread.Sleep(20);
+            // the user applies a unit to the selected logger: the wizard opens, its pages filled in, Next to the applying page, Finish
+            EngineeringUnitsWizard shown = null;
+            var window = WindowSelecting(device);
+            WithWorkers(() => TestRun.WithUser(dialog =>
+            {
+                var wizard = shown = (EngineeringUnitsWizard)dialog;
+                var unit = ((UnitsWizard)wizard.wizard.Tag).MultipleUnits[0].Unit; // what the wizard's pages fill in
+                unit.Description = "Tank level";
+                unit.Label = "%";
+                unit.ReferenceUnitScale = new Scale(0, 100);
+                unit.EngineeringUnitScale = new Scale(10, 60);
+                TestRun.Call(wizard, "applyingPage_Selecting", wizard.applyingPage, new WizardSelectedPageChangeEventArgs(wizard.confirmPage, wizard.applyingPage, WizardSelectedPageChangeSelectionFlags.NavigateForward));
+                if (TestRun.PumpUntil(() => wizard.wizard.SelectedPage == wizard.finishPage, 5))
+                    TestRun.Call(wizard, "wizard_Finish", wizard.wizard, null);
+            }, () => TestRun.Call(window, Handler("ApplyEngineeringUnit"), window, null)));
             device.Refresh();
 
-            Assert.Same(finishPage, wizard.SelectedPage);
+            Assert.True(shown.DialogResult);
             Assert.True(device.Channels[0].HasEngineeringUnits);
             Assert.Equal("%", device.Channels[0].EngineeringUnit.Label);
             Assert.Equal(30, device.Channels[0].EngineeringUnit.FromReferenceUnit(40), 9);
