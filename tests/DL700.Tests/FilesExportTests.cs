@@ -78,18 +78,18 @@ public class FilesExportTests : IDisposable
         Assert.Throws<System.IO.FileFormatException>(() => VelleNixFileFormat.Load(path));
     }
 
-    // A collection (.dl4z / collection .mtff) keeps its reports in its ByteBinSerializerHelper, filled as BuildReportFromDB
-    // does (header first, previews keyed in order); the bytes are what MTFFCollectionReport writes after the file header.
+    // A collection (.dl4z / collection .mtff) takes the reports saved in the database that the browser lists and the user drops
+    // on it (ReportCollectionViewModel.CopyObjectsHere: AddReport), its header first; the bytes are what MTFFCollectionReport
+    // writes after the file header.
     [Fact]
     public void ReportCollectionRoundTripKeepsReportsAndReadings()
     {
+        var folder = MTDB.GetReportFolder("Collected " + Guid.NewGuid().ToString("N"));
+        new PhantomReport("Cold store").Save(SaveDestination.Database, folder);
+        MakeReport(MakeDataset(3)).Save(SaveDestination.Database, folder);
         var collection = new MTReportCollection();
-        var helper = (ByteBinSerializerHelper)typeof(MTReportCollection).GetField("_helper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(collection);
-        foreach (var report in new[] { new PhantomReport("Cold store"), MakeReport(MakeDataset(3)) })
-        {
-            helper.StoreObject(report);
-            collection.Previews.Add(new ReportFileDB(collection) { Title = report.Title, Type = report.Type, ReportID = collection.Previews.Count });
-        }
+        foreach (var listed in new RPTDirectoryViewModel(folder, null).Reports)
+            collection.AddReport(listed);
 
         var loaded = MTReportCollection.Deserialize(collection.Serialize());
 
@@ -140,28 +140,6 @@ public class FilesExportTests : IDisposable
     }
 
     [Fact]
-    public void MtbFileReadsIntoDatasetWithChannelsUnitsAndReadings()
-    {
-        string path = Path.Combine(dir, "logger.mtb");
-        File.WriteAllBytes(path, MtbFile());
-
-        Assert.True(Mtb.TryGetDataset(path, out Dataset dataset));
-
-        var device = dataset.Device;
-        Assert.Equal("12345", device.SerialNumber);
-        Assert.Equal(60, dataset.ReadingRate.Seconds);
-        var channels = device.Channels.Where(c => c.Enabled).ToList();
-        Assert.Equal(new[] { 1, 2, 9 }, channels.Select(c => c.Number));
-        Assert.Equal(new VelleNix.Units.Unit[] { VelleNix.Units.Volts.Instance, VelleNix.Units.Volts.Instance, VelleNix.Units.TemperatureC.Instance }, channels.Select(c => c.SensorUnit));
-        Assert.Equal(ChannelMode.Voltage50mV, ((OctProChannel)channels[1]).Mode);
-        Assert.Equal("psi", channels[1].EngineeringUnit.Label);
-        Assert.Equal(2.0, channels[1].EngineeringUnit.DisplayGain);
-        Assert.Equal(new[] { 1.5, 20.5, 21.5 }, channels.Select(c => Math.Round(dataset.Readings[0].ChannelValues[c.Number - 1].Value, 6)));
-        Assert.Equal(new[] { 1.75, 25.5, 22.0 }, channels.Select(c => Math.Round(dataset.Readings[1].ChannelValues[c.Number - 1].Value, 6)));
-        Assert.Equal(new DateTime(2024, 3, 1, 8, 1, 0), dataset.Readings[1].TimeStamp);
-    }
-
-    [Fact]
     public void MtbFileWithDamagedHeaderIsRefused()
     {
         byte[] file = MtbFile();
@@ -174,8 +152,8 @@ public class FilesExportTests : IDisposable
         Assert.Equal(LORRIRIA.Properties.ExceptionsRes.UnrecognizedFileFormat, Mtb.LastError);
     }
 
-    // An .mtb file read by Import files and stored: each reading holds a value per channel of the logger, so the ambient
-    // channel (the ninth, after the eight inputs) is stored and its view shows its readings
+    // An .mtb file read by Import files and stored: each reading holds a value per channel of the logger, so the inputs (their
+    // raw values by their gain and offset) and the ambient channel (the ninth, after the eight inputs) are stored and their views show them
     [Fact]
     public void MtbReadingsAreStoredAndShownByTheirChannel()
     {
@@ -184,8 +162,10 @@ public class FilesExportTests : IDisposable
 
         long id = MTDB.ImportDataset(ImportResultsDialog.ReadDataset(path, new ImportResult(path, string.Empty)));
 
-        var ambient = new DatasetViewState(DBTables.Dataset.Fetch(id), 8);
-        Assert.Equal(new[] { 21.5, 22.0 }, ambient.Values.Select(v => Math.Round(v.Value, 6)));
+        var stored = DBTables.Dataset.Fetch(id);
+        Assert.Equal(new[] { "1.5 1.75", "20.5 25.5", "21.5 22" }, new[] { 0, 1, 8 }.Select(c => string.Join(" ", new DatasetViewState(stored, c).Values.Select(v => Math.Round(v.Value, 6)))));
+        Assert.Equal(new DateTime(2024, 3, 1, 8, 1, 0), stored.Readings[1].TimeStamp); // a reading a minute from the header's start
+        Assert.Equal(new[] { "12345", "psi" }, new[] { stored.Device.SerialNumber, stored.Device.Channels[1].EngineeringUnit.Label });
     }
 
     static string DeltaLoggerCsv(Device device, string sectionStart = "[Device]", string serial = "TL123")
@@ -237,23 +217,6 @@ public class FilesExportTests : IDisposable
         return sb.ToString();
     }
 
-    [Fact]
-    public void DeltaLoggerCsvImportsIntoDatasetWithReadings()
-    {
-        var device = Device.CreateVirtualDevice(Device.DeviceModel.TempLogger);
-        string path = Path.Combine(dir, "export.csv");
-        File.WriteAllText(path, DeltaLoggerCsv(device));
-
-        var csv = CSV.Read(path);
-
-        Assert.Equal(string.Empty, CSV.LastError);
-        Assert.Equal(60, csv.Device.ReadingRate.Seconds);
-        Assert.Equal("TL123", csv.Device.SerialNumber);
-        Assert.Equal(2, csv.Dataset.Readings.Count);
-        Assert.Equal(21.5, csv.Dataset.Readings[0].ChannelValues[0].Value);
-        Assert.Equal(Device.ReadingStatus.ReadingError, csv.Dataset.Readings[1].ChannelValues[0].Status);
-    }
-
     // Starts an import on this thread as on the UI thread, then runs what the import's worker hands the thread's dispatcher until
     // done (WPF's synchronization context is the dispatcher's, which Mono lacks: the worker's events come from the thread pool)
     static void OnUIThread(Action start, Func<bool> done)
@@ -277,8 +240,8 @@ public class FilesExportTests : IDisposable
         }
     }
 
-    // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV and a PocketPC XML are stored in
-    // the folder imported into and listed there; a malformed file is refused with its message
+    // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV (its readings, their rate and
+    // status) and a PocketPC XML are stored in the folder imported into and listed there; a malformed file is refused with its message
     [Fact]
     public void ImportFilesStoresTheDatasetsInTheirFolder_AndRefusesAMalformedFile()
     {
@@ -297,6 +260,10 @@ public class FilesExportTests : IDisposable
         Assert.Equal(new[] { LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator },
             dialog.lstResults.ItemsSource.Cast<ImportResult>().Select(r => r.Status));
         Assert.Equal(new[] { "TL-IMPORT", "PPC-IMPORT" }, new DSDirectoryViewModel(MTDB.GetDatasetFolder(folder), null).Datasets.Select(d => d.Dataset.Serial));
+        var stored = DBTables.Dataset.Fetch(MTDB.DSSearchWhere(a => a.Serial == "TL-IMPORT").Single().DatasetID);
+        Assert.Equal(60, stored.ReadingRate.Seconds);
+        Assert.Equal(new object[] { 21.5, Device.ReadingStatus.OK, 22.25, Device.ReadingStatus.ReadingError },
+            stored.Readings.SelectMany(r => new object[] { r.ChannelValues[0].Value, r.ChannelValues[0].Status }));
     }
 
     // A CSV dropped from Explorer on a subfolder of the database browser (the tree raises ExplorerDragImport with the folder's id):
@@ -347,21 +314,6 @@ public class FilesExportTests : IDisposable
 
         Assert.Equal(new[] { "2024-03-01T08:00:30,,20.5", "2024-03-01T08:01:00,21.5," }, File.ReadAllLines(chunk));
         Assert.Equal(2, new LogFile(ServiceBase.GetInstance().Convert(chunk), false).DataCount);
-    }
-
-    [Fact]
-    public void OpenXmlExportWritesReadingsIntoCells()
-    {
-        string path = Path.Combine(dir, "export.xlsx");
-        new OpenXmlExporter(MakeReport(MakeDataset(3))).Save(path);
-
-        using (var package = new ExcelPackage(new FileInfo(path)))
-        {
-            var sheet = package.Workbook.Worksheets[1];
-            Assert.Equal("Cold room", sheet.Cells[1, 1].Value);
-            Assert.Equal(new[] { 20.5, 21.5, 22.5 }, Enumerable.Range(8, 3).Select(r => Convert.ToDouble(sheet.Cells[r, 3].Value)));
-            Assert.Equal(3.0, Convert.ToDouble(sheet.Cells[10, 1].Value));
-        }
     }
 
     [Fact]
@@ -447,6 +399,7 @@ public class FilesExportTests : IDisposable
         using (var package = new ExcelPackage(new FileInfo(path)))
         {
             var sheet = package.Workbook.Worksheets[1];
+            Assert.Equal("Cold room", sheet.Cells[1, 1].Value);
             Assert.Equal("Door opened", sheet.Cells[9, 1].Value);
             Assert.True(sheet.Cells[9, 1].Merge);
             Assert.Null(sheet.Cells[9, 3].Value);

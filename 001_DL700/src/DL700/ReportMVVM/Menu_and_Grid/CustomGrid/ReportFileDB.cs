@@ -166,6 +166,7 @@ namespace LORRIRIA.Reports
 			temp.Title = report.Title;
 			temp.ReportID = key;
 			temp.Type = (ReportType)report.Type;
+			MTDB.LoadDatasetViewStates(report);
 			temp.SeriesCount = report.Collection.DatasetViewStates.Count;
 			temp.SignedUser = Signature.Deserialize(report.Signatures);
 			return temp;
