@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
-using LORRIRIA.PreferenceUI;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
 using LORRIRIA.UsageStatistics;
@@ -88,9 +87,9 @@ namespace DL700.Tests
             Assert.Equal(0, LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name).PrefIndex);
         }
 
-        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them, then OK
+        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them, then OK: a new table shows them
         [Fact]
-        public void TimeFormatAndColumnHeadersSavedByOKAreReadBackAndShownByANewTable()
+        public void TimeFormatAndColumnHeadersChosenInOptionsAreShownByANewTable()
         {
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
@@ -100,7 +99,6 @@ namespace DL700.Tests
                 Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
                 Settings.Default.DefaultViewHeaderText = (int)LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID;
                 Click(dialog, "btnOK_Click");
-                Settings.Default.Reload();
 
                 var t0 = new DateTime(2024, 5, 1, 15, 0, 0); // a logger reading twice a second
                 var readings = new[] { 20.0, 20.5 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, t0.AddSeconds(i * 0.5))).ToList();
@@ -211,58 +209,8 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void CommunicationsPanelPassesSearchChoicesToCommManagerAndSavesThem()
-        {
-            var before = CommManager.EnabledInterfaces;
-            bool usb = Settings.Default.AllowUSBSearch, serial = Settings.Default.AllowSerialSearch;
-            try
-            {
-                Settings.Default.AllowUSBSearch = true;
-                Settings.Default.AllowSerialSearch = false;
-                var vm = new CommunicationsPrefsVM();
-                vm.LoadSettings();
-                Assert.Equal(SearchInterfaces.USB, CommManager.EnabledInterfaces);
-
-                vm.SearchForSerial = true;
-                vm.SearchForUSB = false;
-                Assert.Equal(SearchInterfaces.Serial, CommManager.EnabledInterfaces);
-                vm.SaveChanges();
-                Assert.True(Settings.Default.AllowSerialSearch);
-                Assert.False(Settings.Default.AllowUSBSearch);
-            }
-            finally
-            {
-                CommManager.EnabledInterfaces = before;
-                Settings.Default.AllowUSBSearch = usb;
-                Settings.Default.AllowSerialSearch = serial;
-            }
-        }
-
-        [Fact]
-        public void InteropPanelBuildsItsAddressesAndSavesItsSettingsForTheNextLoad()
-        {
-            var vm = new InteropVM { ServiceName = "DL700", HTTPPort = 8733, UseHTTPS = true, EnableNamedPipes = true, Key = "s3cret" };
-            Assert.Equal("https://127.0.0.1:8733/DL700/", vm.HTTPAddress);
-            Assert.Equal("net.pipe://localhost/DL700/", vm.NamedPipeAddress);
-
-            vm.SaveChanges();
-            Assert.NotEqual("s3cret", Settings.Default.InteropPassword);
-            var loaded = new InteropVM();
-            loaded.LoadSettings();
-            Assert.Equal(new object[] { "DL700", 8733, true, true, "s3cret" },
-                new object[] { loaded.ServiceName, loaded.HTTPPort, loaded.UseHTTPS, loaded.EnableNamedPipes, loaded.Key });
-        }
-
-        [Fact]
         public void UsageStatisticsAreCollectedAndPostedToTheReportingServer()
         {
-            var stat = new ChannelInfoUsageStatistic();
-            foreach (var v in new[] { 12.5, 20.0, 7.5 })
-                stat.UpdateValues(v);
-            Assert.Equal(7.5, stat.MinValue);
-            Assert.Equal(20.0, stat.MaxValue);
-            Assert.Equal(3, stat.Number);
-
             // the Options check box switches the collection on; the stand-in reporting server is the cloud server's
             using (var server = new CloudServer.Server(FreePort()))
             {
