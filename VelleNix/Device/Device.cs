@@ -256,6 +256,11 @@ namespace VelleNix
                 cfg.ChannelNames = config.ChannelNames;
                 cfg.LeadScreenUID = config.LeadScreenUID;
                 cfg.Owner = config.Owner;
+                foreach (int counter in new[] { ConfigTypes.LifeTimeRuntime, ConfigTypes.LifeTimeMeasurementCount, ConfigTypes.BootCount, ConfigTypes.AwakeTime, ConfigTypes.EnhancedErrorCodeConfig })
+                {
+                    cfg.Blocks.Remove(counter); // each logger keeps its own lifetime counters and error code
+                    if (config.Blocks.TryGetValue(counter, out var own)) cfg.Blocks[counter] = own;
+                }
                 cfg.TimeZone = TimeZoneInfo.Local.StandardName;
                 if (!isDelay && !cfg.IsPushbuttonEnabled)
                 {

@@ -302,40 +302,36 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void PushButtonStartWithItsDelayAndReadingsToStopAfterIsWrittenToTheLogger()
+        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialCalibrationChannelNamesBootCountAndCloudID()
         {
-            var template = device.Clone();
-            template.IsPushbuttonEnabled = true; // the start dialog's manual start
-            template.SetStartDelay(90);
-            template.StopReading = 4;
-            device.Start(false, template);
-            device.Refresh();
-
-            Assert.True(device.IsArmed);
-            Assert.True(device.IsPushbuttonEnabled);
-            Assert.Equal(90, DeviceConfiguration.FromBytes(device.Configuration).PushbuttonDelaySeconds);
-            Assert.Equal(4, device.StopReading);
-        }
-
-        [Fact]
-        public void BatchStartFromOneLoggersSettingsKeepsEachLoggersSerialCalibrationChannelNamesAndCloudID()
-        {
+            // the user selects a logger, runs Batch start with its settings written to all, and presses Stop once each logger is started
             var first = AttachOther(Device.DeviceModel.DLHumDew);
             var second = AttachOther(Device.DeviceModel.DLHumDew);
+            var memory = DeviceConfiguration.FromBytes(others.Last().Exchange(LoggerCommand.ReadConfiguration, null, null));
+            memory.Blocks[(int)ConfigTypes.BootCount] = BitConverter.GetBytes(7u); // the second logger's memory: the boots it counted
+            var cloud = memory.LeadScreenUID = Guid.NewGuid(); // and the cloud's claim (the program only reads it)
+            others.Last().Exchange(LoggerCommand.WriteConfiguration, memory.ToBytes(), null);
+            second.Refresh();
             first.Channels[0].Name = "Cooler";
             second.Channels[0].Name = "Freezer";
-            var cloud = ((DeviceConfiguration)typeof(Device).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(second)).LeadScreenUID = Guid.NewGuid(); // as the cloud claims it
             second.Channels[0].Calibration[0] = 1.5;
             second.WriteCalibration(new DateTime(2026, 3, 4), false);
             string serial = second.SerialNumber;
-            var template = (Device)new StartDialog(new[] { first }, true).DataContext; // the batch start dialog's settings, from the first logger
-            var batch = new BatchStartLogWindow(template, true, false);
-            var log = (TextBox)typeof(BatchStartLogWindow).GetField("txtLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(batch);
+            var window = WindowSelecting(first);
 
-            typeof(BatchStartLogWindow).GetMethod("Window_Loaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
-            TestRun.PumpUntil(() => log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, first.SerialNumber, first.ID))
-                && log.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, serial, second.ID)));
-            typeof(BatchStartLogWindow).GetMethod("btnStop_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(batch, new object[] { null, null });
+            TestRun.WithUser(dialog =>
+            {
+                if (dialog is StartDialog start)
+                {
+                    start.cbBatchWriteSettings.IsChecked = true;
+                    TestRun.Call(start, "btnStart_Click", null, null);
+                    return;
+                }
+                var batch = (BatchStartLogWindow)dialog;
+                TestRun.Call(batch, "Window_Loaded", batch, null); // shown, it starts the attached loggers of the model
+                TestRun.PumpUntil(() => new[] { first, second }.All(d => batch.txtLog.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, d.SerialNumber, d.ID))));
+                TestRun.Call(batch, "btnStop_Click", null, null);
+            }, () => TestRun.Call(window, "BatchStart_Click", null, null));
             second.Refresh();
             second.CheckDeviceForCloud();
 
@@ -344,6 +340,104 @@ namespace DL700.Tests
             Assert.Equal(1.5, second.Channels[0].Calibration[0]);
             Assert.Equal("Freezer", second.Channels[0].Name);
             Assert.Equal(cloud, second.CloudInfo.LeadScreenUID);
+            Assert.Equal(7u, LORRIRIA.Device_Properties_UI.UInt32DiagnosticConverter.Instance.Convert(second, typeof(string), "BootCount", null)); // as Properties > Diagnostics shows it
+        }
+
+        [Fact]
+        public void StartDialogArmsTheSelectedLoggersForAPushButtonStartWithItsDelayAndReadingsToStopAfter_AClaimedWirelessOneStaysClaimed()
+        {
+            // the user selects this logger and a wireless one this program claimed, opens Start, and picks a push-button start
+            // 90 s after the push and a stop after 4 readings: both are armed with this logger's settings, each keeps its owner
+            var wireless = (MiWiDevice)AttachOther(Device.DeviceModel.TempLogger, wireless: true);
+            wireless.Claim();
+            var window = WindowSelecting(device);
+            TestRun.Call(window, "Device_LoggerAttached", wireless);
+            window.lstDevices.SelectedItems.Add(wireless);
+
+            SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
+            {
+                TestRun.WithUser(dialog =>
+                {
+                    var start = (StartDialog)dialog;
+                    start.rbStartManual.IsChecked = start.rbStopReadings.IsChecked = true;
+                    start.tsManualDelay.Value = TimeSpan.FromSeconds(90);
+                    start.txtStopReadings.Value = 4;
+                    TestRun.Call(start, "btnStart_Click", null, null);
+                }, () => TestRun.Call(window, "Start_Click", null, null));
+                TestRun.PumpUntil(() => BusyThreads(window) == 0);
+            });
+
+            var readBack = System.Threading.Tasks.Task.Run(() => { device.Refresh(); wireless.Refresh(); }); // off the UI thread, which
+            TestRun.PumpUntil(() => readBack.IsCompleted); // hears the loggers go busy (the main window's own refresh after an armed start)
+            foreach (var started in new[] { device, wireless })
+            {
+                Assert.True(started.IsArmed && started.IsPushbuttonEnabled, started.SerialNumber);
+                Assert.Equal(90, DeviceConfiguration.FromBytes(started.Configuration).PushbuttonDelaySeconds);
+                Assert.Equal(4, started.StopReading);
+            }
+            Assert.True(wireless.IsMine);
+        }
+
+        [Fact]
+        public void StartDialogPropertiesOfOneLoggerShowItsIDWithNoBoxToEditIt()
+        {
+            // the user opens Properties in the Start dialog of one logger: a start keeps the logger's own ID, so it is shown read-only
+            Grid general = null;
+            TestRun.WithUser(properties => general = (Grid)TestRun.Call(properties, "GeneralPage"), // the page of its General tab
+                () => TestRun.Call(new StartDialog(new[] { device }), "btnProperties_Click", null, null));
+
+            Assert.Empty(general.Children.OfType<TextBox>());
+        }
+
+        [Fact]
+        public void ResetClearsTheRunningLoggersReadingsOnlyWhenConfirmed()
+        {
+            // the user resets the selected running logger: answering No leaves it running, Yes clears its readings and readies it
+            device.Start();
+            var window = WindowSelecting(device);
+            var answer = typeof(System.Windows.MessageBox).GetProperty("Answer"); // the stand-in WPF's click on the question
+            void Reset(System.Windows.MessageBoxResult click)
+            {
+                answer.SetValue(null, click);
+                try { TestRun.Call(window, "Reset_Click", null, null); }
+                finally { answer.SetValue(null, System.Windows.MessageBoxResult.None); }
+                TestRun.PumpUntil(() => BusyThreads(window) == 0);
+                device.Refresh();
+            }
+
+            SecurityDatabaseTests.LoggedIn(UserPermissions.Resetdevice, user =>
+            {
+                Reset(System.Windows.MessageBoxResult.No);
+                Assert.True(device.IsRunning && device.HasData);
+                Reset(System.Windows.MessageBoxResult.Yes);
+            });
+
+            Assert.False(device.IsRunning || device.IsArmed);
+            Assert.Equal(0, device.Readings);
+        }
+
+        [Fact]
+        public void ProgramSerialRefusesABlankSerialNumberAndWritesANewOne()
+        {
+            // with the serial mode password given in Options, the user programs the selected logger's serial number: OK on a blank
+            // box is refused with a message, then the new number typed is written
+            var window = WindowSelecting(device);
+            window.IsAdvancedModeEnabled = false; // WPF's default (Mono's WindowsBase reads an unset bool property as null)
+            window.IsSerialSetModeEnabled = true; // as Options sets it before it runs Program serial
+            string serial = "N" + device.SerialNumber.Substring(1);
+            TestRun.WithUser(dialog =>
+            {
+                var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
+                shown.SetValue(null, null);
+                TestRun.Call(dialog, "btnOK_Click", null, null);
+                Assert.NotNull(shown.GetValue(null));
+                Assert.Null(dialog.DialogResult);
+                ((TextBox)typeof(InputDialog).GetField("txtInput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = serial;
+                TestRun.Call(dialog, "btnOK_Click", null, null);
+            }, () => TestRun.Call(window, "ProgramSerial_Click", null, null));
+            device.Refresh();
+
+            Assert.Equal(serial, device.SerialNumber);
         }
 
         [Fact]
