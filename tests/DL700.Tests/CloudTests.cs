@@ -122,8 +122,9 @@ public class CloudTests : IDisposable
                 .TranslateRealTimeReading(download.Single().Readings.First().Data).ChannelValues[0].Value, 3);
             Assert.Equal(CloudResult.Success, CloudManager.Manager.GetDataDownloadSummary(out var summaries)); // the cloud download's list
             Assert.Equal(first.TimeStamp.ToUniversalTime(), summaries.Single().OldestTimestamp, TimeSpan.FromMilliseconds(1)); // the cloud keeps milliseconds
-            // a minute after the login the account asks the main window for its claimed loggers' states, and sends them
-            Assert.True(TestRun.PumpUntil(() => _server.LoggerState("L100") == LoggerStates.Running, 70));
+            // a minute after the login the account asks the main window for its claimed loggers' states, and sends them (the minute passed)
+            ((Timer)typeof(MT4Api).GetField("_loggerStatesTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CloudManager.Manager)).Change(0, 60000);
+            Assert.True(TestRun.PumpUntil(() => _server.LoggerState("L100") == LoggerStates.Running));
 
             vm.LogOutCommand.Execute(null);
             Assert.False(CloudManager.Manager.IsLoggedIn);
