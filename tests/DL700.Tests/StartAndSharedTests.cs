@@ -196,6 +196,7 @@ namespace DL700.Tests
                 ProgramStart.Loggers(window);
                 var interop = new LORRIRIA.PreferenceUI.InteropVM();
                 interop.LoadSettings();
+                Assert.NotEqual(interop.Key, Settings.Default.InteropPassword); // the options keep the password encrypted
                 var client = System.Threading.Tasks.Task.Run(() =>
                 {
                     using (var factory = new System.ServiceModel.ChannelFactory<IInteropService>(new System.ServiceModel.BasicHttpBinding(), interop.HTTPAddress))
