@@ -184,39 +184,27 @@ namespace DL700.Tests
             public string[] LogInAgain(string prefDir)
             {
                 StartAndSharedTests.ProgramStart.Prepare(prefDir);
-                string[] result = null;
-                var ui = new Thread(() =>
+                return StartAndSharedTests.ProgramStart.OnUIThread(() =>
                 {
-                    try
+                    SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // App's UI task factory needs one
+                    User user = NewUser(UserPermissions.DownloadData);
+                    var app = new LORRIRIA.App();
+                    TestRun.WithUser(w =>
                     {
-                        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // App's UI task factory needs one
-                        User user = NewUser(UserPermissions.DownloadData);
-                        var app = new LORRIRIA.App();
-                        TestRun.WithUser(w =>
+                        if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
                         {
-                            if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
-                            {
-                                login.txtUsername.Text = user.Username;
-                                login.txtPassword.Password = "Secret#1";
-                                TestRun.Call(login, "OK_Click", null, null);
-                            }
-                        }, () =>
-                        {
-                            TestRun.Call(app, "Application_Startup", app, null);
-                            TestRun.Call(app.MainWindow, "miChangeUserInfo_Click", null, null);
-                            TestRun.Call(app.MainWindow, "miLogout_Click", null, null); // Log out, and the login again
-                        });
-                        result = new[] { AuditTrail().Contains(user.Username + ": " + AuditTrailRes.LoggedOut) ? "logged out" : "not logged out", (Secure.CurrentUser == user).ToString() };
-                    }
-                    catch (Exception ex)
+                            login.txtUsername.Text = user.Username;
+                            login.txtPassword.Password = "Secret#1";
+                            TestRun.Call(login, "OK_Click", null, null);
+                        }
+                    }, () =>
                     {
-                        result = new[] { ex.ToString() };
-                    }
+                        TestRun.Call(app, "Application_Startup", app, null);
+                        TestRun.Call(app.MainWindow, "miChangeUserInfo_Click", null, null);
+                        TestRun.Call(app.MainWindow, "miLogout_Click", null, null); // Log out, and the login again
+                    });
+                    return new[] { AuditTrail().Contains(user.Username + ": " + AuditTrailRes.LoggedOut) ? "logged out" : "not logged out", (Secure.CurrentUser == user).ToString() };
                 });
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                ui.Join();
-                return result;
             }
         }
 

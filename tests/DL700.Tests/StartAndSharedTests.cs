@@ -84,24 +84,33 @@ namespace DL700.Tests
             public string[] StartProgram(string prefDir, bool answer)
             {
                 Prepare(prefDir);
+                return OnUIThread(() =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
+                    var app = new App();
+                    TestRun.WithUser(answer ? Answer : (Action<System.Windows.Window>)null,
+                        () => typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null }));
+                    return new[] { app.MainWindow?.GetType().FullName, LORRIRIA.Security.Secure.CurrentUser?.FirstName,
+                        (VelleNix.Dataset.FetchFromDatabase != null).ToString(), (UITaskFactoryHelper.UIFactory != null).ToString() };
+                });
+            }
+
+            // a part of the program on a UI thread of its own (STA, as the program's Main: its windows need it): what it gives or throws
+            internal static string[] OnUIThread(Func<string[]> part)
+            {
                 string[] result = null;
                 var ui = new Thread(() =>
                 {
                     try
                     {
-                        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext()); // WPF's is the dispatcher's, which Mono lacks
-                        var app = new App();
-                        TestRun.WithUser(answer ? Answer : (Action<System.Windows.Window>)null,
-                            () => typeof(App).GetMethod("Application_Startup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { app, null }));
-                        result = new[] { app.MainWindow?.GetType().FullName, LORRIRIA.Security.Secure.CurrentUser?.FirstName,
-                            (VelleNix.Dataset.FetchFromDatabase != null).ToString(), (UITaskFactoryHelper.UIFactory != null).ToString() };
+                        result = part();
                     }
                     catch (Exception ex)
                     {
                         result = new[] { ex.ToString() };
                     }
                 });
-                ui.SetApartmentState(ApartmentState.STA); // as the program's Main: its windows need it
+                ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 ui.Join();
                 return result;
@@ -134,28 +143,17 @@ namespace DL700.Tests
             /// </summary>
             public string[] OpenMainWindow(string prefDir, Func<MainWindow, string[]> use, Action before = null)
             {
-                string[] result = null;
                 Prepare(prefDir);
-                var ui = new Thread(() =>
+                return OnUIThread(() =>
                 {
-                    try
-                    {
-                        before?.Invoke();
-                        var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
-                        if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
-                            typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
-                        result = use(window);
-                        TestRun.Close(window);
-                    }
-                    catch (Exception ex)
-                    {
-                        result = new[] { ex.ToString() };
-                    }
+                    before?.Invoke();
+                    var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
+                    if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
+                        typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
+                    string[] result = use(window);
+                    TestRun.Close(window);
+                    return result;
                 });
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                ui.Join();
-                return result;
             }
 
             /// <summary>The serial numbers in the main window's device list once the device search has put a logger there.</summary>
