@@ -484,6 +484,31 @@ namespace DL700.Tests
             Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
         }
 
+        // The ribbon's New collection, then a graph stored in the database dropped from the browser's report folder on the new
+        // collection: a browser opened again shows the collection listing the graph (not its header), and the collection holds it
+        [Fact]
+        public void NewCollection_ShownInTheBrowser_HoldsTheReportDroppedOnIt()
+        {
+            var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Make(DateTime.Today, new double[] { 10 })) { Title = "Coll " + Guid.NewGuid().ToString("N") };
+            graph.Save(LORRIRIA.Reports.SaveDestination.Database);
+            var window = ReportsTests.ShownMainWindow();
+            try
+            {
+                TestRun.Call(window, "CreateCollection_Click", window, new ActiproSoftware.Windows.Controls.Ribbon.Controls.ExecuteRoutedEventArgs(null, window));
+                var root = (RPTDirectoryViewModel)new DirectoriesViewModel(false, true).Directories[0];
+                root.Children.OfType<RPTCollectionDirectoryViewModel>().Last().CopyObjectsHere(root.Reports.Where(r => r.Title == graph.Title));
+
+                var reopened = new DirectoriesViewModel(false, true).Directories[0].Children.OfType<RPTCollectionDirectoryViewModel>().Last();
+                Assert.Equal(new[] { graph.Title }, reopened.Reports.Select(r => r.Title));
+                var held = LORRIRIA.Reports.MTReportCollection.Deserialize(reopened.Collection.Serialize());
+                Assert.Equal(new[] { Resources.NewCollection, graph.Title }, held.Previews.Select(p => p.Title));
+            }
+            finally
+            {
+                ReportsTests.CloseWithoutSaving(window);
+            }
+        }
+
         // A dataset and a report deleted from the search results (the browser's Delete: to the recycle bin), then the bins' Restore
         // deleted items: each goes back to its own folder
         [Fact]

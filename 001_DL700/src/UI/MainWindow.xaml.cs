@@ -294,7 +294,7 @@ namespace LORRIRIA
 
         private void CreateCollection_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            MTDB.RPTRoot.Children.Add(new RPTCollectionDirectory { Name = Properties.Resources.NewCollection });
+            MTDB.CreateFolder(MTDB.RPTRoot, Properties.Resources.NewCollection, true);
             e.Handled = true;
         }
 

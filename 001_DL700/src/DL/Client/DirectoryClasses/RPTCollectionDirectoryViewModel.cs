@@ -59,7 +59,7 @@ namespace LORRIRIA.DirectoryClasses
                 if (_sets == null)
                 {
                     if (Directory.CanLoadReports())
-                        Directory.Reports.Load();
+                        MTDB.PopulateFolder(_directory);
 
                     _sets = new ObservableCollection<ReportDBPreviewViewModel>(
                         MTDB.GetReportsFromDirectory(Directory)

@@ -306,6 +306,8 @@ namespace LORRIRIA.DirectoryClasses
         {
             if (child is RPTRecycleDirectory)
                 return new RPTRecycleDirectoryViewModel(child as RPTRecycleDirectory, this);
+            if (child is RPTCollectionDirectory)
+                return new RPTCollectionDirectoryViewModel(child as RPTCollectionDirectory, this);
 
             return new RPTDirectoryViewModel(child as RPTDirectory, this);
         }

@@ -286,7 +286,7 @@ namespace LORRIRIA
             return obj;
         }
 
-        public static void CreateFolder(LORRIRIA.Database.Directory parent, string folderName)
+        public static void CreateFolder(LORRIRIA.Database.Directory parent, string folderName, bool isCollection = false)
         {
             lock (MTDB.privatedbLock)
             {
@@ -295,6 +295,11 @@ namespace LORRIRIA
                     mtdbEntities.Directories.Attach(parent);
                     if (parent is LORRIRIA.Database.DSDirectory)
                         parent.Children.Add((LORRIRIA.Database.Directory)new LORRIRIA.Database.DSDirectory()
+                        {
+                            Name = folderName
+                        });
+                    else if (isCollection)
+                        parent.Children.Add((LORRIRIA.Database.Directory)new LORRIRIA.Database.RPTCollectionDirectory()
                         {
                             Name = folderName
                         });
