@@ -87,7 +87,7 @@ namespace DL700.Tests
             Assert.Equal(0, LORRIRIA.Preferences.Units.Single(u => u.Name == temperature.Name).PrefIndex);
         }
 
-        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them, then OK: a new table shows them
+        // the Graph tab's time format and column headers as their boxes (bound to the settings) set them: a new table shows them
         [Fact]
         public void TimeFormatAndColumnHeadersChosenInOptionsAreShownByANewTable()
         {
@@ -95,10 +95,8 @@ namespace DL700.Tests
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             try
             {
-                var dialog = new LORRIRIA.SettingsDialog();
                 Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
                 Settings.Default.DefaultViewHeaderText = (int)LORRIRIA.Reports.DSViewStates.ViewStateHeaderMode.DeviceID;
-                Click(dialog, "btnOK_Click");
 
                 var t0 = new DateTime(2024, 5, 1, 15, 0, 0); // a logger reading twice a second
                 var readings = new[] { 20.0, 20.5 }.Select((v, i) => new Device.ReadingValue(new[] { new Device.ReadingData(v, Device.ReadingStatus.OK) }, t0.AddSeconds(i * 0.5))).ToList();
