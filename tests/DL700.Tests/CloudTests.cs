@@ -100,11 +100,10 @@ public class CloudTests : IDisposable
                 TestRun.Call(w, "OnContentRendered", EventArgs.Empty);
                 TestRun.PumpUntil(() => w.DialogResult != null);
             }, () => vm.LogInCommand.Execute(null));
-            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
             Assert.True(vm.LogInCommand.CanExecute(null));
-            shown.SetValue(null, null);
+            TestRun.Shown = null;
             LogIn();
-            Assert.Equal(LORRIRIA.Properties.WCFRes.WrongCredentials, shown.GetValue(null));
+            Assert.Equal(LORRIRIA.Properties.WCFRes.WrongCredentials, TestRun.Shown);
             Assert.Equal(ConnectionStates.FailedToConnect, CloudManager.Manager.ConnectionState);
             Assert.False(vm.IsConnected);
             login.Password = "s3cret";

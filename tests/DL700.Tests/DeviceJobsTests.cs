@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using System.Xml.Linq;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Configuration;
@@ -96,21 +95,8 @@ namespace DL700.Tests
         private static string Resource(string name) =>
             (string)typeof(LORRIRIA.Properties.Resources).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        // the handler the main window's XAML joins to a device command (its CommandBinding's Executed) or to a button's label (its Click)
-        private static string Handler(string name) =>
-            XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "../../../../001_DL700/src/MainWindow.xaml")).Descendants()
-                .Where(e => (string)e.Attribute("Command") == "{x:Static local:DeviceCommands." + name + "}" || (string)e.Attribute("Label") == name)
-                .Select(e => (string)e.Attribute("Executed") ?? (string)e.Attribute("Click")).Single(h => h != null);
-
-        // a call on the UI thread whose workers hand their completion to the thread's synchronization context: WPF's is the dispatcher's,
-        // which Mono lacks (the main window's tray icon leaves WinForms' there, whose messages nothing pumps): a plain one runs it on the pool
-        private static void WithWorkers(Action call)
-        {
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-            try { call(); }
-            finally { SynchronizationContext.SetSynchronizationContext(context); }
-        }
+        // the handler the main window's XAML joins to a device command (its CommandBinding's Executed)
+        internal static string Handler(string command) => SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Executed", "{x:Static local:DeviceCommands." + command + "}");
 
         [Fact]
         public void ClosingDuringADownloadIsConfirmedOnlyWhileTheLoggerIsBusy()
@@ -122,7 +108,7 @@ namespace DL700.Tests
             device.Download();
 
             Assert.True(closing.Cancel);
-            Assert.Equal(Resource("ConfirmCloseDuringDownload"), typeof(System.Windows.MessageBox).GetProperty("Shown").GetValue(null));
+            Assert.Equal(Resource("ConfirmCloseDuringDownload"), TestRun.Shown);
             Assert.Equal(DeviceStatus.Ready, device.Status);
             windows.Remove(window);
             TestRun.Close(window); // fails if the close is refused
@@ -226,9 +212,9 @@ namespace DL700.Tests
             device.SetPassword("1234");
             var window = WindowSelecting(device);
             DataViewer viewer = null;
-            WithWorkers(() =>
+            TestRun.WithWorkers(() =>
             {
-                TestRun.Call(window, Handler("Memory dump"), window, null);
+                TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Click", "Memory dump"), window, null);
                 Assert.True(TestRun.PumpUntil(() => (viewer = System.Windows.Application.Current.Windows.OfType<DataViewer>().SingleOrDefault()) != null && BusyThreads(window) == 0));
             });
             viewer.Close();
@@ -246,7 +232,7 @@ namespace DL700.Tests
                     parsed = properties.Device;
                     properties.DialogResult = false;
                 }
-            }, () => TestRun.Call(window, Handler("Device parser"), window, null));
+            }, () => TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Click", "Device parser"), window, null));
 
             Assert.Equal(device.ModelInformation.Model, parsed.ModelInformation.Model);
             Assert.Equal(device.ModelRevision.ToString(), parsed.ModelRevision.ToString());
@@ -286,16 +272,15 @@ namespace DL700.Tests
             wireless.Stop();
             simulated.Exchange(LoggerCommand.Reset, null, null);
             var groups = (List<Dictionary<Device, List<DeviceDownloadStatus>>>)typeof(MainWindow).GetField("batchDownloadDeviceGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
-            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown");
-            shown.SetValue(null, null);
+            TestRun.Shown = null;
 
             SecurityDatabaseTests.LoggedIn(UserPermissions.DownloadData, user =>
             {
                 TestRun.Call(window, Handler("Download"), window, null);
-                Assert.True(TestRun.PumpUntil(() => shown.GetValue(null) != null, 5)); // the logger was asked: it has no readings, and says so
+                Assert.True(TestRun.PumpUntil(() => TestRun.Shown != null, 5)); // the logger was asked: it has no readings, and says so
             });
 
-            Assert.Equal(string.Format(Resource("DeviceDoesNotContainDataFormat"), wireless.SerialNumber, wireless.ID), shown.GetValue(null));
+            Assert.Equal(string.Format(Resource("DeviceDoesNotContainDataFormat"), wireless.SerialNumber, wireless.ID), TestRun.Shown);
             Assert.Empty(groups);
         }
 
@@ -432,12 +417,9 @@ namespace DL700.Tests
             // the user resets the selected running logger: answering No leaves it running, Yes clears its readings and readies it
             device.Start();
             var window = WindowSelecting(device);
-            var answer = typeof(System.Windows.MessageBox).GetProperty("Answer"); // the stand-in WPF's click on the question
             void Reset(System.Windows.MessageBoxResult click)
             {
-                answer.SetValue(null, click);
-                try { TestRun.Call(window, "Reset_Click", null, null); }
-                finally { answer.SetValue(null, System.Windows.MessageBoxResult.None); }
+                TestRun.Answering(click, () => TestRun.Call(window, "Reset_Click", null, null)); // the user's click on its question
                 TestRun.PumpUntil(() => BusyThreads(window) == 0);
                 device.Refresh();
             }
@@ -464,10 +446,9 @@ namespace DL700.Tests
             string serial = "N" + device.SerialNumber.Substring(1);
             TestRun.WithUser(dialog =>
             {
-                var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
-                shown.SetValue(null, null);
+                TestRun.Shown = null;
                 TestRun.Call(dialog, "btnOK_Click", null, null);
-                Assert.NotNull(shown.GetValue(null));
+                Assert.NotNull(TestRun.Shown);
                 Assert.Null(dialog.DialogResult);
                 ((TextBox)typeof(InputDialog).GetField("txtInput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = serial;
                 TestRun.Call(dialog, "btnOK_Click", null, null);
@@ -481,11 +462,8 @@ namespace DL700.Tests
         public void QuickStartShortcutStartsTheSelectedLoggerWithOneAuditEntry()
         {
             // the main window's XAML joins the command (Ctrl+D, Q) to its work: the binding's Executed, not a button's Click as well
-            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
-            var xaml = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location), "../../../../001_DL700/src/MainWindow.xaml"));
-            const string quickStart = "{x:Static local:DeviceCommands.QuickStart}";
-            string executed = (string)xaml.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == quickStart).Attribute("Executed");
-            Assert.DoesNotContain(xaml.Descendants().Where(b => (string)b.Attribute("Command") == quickStart), b => b.Attribute("Click") != null);
+            string executed = Handler("QuickStart");
+            Assert.Null(SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Click", "{x:Static local:DeviceCommands.QuickStart}"));
 
             var window = WindowSelecting(device);
             SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
@@ -529,7 +507,7 @@ namespace DL700.Tests
             // the user applies a unit to the selected logger: the wizard opens, its pages filled in, Next to the applying page, Finish
             EngineeringUnitsWizard shown = null;
             var window = WindowSelecting(device);
-            WithWorkers(() => TestRun.WithUser(dialog =>
+            TestRun.WithWorkers(() => TestRun.WithUser(dialog =>
             {
                 var wizard = shown = (EngineeringUnitsWizard)dialog;
                 var unit = ((UnitsWizard)wizard.wizard.Tag).MultipleUnits[0].Unit; // what the wizard's pages fill in

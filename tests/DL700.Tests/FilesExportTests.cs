@@ -219,26 +219,17 @@ public class FilesExportTests : IDisposable
 
     // Starts an import on this thread as on the UI thread, then runs what the import's worker hands the thread's dispatcher until
     // done (WPF's synchronization context is the dispatcher's, which Mono lacks: the worker's events come from the thread pool)
-    static void OnUIThread(Action start, Func<bool> done)
+    static void OnUIThread(Action start, Func<bool> done) => TestRun.WithWorkers(() =>
     {
-        var context = SynchronizationContext.Current;
-        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-        try
+        start();
+        for (int i = 0; i < 400 && !done(); i++)
         {
-            start();
-            for (int i = 0; i < 400 && !done(); i++)
-            {
-                var frame = new DispatcherFrame();
-                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false)); // after what the worker hands it (SystemIdle)
-                Dispatcher.PushFrame(frame);
-                Thread.Sleep(50);
-            }
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false)); // after what the worker hands it (SystemIdle)
+            Dispatcher.PushFrame(frame);
+            Thread.Sleep(50);
         }
-        finally
-        {
-            SynchronizationContext.SetSynchronizationContext(context);
-        }
-    }
+    });
 
     // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV (its readings, their rate and
     // status) and a PocketPC XML are stored in the folder imported into and listed there; a malformed file is refused with its message

@@ -44,12 +44,8 @@ namespace DL700.Tests
         }
 
         // the Options dialog's button handler, the user answering its question (the stand-in WPF's MessageBox.Answer)
-        private static void Click(LORRIRIA.SettingsDialog dialog, string handler, MessageBoxResult answer = MessageBoxResult.None)
-        {
-            typeof(MessageBox).GetProperty("Answer").SetValue(null, answer);
-            try { typeof(LORRIRIA.SettingsDialog).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null }); }
-            finally { typeof(MessageBox).GetProperty("Answer").SetValue(null, MessageBoxResult.None); }
-        }
+        private static void Click(LORRIRIA.SettingsDialog dialog, string handler, MessageBoxResult answer = MessageBoxResult.None) =>
+            TestRun.Answering(answer, () => TestRun.Call(dialog, handler, null, null));
 
         // a row of the Units tab as its unit box, colour button, scale check box and range boxes set it, then OK
         [Fact]

@@ -193,7 +193,7 @@ namespace DL700.Tests
                     realtime.txtInterval.Text = "1";
                     TestRun.Call(realtime, "OK_Click", realtime, null);
                 }
-            }, () => TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Executed", "{x:Static local:DeviceCommands.RealtimeStart}"), window, null));
+            }, () => TestRun.Call(window, DeviceJobsTests.Handler("RealtimeStart"), window, null));
         }
 
         // the main window (see StartAndSharedTests.ProgramStart) reading a logger in realtime, unplugged and plugged in again

@@ -313,9 +313,10 @@ public class ReportsTests
         string name = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;
         var panel = (FrameworkElement)Activator.CreateInstance(typeof(MTStatisticsView).Assembly.GetType("LORRIRIA.Reports.Statistics.Statistics_Selection." + name));
         panel.DataContext = item;
+        string panelXaml = Xaml(name + ".xaml");
         foreach (var (path, text) in typed)
         {
-            Assert.Contains("\"{Binding " + path + "}\"", Xaml(name + ".xaml"));
+            Assert.Contains("\"{Binding " + path + "}\"", panelXaml);
             var property = panel.DataContext.GetType().GetProperty(path);
             property.SetValue(panel.DataContext, System.ComponentModel.TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(text));
         }

@@ -123,13 +123,12 @@ namespace DL700.Tests
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
-        // the handler the program's XAML names for an event of its root element, or of the CommandBinding of a command: WPF joins
-        // them as it loads the XAML, the stand-in WPF does not
-        internal static string XamlHandler(string xaml, string handler, string command = null)
+        // the handler the program's XAML names for an event of its root element, or of the element whose Command (a CommandBinding's,
+        // a button's) or Label is the one given (null if it names none): WPF joins them as it loads the XAML, the stand-in WPF does not
+        internal static string XamlHandler(string xaml, string handler, string element = null)
         {
-            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
             XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700/src", xaml)).Root;
-            return (string)(command == null ? root : root.Descendants(wpf + "CommandBinding").Single(b => (string)b.Attribute("Command") == command)).Attribute(handler);
+            return (string)(element == null ? root : root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null))?.Attribute(handler);
         }
 
         [Fact]
@@ -385,17 +384,16 @@ namespace DL700.Tests
             Assert.True(select.CanExecute(null));
             var wireless = (VelleNix.MiWiDevice)DeviceJobsTests.Attach(VelleNix.Device.DeviceModel.TempLogger, VelleNix.DeviceFactory.BoardWSubtypeFlag, out var logger, wireless: true);
             wireless.Claim();
-            var shown = typeof(System.Windows.MessageBox).GetProperty("Shown"); // the stand-in WPF's last message box
             string initialized = XamlHandler("MainWindow.xaml", "Initialized");
             // the main window's start (WPF raises Initialized as it loads the window's XAML) with the claimed board logger selected:
             // what the start announced, and whether the window's Release and Locate commands can run
             object[] Started()
             {
-                shown.SetValue(null, null);
+                TestRun.Shown = null;
                 var window = new LORRIRIA.MainWindow();
                 TestRun.Call(window, initialized, window, EventArgs.Empty);
                 DeviceJobsTests.Selecting(wireless, window.lstDevices);
-                var started = new List<object> { shown.GetValue(null) };
+                var started = new List<object> { TestRun.Shown };
                 foreach (string handler in new[] { "Release_CanExecute", "Locate_CanExecute" })
                 {
                     var e = (CanExecuteRoutedEventArgs)FormatterServices.GetUninitializedObject(typeof(CanExecuteRoutedEventArgs));

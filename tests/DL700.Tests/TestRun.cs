@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 // A test of code that serializes the OS version (the .mtff header): Mono refuses, so there the test is skipped; on Windows it runs.
@@ -48,6 +49,44 @@ internal static class TestRun
         {
             shown.SetValue(null, null);
         }
+    }
+
+    // a call on the UI thread whose workers hand their completion to the thread's synchronization context: WPF's is the dispatcher's,
+    // which Mono lacks (a main window's tray icon leaves WinForms' there, whose messages nothing pumps): a plain one runs it on the pool
+    internal static void WithWorkers(Action call)
+    {
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        try
+        {
+            call();
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+        }
+    }
+
+    // the user's click on each message box a call shows (the stand-in WPF's MessageBox.Answer); none again after it
+    internal static void Answering(System.Windows.MessageBoxResult click, Action call)
+    {
+        var answer = typeof(System.Windows.MessageBox).GetProperty("Answer");
+        answer.SetValue(null, click);
+        try
+        {
+            call();
+        }
+        finally
+        {
+            answer.SetValue(null, System.Windows.MessageBoxResult.None);
+        }
+    }
+
+    // the text of the last message box shown (the stand-in WPF's MessageBox.Shown)
+    internal static string Shown
+    {
+        get => (string)typeof(System.Windows.MessageBox).GetProperty("Shown").GetValue(null);
+        set => typeof(System.Windows.MessageBox).GetProperty("Shown").SetValue(null, value);
     }
 
     // a handler or method of the program's, called as WPF or the program calls it
