@@ -7,6 +7,9 @@ using VelleNix.Communications;
 using VelleNix.Simulation;
 using Xunit;
 
+// The test classes share the one simulated USB bus and search: one class's search would take another's new logger.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VelleNix.Devices.Tests
 {
     /// <summary>Loggers attached through the search, driven against the simulated hardware.</summary>
