@@ -190,12 +190,8 @@ namespace DL700.Tests
                     var app = new LORRIRIA.App();
                     TestRun.WithUser(w =>
                     {
-                        if (w is LoginDialog login) // types the name and password and clicks OK; User information is closed
-                        {
-                            login.txtUsername.Text = user.Username;
-                            login.txtPassword.Password = "Secret#1";
-                            TestRun.Call(login, "OK_Click", null, null);
-                        }
+                        if (w is LoginDialog login) // User information is closed
+                            StartAndSharedTests.ProgramStart.LogIn(login, user.Username);
                     }, () =>
                     {
                         TestRun.Call(app, "Application_Startup", app, null);

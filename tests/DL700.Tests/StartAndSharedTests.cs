@@ -128,11 +128,15 @@ namespace DL700.Tests
                     TestRun.Call(setup, "OK_Click", setup, null);
                 }
                 else if (window is LORRIRIA.Security.LoginDialog login)
-                {
-                    login.txtUsername.Text = LORRIRIA.Security.Secure.CurrentUserName;
-                    login.txtPassword.Password = "Secret#1";
-                    TestRun.Call(login, "OK_Click", login, null);
-                }
+                    LogIn(login, LORRIRIA.Security.Secure.CurrentUserName);
+            }
+
+            // the user types the name and the password "Secret#1" into the login dialog and clicks OK
+            internal static void LogIn(LORRIRIA.Security.LoginDialog login, string username)
+            {
+                login.txtUsername.Text = username;
+                login.txtPassword.Password = "Secret#1";
+                TestRun.Call(login, "OK_Click", login, null);
             }
 
 

@@ -6,17 +6,18 @@ namespace System.Windows
     {
         public static MessageBoxResult Answer { get; set; }
         public static string Shown { get; set; }
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult, MessageBoxOptions options) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(string messageBoxText, string caption) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(string messageBoxText) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult, MessageBoxOptions options) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption) { Shown = messageBoxText; return Answer; }
-        public static MessageBoxResult Show(Window owner, string messageBoxText) { Shown = messageBoxText; return Answer; }
+        private static MessageBoxResult Answered(string messageBoxText) { Shown = messageBoxText; return Answer; }
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult, MessageBoxOptions options) => Answered(messageBoxText);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) => Answered(messageBoxText);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) => Answered(messageBoxText);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button) => Answered(messageBoxText);
+        public static MessageBoxResult Show(string messageBoxText, string caption) => Answered(messageBoxText);
+        public static MessageBoxResult Show(string messageBoxText) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult, MessageBoxOptions options) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText, string caption) => Answered(messageBoxText);
+        public static MessageBoxResult Show(Window owner, string messageBoxText) => Answered(messageBoxText);
     }
 }
