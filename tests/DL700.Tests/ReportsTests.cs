@@ -214,8 +214,8 @@ public class ReportsTests
     }
 
     // The time axis labels and the cursor read a reading's own time in the Options time format (and its date), to the tenth of a
-    // second for a logger read every half second: when the graph opens, after Options (the main window calls ForceUpdateTimeLabels)
-    // and after a resize
+    // second for a logger read every half second (to the hundredth for one read every 0.05 s): when the graph opens, after Options
+    // (the main window calls ForceUpdateTimeLabels) and after a resize
     [Fact]
     public void TimeLabelsAndCursorShowTheReadingsTimeInTheOptionsTimeFormat()
     {
@@ -229,6 +229,12 @@ public class ReportsTests
             double x = at.ToUniversalTime().Ticks;
             string[] Texts() => new[] { graph.Chart.MainHorizontalAxis.LabelProvider.CustomFormatter(new LabelTickInfo<double> { Tick = x }), graph.Chart.MouseCursor.XTextMapping(x) };
             Assert.All(Texts(), t => Assert.Equal("2:05:30.5 PM" + Environment.NewLine + "5/1/2024", t));
+            // a logger read every 0.05 s, its reading's time just below a hundredth (as the PC clock stamps realtime readings)
+            var late = new DateTime(2024, 5, 1, 9, 12, 30).AddTicks(99640);
+            var fast = new MTGraph(new Dataset(readings.Device, new Device.ReadingRateInfo(0.05), Make(late, Temps).Readings, false));
+            double y = late.ToUniversalTime().Ticks;
+            Assert.Equal("9:12:30.00 AM" + Environment.NewLine + "5/1/2024", fast.Chart.MainHorizontalAxis.LabelProvider.CustomFormatter(new LabelTickInfo<double> { Tick = y }));
+            Assert.Equal("9:12:30.00 AM" + Environment.NewLine + "5/1/2024", fast.Chart.MouseCursor.XTextMapping(y));
 
             LORRIRIA.Properties.Settings.Default.TimeFormat = (int)LORRIRIA.TimeFormat.Force24Hour;
             TestRun.Call(graph, "ForceUpdateTimeLabels");
