@@ -60,7 +60,16 @@ namespace VelleNix.Communications
             lock (exchangeLock)
             {
                 Packets.Add(new CommPacket(CommPacketDirection.Sent, command, payload));
-                var answer = link.Exchange(command, payload, progress);
+                byte[] answer;
+                try
+                {
+                    answer = link.Exchange(command, payload, progress);
+                }
+                catch when (!link.IsConnected)
+                {
+                    IsOpen = false; // the link went while it was asked
+                    throw;
+                }
                 Packets.Add(new CommPacket(CommPacketDirection.Received, command, answer));
                 while (Packets.Count > 500) Packets.RemoveAt(0);
                 return answer;

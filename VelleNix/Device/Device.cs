@@ -423,7 +423,10 @@ namespace VelleNix
             catch (Exception ex)
             {
                 StopRealtime();
-                RaiseError(ex);
+                if (COMConnected) // a logger whose link is gone is the search's to report (its Detach)
+                {
+                    RaiseError(ex);
+                }
             }
         }
 

@@ -182,15 +182,15 @@ namespace DL700.Tests
         }
 
         // the realtime start as the user runs it: the logger selected, the command's handler (named in the main window's XAML),
-        // its dialog answered (a reading every second)
-        internal static void StartRealtime(MainWindow window, Device device)
+        // its dialog answered (a reading every second, or as given)
+        internal static void StartRealtime(MainWindow window, Device device, string seconds = "1")
         {
             DeviceJobsTests.Selecting(device, window.lstDevices);
             TestRun.WithUser(dialog =>
             {
                 if (dialog is RealtimeDialog realtime)
                 {
-                    realtime.txtInterval.Text = "1";
+                    realtime.txtInterval.Text = seconds;
                     TestRun.Call(realtime, "OK_Click", realtime, null);
                 }
             }, () => TestRun.Call(window, DeviceJobsTests.Handler("RealtimeStart"), window, null));
@@ -202,14 +202,12 @@ namespace DL700.Tests
             new App { MainWindow = window }; // as App's start shows it
             var logger = UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
             StartAndSharedTests.ProgramStart.Loggers(window);
-            StartRealtime(window, window.Devices.Single());
+            StartRealtime(window, window.Devices.Single(), "0.1");
             var dataset = RealtimeAlarming.RealtimeDatasets.Single().Dataset;
             string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
 
-            UsbDriver.Detach(logger);
-            new System.Threading.Thread(CommManager.Search).Start(); // the search timer notices the logger is gone...
-            System.Threading.Thread.Sleep(1500); // ...while the UI thread is busy: the logger's realtime poll comes first
-            TestRun.PumpUntil(() => false, 3);
+            UsbDriver.Detach(logger); // the logger's realtime poll fails before the search timer notices the logger is gone
+            TestRun.PumpUntil(() => window.Devices.Count == 0);
             int count = dataset.Readings.Count;
 
             UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
