@@ -104,7 +104,7 @@ namespace DL700.Tests
             // the user closes the main window while its logger downloads and does not answer the question Yes; then after the download
             var window = WindowSelecting(device);
             var closing = new System.ComponentModel.CancelEventArgs();
-            device.ProgressChanged += (s, e) => TestRun.Call(window, "Window_Closing", window, closing);
+            device.ProgressChanged += (s, e) => TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Closing"), window, closing);
             device.Download();
 
             Assert.True(closing.Cancel);
@@ -353,7 +353,7 @@ namespace DL700.Tests
                 TestRun.Call(batch, "Window_Loaded", batch, null); // shown, it starts the attached loggers of the model
                 TestRun.PumpUntil(() => new[] { first, second }.All(d => batch.txtLog.Text.Contains(string.Format(LORRIRIA.Properties.BatchStartRes.StartedDeviceBatchFormat, d.SerialNumber, d.ID))));
                 TestRun.Call(batch, "btnStop_Click", null, null);
-            }, () => TestRun.Call(window, "BatchStart_Click", null, null));
+            }, () => TestRun.Call(window, Handler("BatchStart"), window, null));
             second.Refresh();
             second.CheckDeviceForCloud();
 
@@ -385,7 +385,7 @@ namespace DL700.Tests
                     start.tsManualDelay.Value = TimeSpan.FromSeconds(90);
                     start.txtStopReadings.Value = 4;
                     TestRun.Call(start, "btnStart_Click", null, null);
-                }, () => TestRun.Call(window, "Start_Click", null, null));
+                }, () => TestRun.Call(window, Handler("CustomStart"), window, null));
                 TestRun.PumpUntil(() => BusyThreads(window) == 0);
             });
 
@@ -419,7 +419,7 @@ namespace DL700.Tests
             var window = WindowSelecting(device);
             void Reset(System.Windows.MessageBoxResult click)
             {
-                TestRun.Answering(click, () => TestRun.Call(window, "Reset_Click", null, null)); // the user's click on its question
+                TestRun.Answering(click, () => TestRun.Call(window, Handler("Reset"), window, null)); // the user's click on its question
                 TestRun.PumpUntil(() => BusyThreads(window) == 0);
                 device.Refresh();
             }
@@ -452,7 +452,7 @@ namespace DL700.Tests
                 Assert.Null(dialog.DialogResult);
                 ((TextBox)typeof(InputDialog).GetField("txtInput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = serial;
                 TestRun.Call(dialog, "btnOK_Click", null, null);
-            }, () => TestRun.Call(window, "ProgramSerial_Click", null, null));
+            }, () => TestRun.Call(window, Handler("ProgramSerial"), window, null));
             device.Refresh();
 
             Assert.Equal(serial, device.SerialNumber);

@@ -309,20 +309,24 @@ public class ReportsTests
     }
 
     // Manage statistics (ItemManagementDialog) shows a statistic in the panel of its DataTemplate there, the statistic its
-    // DataContext; the user types into the panel's boxes. The stand-in WPF reads no XAML: the XAML files are read, and each
-    // typed text is set on the DataContext's property that its box binds, as the binding converts it.
-    static void TypeOnItsPanel(object item, params (string Path, string Text)[] typed)
+    // DataContext; the user types into the panel's boxes in their order. The stand-in WPF reads no XAML and binds nothing: the XAML
+    // files are read, and each typed text is set on the DataContext's property that its box (a TextBox's Text, a CheckBox's
+    // IsChecked) binds, as the binding converts it.
+    static void TypeOnItsPanel(object item, params string[] typed)
     {
         string src = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "001_DL700");
         string Xaml(string name) => System.IO.Directory.GetFiles(src, name, System.IO.SearchOption.AllDirectories).Select(System.IO.File.ReadAllText).Single();
         var templates = System.Text.RegularExpressions.Regex.Matches(Xaml("ItemManagementDialog.xaml"), @"DataType=""\{x:Type statTypes:(\w+)\}""><statPanels:(\w+) />");
         string name = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;
         var panel = (FrameworkElement)Activator.CreateInstance(typeof(MTStatisticsView).Assembly.GetType("LORRIRIA.Reports.Statistics.Statistics_Selection." + name));
+        Assert.True((bool)panel.GetType().GetField("_contentLoaded", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)); // it loads its XAML
         panel.DataContext = item;
-        string panelXaml = Xaml(name + ".xaml");
-        foreach (var (path, text) in typed)
+        var boxes = System.Xml.Linq.XDocument.Parse(Xaml(name + ".xaml")).Descendants()
+            .Select(e => (string)e.Attribute(e.Name.LocalName == "TextBox" ? "Text" : e.Name.LocalName == "CheckBox" ? "IsChecked" : "None"))
+            .Where(b => b != null).Select(b => b.Substring("{Binding ".Length).TrimEnd('}')).ToList();
+        Assert.Equal(typed.Length, boxes.Count);
+        foreach (var (path, text) in boxes.Zip(typed, (path, text) => (path, text)))
         {
-            Assert.Contains("\"{Binding " + path + "}\"", panelXaml);
             var property = panel.DataContext.GetType().GetProperty(path);
             property.SetValue(panel.DataContext, System.ComponentModel.TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(text));
         }
@@ -334,7 +338,7 @@ public class ReportsTests
         var report = new MTStatisticsView(Make(new double[] { 110, 121.1, 121.1, 131.1, 95 }));
         var f0 = new F0Statistic();
         report.Statistics.Add(f0); // Manage statistics' Add
-        TypeOnItsPanel(f0, ("Tref", "121.1"), ("Z", "10"), ("Tmin", "100"), ("trefSeconds", "60"), ("DisplayData", "True"));
+        TypeOnItsPanel(f0, "121.1", "10", "100", "60", "True"); // Tref, z, Tmin, tref (s), Display sterilization
 
         // one reading a minute: each minute counts 10^((T - Tref) / z) at the lower of its two readings, none below Tmin
         double f = Math.Pow(10, (110 - 121.1) / 10) + 1 + 1 + 0;

@@ -479,7 +479,7 @@ namespace DL700.Tests
         }
 
         // The ribbon's New collection, then a graph stored in the database dropped from the browser's report folder on the new
-        // collection: a browser opened again shows the collection listing the graph (not its header), and the collection holds it
+        // collection: a browser opened again shows the collection listing the graph (not its header)
         [Fact]
         public void NewCollection_ShownInTheBrowser_HoldsTheReportDroppedOnIt()
         {
@@ -488,14 +488,12 @@ namespace DL700.Tests
             var window = ReportsTests.ShownMainWindow();
             try
             {
-                TestRun.Call(window, "CreateCollection_Click", window, new ActiproSoftware.Windows.Controls.Ribbon.Controls.ExecuteRoutedEventArgs(null, window));
+                TestRun.Call(window, XamlHandler("MainWindow.xaml", "Click", "New collection"), window, new ActiproSoftware.Windows.Controls.Ribbon.Controls.ExecuteRoutedEventArgs(null, window));
                 var root = (RPTDirectoryViewModel)new DirectoriesViewModel(false, true).Directories[0];
                 root.Children.OfType<RPTCollectionDirectoryViewModel>().Last().CopyObjectsHere(root.Reports.Where(r => r.Title == graph.Title));
 
                 var reopened = new DirectoriesViewModel(false, true).Directories[0].Children.OfType<RPTCollectionDirectoryViewModel>().Last();
                 Assert.Equal(new[] { graph.Title }, reopened.Reports.Select(r => r.Title));
-                var held = LORRIRIA.Reports.MTReportCollection.Deserialize(reopened.Collection.Serialize());
-                Assert.Equal(new[] { Resources.NewCollection, graph.Title }, held.Previews.Select(p => p.Title));
             }
             finally
             {

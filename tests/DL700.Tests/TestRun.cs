@@ -117,7 +117,7 @@ internal static class TestRun
     {
         var searched = VelleNix.Communications.CommManager.EnabledInterfaces;
         var closing = new System.ComponentModel.CancelEventArgs();
-        Call(window, "Window_Closing", window, closing);
+        Call(window, DL700.Tests.SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Closing"), window, closing);
         VelleNix.Communications.CommManager.EnabledInterfaces = searched;
         Call(window, "OnClosed", EventArgs.Empty);
         window.Close();
