@@ -123,12 +123,15 @@ namespace DL700.Tests
                 return audit.AuditTrailEntries.OrderBy(e => e.EntryID).ToList().Select(e => e.Username + ": " + e.Description).ToList();
         }
 
-        // the handler the program's XAML names for an event of its root element, or of the element whose Command (a CommandBinding's,
-        // a button's) or Label is the one given (null if it names none): WPF joins them as it loads the XAML, the stand-in WPF does not
+        // the handler the program's XAML names for an event of its root element (or its items'), or of the element whose Command (a
+        // CommandBinding's, a button's) or Label is the one given (null if it names none): WPF joins them as it loads the XAML, the
+        // stand-in WPF does not
         internal static string XamlHandler(string xaml, string handler, string element = null)
         {
             XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700/src", xaml)).Root;
-            return (string)(element == null ? root : root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null))?.Attribute(handler);
+            if (element == null) // the root's own, else its items' (a style's EventSetter)
+                return (string)root.Attribute(handler) ?? (string)root.Descendants().SingleOrDefault(e => (string)e.Attribute("Event") == handler)?.Attribute("Handler");
+            return (string)root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null)?.Attribute(handler);
         }
 
         [Fact]
@@ -462,20 +465,52 @@ namespace DL700.Tests
             Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
         }
 
-        // A search result moved to another folder (the folder chosen in Move to folder, or the one it is dropped on): listed there
+        // A dataset and a report the browser's search found, dragged over its folder tree (the handlers DirectoryTreeView.xaml's
+        // items name): over its own folder it may not be dropped, over another it moves; dropped there, each is listed there
         [Fact]
-        public void SearchResult_MovedToAnotherFolder_IsListedThere()
+        public void SearchResults_DroppedOnAnotherFolder_AreListedThere()
         {
+            string key = Guid.NewGuid().ToString("N");
             var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
-            dataset.Device.SerialNumber = "MOVE-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            LORRIRIA.MTDB.ImportDataset(dataset);
-            var browser = new DirectoriesViewModel(true, false);
-            browser.SearchText = dataset.Device.SerialNumber;
-            var moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + Guid.NewGuid().ToString("N"));
+            dataset.Device.SerialNumber = "DRAG-" + key;
+            var site = LORRIRIA.MTDB.GetDatasetFolder("Site " + key);
+            LORRIRIA.MTDB.ImportDataset(dataset, site);
+            var report = new LORRIRIA.Reports.PhantomReport("Drag " + key);
+            report.Save(LORRIRIA.Reports.SaveDestination.Database);
+            var weekly = LORRIRIA.MTDB.GetReportFolder("Weekly " + key);
+            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single(), weekly);
+            DSDirectory moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + key);
+            RPTDirectory monthly = LORRIRIA.MTDB.GetReportFolder("Monthly " + key);
+            var browser = new DirectoriesViewModel(true, true);
+            var tree = new DirectoryTreeView();
+            LORRIRIA.Helper_Classes.DragAdornerManager.ViewLayer = new System.Windows.Controls.Grid(); // as the main window sets it (its content)
+            string xaml = "DL700/Application/DirectoryManagement/DirectoryTreeView.xaml";
+            System.Windows.DragEventArgs Dragged<T>(IEnumerable<T> items, string handler, DirectoryViewModel folder) // over or onto a folder's tree item
+            {
+                var e = (System.Windows.DragEventArgs)Activator.CreateInstance(typeof(System.Windows.DragEventArgs), true);
+                typeof(System.Windows.DragEventArgs).GetProperty("Data").SetValue(e, new System.Windows.DataObject(typeof(T), items.Cast<object>().ToArray())); // as the result grid's drag makes it
+                TestRun.Call(tree, XamlHandler(xaml, handler), new System.Windows.Controls.TreeViewItem { Header = folder }, e);
+                return e;
+            }
 
-            new DSDirectoryViewModel(moved, null).CopyObjectsHere(((DSSearchResultsViewModel)browser.SelectedDirectory).Datasets);
+            LoggedIn(UserPermissions.MoveDeleteDatasets | UserPermissions.MoveDeleteReports, user =>
+            {
+                browser.SearchText = "DRAG-" + key;
+                var datasets = ((DSSearchResultsViewModel)browser.SelectedDirectory).Datasets;
+                Assert.Equal(System.Windows.DragDropEffects.None, Dragged(datasets, "DragOver", new DSDirectoryViewModel(site, null)).Effects);
+                Assert.Equal(System.Windows.DragDropEffects.Move, Dragged(datasets, "DragOver", new DSDirectoryViewModel(moved, null)).Effects);
+                Dragged(datasets, "Drop", new DSDirectoryViewModel(moved, null));
+
+                browser.SelectedDirectory = browser.Directories[1]; // a report folder: the search lists reports
+                browser.SearchText = "Drag " + key;
+                var reports = ((RPTSearchResultsViewModel)browser.SelectedDirectory).Reports;
+                Assert.Equal(System.Windows.DragDropEffects.None, Dragged(reports, "DragOver", new RPTDirectoryViewModel(weekly, null)).Effects);
+                Assert.Equal(System.Windows.DragDropEffects.Move, Dragged(reports, "DragOver", new RPTDirectoryViewModel(monthly, null)).Effects);
+                Dragged(reports, "Drop", new RPTDirectoryViewModel(monthly, null));
+            });
 
             Assert.Equal(new[] { dataset.Device.SerialNumber }, new DSDirectoryViewModel(moved, null).Datasets.Select(d => d.Dataset.Serial));
+            Assert.Equal(monthly.DirectoryID, LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single().DirectoryID);
         }
 
         // The ribbon's New collection, then a graph stored in the database dropped from the browser's report folder on the new

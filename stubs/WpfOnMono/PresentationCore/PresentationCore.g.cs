@@ -35,13 +35,8 @@ namespace System.Windows
         public static readonly global::System.String @Text;
         public static readonly global::System.String @Xaml;
     }
-    public class DataObject
+    public partial class DataObject
     {
-        public DataObject() { }
-        public DataObject(global::System.Object @data) { }
-        public DataObject(global::System.String @format, global::System.Object @data, global::System.Boolean @autoConvert) { }
-        public DataObject(global::System.String @format, global::System.Object @data) { }
-        public DataObject(global::System.Type @format, global::System.Object @data) { }
         public static void @AddCopyingHandler(global::System.Windows.DependencyObject @element, global::System.Windows.DataObjectCopyingEventHandler @handler) { }
         public static void @AddPastingHandler(global::System.Windows.DependencyObject @element, global::System.Windows.DataObjectPastingEventHandler @handler) { }
     }
@@ -80,9 +75,8 @@ namespace System.Windows
         @Scroll = unchecked((global::System.Int32)(-2147483648)),
         @All = unchecked((global::System.Int32)(-2147483645)),
     }
-    public class DragEventArgs : global::System.Windows.RoutedEventArgs
+    public partial class DragEventArgs : global::System.Windows.RoutedEventArgs
     {
-        public global::System.Windows.IDataObject @Data { get; }
         public global::System.Windows.DragDropEffects @Effects { get; set; }
         public global::System.Windows.Point @GetPosition(global::System.Windows.IInputElement @relativeTo) { return default; }
         public DragEventArgs() { }

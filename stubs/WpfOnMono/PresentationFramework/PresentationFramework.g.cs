@@ -1216,10 +1216,9 @@ namespace System.Windows.Documents
         public global::System.Windows.UIElement @AdornedElement { get { return field ??= new global::System.Windows.UIElement(); } }
         public Adorner() { }
     }
-    public class AdornerLayer : global::System.Windows.FrameworkElement
+    public partial class AdornerLayer : global::System.Windows.FrameworkElement
     {
         public void @Add(global::System.Windows.Documents.Adorner @adorner) { }
-        public static global::System.Windows.Documents.AdornerLayer @GetAdornerLayer(global::System.Windows.Media.Visual @visual) { return default; }
         public void @Remove(global::System.Windows.Documents.Adorner @adorner) { }
         public void @Update() { }
         public void @Update(global::System.Windows.UIElement @element) { }

@@ -1424,7 +1424,7 @@ namespace LORRIRIA
         {
             IEnumerable<LORRIRIA.Database.Dataset> datasets = (IEnumerable<LORRIRIA.Database.Dataset>)null;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                datasets = (IEnumerable<LORRIRIA.Database.Dataset>)mtdbEntities.Datasets.Include("Data").Where<LORRIRIA.Database.Dataset>(searchExpression).ToArray<LORRIRIA.Database.Dataset>();
+                datasets = (IEnumerable<LORRIRIA.Database.Dataset>)mtdbEntities.Datasets.Include("Data").Include("Directory").Where<LORRIRIA.Database.Dataset>(searchExpression).ToArray<LORRIRIA.Database.Dataset>();
             return datasets;
         }
 
@@ -1432,7 +1432,7 @@ namespace LORRIRIA
         {
             IEnumerable<LORRIRIA.Database.Report> reports = (IEnumerable<LORRIRIA.Database.Report>)null;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                reports = (IEnumerable<LORRIRIA.Database.Report>)mtdbEntities.Reports.Include("Data").Where<LORRIRIA.Database.Report>(searchExpression).ToArray<LORRIRIA.Database.Report>();
+                reports = (IEnumerable<LORRIRIA.Database.Report>)mtdbEntities.Reports.Include("Data").Include("Directory").Where<LORRIRIA.Database.Report>(searchExpression).ToArray<LORRIRIA.Database.Report>();
             return reports;
         }
 
