@@ -465,20 +465,27 @@ namespace DL700.Tests
             Assert.Contains(folder.MenuItems, m => m != null && m.Name == Resources.DeleteFolder);
         }
 
+        // a dataset (serial number "<prefix>-<key>") stored in the folder "Site <key>", and a report ("<prefix> <key>") in "Weekly <key>"
+        static (VelleNix.Dataset, DSDirectory, LORRIRIA.Reports.PhantomReport, RPTDirectory) StoredInFolders(string prefix, string key)
+        {
+            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
+            dataset.Device.SerialNumber = prefix + "-" + key;
+            var site = LORRIRIA.MTDB.GetDatasetFolder("Site " + key);
+            LORRIRIA.MTDB.ImportDataset(dataset, site);
+            var report = new LORRIRIA.Reports.PhantomReport(prefix + " " + key);
+            report.Save(LORRIRIA.Reports.SaveDestination.Database);
+            var weekly = LORRIRIA.MTDB.GetReportFolder("Weekly " + key);
+            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single(), weekly);
+            return (dataset, site, report, weekly);
+        }
+
         // A dataset and a report the browser's search found, dragged over its folder tree (the handlers DirectoryTreeView.xaml's
         // items name): over its own folder it may not be dropped, over another it moves; dropped there, each is listed there
         [Fact]
         public void SearchResults_DroppedOnAnotherFolder_AreListedThere()
         {
             string key = Guid.NewGuid().ToString("N");
-            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
-            dataset.Device.SerialNumber = "DRAG-" + key;
-            var site = LORRIRIA.MTDB.GetDatasetFolder("Site " + key);
-            LORRIRIA.MTDB.ImportDataset(dataset, site);
-            var report = new LORRIRIA.Reports.PhantomReport("Drag " + key);
-            report.Save(LORRIRIA.Reports.SaveDestination.Database);
-            var weekly = LORRIRIA.MTDB.GetReportFolder("Weekly " + key);
-            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single(), weekly);
+            var (dataset, site, report, weekly) = StoredInFolders("DRAG", key);
             DSDirectory moved = LORRIRIA.MTDB.GetDatasetFolder("Moved " + key);
             RPTDirectory monthly = LORRIRIA.MTDB.GetReportFolder("Monthly " + key);
             var browser = new DirectoriesViewModel(true, true);
@@ -502,7 +509,7 @@ namespace DL700.Tests
                 Dragged(datasets, "Drop", new DSDirectoryViewModel(moved, null));
 
                 browser.SelectedDirectory = browser.Directories[1]; // a report folder: the search lists reports
-                browser.SearchText = "Drag " + key;
+                browser.SearchText = "DRAG " + key;
                 var reports = ((RPTSearchResultsViewModel)browser.SelectedDirectory).Reports;
                 Assert.Equal(System.Windows.DragDropEffects.None, Dragged(reports, "DragOver", new RPTDirectoryViewModel(weekly, null)).Effects);
                 Assert.Equal(System.Windows.DragDropEffects.Move, Dragged(reports, "DragOver", new RPTDirectoryViewModel(monthly, null)).Effects);
@@ -542,14 +549,7 @@ namespace DL700.Tests
         public void SearchResults_DeletedToTheRecycleBin_AreRestoredIntoTheirFolders()
         {
             string key = Guid.NewGuid().ToString("N");
-            var dataset = ReportsTests.Make(new DateTime(2024, 6, 1, 8, 0, 0), new double[] { 4, 5 });
-            dataset.Device.SerialNumber = "RA-" + key;
-            var site = LORRIRIA.MTDB.GetDatasetFolder("Site " + key);
-            LORRIRIA.MTDB.ImportDataset(dataset, site);
-            var report = new LORRIRIA.Reports.PhantomReport("Rep " + key);
-            report.Save(LORRIRIA.Reports.SaveDestination.Database);
-            var weekly = LORRIRIA.MTDB.GetReportFolder("Weekly " + key);
-            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single(), weekly);
+            var (dataset, site, report, weekly) = StoredInFolders("RA", key);
             var browser = new DirectoriesViewModel(true, true);
             void RestoreAll(DirectoryViewModel bin, LORRIRIA.Database.Directory items)
             {
@@ -566,7 +566,7 @@ namespace DL700.Tests
                 RestoreAll(browser.Directories[0].Children.OfType<DSRecycleDirectoryViewModel>().Single(), LORRIRIA.MTDB.RecycleDSDirectory);
 
                 browser.SelectedDirectory = browser.Directories[1]; // a report folder: the search lists reports
-                browser.SearchText = "Rep " + key;
+                browser.SearchText = "RA " + key;
                 var reports = (RPTSearchResultsViewModel)browser.SelectedDirectory;
                 reports.SelectedSets.Add(reports.Reports.Single());
                 reports.DeleteReportsCommand.Command.Execute(null);
