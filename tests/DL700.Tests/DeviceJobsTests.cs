@@ -104,7 +104,8 @@ namespace DL700.Tests
             // the user closes the main window while its logger downloads and does not answer the question Yes; then after the download
             var window = WindowSelecting(device);
             var closing = new System.ComponentModel.CancelEventArgs();
-            device.ProgressChanged += (s, e) => TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Closing"), window, closing);
+            string close = SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Closing");
+            device.ProgressChanged += (s, e) => TestRun.Call(window, close, window, closing);
             device.Download();
 
             Assert.True(closing.Cancel);
