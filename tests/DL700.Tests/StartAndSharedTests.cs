@@ -151,9 +151,9 @@ namespace DL700.Tests
                 return OnUIThread(() =>
                 {
                     before?.Invoke();
-                    var window = new MainWindow(); // WPF raises Initialized (window_Initialized) at the end of InitializeComponent
+                    var window = new MainWindow(); // WPF raises Initialized (the XAML's handler) at the end of InitializeComponent
                     if (Type.GetType("Mono.Runtime") != null) // the stand-in WPF raises no events
-                        typeof(MainWindow).GetMethod("window_Initialized", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { window, EventArgs.Empty });
+                        TestRun.Call(window, SecurityDatabaseTests.XamlHandler("MainWindow.xaml", "Initialized"), window, EventArgs.Empty);
                     string[] result = use(window);
                     TestRun.Close(window);
                     return result;
