@@ -83,7 +83,7 @@ namespace LORRIRIA.Reports
 
         private void RecalculateData()
         {
-            var vms = _children.Where(a => a is DatasetViewState && a.Unit.Type == VelleNix.Units.UnitType.Temperature && a.Visible).Select(c => new Statistics.ClippedDatasetVM(c, _children.DateRangeVM));
+            var vms = _children.Where(a => a is DatasetViewState && a.Unit.Type == VelleNix.Units.UnitType.Temperature && a.Visible).Select(c => new Statistics.ClippedDatasetVM(c, _children.DateRangeVM)).ToList();
             if(!vms.Any())
             {
                 string empty;
