@@ -43,6 +43,9 @@ namespace LORRIRIA.Reports
                     case "IsVisible":
                         IsVisible = info.GetBoolean(item.Name);
                         break;
+                    case "AllowDragging":
+                        AllowDragging = info.GetBoolean(item.Name);
+                        break;
                     case "Thickness":
                         Thickness = info.GetDouble(item.Name);
                         break;
