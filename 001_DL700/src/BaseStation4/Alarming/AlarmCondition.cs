@@ -169,7 +169,7 @@ namespace LORRIRIA.Alarming
             set
             {
                 _channelUnits = value;
-                OnPropertyChanged("AvailableUnits");
+                OnPropertyChanged("ChannelUnits");
             }
         }
 
