@@ -25,7 +25,7 @@ namespace LORRIRIA
             var tcType = (ThermocoupleTypes)value;
             var tcInfo = ThermocoupleInfo.GetThermocoupleInfo(tcType);
             var range = tcType.IsTemperature() ? tcInfo.TemperatureRange : tcInfo.MillivoltRange;
-            return isMinMaxValueMin ? range.Maximum : range.Minimum;
+            return isMinMaxValueMin ? range.Minimum : range.Maximum;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
