@@ -27,32 +27,30 @@ namespace LORRIRIA
             var segments = new List<string>();
             if (diff.Days > 0)
             {
-                segments.Add(String.Format(@"dd\ \d\a\y{0}", GetPluralization(diff.Days, Resources.DayLowercase, Resources.DaysLowercase)));
+                segments.Add(String.Format("{0:00} {1}", diff.Days, GetPluralization(diff.Days, Resources.DayLowercase, Resources.DaysLowercase)));
             }
 
             if (diff.Hours > 0)
             {
-                segments.Add(String.Format(@"hh\ \h\o\u\r{0}", GetPluralization(diff.Hours, Resources.HourLowercase, Resources.HoursLowercase)));
+                segments.Add(String.Format("{0:00} {1}", diff.Hours, GetPluralization(diff.Hours, Resources.HourLowercase, Resources.HoursLowercase)));
             }
 
             if (diff.Minutes > 0)
             {
-                segments.Add(String.Format(@"mm\ \m\i\n\u\t\e{0}", GetPluralization(diff.Minutes, Resources.MinuteLowercase, Resources.MinutesLowercase)));
+                segments.Add(String.Format("{0:00} {1}", diff.Minutes, GetPluralization(diff.Minutes, Resources.MinuteLowercase, Resources.MinutesLowercase)));
             }
 
             if (diff.Seconds > 0)
             {
-                segments.Add(String.Format(@"ss\ \s\e\c\o\n\d{0}", GetPluralization(diff.Seconds, Resources.SecondLowercase, Resources.SecondsLowercase)));
+                segments.Add(String.Format("{0:00} {1}", diff.Seconds, GetPluralization(diff.Seconds, Resources.SecondLowercase, Resources.SecondsLowercase)));
             }
 
             if (diff.Milliseconds > 0)
             {
-                segments.Add(String.Format(@"fff\ \m\i\l\l\i\s\e\c\o\n\d{0}", GetPluralization(diff.Milliseconds, Resources.MillisecondLowercase, Resources.MillisecondsLowercase)));
+                segments.Add(String.Format("{0:000} {1}", diff.Milliseconds, GetPluralization(diff.Milliseconds, Resources.MillisecondLowercase, Resources.MillisecondsLowercase)));
             }
 
-            var formatString = String.Join(" ", segments);
-            formatString = formatString.Replace("\\s", " ");
-            return diff.ToString(formatString);
+            return String.Join(" ", segments);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
