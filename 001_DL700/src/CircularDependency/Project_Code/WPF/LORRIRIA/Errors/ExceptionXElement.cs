@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Security;
+using System.Xml;
 using System.Xml.Linq;
 using MTCommon.Extensions;
 
@@ -27,7 +28,7 @@ namespace LORRIRIA.ErrorReporting
                 throw new ArgumentNullException("exception");
             }
 
-            XElement root = new XElement(exception.GetType().ToString().Replace("`", "_"));
+            XElement root = new XElement(XmlConvert.EncodeLocalName(exception.GetType().ToString().Replace("`", "_")));
 
             if (exception.Message != null)
             {
@@ -48,7 +49,7 @@ namespace LORRIRIA.ErrorReporting
                 root.Add(new XElement("Data",
                     exception.Data.Cast<DictionaryEntry>().Select(entry =>
                     {
-                        string key = entry.Key.ToString().Replace("`", "_");
+                        string key = XmlConvert.EncodeLocalName(entry.Key.ToString().Replace("`", "_"));
                         string value = entry.Value == null ? "null" : entry.Value.ToString();
                         return new XElement(key, SecurityElement.Escape(StringExtensions.RemoveInvalidXMLChars(value)));
                     })));
