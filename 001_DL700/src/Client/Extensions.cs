@@ -106,7 +106,7 @@ namespace LORRIRIA
 		internal static MenuItem GetItemByName(this ContextMenu menuItem, string name)
 		{
 			MenuItem result = null;
-			foreach (MenuItem menuItem2 in menuItem.Items)
+			foreach (MenuItem menuItem2 in menuItem.Items.OfType<MenuItem>())
 			{
 				if (menuItem2.Name.Equals(name))
 				{
@@ -128,7 +128,7 @@ namespace LORRIRIA
 		internal static MenuItem GetSubItemByName(this MenuItem menuItem, string name)
 		{
 			MenuItem result = null;
-			foreach (MenuItem menuItem2 in menuItem.Items)
+			foreach (MenuItem menuItem2 in menuItem.Items.OfType<MenuItem>())
 			{
 				if (menuItem2.Name.Equals(name))
 				{
