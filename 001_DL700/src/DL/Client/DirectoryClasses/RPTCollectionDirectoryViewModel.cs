@@ -113,7 +113,7 @@ namespace LORRIRIA.DirectoryClasses
 
         public override bool CanAddFolder { get { return false; } }
 
-        protected override Uri IconURI { get { return new Uri(@"/DL700;component/Resources/ReportCollection_16x16.png", UriKind.Absolute); } }
+        protected override Uri IconURI { get { return new Uri(@"/DL700;component/Resources/ReportCollection_16x16.png", UriKind.Relative); } }
 
         public override string PreviewText { get { return string.Format(LORRIRIA.Properties.Resources.AddToCollectionPreviewTextFormat, Name); } }
         public RPTDirectory Directory { get { return _directory as RPTDirectory; } }
