@@ -68,7 +68,7 @@ namespace LORRIRIA.DirectoryClasses
 
         public override string Name { get { return LORRIRIA.Properties.Resources.FileReportCollections; } set { } }
 
-        protected override Uri IconURI { get { return new Uri(@"/DL700;component/Resources/Folder_16x16.png", UriKind.Absolute); } }
+        protected override Uri IconURI { get { return new Uri(@"/DL700;component/Resources/Folder_16x16.png", UriKind.Relative); } }
 
         public override bool IsReadOnly { get { return true; } }
 
