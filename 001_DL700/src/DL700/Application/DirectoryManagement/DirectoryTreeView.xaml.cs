@@ -176,6 +176,7 @@ namespace LORRIRIA.DirectoryClasses
                 });
                 long folderId = ((sender as TreeViewItem).Header as DBDirectoryViewModel).Directory.DirectoryID;
                 RaiseExplorerDragImportEvent(csvs, directories, folderId);
+                e.Handled = true;
             }
         }
 
