@@ -35,7 +35,7 @@ namespace VelleNix
 			if (System.IO.Path.GetExtension(path).EndsWith("csv", StringComparison.OrdinalIgnoreCase))
 			{
 				DownloadInformation = new DownloadInformation(System.IO.Path.GetFileNameWithoutExtension(path));
-				DataCount = File.ReadLines(path).LongCount();
+				DataCount = File.ReadLines(path).LongCount(l => DateTime.TryParseExact(l.Split(',')[0], "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out _));
 				return;
 			}
 			Report = ((MTFFReport)VelleNixFileFormat.Load(path)).Report;
