@@ -21,7 +21,7 @@ namespace LORRIRIA
             double databaseValue;
             bool isEngineeringUnit = false;
 
-            if (values[0] == null || values[1] == null)
+            if (!(values[0] is double) || !(values[1] is Channel))
                 return null;
 
             // Pass the value, the item, the channel type, the channel resolution and the channel unit into the custom parse method.
