@@ -37,7 +37,8 @@ namespace LORRIRIA
                 if (deadlineInterval < TimeSpan.Zero) deadlineInterval = TimeSpan.Zero;
                 if (deadlineInterval.TotalMilliseconds > Int32.MaxValue) deadlineInterval = TimeSpan.FromMilliseconds(Int32.MaxValue);
 
-                delayTimer = new Timer(delayTimer_Elapsed, null, (int)deadlineInterval.TotalMilliseconds, -1);
+                delayTimer = new Timer(delayTimer_Elapsed, null, -1, -1);
+                delayTimer.Change((int)deadlineInterval.TotalMilliseconds, -1);
             }
         }
 
