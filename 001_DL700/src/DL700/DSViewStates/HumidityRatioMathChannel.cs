@@ -229,6 +229,10 @@ namespace LORRIRIA.Reports.DSViewStates
                 {
                     airPressure = unit.Convert(airPressure, PascalsG.Instance) + AtmospheresG.Instance.Convert(1, PascalsG.Instance);
                 }
+                else
+                {
+                    airPressure = unit.Convert(airPressure, PascalsA.Instance);
+                }
             }
 
             double humRatio = _calc.GetHumRatioFromTWetBulb(dBTemp, wBTemp, airPressure);
