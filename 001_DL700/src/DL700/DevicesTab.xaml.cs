@@ -19,8 +19,11 @@ namespace LORRIRIA
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             int p = System.Convert.ToInt32(parameter);
-            valueToConvert ^= p;
-            return valueToConvert; // flip bit
+            if (true.Equals(value))
+                valueToConvert |= p;
+            else
+                valueToConvert &= ~p;
+            return valueToConvert; // set or clear bit
         }
     }
 }
