@@ -89,8 +89,8 @@ namespace LORRIRIA.Exporters
             }
             this.currentWorksheet = this.currentWorkbook.Worksheets[1];
 
-            this.app.DisplayAlerts = true;
-            this.app.UserControl = true;
+            this.app.DisplayAlerts = this.app.Visible;
+            this.app.UserControl = this.app.Visible;
         }
 
         protected override void SelectWorksheet(int index)
