@@ -464,20 +464,21 @@ namespace LORRIRIA
                     UserPageRangeEnabled = true
                 };
 
+                var settings = Preferences.PrintSettings.GetSettings(CurrentReport.Type);
+                if(settings.PrintTicket.PageMediaSize != null)
+                    pdiag.PrintTicket.PageMediaSize = settings.PrintTicket.PageMediaSize;
+                if (settings.PrintTicket.PageOrientation.HasValue)
+                    pdiag.PrintTicket.PageOrientation = settings.PrintTicket.PageOrientation;
+
                 if (!showDialog || pdiag.ShowDialog() == true)
                 {
-                    var settings = Preferences.PrintSettings.GetSettings(CurrentReport.Type);
-                    if(settings.PrintTicket.PageMediaSize != null)
-                        pdiag.PrintTicket.PageMediaSize = settings.PrintTicket.PageMediaSize;
-                    if (settings.PrintTicket.PageOrientation.HasValue)
-                        pdiag.PrintTicket.PageOrientation = settings.PrintTicket.PageOrientation;
-
                     var printTicket = pdiag.PrintTicket;
 
                     //remove from ui
                     var grandParent = reportPrint.Parent as DocumentWindow;
                     grandParent.Content = null;
-
+                    try
+                    {
                     var size = Printing.PrintHelper.GetPrintSize(printTicket);
 
                     using (var paginator = ReportPaginator.GetPaginator(CurrentReport, size))
@@ -494,8 +495,12 @@ namespace LORRIRIA
                     }
                     Secure.WriteToAuditTrail(String.Format(AuditTrailRes.PrintedReportFormat, CurrentReport.Title));
 
-                    //restore the ui
-                    grandParent.Content = reportPrint;
+                    }
+                    finally
+                    {
+                        //restore the ui
+                        grandParent.Content = reportPrint;
+                    }
                 }
             }
             catch (System.Printing.PrintQueueException)
