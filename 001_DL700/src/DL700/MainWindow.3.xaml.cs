@@ -252,12 +252,12 @@ namespace LORRIRIA
 
             foreach (string file in files)
             {
-                if (OpenReports.Select(r => r.LastSaveLocation).Any(opened.Contains))
+                if (opened.Contains(file))
                     continue;
                 try
                 {
                     if (CheckReportIsAlreadyOpened(file))
-                        return;
+                        continue;
 
                     var mdiWindow = MdiWindows.FirstOrDefault(f => f.ReportItem.LastSaveLocation == file);
 
