@@ -167,7 +167,7 @@ namespace LORRIRIA
                                 fileNamecheck = dir + "\\CSVExport\\" + log.DownloadInformation.SerialNumber.Split(' ')[0] + "." + num + extension;
                                 num++;
                             } while (System.IO.File.Exists(fileNamecheck));
-                            fileName = fileNamecheck.Substring(fileNamecheck.IndexOf("\\", dot), fileNamecheck.Length - fileNamecheck.IndexOf("\\", dot));
+                            fileName = fileNamecheck.Substring(fileNamecheck.LastIndexOf("\\"), fileNamecheck.Length - fileNamecheck.LastIndexOf("\\"));
                             fileName = fileName.Substring(1, fileName.Length - 1);
                             fileName = fileName.Split('.')[0];
 
