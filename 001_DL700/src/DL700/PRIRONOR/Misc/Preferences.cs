@@ -461,9 +461,18 @@ namespace LORRIRIA
 
         internal static void SaveGridColumnInfo()
         {
-            SaveFile(deviceGridLayoutFile, deviceGridColumnInfo);
-            SaveFile(dsGridLayoutFile, datasetGridColumnInfo);
-            SaveFile(reportGridLayoutFile, reportGridColumnInfo);
+            if (deviceGridColumnInfo != null)
+            {
+                SaveFile(deviceGridLayoutFile, deviceGridColumnInfo);
+            }
+            if (datasetGridColumnInfo != null)
+            {
+                SaveFile(dsGridLayoutFile, datasetGridColumnInfo);
+            }
+            if (reportGridColumnInfo != null)
+            {
+                SaveFile(reportGridLayoutFile, reportGridColumnInfo);
+            }
         }
         #endregion
         #region File Maintenance
