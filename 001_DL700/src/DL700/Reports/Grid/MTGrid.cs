@@ -881,10 +881,11 @@ namespace LORRIRIA.Reports.Grid
             foreach (DateTime time in Children[0].Time)
             {
                 marker = markers.ListFirstOrDefault();
-                if (marker != null && marker.Time.ToUniversalTime() <= time.ToUniversalTime())
+                while (marker != null && marker.Time.ToUniversalTime() <= time.ToUniversalTime())
                 {
                     collection.Add(new MTGridMarkerRow(marker));
                     markers.RemoveAt(0);
+                    marker = markers.ListFirstOrDefault();
                 }
 
                 var alarmLocations = Children
@@ -894,6 +895,12 @@ namespace LORRIRIA.Reports.Grid
                     new ReportAlarmAggregator(alarmLocations, time)));
 
                 i++;
+            }
+
+            if (i > 0)
+            {
+                foreach (TimeMarker remaining in markers)
+                    collection.Add(new MTGridMarkerRow(remaining));
             }
 
             return collection;
@@ -951,7 +958,7 @@ namespace LORRIRIA.Reports.Grid
                     }
                 }
 
-                if ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= earliestTime)
+                while ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= earliestTime)
                 {
                     collection.Add(new MTGridMarkerRow(marker));
                     markers.RemoveAt(0);
@@ -959,6 +966,12 @@ namespace LORRIRIA.Reports.Grid
 
                 var time = earliestTime.ToLocalTime(); // List MTGridRow.Time property is locally based
                 collection.Add(new MTDataGridRow(++i, time, columnValues, new ReportAlarmAggregator(alarmLocations, time)));
+            }
+
+            if (i > 0)
+            {
+                foreach (TimeMarker remaining in markers)
+                    collection.Add(new MTGridMarkerRow(remaining));
             }
             return collection;
         }
@@ -1024,7 +1037,8 @@ namespace LORRIRIA.Reports.Grid
             int index = view.Values.IndexOf(item);
 
             // Iterate through item collection to find appropiate datetime index
-            for (int i = List.Count - 1; i >= 0; i--)
+            int i;
+            for (i = List.Count - 1; i >= 0; i--)
             {
                 MTDataGridRow row = List[i] as MTDataGridRow;
                 if (row != null)
@@ -1052,6 +1066,19 @@ namespace LORRIRIA.Reports.Grid
                         break;
                     }
                 }
+            }
+
+            if (i < 0)
+            {
+                DBox[] insertValues = new DBox[Children.Count];
+                insertValues[viewIndex] = item;
+                DateTime insertTime = view.Time[index];
+                int insertAt = List.TakeWhile(r => !(r is MTDataGridRow) &&
+                    r.Time.ToUniversalTime() <= insertTime.ToUniversalTime()).Count();
+                var alarmLocations = Children
+                    .Select(a => new ViewStateAlarmLocation(a, index)).ToArray();
+                List.Insert(insertAt, new MTDataGridRow(1, insertTime, insertValues,
+                    new ReportAlarmAggregator(alarmLocations, insertTime)));
             }
 
             //Check time delta
