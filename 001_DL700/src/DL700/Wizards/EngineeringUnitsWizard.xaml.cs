@@ -175,6 +175,10 @@ namespace LORRIRIA.Wizards
             {
                 lstPredefinedUnits.ItemsSource = filteredUnits.ToList();
             }
+            else
+            {
+                lstPredefinedUnits.ItemsSource = null;
+            }
         }
 
         private void lstPredefinedUnits_SelectionChanged(object sender, SelectionChangedEventArgs e)
