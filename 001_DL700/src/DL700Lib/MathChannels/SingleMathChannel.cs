@@ -43,7 +43,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         protected override void OnDataPointAdded(Dataset sender, DataPointsAddedEventArgs e)
         {
-            DoCalculation(Math.Max(_values.Count - 1, 0));
+            DoCalculation(_values.Count);
         }
 
         protected override void ClearAndRecalculate()
