@@ -126,7 +126,7 @@ namespace LORRIRIA.Reports
                         _passHash = info.GetString("PassHash");
                         break;
                     case "CoolingFlags":
-                        CoolingFlags = (CoolingFlagCollection)info.GetValue("CoolingFlags", typeof(CoolingFlagCollection));
+                        _coolingFlags = (CoolingFlagCollection)info.GetValue("CoolingFlags", typeof(CoolingFlagCollection));
                         break;
                     case "TimeMarkers":
                         _tempMarkers = (TimeMarkerCollection[])info.GetValue("TimeMarkers", typeof(TimeMarkerCollection[]));
