@@ -23,6 +23,8 @@ namespace LORRIRIA.Helper_Classes
 
         protected void AddCommandBinding(CommandBinding binding)
         {
+            if (CommandBindings == null)
+                CommandBindings = new System.Windows.Input.CommandBindingCollection();
             CommandBindings.Add(binding);
         }
         #endregion
