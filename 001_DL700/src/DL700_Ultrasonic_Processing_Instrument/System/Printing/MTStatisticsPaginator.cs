@@ -451,6 +451,7 @@ namespace LORRIRIA.Printing
             }
 
             _template = CreatePrintTemplate();
+            _template.FooterText.Text = MTCommon.Utilities.GetAssemblyInfo(true, false, false, false, false, false, true);
 
             _isPageCountValid = true;
         }
