@@ -1546,6 +1546,7 @@ namespace LORRIRIA
                     DSVS_ID = view.DatabaseKey
                 };
                 mtdbEntities.Annotations.AddObject(entity);
+                mtdbEntities.SaveChanges();
             }
         }
 
