@@ -152,6 +152,7 @@ namespace LORRIRIA.PreferenceUI
                         Properties.Resources.FirmwareUpgradeFailed, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
             //Re-enable other device searching
+            m.Enabled = true;
             VelleNix.Communications.CommManager.StartCOMSearch();
         }
 
