@@ -85,7 +85,7 @@ namespace LORRIRIA.Reports.Graph
                     _normaliser.GraphRangeChanged(this);
                 }
 
-                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, e.PointsAdded));
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
             else
             {
