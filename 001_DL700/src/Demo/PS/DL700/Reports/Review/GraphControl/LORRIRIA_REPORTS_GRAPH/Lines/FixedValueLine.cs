@@ -154,7 +154,7 @@ namespace LORRIRIA.Reports.Graph
         /// </summary>
         internal void UpdateBaseValue()
         {
-            _baseValue = Unit.Type != BaseUnit.Type && BaseUnit.Type == UnitType.Temp ? _value : Unit.Convert(_value, BaseUnit);
+            _baseValue = Unit.Type != BaseUnit.Type && BaseUnit is ITemp && BaseUnit.Type != UnitType.Temp ? _value : Unit.Convert(_value, BaseUnit);
         }
         
 
