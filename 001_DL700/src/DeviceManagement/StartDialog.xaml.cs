@@ -339,7 +339,7 @@ namespace LORRIRIA
 
                 if (rbStopTimed.IsChecked.Value)
                 {
-                    delayAdjustedLogTime = dtTimedStop.Value.Value - startTime;
+                    delayAdjustedLogTime = dtTimedStop.Value.GetValueOrDefault() - startTime;
                 }
                 else if (rbStopReadings.IsChecked.Value)
                 {
