@@ -33,7 +33,7 @@ namespace LORRIRIA
         /// <param name="culture">The culture info to use for conversion, or null to use the current culture.</param>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ((DataGridLength)value).Value;
+            return (int)((DataGridLength)value).Value;
         }
     }
 }
