@@ -626,7 +626,7 @@ namespace LORRIRIA
 				}
 				else if (curDevice.IsBusy == false)
 				{
-					if (!curDevice.IsRunning && !curDevice.IsArmed)
+					if ((!curDevice.IsRunning && !curDevice.IsArmed) || !PromptPassword(curDevice))
 					{
 						continue;
 					}
