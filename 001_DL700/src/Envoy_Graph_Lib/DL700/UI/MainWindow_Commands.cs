@@ -37,7 +37,10 @@ namespace LORRIRIA
         /// </summary>
         private void ZeroAir_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            (lstDevices.SelectedItem as ICO2).TriggerFreshAirCalibration();
+            foreach (ICO2 co2 in lstDevices.SelectedItems.Cast<ICO2>())
+            {
+                co2.TriggerFreshAirCalibration();
+            }
         }
 
         /// <summary>
@@ -57,7 +60,10 @@ namespace LORRIRIA
         /// </summary>
         private void ZeroCO2_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            (lstDevices.SelectedItem as ICO2).TriggerNitrogenCalibration();
+            foreach (ICO2 co2 in lstDevices.SelectedItems.Cast<ICO2>())
+            {
+                co2.TriggerNitrogenCalibration();
+            }
         }
 
         /// <summary>
