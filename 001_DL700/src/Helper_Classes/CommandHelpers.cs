@@ -7,7 +7,7 @@ namespace LORRIRIA.Helper_Classes
 {
     public static class CommandHelpers
     {
-        public static readonly DependencyProperty ListDoubleClickProperty = DependencyProperty.RegisterAttached("ListDoubleCommand", typeof(ICommand), typeof(CommandHelpers), new PropertyMetadata(AttachOrRemoveListDoubleClickEvent));
+        public static readonly DependencyProperty ListDoubleClickProperty = DependencyProperty.RegisterAttached("ListDoubleClickCommand", typeof(ICommand), typeof(CommandHelpers), new PropertyMetadata(AttachOrRemoveListDoubleClickEvent));
 
         public static ICommand GetListDoubleClickCommand(DependencyObject obj)
         {
@@ -55,7 +55,7 @@ namespace LORRIRIA.Helper_Classes
             }
         }
 
-        public static readonly DependencyProperty DataGridDoubleClickProperty = DependencyProperty.RegisterAttached("DataGridDoubleCommand", typeof(ICommand), typeof(CommandHelpers), new PropertyMetadata(AttachOrRemoveDataGridDoubleClickEvent));
+        public static readonly DependencyProperty DataGridDoubleClickProperty = DependencyProperty.RegisterAttached("DataGridDoubleClickCommand", typeof(ICommand), typeof(CommandHelpers), new PropertyMetadata(AttachOrRemoveDataGridDoubleClickEvent));
 
         public static ICommand GetDataGridDoubleClickCommand(DependencyObject obj)
         {
