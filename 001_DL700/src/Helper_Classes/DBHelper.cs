@@ -45,7 +45,7 @@ namespace LORRIRIA
                         var localTableNames = GetTableNames(localDb); //table names for the most recent schema. This will be used to copy the data from one table to the new table.
 
                         var appTableNames = GetTableNames(appDb);
-                        if (appTableNames.Any(i => !localTableNames.Contains(i)))// the application data database contains a name that the new schema doesnt
+                        if (localTableNames.Any(i => !appTableNames.Contains(i)) || appTableNames.Any(i => !localTableNames.Contains(i)))// either database contains a name that the other doesnt
                             cont = true; //a table is missing, we need to copy all the tables, if it is missing one of our table names
 
                         if (!cont)
@@ -76,6 +76,8 @@ namespace LORRIRIA
 
                             foreach (var table in localTableNames)
                             {
+                                if (!appTableNames.Contains(table))
+                                    continue;
                                 SQLiteDataAdapter tableDataAdapter = new SQLiteDataAdapter("SELECT * from " + table, appDb) { AcceptChangesDuringFill = false };
                                 SQLiteDataAdapter internalAdapter = new SQLiteDataAdapter("SELECT * from " + table, localDb) { AcceptChangesDuringFill = false };
 
@@ -105,15 +107,15 @@ namespace LORRIRIA
                                         if (schemaCol.ColumnName.Equals("ElementType"))
                                             pColumnNames += schemaCol.ColumnName.Replace("ElementType", "[ElementType]");
                                         else
-                                            pColumnNames += schemaCol.ColumnName;
+                                            pColumnNames += "[" + schemaCol.ColumnName + "]";
 
                                         param += "@" + schemaCol.ColumnName;
-                                        insertCommand.Parameters.Add(new SQLiteParameter("@" + schemaCol.ColumnName, (DbType)TypeDescriptor.GetConverter(new SQLiteParameter().DbType).ConvertFrom(schemaCol.DataType == typeof(byte[]) ? "BLOB" : schemaCol.DataType.Name), schemaCol.ColumnName));
+                                        insertCommand.Parameters.Add(new SQLiteParameter("@" + schemaCol.ColumnName, (DbType)TypeDescriptor.GetConverter(new SQLiteParameter().DbType).ConvertFrom(schemaCol.DataType == typeof(byte[]) ? "Binary" : schemaCol.DataType.Name), schemaCol.ColumnName));
                                         ++step;
                                     }
                                 }
 
-                                insertCommand.CommandText = string.Format("INSERT INTO {0} ({1}) SELECT {2} FROM main.{0}", table, pColumnNames, param);
+                                insertCommand.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", table, pColumnNames, param);
                                 internalAdapter.InsertCommand = insertCommand;
 
                                 if (table == "Groups")
