@@ -104,7 +104,7 @@ namespace LORRIRIA.Reports.Graph
             get { return String.IsNullOrWhiteSpace(_displayLabel) ? this.DefaultDisplayLabel : _displayLabel; }
             set
             {
-                if (_displayLabel.Equals(value))
+                if (String.Equals(_displayLabel, value))
                     return;
 
                 _displayLabel = value;
