@@ -25,8 +25,8 @@ namespace LORRIRIA.Reports.Graph
             long MinDate = DateTime.MinValue.Ticks;
             long MaxDate = DateTime.MaxValue.Ticks;
 
-            long start = (long)(graph.Chart.Visible.XMin).Clamp(MinDate, MaxDate);
-            long end = (long)(graph.Chart.Visible.XMax).Clamp(MinDate, MaxDate);
+            long start = Math.Min((long)(graph.Chart.Visible.XMin).Clamp(MinDate, MaxDate), MaxDate);
+            long end = Math.Min((long)(graph.Chart.Visible.XMax).Clamp(MinDate, MaxDate), MaxDate);
 
             DateTime startTemp = new DateTime(start).ToLocalTime();
             DateTime endTemp = new DateTime(end).ToLocalTime();
