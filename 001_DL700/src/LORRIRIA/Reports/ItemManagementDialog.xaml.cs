@@ -167,7 +167,7 @@ namespace LORRIRIA.Reports
 			}
 			else
 			{
-				selectedItems.Add(Activator.CreateInstance(typeof(TItem)) as TItem);
+				selectedItems.Add(_allAvailableItems.FirstOrDefault() ?? Activator.CreateInstance(typeof(TItem)) as TItem);
 			}
 
 			foreach (var selection in selectedItems)
