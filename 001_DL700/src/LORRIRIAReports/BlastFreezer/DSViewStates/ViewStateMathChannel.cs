@@ -41,7 +41,7 @@ namespace LORRIRIA.Reports.DSViewStates
         {
             get
             {
-                int i = _Datasets.IndexOf(_Datasets.FirstOrDefault(a => a != null));
+                int i = _Datasets.Any(a => a != null) ? _Datasets.IndexOf(_Datasets.First(a => a != null)) : -1;
                 return i < 0 ? ViewBaseUnit : _Datasets[i].Device.Channels[channelIndices[i]].SensorUnit;
             }
         }
