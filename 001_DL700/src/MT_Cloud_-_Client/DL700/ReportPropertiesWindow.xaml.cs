@@ -61,6 +61,7 @@ namespace LORRIRIA
             if ( printDialog.ShowDialog() == true )
             {
                 var report = DataContext as MTReport; 
+                var title = report != null ? report.Title : ( DataContext as DirectoryClasses.IReportPreview )?.Title;
 
                 List<UIElement> elementList = new List<UIElement>();
                 var bStoreSignature = pnlSig.Visibility == Visibility.Visible;
@@ -72,7 +73,7 @@ namespace LORRIRIA
                 {
                     HorizontalAlignment = HorizontalAlignment.Left,
                     FontSize = 23,
-                    Text = String.Format( Properties.Resources.ReportPropertiesTitleFormat, report.Title )
+                    Text = String.Format( Properties.Resources.ReportPropertiesTitleFormat, title )
                 };
 
                 if ( Secure.IsEnabled )
@@ -94,7 +95,7 @@ namespace LORRIRIA
                 elementList.Add( printTitle );
                 elementList.Add( clone );
 
-                if ( report.Type == ReportType.Statistics )
+                if ( report != null && report.Type == ReportType.Statistics )
                 {
                     var statView = report as MTStatisticsView;
                     if ( statView.SterilizationInfo.Count > 0 )
@@ -110,7 +111,7 @@ namespace LORRIRIA
                     }
                 }
 
-                if ( ( report.CoolingFlags != null && report.CoolingFlags.DisplayFlags ) )
+                if ( report != null && report.CoolingFlags != null && report.CoolingFlags.DisplayFlags )
                 {
                     var coolingFlagsTitleText = CreateTitleText( Properties.Resources.CoolingFlags, new Thickness( 0, 30, 0, 0 ) );
                     elementList.Add( coolingFlagsTitleText );
@@ -121,7 +122,7 @@ namespace LORRIRIA
                     }
                 }
 
-                if ( report.Type == ReportType.Graph )
+                if ( report != null && report.Type == ReportType.Graph )
                 {
                     var graph = report as MTGraph;
                     if ( graph.ValueLines.Any( a => a.IsVisible ) )
@@ -133,7 +134,7 @@ namespace LORRIRIA
                     }
                 }
 
-                if ( report.TimeMarkerCollections.Any( a => a.IsVisible ) )
+                if ( report != null && report.TimeMarkerCollections.Any( a => a.IsVisible ) )
                 {
                     if ( report.Type == ReportType.Graph || report.Type == ReportType.Grid )
                     {
@@ -195,7 +196,7 @@ namespace LORRIRIA
 
                 try
                 {
-                    printDialog.PrintDocument( doc.DocumentPaginator, String.Format( Properties.Resources.ReportPropertiesTitleFormat, report.Title ) );
+                    printDialog.PrintDocument( doc.DocumentPaginator, String.Format( Properties.Resources.ReportPropertiesTitleFormat, title ) );
                 }
                 catch ( Exception ex )
                 {
