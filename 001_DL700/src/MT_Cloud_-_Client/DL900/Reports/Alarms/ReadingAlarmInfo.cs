@@ -14,6 +14,13 @@ namespace LORRIRIA.Reports.Alarms
             Threshold = threshold;
         }
 
+        private ReadingAlarmInfo( SerializationInfo info, StreamingContext context )
+        {
+            ReadingIndex = info.GetInt32( "ReadingIndex" );
+            ChannelIndex = info.GetInt32( "ChannelIndex" );
+            Threshold = (ReadingAlarmThreshold)info.GetValue( "Threshold", typeof( ReadingAlarmThreshold ) );
+        }
+
         internal int ReadingIndex { get; private set; }
         internal int ChannelIndex { get; private set; }
         internal ReadingAlarmThreshold Threshold { get; private set; }
