@@ -103,9 +103,16 @@ namespace LORRIRIA
             {
                 foreach (var item in datasetImportQueue.GetConsumingEnumerable())
                 {
-                    item.Item1.DatabaseKey = MTDB.ImportDataset(item.Item1);
-                    if (item.Item2)
-                        Dispatcher.Invoke(new Action(() => AddReports(item.Item1)));
+                    try
+                    {
+                        item.Item1.DatabaseKey = MTDB.ImportDataset(item.Item1);
+                        if (item.Item2)
+                            Dispatcher.Invoke(new Action(() => AddReports(item.Item1)));
+                    }
+                    catch (Exception ex)
+                    {
+                        AppendLogError(new MTError(ex.Message, ex, string.Empty, ex.Message));
+                    }
                 }
             }, TaskCreationOptions.LongRunning);
             Task.Factory.StartNew(() =>
