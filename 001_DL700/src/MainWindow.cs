@@ -100,7 +100,10 @@ namespace LORRIRIA
 			if (item is DBDirectoryViewModel)
 			{
 				if (((DBDirectoryViewModel)item).Directory.Parent == null)
+				{
 					item.IsExpanded = true;
+					index++;
+				}
 				else
 					item.IsExpanded = list[index++];
 
