@@ -240,24 +240,31 @@ namespace LORRIRIA
 
             foreach (var action in rule.Actions)
             {
-                switch (action.Action)
+                try
                 {
-                    case AlarmRuleAction.Popup:
-                        UITaskFactoryHelper.UIFactory.StartNew(() =>
-                        {
-                            RuleVM.TriggeredAlarms.Add(new AlarmTriggeredViewModel(rule, pairs, RuleVM.ViewService));
-                            ShowLog();
-                            SaveAlarmLog();
-                        });
-                        break;
-                    case AlarmRuleAction.EmailText:
-                        if (action.Contact != null)
-                            EmailHelper.SendAsync(action.Contact.Email, rule.Name, string.Join(Environment.NewLine, met.Select(a => a.ToString())));
-                        break;
-                    case AlarmRuleAction.Execute:
-                        if (!string.IsNullOrWhiteSpace(action.ExecutablePath))
-                            System.Diagnostics.Process.Start(action.ExecutablePath);
-                        break;
+                    switch (action.Action)
+                    {
+                        case AlarmRuleAction.Popup:
+                            UITaskFactoryHelper.UIFactory.StartNew(() =>
+                            {
+                                RuleVM.TriggeredAlarms.Add(new AlarmTriggeredViewModel(rule, pairs, RuleVM.ViewService));
+                                ShowLog();
+                                SaveAlarmLog();
+                            });
+                            break;
+                        case AlarmRuleAction.EmailText:
+                            if (action.Contact != null)
+                                EmailHelper.SendAsync(action.Contact.Email, rule.Name, string.Join(Environment.NewLine, met.Select(a => a.ToString())));
+                            break;
+                        case AlarmRuleAction.Execute:
+                            if (!string.IsNullOrWhiteSpace(action.ExecutablePath))
+                                System.Diagnostics.Process.Start(action.ExecutablePath);
+                            break;
+                    }
+                }
+                catch (Exception ex) when (!Utils.IsCriticalException(ex))
+                {
+                    System.Diagnostics.Debug.WriteLine(ex.Message, nameof(RealtimeAlarming));
                 }
             }
         }
