@@ -43,6 +43,7 @@ namespace LORRIRIA.Reports.Graph
                 else plotter = viewport?.Plotter as ChartPlotter;
 
                 if (plotter == null || (plotter.DataContext as MTGraph)?.Children == null ||
+                    !(plotter.DataContext as MTGraph).Children.Any() ||
                     plotter.MainHorizontalAxis == null)
                     return newDataRect;
 
@@ -228,6 +229,13 @@ namespace LORRIRIA.Reports.Graph
         {
             base.ProcessReportDetached();
 
+            foreach (var channel in Channels)
+            {
+                channel.PropertyChanged -= provider_PropertyChanged;
+
+                channel.View.ViewPointsChanged -= channel_ViewPointsChanged;
+                channel.View.PropertyChanged -= channel_PropertyChanged;
+            }
             Channels.Clear();
             Channels.CollectionChanged -= Channels_CollectionChanged;
         }
