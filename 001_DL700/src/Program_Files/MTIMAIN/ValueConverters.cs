@@ -25,6 +25,11 @@ namespace LORRIRIA
                 return false;
             }
 
+            if (values[0] == DependencyProperty.UnsetValue || values[1] == DependencyProperty.UnsetValue)
+            {
+                return false;
+            }
+
             var selectedTestSpec = System.Convert.ToInt32(values[0]);
 
             return System.Convert.ToInt32(values[1]) == 2 || selectedTestSpec > 0;
