@@ -66,7 +66,7 @@ namespace LORRIRIA.Reports.DSViewStates
         protected ViewStateBase(SerializationInfo info, StreamingContext ctxt)
             : this()
         {
-            if (ctxt.State != StreamingContextStates.Persistence)
+            if (ctxt.State == StreamingContextStates.File)
             {
                 VSAnnotation[] tempAnnotations = (VSAnnotation[])info.GetValue("Annotations", typeof(VSAnnotation[]));
                 this.Annotations = new AnnotationDictionary();
