@@ -105,6 +105,7 @@ namespace LORRIRIA.Reports.Graph
                 _canBeVisible = value;
 
                 OnPropertyChanged(nameof(CanBeVisible));
+                OnPropertyChanged(nameof(IsVisible));
                 UpdateLabelPlacement();
             }
         }
