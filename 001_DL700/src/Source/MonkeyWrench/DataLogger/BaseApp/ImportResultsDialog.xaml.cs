@@ -232,9 +232,9 @@ namespace LORRIRIA
                 try
                 {
                     files = dir.EnumerateFiles("*.csv", SearchOption.TopDirectoryOnly)
-                        .Where(a => a.Extension.EndsWith(".csv"))
+                        .Where(a => a.Extension.EndsWith(".csv", StringComparison.OrdinalIgnoreCase))
                         .Concat(dir.EnumerateFiles("*.xml", SearchOption.TopDirectoryOnly)
-                        .Where(a => a.Extension.EndsWith(".xml")));
+                        .Where(a => a.Extension.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)));
 
                     if (searchSubdirs)
                     {
