@@ -34,7 +34,7 @@ namespace LORRIRIA.Reports
                 if (value != _annotationText)
                 {
                     _annotationText = value;
-                    OnPropertyChanged("AnnotationString");
+                    OnPropertyChanged("AnnotationText");
                 }
             }
         }
