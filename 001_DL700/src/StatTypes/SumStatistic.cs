@@ -16,7 +16,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
         public override object GetResult(ClippedDatasetVM set, bool appendUnit)
         {
-            if (set.ViewState.ViewBaseUnit.Base != UnitBase.RSSI && set.ViewState.ViewBaseUnit.Base != UnitBase.DBM)
+            if (set.ViewState.ViewBaseUnit.Base == UnitBase.RSSI || set.ViewState.ViewBaseUnit.Base == UnitBase.DBM)
                 return "-";
 
             if (set.Values.Count == 0)
