@@ -20,6 +20,9 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
                 return "-";
             }
 
+            if (!set.ViewState.Time.Any())
+                return "-";
+
             TimeSpan timeDiff = TimeSpan.Zero;
             var lastStamp = set.ViewState.Time[set.StartIndex].ToUniversalTime();
             DateTime currentStamp;
