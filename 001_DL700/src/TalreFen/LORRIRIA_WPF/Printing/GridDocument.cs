@@ -130,6 +130,7 @@ namespace LORRIRIA.Printing
                 GridLayoutTemplate template = new GridLayoutTemplate( );
                 template.MainPanel.HorizontalAlignment = HorizontalAlignment.Stretch;
                 Grid.SetIsSharedSizeScope( template.MainPanel, true );
+                int firstRowIndex = template.MainPanel.RowDefinitions.Count;
                 while ( template.DesiredSize.Height < _printablePageArea.Size.Height && elementPairs.Count > 0 )
                 {
                     Tuple<UIElement, UIElement> nextPair = elementPairs.First( );
@@ -149,7 +150,7 @@ namespace LORRIRIA.Printing
                     }
                     template.UpdateLayout( );
                     template.Measure( new Size( Double.PositiveInfinity, Double.PositiveInfinity ) );
-                    if ( template.DesiredSize.Height > _printablePageArea.Size.Height )
+                    if ( template.DesiredSize.Height > _printablePageArea.Size.Height && templateRowIndex > firstRowIndex )
                     {
                         template.MainPanel.Children.Remove( elementA );
                         template.MainPanel.Children.Remove( elementB );
