@@ -27,6 +27,8 @@ namespace LORRIRIA.Reports
                 {
                     _children.CollectionChanged -= Children_CollectionChanged;
                     ((INotifyPropertyChanged)_children).PropertyChanged -= Children_pPropertyChanged;
+                    foreach (var item in _children.OfType<ViewStateBase>())
+                        item.PropertyChanged -= View_PropertyChanged;
                 }
                 _children = value;
                 if (_children != null)
