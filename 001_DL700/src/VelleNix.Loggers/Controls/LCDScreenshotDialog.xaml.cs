@@ -44,14 +44,16 @@ namespace LORRIRIA
                 MessageBox.Show(LORRIRIA.Properties.Resources.UnableToGenerateDisplay);
                 return;
             }
-            bm.GetHbitmap();
+            IntPtr hBitmap = bm.GetHbitmap();
 
             this.Dispatcher.Invoke(new Action(() => imgScreenshot.Source =
                     System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bm.GetHbitmap(),
+                    hBitmap,
                     IntPtr.Zero,
                     Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions())), null);
+            NativeMethods.DeleteObject(hBitmap);
+            bm.Dispose();
         }
 
         private void btnUI_Click(object sender, RoutedEventArgs e)
@@ -110,7 +112,17 @@ namespace LORRIRIA
 
         private void refreshCallback(object sender)
         {
-            bool success = timer.Change(refreshTime * 1000, -1);
+            var t = timer;
+            if (t == null)
+                return;
+            try
+            {
+                bool success = t.Change(refreshTime * 1000, -1);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             LoadImage();
         }
 
