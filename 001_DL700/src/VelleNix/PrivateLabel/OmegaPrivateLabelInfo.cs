@@ -73,7 +73,7 @@ namespace LORRIRIA.PrivateLabel
                     // get the unit-of-measure
                     string unit;
                     if (range < 1)
-                        unit = ((int)(range * 1000)) + "kPa";
+                        unit = ((int)(range * 1000)) + "Pa";
                     else
                         unit = range + "kPa";
 
@@ -104,7 +104,7 @@ namespace LORRIRIA.PrivateLabel
 
                     if (c.SensorUnit.Base == VelleNix.Units.Amperes.Instance.Base)
                     {
-                        range *= 1000;
+                        range = (int)(c.SensorRange.Maximum * 1000);
                         unit = VelleNix.Units.Milliamperes.Instance.Label.ToUpper();
                     }
 
