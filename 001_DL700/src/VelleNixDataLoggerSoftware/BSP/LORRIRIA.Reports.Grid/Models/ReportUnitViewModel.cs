@@ -172,6 +172,8 @@ namespace LORRIRIA.Reports.Grid.Models
                     {
                         Debugger.Break();
                     }
+                    RemoveProviders(_observer.Keys.ToList());
+                    AddProviders(_report);
                     break;
             }
         }
@@ -245,6 +247,7 @@ namespace LORRIRIA.Reports.Grid.Models
                 if (r_units.Count == 0)
                 {
                     rPotentialUnits = new Collection<Unit>(r_units);
+                    PotentialUnitCommands.Clear();
                     UnitValid = false;
                     Unit = null;
                     Console.WriteLine("Unit Failure");
