@@ -322,6 +322,10 @@ namespace LORRIRIA
             csv.Device = device;
 
             ParseFile(csv);
+            if (csv.Dataset == null)
+            {
+                return default;
+            }
 
             return csv;
         }
@@ -840,8 +844,8 @@ namespace LORRIRIA
                     if (device.Channels[i].Calibration != null)
                     {
                         double offset, gain;
-                        if (!double.TryParse(calibrations[0][i], NumberStyles.Float, CultureInfo.CurrentUICulture, out offset) ||
-                            !double.TryParse(calibrations[1][i], NumberStyles.Float, CultureInfo.CurrentUICulture, out gain))
+                        if (!double.TryParse(calibrations[0][i], NumberStyles.Float, CultureInfo.InvariantCulture, out offset) ||
+                            !double.TryParse(calibrations[1][i], NumberStyles.Float, CultureInfo.InvariantCulture, out gain))
                         {
                             LastError = string.Format(LORRIRIA.Properties.ExcelRes.InvalidCalibrationForChannelFormat, i + 1);
                             return null;
@@ -934,13 +938,13 @@ namespace LORRIRIA
                     alarmStatus.IsActive = alarmEnabled;
 
                     double alarm = default;
-                    if (!double.TryParse(dictDevice[DeviceKeys.LowAlarm.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
+                    if (!double.TryParse(dictDevice[DeviceKeys.LowAlarm.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out alarm))
                     {
                         LastError = LORRIRIA.Properties.ExcelRes.InvalidAlarmSettings;
                         return null;
                     }
                     setPoint.Low = alarm;
-                    if (!double.TryParse(dictDevice[DeviceKeys.HighAlarm.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
+                    if (!double.TryParse(dictDevice[DeviceKeys.HighAlarm.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out alarm))
                     {
                         LastError = LORRIRIA.Properties.ExcelRes.InvalidAlarmSettings;
                         return null;
@@ -988,13 +992,13 @@ namespace LORRIRIA
                         alarmStatus.IsHighWarnEnabled = alarmEnabled;
                         setPoint = new SetpointLimits();
 
-                        if (!double.TryParse(dictDevice[DeviceKeys.LowWarn.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
+                        if (!double.TryParse(dictDevice[DeviceKeys.LowWarn.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out alarm))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidAlarmSettings;
                             return null;
                         }
                         setPoint.Low = alarm;
-                        if (!double.TryParse(dictDevice[DeviceKeys.HighWarn.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
+                        if (!double.TryParse(dictDevice[DeviceKeys.HighWarn.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out alarm))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidAlarmSettings;
                             return null;
@@ -1007,7 +1011,7 @@ namespace LORRIRIA
 
                     if (device.Features.AlarmFeatures.HasAlarmDelay)
                     {
-                        if (!double.TryParse(dictDevice[DeviceKeys.AlarmDelay.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out alarm))
+                        if (!double.TryParse(dictDevice[DeviceKeys.AlarmDelay.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out alarm))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidAlarmSettings;
                             return null;
@@ -1097,7 +1101,7 @@ namespace LORRIRIA
                     if (trigger.Status.TriggerMode == TriggerMode.Off || trigger.Status.TriggerMode == TriggerMode.HighLow)
                     {
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1105,7 +1109,7 @@ namespace LORRIRIA
                         setpoint.Low = triggerTemp;
 
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1117,7 +1121,7 @@ namespace LORRIRIA
                     else
                     {
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStartLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStartLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1125,7 +1129,7 @@ namespace LORRIRIA
                         setpoint.Low = triggerTemp;
 
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStartHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStartHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1136,7 +1140,7 @@ namespace LORRIRIA
                         setpoint = new SetpointLimits();
 
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStopLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStopLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1144,7 +1148,7 @@ namespace LORRIRIA
                         setpoint.Low = triggerTemp;
 
                         triggerTemp = 0;
-                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStopHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out triggerTemp))
+                        if (!double.TryParse(dictDevice[DeviceKeys.TriggerStopHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out triggerTemp))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidTriggerSettings;
                             return null;
@@ -1211,35 +1215,35 @@ namespace LORRIRIA
                             }
                             foreach (Dictionary<string, object> csvEngUnit in EngineeringUnits)
                             {
-                                if (unit == csvEngUnit["127"].ToString())
+                                if (unit == csvEngUnit[UnitKeys.LocalKey.ToString()].ToString())
                                 {
                                     engineeringUnit = new VelleNix.Units.EngineeringUnit(false);
                                     engineeringUnit.Description = csvEngUnit[UnitKeys.Description.ToString()].ToString();
                                     engineeringUnit.Label = csvEngUnit[UnitKeys.Label.ToString()].ToString();
 
                                     double referenceUnitLow;
-                                    if (!double.TryParse(csvEngUnit[UnitKeys.ReferenceUnitLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out referenceUnitLow))
+                                    if (!double.TryParse(csvEngUnit[UnitKeys.ReferenceUnitLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out referenceUnitLow))
                                     {
                                         LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                                         return null;
                                     }
 
                                     double referenceUnitHigh;
-                                    if (!double.TryParse(csvEngUnit[UnitKeys.ReferenceUnitHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out referenceUnitHigh))
+                                    if (!double.TryParse(csvEngUnit[UnitKeys.ReferenceUnitHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out referenceUnitHigh))
                                     {
                                         LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                                         return null;
                                     }
 
                                     double userUnitLow;
-                                    if (!double.TryParse(csvEngUnit[UnitKeys.UserUnitLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out userUnitLow))
+                                    if (!double.TryParse(csvEngUnit[UnitKeys.UserUnitLow.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out userUnitLow))
                                     {
                                         LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                                         return null;
                                     }
 
                                     double userUnitHigh;
-                                    if (!double.TryParse(csvEngUnit[UnitKeys.UserUnitHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out userUnitHigh))
+                                    if (!double.TryParse(csvEngUnit[UnitKeys.UserUnitHigh.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out userUnitHigh))
                                     {
                                         LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                                         return null;
@@ -1266,7 +1270,7 @@ namespace LORRIRIA
                         engineeringUnit.Label = dictDevice[DeviceKeys.EngineeringUnitsLabel.ToString()].ToString();
 
                         var EngGain = 0.00;
-                        if (!double.TryParse(dictDevice[DeviceKeys.EngineeringUnitsGain.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out EngGain))
+                        if (!double.TryParse(dictDevice[DeviceKeys.EngineeringUnitsGain.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out EngGain))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                             return null;
@@ -1278,7 +1282,7 @@ namespace LORRIRIA
                         engineeringUnit.Gain = EngGain;
 
                         var EngOffset = 0.00;
-                        if (!double.TryParse(dictDevice[DeviceKeys.EngineeringUnitsOffset.ToString()].ToString(), NumberStyles.Float, CultureInfo.CurrentUICulture, out EngOffset))
+                        if (!double.TryParse(dictDevice[DeviceKeys.EngineeringUnitsOffset.ToString()].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out EngOffset))
                         {
                             LastError = LORRIRIA.Properties.ExcelRes.InvalidEngineeringUnit;
                             return null;
@@ -1350,7 +1354,7 @@ namespace LORRIRIA
 
             var parsedOADouble = 0.0;
 
-            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentUICulture, out parsedOADouble))
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedOADouble))
             {
                 return false;
             }
@@ -1363,7 +1367,7 @@ namespace LORRIRIA
                 }
 
                 value = value.Insert(5, ".");
-                if (!double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentUICulture, out parsedOADouble))
+                if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedOADouble))
                 {
                     return false;
                 }
