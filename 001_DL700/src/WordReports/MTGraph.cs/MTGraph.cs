@@ -106,7 +106,7 @@ namespace LORRIRIA.Reports.Graph
             var newTitle = new VerticalAxisTitle { Background = Brushes.Transparent };
             var newNav = new AxisNavigation();
 
-            newAxis.LabelProvider.SetCustomFormatter(VerticalAxisCustomFormatter);
+            newAxis.LabelProvider.SetCustomFormatter(tick => GetAxisValueMappingString(newAxis, tick.Tick));
             newAxis.Foreground = graph.LineBrush;
             newAxis.AxisControl.TicksProvider = nat;
             graph.UpdateGainOffset();
@@ -267,7 +267,9 @@ namespace LORRIRIA.Reports.Graph
 
         void nav_PreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            DependencyObject found = VisualTreeHelper.HitTest(_chart.LeftPanel, e.GetPosition(_chart.LeftPanel)).VisualHit;
+            HitTestResult hit = VisualTreeHelper.HitTest(_chart.LeftPanel, e.GetPosition(_chart.LeftPanel))
+                ?? VisualTreeHelper.HitTest(_chart.RightPanel, e.GetPosition(_chart.RightPanel));
+            DependencyObject found = hit == null ? null : hit.VisualHit;
             AxisInfo info = null;
             while (found != null)
             {
@@ -354,6 +356,14 @@ namespace LORRIRIA.Reports.Graph
             // Find the corresponding object which correctly maps the yValues
             // to the desired unit.
             return GetAxisValueMappingString(tick.Tick);
+        }
+
+        private string GetAxisValueMappingString(NumericAxis axis, double value)
+        {
+            var info = axes.FirstOrDefault(a => a.Axis == axis);
+            var graph = info == null ? null : info.Providers.FirstOrDefault();
+            if (graph == null) return GetAxisValueMappingString(value);
+            return string.Format("{0:0.0}", graph.Denormalise(value));
         }
 
         private string GetAxisValueMappingString(double value)
