@@ -80,7 +80,7 @@ namespace LORRIRIA.PrivateLabel
                 string model = string.Empty;
 
                 double factor = 1000d;
-                switch ((int)(factor * (a.ModelInformation.Subtype & 0xf) < 9 ? a.Channels[0].ReferenceRange : a.Channels[0].SensorRange.Maximum))
+                switch ((int)(factor * ((a.ModelInformation.Subtype & 0xf) < 9 ? a.Channels[0].ReferenceRange : a.Channels[0].SensorRange.Maximum)))
                 {
                     case 2500:
                         model = "±2.5V";
