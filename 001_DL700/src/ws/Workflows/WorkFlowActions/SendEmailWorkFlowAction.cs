@@ -130,7 +130,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 
 		public override void Execute( WorkFlowExecutionResult results )
 		{
-			 var flow = XamlReader.Parse( PerformSubstitutions( EmailText, results.Triggers ) ) as System.Windows.Documents.Section;
+			 var flow = XamlReader.Parse( PerformSubstitutions( EmailText, results.Triggers, true ) ) as System.Windows.Documents.Section;
 			 var doc = new FlowDocument();
 			 doc.Blocks.Add( flow );
 			var msg = HtmlFromXamlConverter.ConvertXamlToHtml( System.Windows.Markup.XamlWriter.Save( doc ) );
@@ -153,11 +153,12 @@ namespace LORRIRIA.Workflows.WorkFlowActions
 			return copy;
 		}
 
-		public string PerformSubstitutions( string s, IList<TriggerExecutionResult> triggers )
+		public string PerformSubstitutions( string s, IList<TriggerExecutionResult> triggers, bool inXaml = false )
 		{
 			foreach( var replacement in Replacements )
 			{
-				s = s.Replace( replacement.Name, replacement.GetSub( triggers ) );
+				string sub = replacement.GetSub( triggers );
+				s = s.Replace( replacement.Name, inXaml ? System.Security.SecurityElement.Escape( sub ) : sub );
 			}
 
 			return s;
