@@ -1335,7 +1335,7 @@ namespace PRIRONOR.Cloud.DB.API
                 state.Request.ContentType = "application/x-www-form-urlencoded";
                 state.Request.ContentLength = postBytes.Length;
                 state.Request.Timeout = 3600000;
-                ((HttpWebRequest)state.Request).ReadWriteTimeout = 60;
+                ((HttpWebRequest)state.Request).ReadWriteTimeout = state.Request.Timeout;
                 using (var stream = state.Request.GetRequestStream())
                 {
                     stream.Write(postBytes, 0, postBytes.Length);
@@ -1344,11 +1344,18 @@ namespace PRIRONOR.Cloud.DB.API
             state.Request.BeginGetResponse(new AsyncCallback(_respCallback), state);
 
             bool abortRun = false;
+            Stopwatch timeoutWatch = Stopwatch.StartNew();
             while (!state.Done.WaitOne(10) && !abortRun)
             {
                 if (del != null)
                 {
                     abortRun = del();
+                }
+                if (!abortRun && state.Request.Timeout != Timeout.Infinite && timeoutWatch.ElapsedMilliseconds > state.Request.Timeout)
+                {
+                    state.Exception = new WebException("The operation has timed out", WebExceptionStatus.Timeout);
+                    state.Request.Abort();
+                    break;
                 }
             }
             if (state.Exception == null)
