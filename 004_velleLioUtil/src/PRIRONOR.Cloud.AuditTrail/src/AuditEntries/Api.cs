@@ -65,6 +65,7 @@ namespace PRIRONOR.Cloud.AuditTrail {
                 }
 
                 public Fcn(FactoryParam f) : base(new Factory(Audit.EntryTypes.ApiFcn, f, XmlTags.DBAPIR, XmlTags.KVD)) {
+                    _xml = XDocument.Parse(f.Xml).Root.ToString();
                 }
             }
         }
