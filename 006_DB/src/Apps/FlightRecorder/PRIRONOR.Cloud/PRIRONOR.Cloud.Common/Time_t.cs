@@ -41,6 +41,7 @@ namespace PRIRONOR.Cloud.Common
         /// </summary>
         public static int FromDateTime(DateTime dt)
         {
+            if (dt.Kind == DateTimeKind.Local) dt = dt.ToUniversalTime();
             double n = (dt - EPOCH).TotalSeconds; // UTC seconds measured from 1/1/1970
             if (n < 0) n = 0;
             if (n > MaxValue) n = MaxValue;
