@@ -38,7 +38,7 @@ namespace PRIRONOR.Cloud.Common
             string retval = dflt;
             try
             {
-                retval = Value(key);
+                retval = Value(key) ?? dflt;
             }
             catch
             {
