@@ -185,6 +185,14 @@ namespace PRIRONOR.Cloud.Common.AspApi
         {
             kvd = new KeyValDictionary();
             Keys[] keys = RequiredKeys.GetCommonPlusClientKeys( fcn, client );
+            foreach( Keys rk in keys )
+            {
+                string rv;
+                if( !GetRequiredParam( ps, rk.ToString(), out rv ) )
+                {
+                    return false;
+                }
+            }
             for( int i = 0; i < ps.AllKeys.Length; i++ )
             {
                 string key = ps.AllKeys[ i ];
