@@ -116,6 +116,7 @@ namespace PRIRONOR.Cloud.Common.DB
                     (this.TaskType == ModelDefs.RelayTaskTypes.ClaimLogger && !this.LoggerClaimed) ||
                     (this.TaskType == ModelDefs.RelayTaskTypes.RenameLogger && !this.LoggerRenamed) ||
                     (this.TaskType == ModelDefs.RelayTaskTypes.RenameRelay && !this.RelayRenamed) ||
+                    (this.TaskType == ModelDefs.RelayTaskTypes.ChangeTimeZone && !this.TimeZoneChanged) ||
                     (this.TaskType == ModelDefs.RelayTaskTypes.ReleaseLogger && !this.LoggerReleased) ||
                     (this.TaskType == ModelDefs.RelayTaskTypes.StartLogger && !this.LoggerStarted) ||
                     (this.TaskType == ModelDefs.RelayTaskTypes.StopLogger && !this.LoggerStopped) ||
