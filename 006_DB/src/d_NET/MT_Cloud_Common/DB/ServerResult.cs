@@ -78,7 +78,11 @@ namespace PRIRONOR.Cloud.Common.DB {
         }
 
         public bool GetRequiredParam(IParamSource ps, string key, out string val) {
-            val = ps.SafeValue(key);
+            val = ps.SafeValue(key, null);
+            if (val == null) {
+                this.SetResult(CloudResult.MissingParam, key);
+                return false;
+            }
             return true;
         }
 
@@ -158,6 +162,13 @@ namespace PRIRONOR.Cloud.Common.DB {
                     var ex = new ArgumentException();
                     ex.Data.Add("InvalidParam", key);
                     log.Append(ex);
+                }
+            }
+
+            foreach (ApiDefs.Keys rk in rqKeys) {
+                string rv;
+                if (!this.GetRequiredParam(ps, rk, out rv)) {
+                    return false;
                 }
             }
 
