@@ -28,7 +28,9 @@ namespace MTCommon.Extensions
         public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
             var seen = new HashSet<TKey>();
-            return source.Where(item => seen.Add(keySelector(item)));
+            foreach (T item in source)
+                if (seen.Add(keySelector(item)))
+                    yield return item;
         }
 
         /// <summary>True when every item equals the first (also when there are none).</summary>
