@@ -94,7 +94,7 @@ namespace VelleNix.Communications.OctPro
         public override Dataset TranslateDataToReading(byte[] data, bool isRealtime = false, ReadingRateInfo readingRate = null)
         {
             var channels = Channels.Where(c => c.Enabled).ToList();
-            int count = Math.Min(data.Length, Readings > 0 ? Readings : data.Length) / (2 * channels.Count);
+            int count = Readings > 0 ? Math.Min(Readings, data.Length / (2 * channels.Count)) : data.Length / (2 * channels.Count);
             var rate = readingRate ?? ReadingRate;
             var readings = new List<ReadingValue>(count);
             for (int r = 0; r < count; r++)
