@@ -83,7 +83,10 @@ namespace VelleNix
             if (image == null || image.Length == 0) return null;
             using (var ms = new MemoryStream(image))
             {
-                return new Bitmap(ms);
+                using (var decoded = new Bitmap(ms))
+                {
+                    return new Bitmap(decoded);
+                }
             }
         }
 
