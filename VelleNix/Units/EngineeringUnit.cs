@@ -243,7 +243,7 @@ namespace VelleNix.Units
 
         protected override double ConvertFrom(double value, Unit from, params object[] args) => from.Convert(value, RateReferenceUnit) / IntervalSeconds(args) * Period.TotalSeconds;
 
-        public override double Convert(double value, Unit to, params object[] args) => RateReferenceUnit.Convert(value / Period.TotalSeconds * IntervalSeconds(args), to);
+        public override double Convert(double value, Unit to, params object[] args) => RateReferenceUnit.Convert(value / Period.TotalSeconds * IntervalSeconds(args), to, args);
 
         /// <summary>The unit per second, minute and hour.</summary>
         public static IEnumerable<RateUnit> GetRateUnits(Unit unit) => new[]
