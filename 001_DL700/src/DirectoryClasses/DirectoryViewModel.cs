@@ -168,7 +168,7 @@ namespace LORRIRIA.DirectoryClasses
                 if (_cachedIcon == null)
                 {
                     var uri = IconURI;
-                    if (uri.AbsolutePath.EndsWith(".ico"))
+                    if (uri.OriginalString.EndsWith(".ico"))
                         _cachedIcon = Helpers.GetAutoSizeIcon(uri, 16);
                     else     
                         _cachedIcon = BitmapFrame.Create(uri);
