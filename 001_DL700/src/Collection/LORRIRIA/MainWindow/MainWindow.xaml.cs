@@ -275,8 +275,8 @@ public partial class MainWindow : RibbonWindow, System.Windows.Markup.IComponent
 			return;
 		}
 		DataRect visible = mTGraph.Chart.Visible;
-		long num = (long)visible.XMin.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks);
-		long num2 = (long)visible.XMax.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks);
+		long num = Math.Min((long)visible.XMin.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
+		long num2 = Math.Min((long)visible.XMax.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
 		DateTime dateTime = new DateTime(num, DateTimeKind.Utc);
 		DateTime dateTime2 = new DateTime(num2, DateTimeKind.Utc);
 		ViewStateBase[] array = (from a in mTGraph.Children
