@@ -568,6 +568,14 @@ namespace LORRIRIA.Reports.Grid
             SetColumnVisibilities();
         }
 
+        /// <summary>Unhooks the views, which a linked report may go on showing.</summary>
+        public override void Dispose()
+        {
+            foreach (ViewStateBase state in Children)
+                state.ViewPointsChanged -= state_ViewPointsChanged;
+            base.Dispose();
+        }
+
         /// <summary>
         /// remove the corresponding column to the Data Series collection removal
         /// </summary>

@@ -1324,6 +1324,8 @@ namespace LORRIRIA.Reports
             IsDisposed = true;
             TimeMarkerCollections.CollectionChanged -= TimeMarkerCollections_CollectionChanged;
             ProcessRemovedTimeMarkerCollections(TimeMarkerCollections);
+            foreach (var state in Children)
+                state.ViewPointsChanged -= state_ViewPointsChanged;
             base.Dispose();
         }
 
