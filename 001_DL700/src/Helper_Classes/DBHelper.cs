@@ -145,10 +145,6 @@ namespace LORRIRIA
             }
             finally
             {
-                if (localDb != null && localDb.State != ConnectionState.Closed)
-                    localDb.Close();
-                if (appDb != null && appDb.State != ConnectionState.Closed)
-                    appDb.Close();
                 Console.WriteLine("Database upgrade successful");
             }
         }
