@@ -133,14 +133,17 @@ namespace DL700.Tests
         {
             var co2 = AttachOther(Device.DeviceModel.DL5052A);
             var simulated = others.Last();
+            var second = AttachOther(Device.DeviceModel.DL5052A); // both selected
             Assert.IsAssignableFrom<ICO2>(co2);
             Assert.IsNotAssignableFrom<ICO2>(device);
 
             var window = WindowSelecting(co2);
+            TestRun.Call(window, "Device_LoggerAttached", second);
+            window.lstDevices.SelectedItems.Add(second);
             TestRun.Call(window, "ZeroAir_Executed", null, null);
             TestRun.Call(window, "ZeroCO2_Executed", null, null);
 
-            Assert.Equal("FreshAirCalibration NitrogenCalibration", string.Join(" ", simulated.GasCalibrations));
+            Assert.All(new[] { simulated, others.Last() }, s => Assert.Equal("FreshAirCalibration NitrogenCalibration", string.Join(" ", s.GasCalibrations)));
             Assert.Equal(DateTime.Today, co2.CalibrationDate.Date);
         }
 
@@ -308,17 +311,39 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void StopStopsTheSelectedLogger()
+        public void DownloadsAfterOneThatCannotBeStoredAreStillStored()
         {
+            var window = NewWindow();
+            var gone = ReportsTests.Make(DateTime.Now, new double[] { 21 });
+            gone.DatabaseKey = long.MaxValue; // read from the database once, deleted there since
+            var fresh = ReportsTests.Make(DateTime.Now, new double[] { 22, 23 });
+
+            window.ProcessDownload(gone);
+            window.ProcessDownload(fresh);
+
+            Assert.True(TestRun.PumpUntil(() => fresh.DatabaseKey > 0, 10));
+            Assert.Equal(2, MTDB.GetDatasetByID(fresh.DatabaseKey).Readings.Count);
+        }
+
+        [Fact]
+        public void StopStopsTheSelectedLoggerOnceItsPasswordIsGiven()
+        {
+            device.SetPassword("4711");
             device.Start();
             var window = WindowSelecting(device);
-
-            SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
+            void Stop(Action<PasswordDialog> user) => TestRun.WithUser(dialog => user((PasswordDialog)dialog), () =>
             {
                 TestRun.Call(window, Handler("Stop"), window, null);
                 TestRun.PumpUntil(() => BusyThreads(window) == 0);
+                device.Refresh();
             });
-            device.Refresh();
+
+            SecurityDatabaseTests.LoggedIn(UserPermissions.StartStopDevice, user =>
+            {
+                Stop(dialog => dialog.DialogResult = false); // Cancel
+                Assert.True(device.IsRunning);
+                Stop(dialog => { dialog.txtOldPassword.Password = "4711"; TestRun.Call(dialog, "OK_Click", dialog, null); });
+            });
 
             Assert.False(device.IsRunning);
             Assert.False(device.IsArmed);
@@ -399,6 +424,20 @@ namespace DL700.Tests
                 Assert.Equal(4, started.StopReading);
             }
             Assert.True(wireless.IsMine);
+        }
+
+        [Fact]
+        public void StartDialogWithTimedStopShowsNoLogTimeWhileItsStopDateIsCleared()
+        {
+            var start = new StartDialog(new[] { device });
+            start.rbStartManual.IsChecked = start.rbStartDelay.IsChecked = start.rbStopManual.IsChecked = start.rbStopReadings.IsChecked = false;
+            start.rbStopTimed.IsChecked = true;
+            TestRun.Call(start, "rbStopTimed_Checked", null, null);
+
+            start.dtTimedStop.Value = null; // the user cleared the box, a second passes
+            TestRun.Call(start, "logTimer_Tick", null, EventArgs.Empty);
+
+            Assert.Equal(TimeSpan.Zero, start.grpLogTime.DataContext);
         }
 
         [Fact]

@@ -191,7 +191,7 @@ public class FilesExportTests : IDisposable
             kv(k, "False");
         foreach (var k in new[] { "LowAlarm", "HighAlarm", "LowWarn", "HighWarn", "AlarmDelay", "TriggerLow", "TriggerHigh", "TriggerStartLow",
                                   "TriggerStopLow", "TriggerStartHigh", "TriggerStopHigh", "EngineeringUnitsOffset" })
-            kv(k, "0");
+            kv(k, k == "HighAlarm" ? "25.5" : "0");
         kv("TriggerMode", "Off");
         kv("EngineeringUnitsPortable", "True");
         kv("EngineeringUnitsGain", "1");
@@ -232,7 +232,8 @@ public class FilesExportTests : IDisposable
     });
 
     // Import files (MainWindow's Import with the files chosen): the datasets of a Delta Logger CSV (its readings, their rate and
-    // status) and a PocketPC XML are stored in the folder imported into and listed there; a malformed file is refused with its message
+    // status) and a PocketPC XML are stored in the folder imported into and listed there; a malformed file is refused with its message.
+    // The program's language is German (a comma for the decimal point), the files' numbers have a dot as always.
     [Fact]
     public void ImportFilesStoresTheDatasetsInTheirFolder_AndRefusesAMalformedFile()
     {
@@ -246,7 +247,16 @@ public class FilesExportTests : IDisposable
         string folder = "Imported " + Guid.NewGuid().ToString("N");
 
         ImportResultsDialog dialog = null;
-        OnUIThread(() => ImportResultsDialog.Import(null, new[] { csv, xml, bad }, null, folder, null, (s, e) => dialog = (ImportResultsDialog)s), () => dialog != null);
+        var language = Thread.CurrentThread.CurrentUICulture;
+        Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            OnUIThread(() => ImportResultsDialog.Import(null, new[] { csv, xml, bad }, null, folder, null, (s, e) => dialog = (ImportResultsDialog)s), () => dialog != null);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentUICulture = language;
+        }
 
         Assert.Equal(new[] { LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.Resources.Succeeded, LORRIRIA.Properties.ExcelRes.MissingSectionStartSeparator },
             dialog.lstResults.ItemsSource.Cast<ImportResult>().Select(r => r.Status));

@@ -245,6 +245,7 @@ namespace DL700.Tests
             TestRun.Close(main);
             var unhandled = (System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)typeof(System.Windows.Threading.DispatcherUnhandledExceptionEventArgs)
                 .GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[] { System.Windows.Threading.Dispatcher.CurrentDispatcher, error });
+            error.Data["error code"] = 5; // a key that is no XML name
             string shown = null;
             TestRun.WithUser(window =>
             {
@@ -260,6 +261,7 @@ namespace DL700.Tests
             var xml = XElement.Parse(report.Substring(report.IndexOf('<'), report.IndexOf(end) + end.Length - report.IndexOf('<')));
             Assert.StartsWith("My message here", xml.Element("Message").Value);
             Assert.Contains(xml.Element("StackTrace").Elements("Frame"), frame => frame.Value.Contains("btnThrow_Click"));
+            Assert.Equal("5", xml.Element("Data").Element(System.Xml.XmlConvert.EncodeLocalName("error code")).Value);
         }
 
         internal static int FreePort()

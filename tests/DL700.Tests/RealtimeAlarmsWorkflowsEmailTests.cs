@@ -142,10 +142,12 @@ namespace DL700.Tests
         }
 
         [Fact]
-        public void TriggeredRuleEmailsItsContact()
+        public void TriggeredRuleEmailsItsContact_AlsoAfterAnActionThatFails()
         {
             var dataset = Readings(35);
-            var rule = Rule(dataset, AlarmRuleThreshold.Above, 30, 0, 0, new AlarmAction { Action = AlarmRuleAction.EmailText, Contact = new Contact { Email = "ops@example.com" } });
+            var rule = Rule(dataset, AlarmRuleThreshold.Above, 30, 0, 0,
+                new AlarmAction { Action = AlarmRuleAction.Execute, ExecutablePath = Path.Combine(Path.GetTempPath(), "removed-program.exe") }, // no longer there
+                new AlarmAction { Action = AlarmRuleAction.EmailText, Contact = new Contact { Email = "ops@example.com" } });
             rule.Name = "Freezer warm";
 
             Assert.True(Check(rule, dataset, 0));
@@ -290,6 +292,8 @@ namespace DL700.Tests
             string text = new SendEmailWorkFlowAction().PerformSubstitutions("[ID] ([Serial]) by [Trigger]: [TriggerDescription]", results);
 
             Assert.Equal(string.Format("Freezer 2 ({0}) by {1}: {2}", dataset.Device.SerialNumber, trigger.Name, trigger.Description), text);
+            dataset.Device.ID = "Fridge & Freezer"; // into the e-mail's XAML
+            Assert.Equal("Fridge & Freezer", System.Xml.Linq.XElement.Parse("<Paragraph>" + new SendEmailWorkFlowAction().PerformSubstitutions("[ID]", results, true) + "</Paragraph>").Value);
         }
     }
 

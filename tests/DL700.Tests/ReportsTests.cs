@@ -8,9 +8,11 @@ using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Graph;
+using LORRIRIA.Reports.Grid;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
+using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using VelleNix;
 using VelleNix.Units;
@@ -138,6 +140,9 @@ public class ReportsTests
 
         Assert.Equal(2, graph.Providers.Count());
         Assert.Equal(new Unit[] { TemperatureC.Instance, HumidityRH.Instance }, graph.Axes.Select(a => a.DisplayUnit));
+        // each axis labels its ticks in its own channel's values, whichever line is selected
+        Assert.All(graph.Axes, a => Assert.Equal(string.Format("{0:0.0}", a.Providers.Single().Denormalise(0.5)),
+            a.Axis.LabelProvider.CustomFormatter(new LabelTickInfo<double> { Tick = 0.5 })));
     }
 
     [Fact]
@@ -211,6 +216,9 @@ public class ReportsTests
         scale.HorizontalScale.End = T0.AddMinutes(3);
         scale.SaveCommand.Execute(null);
         Assert.Equal(T0.AddMinutes(1).ToUniversalTime().Ticks, graph.Axes.First().Plotter.Visible.XMin);
+
+        graph.Chart.Visible = new DataRect(T0.ToUniversalTime().Ticks, 0, DateTime.MaxValue.Ticks, 1); // zoomed out to the end of time
+        Assert.Equal(DateTime.MaxValue.ToLocalTime(), new GraphScaleManagementVM(graph).HorizontalScale.End);
     }
 
     // The time axis labels and the cursor read a reading's own time in the Options time format (and its date), to the tenth of a
@@ -267,6 +275,10 @@ public class ReportsTests
 
         Assert.Equal(T0.AddMinutes(30).AddSeconds(1).ToUniversalTime().Ticks, plotter.Visible.XMax, 0);
         Assert.Equal(width, plotter.Visible.Width, 0);
+
+        graph.Children.Remove(graph.Children.Single()); // its only channel removed, the view still moves (the stand-in applies no constraint on a set)
+        var moved = new DataRect(0, 0, 10, 1);
+        Assert.Equal(moved, graph.Chart.Viewport.Constraints.OfType<MTGraph.ScrollHorizontalRestriction>().Single().Apply(graph.Chart.Visible, moved, graph.Chart.Viewport));
     }
 
     [Fact]
@@ -297,6 +309,7 @@ public class ReportsTests
     [InlineData(typeof(RowDeltaStatistic), "30.00 °C")]
     [InlineData(typeof(MKTStatistic), "30.64 °C")]
     [InlineData(typeof(CountStatistic), "4")]
+    [InlineData(typeof(SumStatistic), "100 °C")]
     public void StatisticOfKnownReadings(Type kind, string expected)
     {
         var report = new MTStatisticsView(Make(Temps)); // a statistics report of the dataset
@@ -344,6 +357,16 @@ public class ReportsTests
         double f = Math.Pow(10, (110 - 121.1) / 10) + 1 + 1 + 0;
         Assert.Equal(Math.Round(f, 2) + " " + LORRIRIA.Properties.Resources.MinuteAbbreviation, report.StatList.Single().Stats[f0.UniqueName].Result);
         Assert.Same(f0, report.SterilizationInfo.Single().Statistic);
+    }
+
+    [Fact]
+    public void TimeToThresholdOfALoggerWithNoReadingsYetIsADash()
+    {
+        var report = new MTStatisticsView(Make(new double[0])); // a realtime logger before its first reading
+        var stat = new AscendingTimeToThresholdStatistic { Unit = TemperatureC.Instance, Threshold = 20 };
+        report.Statistics.Add(stat);
+
+        Assert.Equal("-", report.StatList.Single().Stats[stat.UniqueName].Result);
     }
 
     [Fact]
@@ -408,6 +431,18 @@ public class ReportsTests
         Assert.Equal(new double[] { 1, 2, 2, 2 }, f0.Values.Select(a => a.Value));
     }
 
+    [Fact]
+    public void F0OfReadingsArrivingLiveCountsEachMinuteOnce()
+    {
+        var dataset = Make(new double[] { 121.11, 121.11, 121.11 });
+        var f0 = new F0SterilizationSingleMathChannel();
+        f0.AddDataset(dataset, 0);
+
+        dataset.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(121.11, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), T0.AddMinutes(3)));
+
+        Assert.Equal(new double[] { 1, 2, 3 }, f0.Values.Select(a => a.Value));
+    }
+
     // a downloaded logger's dataset: the brand names the logger, the logger its channel (the database keeps both)
     internal static Dataset Downloaded(string channel, params double[] values)
     {
@@ -425,6 +460,17 @@ public class ReportsTests
         var file = new MTFFReport((ByteBinSerializerHelper)SerializerHelper.DeserializeFromFile(bytes), null).Report;
         report.Save(SaveDestination.Database);
         return new[] { file, LORRIRIA.MTDB.GetReport(report.DatabaseKey) };
+    }
+
+    [Fact]
+    public void GraphWhoseLinkedTableWasClosedStillChangesItsUnit()
+    {
+        var graph = new MTGraph(Downloaded("Room", 10, 20));
+        new MTGrid(graph).Dispose(); // New table of the graph, closed
+
+        graph.Children[0].Unit = TemperatureF.Instance;
+
+        Assert.Equal(50, graph.Children[0].Values[0].Value, 1);
     }
 
     [Fact]
@@ -452,9 +498,13 @@ public class ReportsTests
         graph.Annotations.Add(new GraphAnnotation("Door opened") { Position = new Point(T0.AddMinutes(2).ToUniversalTime().Ticks, 0.5) });
         graph.BackgroundBrush = new SolidColorBrush(Color.FromRgb(255, 255, 224));
         graph.ChangeHorizontalScale(T0.AddMinutes(1), T0.AddMinutes(4));
+        var markers = new TimeMarkerCollection { AllowDragging = false };
+        markers.Markers.Add(new TimeMarker { Label = "Door", Time = T0.AddMinutes(1) });
+        graph.TimeMarkerCollections.Add(markers);
 
         foreach (MTGraph reopened in SavedAndReopened(graph))
         {
+            Assert.False(reopened.TimeMarkerCollections.Single().AllowDragging);
             Assert.Equal(graph.Children.Select(c => c.GetType()), reopened.Children.Select(c => c.GetType()));
             Assert.Equal(graph.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))), reopened.Children.Select(c => string.Join(" ", c.Values.Select(v => v.Value))));
             Assert.Equal(AveragingMode.Interpolation, reopened.Children.OfType<DSViewStateMathAverage>().Single().AveragingMode);

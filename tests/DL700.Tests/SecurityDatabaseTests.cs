@@ -577,6 +577,36 @@ namespace DL700.Tests
             Assert.Equal(weekly.DirectoryID, LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == report.DatabaseKey).Single().DirectoryID);
         }
 
+        // a newer database shipped beside the program (a table more, version 2) upgrades the user's at start: its rows are kept
+        [Fact]
+        public void NewerShippedDatabaseUpgradesTheUsersAndKeepsItsRows()
+        {
+            string schema = new StreamReader(typeof(LORRIRIA.MTDB).Assembly.GetManifestResourceStream("DBModels.DBModel.sql")).ReadToEnd();
+            string shipped = Path.Combine(Path.GetTempPath(), "dl700-shipped-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            System.IO.Directory.CreateDirectory(shipped);
+            string name = "upgraded.db";
+            byte[] key = { 1, 2, 3 };
+            object Sql(string file, string sql)
+            {
+                using (var connection = new SQLiteConnection("Data Source=" + file))
+                {
+                    connection.SetPassword(key);
+                    connection.Open();
+                    return new SQLiteCommand(sql, connection).ExecuteScalar();
+                }
+            }
+            Sql(shipped + name, schema + "CREATE TABLE [Extra] ([X] INTEGER); UPDATE [VelleNix] SET [Version] = 2;");
+            File.Delete(LORRIRIA.Preferences.PrefDir + name);
+            Sql(LORRIRIA.Preferences.PrefDir + name, schema + "INSERT INTO [Collections] ([Data]) VALUES (x'0102'); INSERT INTO [Dataset_Data] ([Data]) VALUES (x'0304');");
+
+            LORRIRIA.DBHelper.CheckForUpgrade(name, shipped, key);
+
+            string user = LORRIRIA.Preferences.PrefDir + name;
+            Assert.Equal(2L, Sql(user, "SELECT [Version] FROM [VelleNix]"));
+            Assert.Equal(0L, Sql(user, "SELECT COUNT(*) FROM [Extra]"));
+            Assert.Equal("0102 0304", string.Join(" ", new[] { "Collections", "Dataset_Data" }.Select(table => BitConverter.ToString((byte[])Sql(user, "SELECT [Data] FROM [" + table + "]")).Replace("-", ""))));
+        }
+
         [Fact]
         public void Search_FindsADatasetByItsLoggersNameOrSerialNumber()
         {

@@ -169,7 +169,7 @@ namespace DL700.Tests
         }
 
         // the user's layout of the device list (as the grid keeps it when a column is moved, resized or sorted), saved as the
-        // main window closes and restored by the next start's window
+        // main window closes and restored by the next start's window; the report list's, also after a start that never showed it
         [Fact]
         public void ColumnLayoutSavedAtCloseIsReadAtTheNextStart()
         {
@@ -181,10 +181,13 @@ namespace DL700.Tests
                     new ColumnInfo { Header = "SerialNumber", DisplayIndex = 1, Width = 120, Visible = true, SortDirection = System.ComponentModel.ListSortDirection.Descending },
                     new ColumnInfo { Header = "Battery", DisplayIndex = 0, Width = 40, Visible = false },
                 };
+                Preferences.ReportGridColumnInfo = new System.Collections.ObjectModel.ObservableCollection<ColumnInfo> { new ColumnInfo { Header = "Title", Width = 90 } };
                 return null;
             }));
             InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "SerialNumber 1 120 True Descending", "Battery 0 40 False " },
                 start.OpenMainWindow(prefDir, window => window.lstDevices.ColumnInfo.Select(c => string.Join(" ", c.Header, c.DisplayIndex, c.Width, c.Visible, c.SortDirection)).ToArray())));
+            InProgramDomain<ProgramStart>(start => Assert.Equal(new[] { "Title 90" },
+                start.OpenMainWindow(prefDir, window => Preferences.ReportGridColumnInfo.Select(c => c.Header + " " + c.Width).ToArray())));
         }
 
         // the interop service the main window starts when the options enable it (HTTP, a user name and password): a client gets

@@ -45,6 +45,52 @@ public class TableReportTests
         Assert.Equal(T0.AddMinutes(2), table.List[3].Time);
     }
 
+    // a table filled again (here after a unit change): two markers before the same reading both stand before it, and a marker after
+    // the last reading ends the table; for loggers of different times and for one logger
+    [Fact]
+    public void EveryMarkerStandsBeforeItsReadingAndMarkersAfterTheLastReadingEndTheTable()
+    {
+        TimeMarker[] Markers(int seconds) => new[] { new TimeMarker { Label = "a", Time = T0.AddSeconds(seconds) },
+            new TimeMarker { Label = "b", Time = T0.AddSeconds(seconds + 10) }, new TimeMarker { Label = "c", Time = T0.AddMinutes(5) } };
+        string RowsAfterAUnitChange(MTGrid table)
+        {
+            table.Children[0].Unit = VelleNix.Units.TemperatureF.Instance;
+            return string.Join(" ", table.List.Select(r => r is MTGridMarkerRow m ? m.Label : r.Time.ToString("HH:mm")));
+        }
+
+        Assert.Equal("08:00 08:01 a b 08:02 08:03 c", RowsAfterAUnitChange(TableOfTwoLoggers(Markers(80))));
+        var report = new PhantomReport("Room");
+        report.AddDataset(ReportsTests.Make(T0, new double[] { 10, 11, 12 }));
+        var collection = new TimeMarkerCollection();
+        foreach (var marker in Markers(20)) collection.Markers.Add(marker);
+        report.TimeMarkerCollections.Add(collection);
+        Assert.Equal("08:00 a b 08:01 08:02 c", RowsAfterAUnitChange(new MTGrid(report)));
+    }
+
+    // a table with cooling flags reopens with who changed it last and when
+    [Fact]
+    public void TableReopensWithItsLastChange()
+    {
+        var table = TableOfTwoLoggers();
+        table.CoolingFlags = new LORRIRIA.CoolingFlagCollection(VelleNix.Units.TemperatureC.Instance);
+        var modified = table.ModifiedDate;
+        System.Threading.Thread.Sleep(20);
+
+        Assert.Equal(modified, ReportsTests.SavedAndReopened(table)[0].ModifiedDate);
+    }
+
+    [Fact]
+    public void ReadingsOfALoggerThatHadNoneYetAppearInItsTable()
+    {
+        var dataset = ReportsTests.Make(T0, new double[0]); // a realtime logger before its first reading
+        var table = new MTGrid(dataset);
+
+        dataset.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(10, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), T0));
+        dataset.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(11, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), T0.AddMinutes(1)));
+
+        Assert.Equal(new double?[] { 10, 11 }, table.List.OfType<MTDataGridRow>().Select(r => r.Values[0]?.Value));
+    }
+
     // the ribbon's Timeslice (GraphCommands.Timeslice, bound in MainWindow.xaml) on a report opened in the main window: its Executed handler
     static void Timeslice(MTReport report)
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VelleNix;
 using VelleNix.Configuration;
 using Xunit;
@@ -24,6 +25,18 @@ public class DatasetTests
         Assert.Equal(start.AddMinutes(2), set.EndTime);
         Assert.Equal(start.AddMinutes(1), set.Time[1]);
         Assert.Single(reported);
+    }
+
+    [Fact]
+    public void OctProDownloadHoldsEveryReadingTheLoggerCounted()
+    {
+        var config = DeviceConfiguration.CreateDefault(9);
+        config.ReadingCount = 4;
+        var octPro = DeviceFactory.Create(new ModelInformation(Device.DeviceModel.OctProAnalog, 0, new Version(1, 0)), config, null);
+
+        var data = new byte[4 * octPro.Channels.Count(c => c.Enabled) * 2]; // a 16-bit value per enabled channel and reading
+
+        Assert.Equal(4, octPro.TranslateDataToReading(data).Readings.Count);
     }
 
     [Fact]

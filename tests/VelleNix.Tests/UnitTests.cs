@@ -61,5 +61,7 @@ public class UnitTests
         // 30 pulses in a reading of 60 s: per second, minute, hour
         var rates = RateUnit.GetRateUnits(Pulse.Instance).Select(r => Pulse.Instance.Convert(30, r, 60.0));
         Assert.Equal(new[] { 0.5, 30, 1800 }, rates);
+        // and from one rate to another at that interval
+        Assert.Equal(0.5, RateUnit.GetRateUnits(Pulse.Instance).ElementAt(1).Convert(30, RateUnit.GetRateUnits(Pulse.Instance).First(), 60.0), 9);
     }
 }
