@@ -126,7 +126,7 @@ namespace LORRIRIA.Reports
                         _passHash = info.GetString("PassHash");
                         break;
                     case "CoolingFlags":
-                        CoolingFlags = (CoolingFlagCollection)info.GetValue("CoolingFlags", typeof(CoolingFlagCollection));
+                        _coolingFlags = (CoolingFlagCollection)info.GetValue("CoolingFlags", typeof(CoolingFlagCollection));
                         break;
                     case "TimeMarkers":
                         _tempMarkers = (TimeMarkerCollection[])info.GetValue("TimeMarkers", typeof(TimeMarkerCollection[]));
@@ -1324,6 +1324,8 @@ namespace LORRIRIA.Reports
             IsDisposed = true;
             TimeMarkerCollections.CollectionChanged -= TimeMarkerCollections_CollectionChanged;
             ProcessRemovedTimeMarkerCollections(TimeMarkerCollections);
+            foreach (var state in Children)
+                state.ViewPointsChanged -= state_ViewPointsChanged;
             base.Dispose();
         }
 
