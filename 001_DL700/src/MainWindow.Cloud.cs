@@ -11,7 +11,7 @@ using MTCommon.Extensions;
 
 namespace LORRIRIA
 {
-    /// <summary>Members the main window's parts call and none of them declares.</summary>
+    /// <summary>The cloud login and commands, device events and realtime resume that the main window's other parts call.</summary>
     public partial class MainWindow
     {
         /// <summary>The error log window (hidden on closing; the errors button shows it).</summary>
