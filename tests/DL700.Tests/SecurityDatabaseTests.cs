@@ -128,7 +128,7 @@ namespace DL700.Tests
         // stand-in WPF does not
         internal static string XamlHandler(string xaml, string handler, string element = null)
         {
-            XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700/src", xaml)).Root;
+            XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700", xaml)).Root;
             if (element == null) // the root's own, else its items' (a style's EventSetter)
                 return (string)root.Attribute(handler) ?? (string)root.Descendants().SingleOrDefault(e => (string)e.Attribute("Event") == handler)?.Attribute("Handler");
             return (string)root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null)?.Attribute(handler);
@@ -296,7 +296,7 @@ namespace DL700.Tests
             {
                 var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
                 graph.Save(LORRIRIA.Reports.SaveDestination.Database);
-                string changed = XamlHandler("MT_Cloud_-_Client/DL700/ReportPropertiesWindow.xaml", "DataContextChanged");
+                string changed = XamlHandler("ReportPropertiesWindow.xaml", "DataContextChanged");
                 LORRIRIA.ReportPropertiesWindow Properties() // the Report properties command's window; WPF raises DataContextChanged
                 {
                     var window = new LORRIRIA.ReportPropertiesWindow { DataContext = graph };
@@ -491,7 +491,7 @@ namespace DL700.Tests
             var browser = new DirectoriesViewModel(true, true);
             var tree = new DirectoryTreeView();
             LORRIRIA.Helper_Classes.DragAdornerManager.ViewLayer = new System.Windows.Controls.Grid(); // as the main window sets it (its content)
-            string xaml = "DL700/Application/DirectoryManagement/DirectoryTreeView.xaml";
+            string xaml = "DirectoryClasses/DirectoryTreeView.xaml";
             System.Windows.DragEventArgs Dragged<T>(IEnumerable<T> items, string handler, DirectoryViewModel folder) // over or onto a folder's tree item
             {
                 var e = (System.Windows.DragEventArgs)Activator.CreateInstance(typeof(System.Windows.DragEventArgs), true);
