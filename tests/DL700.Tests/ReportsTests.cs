@@ -327,7 +327,7 @@ public class ReportsTests
     // IsChecked) binds, as the binding converts it.
     static void TypeOnItsPanel(object item, params string[] typed)
     {
-        string src = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "001_DL700");
+        string src = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "DL700");
         string Xaml(string name) => System.IO.Directory.GetFiles(src, name, System.IO.SearchOption.AllDirectories).Select(System.IO.File.ReadAllText).Single();
         var templates = System.Text.RegularExpressions.Regex.Matches(Xaml("ItemManagementDialog.xaml"), @"DataType=""\{x:Type statTypes:(\w+)\}""><statPanels:(\w+) />");
         string name = templates.Cast<System.Text.RegularExpressions.Match>().Single(m => m.Groups[1].Value == item.GetType().BaseType.Name).Groups[2].Value;

@@ -128,7 +128,7 @@ namespace DL700.Tests
         // stand-in WPF does not
         internal static string XamlHandler(string xaml, string handler, string element = null)
         {
-            XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../001_DL700", xaml)).Root;
+            XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../DL700", xaml)).Root;
             if (element == null) // the root's own, else its items' (a style's EventSetter)
                 return (string)root.Attribute(handler) ?? (string)root.Descendants().SingleOrDefault(e => (string)e.Attribute("Event") == handler)?.Attribute("Handler");
             return (string)root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null)?.Attribute(handler);

@@ -35,7 +35,7 @@ public class StringsTests
     public void EveryKeyAXamlFileNamesIsInItsResx()
     {
         string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..");
-        var keys = new[] { "001_DL700", "005_ObdaLio" }.SelectMany(part => Directory.GetFiles(Path.Combine(root, part), "*.xaml", SearchOption.AllDirectories))
+        var keys = new[] { "DL700", "ObdaLio" }.SelectMany(part => Directory.GetFiles(Path.Combine(root, part), "*.xaml", SearchOption.AllDirectories))
             .Select(File.ReadAllText)
             .SelectMany(xaml => Regex.Matches(xaml, @"xmlns:(\w+)=""clr-namespace:WPFLocalizeExtension").Cast<Match>().Select(lex => lex.Groups[1].Value)
                 .SelectMany(lex => Regex.Matches(xaml, "<" + lex + @":\w+[^>]*?\sKey=""([^""]+)""|\{" + lex + @":\w+\s+(?:Key=)?([^,}\s]+)").Cast<Match>())
