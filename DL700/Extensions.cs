@@ -251,12 +251,7 @@ namespace LORRIRIA
 
 		internal static bool IsValidEmail(this string email)
 		{
-			string text = "[0-9a-zA-Z]([-_\\.]*[0-9a-zA-Z]+)*";
-			string text2 = "([0-9a-zA-Z][-\\w]*[0-9a-zA-Z]\\.)+[a-zA-Z]{2,9})$";
-			return new Regex(string.Concat(new string[]
-			{
-				"^[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]@[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]\\.[a-zA-Z][a-zA-Z\\.]*[a-zA-Z]$"
-			})).IsMatch(email);
+			return new Regex("^[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]@[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]\\.[a-zA-Z][a-zA-Z\\.]*[a-zA-Z]$").IsMatch(email);
 		}
 
 		internal static bool IsModal(this Window window)
@@ -266,28 +261,28 @@ namespace LORRIRIA
 
 		internal static DateTime ToActualLocalTime(this DateTime value, TimeSpan offset)
 		{
-			DateTime dateTime = DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Local);
-			DateTime dateTime2 = DateTime.SpecifyKind(DateTime.MaxValue, DateTimeKind.Local);
+			DateTime localMin = DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Local);
+			DateTime localMax = DateTime.SpecifyKind(DateTime.MaxValue, DateTimeKind.Local);
 			if (offset > TimeSpan.Zero)
 			{
 				if (value >= DateTime.MaxValue - offset)
 				{
-					return dateTime2;
+					return localMax;
 				}
 				if (value <= DateTime.MinValue + offset)
 				{
-					return dateTime;
+					return localMin;
 				}
 			}
 			else if (offset < TimeSpan.Zero)
 			{
 				if (value <= DateTime.MinValue - offset)
 				{
-					return dateTime;
+					return localMin;
 				}
 				if (value >= DateTime.MaxValue + offset)
 				{
-					return dateTime2;
+					return localMax;
 				}
 			}
 			return DateTime.SpecifyKind(value - offset, DateTimeKind.Utc).ToLocalTime();

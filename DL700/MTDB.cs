@@ -756,9 +756,8 @@ namespace LORRIRIA
 
         internal static void Reset()
         {
-            int num = 0;
-            MTDB.Imported = num;
-            MTDB.ToImport = num;
+            MTDB.Imported = 0;
+            MTDB.ToImport = 0;
         }
 
         internal static void Clean()
@@ -766,7 +765,7 @@ namespace LORRIRIA
             MTDB.privateconnection.Open();
             SQLiteCommand sqLiteCommand = (SQLiteCommand)MTDB.privateconnection.CreateCommand();
             sqLiteCommand.CommandText = Resources.VacuumString;
-            int num = sqLiteCommand.ExecuteNonQuery();
+            sqLiteCommand.ExecuteNonQuery();
             MTDB.privateconnection.Close();
         }
 
@@ -1142,10 +1141,10 @@ namespace LORRIRIA
 
         internal static long ImportViewState(ViewStateBase view)
         {
-            long num = -1L;
+            long key = -1L;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                num = MTDB.ImportViewState(view, mtdbEntities);
-            return num;
+                key = MTDB.ImportViewState(view, mtdbEntities);
+            return key;
         }
 
         private static long ImportViewState(ViewStateBase view, LORRIRIA.Database.MTDBEntities db)
@@ -1308,16 +1307,16 @@ namespace LORRIRIA
 
         public static long ImportDataset(Dataset d, LORRIRIA.Database.DSDirectory dir = null)
         {
-            long num = -1;
+            long key = -1;
             lock (MTDB.privatedbLock)
             {
                 using (LORRIRIA.Database.MTDBEntities db = MTDB.GetNewDBEntity())
                 {
-                    num = MTDB.DBImportDataset(d, db, dir);
+                    key = MTDB.DBImportDataset(d, db, dir);
                     db.SaveChanges();
                 }
             }
-            return num;
+            return key;
         }
 
         internal static void ImportCSV(CSV csv, string dir)
@@ -1601,31 +1600,31 @@ namespace LORRIRIA
 
         internal static bool CheckIfAdminCredentialsExist()
         {
-            bool flag = false;
+            bool exists = false;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                flag = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a => a.PropertyName.Contains(Resources.SecureAdminKey)));
-            return flag;
+                exists = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a => a.PropertyName.Contains(Resources.SecureAdminKey)));
+            return exists;
         }
 
         internal static bool CheckIfSecureCredentialsExist(string username, string password)
         {
-            bool flag = false;
+            bool exists = false;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                flag = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a =>
+                exists = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a =>
                 {
                     if (a.PropertyName.Equals(Resources.SecureAdminKey + username))
                         return a.PropertyValue.Equals(password);
                     return false;
                 }));
-            return flag;
+            return exists;
         }
 
         internal static bool VerifySecurePass(string hashPassword)
         {
-            bool flag = false;
+            bool exists = false;
             using (LORRIRIA.Database.MTDBEntities mtdbEntities = MTDB.GetNewDBEntity())
-                flag = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a => a.PropertyValue.Equals(hashPassword)));
-            return flag;
+                exists = mtdbEntities.Properties.ToArray<LORRIRIA.Database.Property>().Any<LORRIRIA.Database.Property>((Func<LORRIRIA.Database.Property, bool>)(a => a.PropertyValue.Equals(hashPassword)));
+            return exists;
         }
 
         internal static void UpdateSecureAdminPass(string superadmin, string oldPass, string newHash)

@@ -269,25 +269,25 @@ public partial class MainWindow : RibbonWindow, System.Windows.Markup.IComponent
 
 	private void TimesliceSelectTimeScale_Execute(object sender, ExecutedRoutedEventArgs e)
 	{
-		MTGraph mTGraph = CurrentReport as MTGraph;
-		if (mTGraph == null)
+		MTGraph graph = CurrentReport as MTGraph;
+		if (graph == null)
 		{
 			return;
 		}
-		DataRect visible = mTGraph.Chart.Visible;
-		long num = Math.Min((long)visible.XMin.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
-		long num2 = Math.Min((long)visible.XMax.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
-		DateTime dateTime = new DateTime(num, DateTimeKind.Utc);
-		DateTime dateTime2 = new DateTime(num2, DateTimeKind.Utc);
-		ViewStateBase[] array = (from a in mTGraph.Children
+		DataRect visible = graph.Chart.Visible;
+		long startTicks = Math.Min((long)visible.XMin.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
+		long endTicks = Math.Min((long)visible.XMax.Clamp((double)DateTime.MinValue.Ticks, (double)DateTime.MaxValue.Ticks), DateTime.MaxValue.Ticks);
+		DateTime start = new DateTime(startTicks, DateTimeKind.Utc);
+		DateTime end = new DateTime(endTicks, DateTimeKind.Utc);
+		ViewStateBase[] selected = (from a in graph.Children
 			where a.Visible && a.IsSelected && a.Time.Count > 0
 			select a).ToArray();
-		if (array.Any())
+		if (selected.Any())
 		{
-			dateTime = array.Min((ViewStateBase a) => a.Time.First());
-			dateTime2 = array.Max((ViewStateBase a) => a.Time.Last());
+			start = selected.Min((ViewStateBase a) => a.Time.First());
+			end = selected.Max((ViewStateBase a) => a.Time.Last());
 		}
-		mTGraph.Children.DateRangeVM.Zoom(dateTime, dateTime2, array);
+		graph.Children.DateRangeVM.Zoom(start, end, selected);
 	}
 
 	private void SetScale_CanExecute(object sender, CanExecuteRoutedEventArgs e)

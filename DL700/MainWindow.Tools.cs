@@ -159,13 +159,13 @@ namespace LORRIRIA
                         if (formatChanged.IsMatch(log.DownloadInformation.SerialNumber))
                         {
                             string fileNamecheck = dir + "\\CSVExport\\" + log.DownloadInformation.SerialNumber.Split(' ')[0] + "." + options.Properties.CurrentExportFormat;
-                            int num = 1;
+                            int copy = 1;
                             int dot = fileString.LastIndexOf(".");
                             do
                             {
                                 string extension = fileString.Substring(fileString.IndexOf(".", dot));
-                                fileNamecheck = dir + "\\CSVExport\\" + log.DownloadInformation.SerialNumber.Split(' ')[0] + "." + num + extension;
-                                num++;
+                                fileNamecheck = dir + "\\CSVExport\\" + log.DownloadInformation.SerialNumber.Split(' ')[0] + "." + copy + extension;
+                                copy++;
                             } while (System.IO.File.Exists(fileNamecheck));
                             fileName = fileNamecheck.Substring(fileNamecheck.LastIndexOf("\\"), fileNamecheck.Length - fileNamecheck.LastIndexOf("\\"));
                             fileName = fileName.Substring(1, fileName.Length - 1);

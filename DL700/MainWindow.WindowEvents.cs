@@ -229,8 +229,8 @@ namespace LORRIRIA
             {
                 if (Providers.OfType<MiWiManager>().Any())
                 {
-                    var text = PrivateLabel.PrivateLabel.LabelingInformation.GetInterfaceLabel("MiWIPHYInterface");
-                    AppendLogError(new MTError(string.Format(Properties.Resources.OnlyOneRFCCanBeConnectedFormat, text)));
+                    var label = PrivateLabel.PrivateLabel.LabelingInformation.GetInterfaceLabel("MiWIPHYInterface");
+                    AppendLogError(new MTError(string.Format(Properties.Resources.OnlyOneRFCCanBeConnectedFormat, label)));
                     return;
                 }
             }

@@ -56,13 +56,13 @@ namespace ObdaLio
 
         public bool ShowDialog(IntPtr hWndOwner)
         {
-            bool flag = false;
+            bool ok = false;
 
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 var r = new Reflector("System.Windows.Forms");
 
-                uint num = 0;
+                uint cookie = 0;
                 Type typeIFileDialog = r.GetType("FileDialogNative.IFileDialog");
                 object dialog = r.Call(_ofd, "CreateVistaDialog");
                 r.Call(_ofd, "OnBeforeVistaDialog", dialog);
@@ -73,18 +73,18 @@ namespace ObdaLio
                 
                 object pfde = r.New("FileDialog.VistaDialogEvents", _ofd);
 
-                object[] parameters = new object[] { pfde, num };
+                object[] parameters = new object[] { pfde, cookie };
                 r.CallAs2(typeIFileDialog, dialog, "Advise", parameters);
                 
-                num = (uint)parameters[1];
+                cookie = (uint)parameters[1];
                 try
                 {
-                    int num2 = (int)r.CallAs(typeIFileDialog, dialog, "Show", hWndOwner);
-                    flag = 0 == num2;
+                    int result = (int)r.CallAs(typeIFileDialog, dialog, "Show", hWndOwner);
+                    ok = 0 == result;
                 }
                 finally
                 {
-                    r.CallAs(typeIFileDialog, dialog, "Unadvise", num);
+                    r.CallAs(typeIFileDialog, dialog, "Unadvise", cookie);
                     GC.KeepAlive(pfde);
                 }
             }
@@ -99,9 +99,9 @@ namespace ObdaLio
                     return false;
 
                 _ofd.FileName = fbd.SelectedPath;
-                flag = true;
+                ok = true;
             }
-            return flag;
+            return ok;
         }
 
         private System.Windows.Forms.OpenFileDialog _ofd = null;

@@ -444,10 +444,10 @@ namespace LORRIRIA.Printing
 
             //Now update the page footers
             int count = _pageViewModels.Count;
-            int num=1;
+            int pageNumber=1;
             foreach (MTStatisticsPrintViewModel viewModel in _pageViewModels)
             {
-                viewModel.PageFooter = string.Format(LORRIRIA.Properties.PrintingRes.PageNumFormat, num++, count);
+                viewModel.PageFooter = string.Format(LORRIRIA.Properties.PrintingRes.PageNumFormat, pageNumber++, count);
             }
 
             _template = CreatePrintTemplate();

@@ -164,9 +164,9 @@ namespace LORRIRIA.Reports.DSViewStates
         {
             for (int i = 0; i < Dataset.Readings.Count; i++)
             {
-                var text = Dataset.Readings[i].ChannelValues[ChannelIndex].Annotation;
-                if (!string.IsNullOrEmpty(text) && !Annotations.ContainsKey(i))
-                    Annotations.Add(i, new VSAnnotation(i, text));
+                var annotation = Dataset.Readings[i].ChannelValues[ChannelIndex].Annotation;
+                if (!string.IsNullOrEmpty(annotation) && !Annotations.ContainsKey(i))
+                    Annotations.Add(i, new VSAnnotation(i, annotation));
             }
         }
 

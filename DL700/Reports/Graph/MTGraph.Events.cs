@@ -29,7 +29,7 @@ namespace LORRIRIA.Reports.Graph
         {
             if (e.PropertyName.Equals("Unit") && Children.UnitView.Unit != null)
             {
-                bool flag = false;
+                bool axesChanged = false;
                 List<AxisInfo> axesClone = new List<AxisInfo>(axes);
 
                 foreach (AxisInfo info in axesClone)
@@ -48,7 +48,7 @@ namespace LORRIRIA.Reports.Graph
                         // If all those providers share one unit, switch the axis to it
                         if (providers.DistinctBy(a => a.View.Unit).Count() < 2)
                         {
-                            flag = true; // a change to the axes is occurring
+                            axesChanged = true; // a change to the axes is occurring
                             DataGraphProvider provider = providers.First();
                             info.DisplayUnit = provider.View.Unit;
                             provider.UpdateGainOffset();
@@ -71,14 +71,14 @@ namespace LORRIRIA.Reports.Graph
                     {
                         ChartPlotter oldPlotter = p.Plotter;
                         AddVerticalAxis(p); // provider will handle updating its axis
-                        flag = true;
+                        axesChanged = true;
                         if (p.Plotter != oldPlotter) // if the axis actually changed
                             p.Plotter.Visible = oldPlotter.Visible;
 
                     }
                     info.Plotter.UpdateLayout();
                 }
-                if (flag)
+                if (axesChanged)
                 {
                     // check additional stuff only done if the axes changed
                     foreach (AxisInfo axis in axes.ToArray())
