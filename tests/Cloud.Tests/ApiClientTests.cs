@@ -11,7 +11,7 @@ using Xunit;
 // The test classes run one after another: Mono's first loads of its web classes, and its JIT, fail now and then when they run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// job 31: the cloud API client (ServerInterface) against the stand-in cloud server
+// The cloud API client (ServerInterface) against the stand-in cloud server
 public class ApiClientTests : IDisposable
 {
     static readonly DateTime T = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);

@@ -16,7 +16,7 @@ using VelleNix;
 using VelleNix.Communications;
 using Xunit;
 
-// job 25: the program's cloud account (the MT4Api that CloudManager.Manager is) against the stand-in cloud server
+// The program's cloud account (the MT4Api that CloudManager.Manager is) against the stand-in cloud server
 public class CloudTests : IDisposable
 {
     readonly CloudServer.Server _server;

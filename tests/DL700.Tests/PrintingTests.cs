@@ -18,7 +18,7 @@ using Xunit;
 namespace DL700.Tests
 {
     /// <summary>
-    /// Printing (job 20) where its logic runs without WPF's layout: the entries of a logger's device-properties printout,
+    /// Printing where its logic runs without WPF's layout: the entries of a logger's device-properties printout,
     /// the pages of a printed graph and table.
     /// </summary>
     public class PrintingTests
