@@ -748,8 +748,8 @@ namespace LORRIRIA.Reports
             {
                 if (CoolingFlags.DisplayFlags && state.Unit.Type == UnitType.Temperature && !(state.Unit is EngineeringUnit)) // this is also ensured in display cooling flags
                 {
-                    if (state.Dataset.Device.Features.DeviceType != Device.SpecialDeviceType.DL760 // optional issue #1345
-                        || state.ViewBaseUnit.Type == UnitType.Voltage) // special case 760... issue #909
+                    if (state.Dataset.Device.Features.DeviceType != Device.SpecialDeviceType.DL760
+                        || state.ViewBaseUnit.Type == UnitType.Voltage) // special case 760
                     {
                         DisplayCoolingFlags(state, refreshAll);
                         continue;
