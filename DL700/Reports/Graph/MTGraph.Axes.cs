@@ -351,13 +351,6 @@ namespace LORRIRIA.Reports.Graph
         /// This is the formatting of the vertical axis which maps a value to 
         /// a string
         /// </summary>
-        private string VerticalAxisCustomFormatter(LabelTickInfo<double> tick)
-        {
-            // Find the corresponding object which correctly maps the yValues
-            // to the desired unit.
-            return GetAxisValueMappingString(tick.Tick);
-        }
-
         private string GetAxisValueMappingString(NumericAxis axis, double value)
         {
             var info = axes.FirstOrDefault(a => a.Axis == axis);
