@@ -1223,6 +1223,7 @@ namespace LORRIRIA.Reports
         /// <param name="password">Password.</param>
         /// <exception cref="System.InvalidOperationException">If this report is already locked.</exception>
         /// <exception cref="System.InvalidOperationException">If password is empty.</exception>
+        /// <exception cref="System.InvalidOperationException">If it cannot be saved (it stays unlocked).</exception>
         public void Lock(string password)
         {
             if (IsLocked)
@@ -1247,7 +1248,7 @@ namespace LORRIRIA.Reports
 
                 Save(); // save the password (though the modifications above will still be relevant)
             }
-            catch // restore old on failure
+            catch (Exception ex) // restore old on failure
             {
                 _passHash = oldhash;
                 if (!wasLocked)
@@ -1256,6 +1257,7 @@ namespace LORRIRIA.Reports
                 }
                 LastModifiedUser = oldLastModifiedUser;
                 ModifiedDate = oldLastModifiedDate;
+                throw new InvalidOperationException(ex.Message, ex);
             }
             finally
             {

@@ -344,6 +344,33 @@ namespace DL700.Tests
             });
         }
 
+        // the Lock command on a signed report whose last save went to a folder that is gone: it stays unlocked and the user is told
+        [Fact]
+        public void Lock_ThatCannotSaveTheReport_LeavesItUnlockedAndSaysSo()
+        {
+            LoggedIn(UserPermissions.SignReports | UserPermissions.LockUnlockReports, user =>
+            {
+                var graph = new LORRIRIA.Reports.Graph.MTGraph(ReportsTests.Downloaded("Room", 10, 20));
+                Assert.True(graph.Sign(new Signature(Secure.CurrentUser, true, "checked", DateTime.Now)));
+                graph.LastSaveDestination = LORRIRIA.Reports.SaveDestination.File; // saved to a drive since removed
+                graph.LastSaveLocation = Path.Combine(Path.GetTempPath(), "dl700-gone-" + Guid.NewGuid().ToString("N"), "room.mtff");
+                var window = new LORRIRIA.MainWindow();
+                window.CheckDisplayReport(graph);
+                TestRun.Shown = null;
+                TestRun.WithUser(w =>
+                {
+                    var dialog = (LORRIRIA.SimplePasswordDialog)w;
+                    dialog.txtPassword.Password = dialog.txtConfirmPassword.Password = "Lock#1";
+                    w.DialogResult = true;
+                }, () => TestRun.Call(window, "LockCommand_Executed", null, null));
+
+                Assert.False(graph.IsLocked);
+                Assert.StartsWith(Resources.UnableToLockReportFormat.Split('{')[0], TestRun.Shown);
+                Assert.DoesNotContain(AuditTrail(), e => e.Contains(string.Format(AuditTrailRes.LockedReportFormat, graph.Title)));
+                ReportsTests.CloseWithoutSaving(window);
+            });
+        }
+
         [Fact]
         public void Trial_IsHeldAgainstANewPreferencesFolder()
         {
