@@ -997,10 +997,14 @@ namespace LORRIRIA
                     long id = dir.DirectoryID;
                     if (!dir.Reports.IsLoaded)
                         dir.Reports.Load();
+                    reportDbPreviewViewModelList.AddRange(dir.Reports.Select(a => new ReportDBPreviewViewModel(a, null)));
                     if (bIncludeSubFolders)
                     {
                         foreach (LORRIRIA.Database.RPTDirectory current in mtdbEntities.Directories.Where<LORRIRIA.Database.Directory>((Expression<Func<LORRIRIA.Database.Directory, bool>>)(a => a.ParentID == id)))
+                        {
+                            mtdbEntities.Detach((object)current); // the call below attaches it to its own context
                             reportDbPreviewViewModelList.AddRange(MTDB.GetReportModelsFromDirectory(current, bIncludeSubFolders));
+                        }
                     }
                 }
             }

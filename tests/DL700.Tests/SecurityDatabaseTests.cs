@@ -371,6 +371,20 @@ namespace DL700.Tests
             });
         }
 
+        // the report folder's preview models (a folder's reports, with its subfolders' if asked)
+        [Fact]
+        public void ReportPreviewModels_OfAFolder_ListItsReports()
+        {
+            string key = Guid.NewGuid().ToString("N");
+            var (_, _, report, weekly) = StoredInFolders("PRV", key);
+            var sub = new LORRIRIA.Reports.PhantomReport("PRV sub " + key);
+            sub.Save(LORRIRIA.Reports.SaveDestination.Database);
+            LORRIRIA.MTDB.MoveReport(LORRIRIA.MTDB.RPTSearchWhere(r => r.ReportID == sub.DatabaseKey).Single(), LORRIRIA.MTDB.GetReportFolder("Weekly " + key + "\\Mon"));
+
+            Assert.Equal(new[] { report.Title }, LORRIRIA.MTDB.GetReportModelsFromDirectory(weekly).Select(m => m.Title));
+            Assert.Equal(new[] { report.Title, sub.Title }, LORRIRIA.MTDB.GetReportModelsFromDirectory(LORRIRIA.MTDB.GetReportFolder("Weekly " + key), true).Select(m => m.Title));
+        }
+
         [Fact]
         public void Trial_IsHeldAgainstANewPreferencesFolder()
         {
