@@ -128,9 +128,20 @@ namespace LORRIRIA.Security
                     Property saved = _db.Properties.FirstOrDefault(p => p.PropertyName == SettingsProperty);
                     if (saved != null)
                         using (var stream = new MemoryStream(Convert.FromBase64String(saved.PropertyValue)))
-                            Settings = (SecuritySettings)new BinaryFormatter().Deserialize(stream);
+                            Settings = (SecuritySettings)new BinaryFormatter { Binder = new SettingsBinder() }.Deserialize(stream);
                 }
                 return _db;
+            }
+        }
+
+        /// <summary>Reads back only the settings' own types: the database file is the user's to write.</summary>
+        private sealed class SettingsBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(SecuritySettings).FullName)
+                    return typeof(SecuritySettings);
+                throw new System.Runtime.Serialization.SerializationException(typeName);
             }
         }
 

@@ -385,6 +385,25 @@ namespace DL700.Tests
             Assert.Equal(new[] { report.Title, sub.Title }, LORRIRIA.MTDB.GetReportModelsFromDirectory(LORRIRIA.MTDB.GetReportFolder("Weekly " + key), true).Select(m => m.Title));
         }
 
+        // the Security settings dialog's OK: the policy is kept in the security database and read from it at the next start
+        [Fact]
+        public void SecuritySettings_SavedByTheirDialog_AreReadAtTheNextStart()
+        {
+            InNewPreferencesFolder(() =>
+            {
+                var dialog = new SecuritySettingsDialog();
+                ((SecuritySettings)dialog.DataContext).LoginAttempts = 7;
+                ((SecuritySettings)dialog.DataContext).LockoutTime = TimeSpan.FromMinutes(12);
+                TestRun.Call(dialog, "OK_Click", dialog, null);
+                StartOver();
+                Secure.Settings = new SecuritySettings();
+
+                Assert.Empty(Secure.Users); // the folder's database opened again (no users made there)
+                Assert.Equal(7, Secure.Settings.LoginAttempts);
+                Assert.Equal(TimeSpan.FromMinutes(12), Secure.Settings.LockoutTime);
+            });
+        }
+
         [Fact]
         public void Trial_IsHeldAgainstANewPreferencesFolder()
         {
