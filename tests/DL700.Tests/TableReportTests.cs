@@ -91,6 +91,24 @@ public class TableReportTests
         Assert.Equal(new double?[] { 10, 11 }, table.List.OfType<MTDataGridRow>().Select(r => r.Values[0]?.Value));
     }
 
+    [Fact]
+    public void ReadingArrivingLiveBetweenAnotherLoggersRowsShowsOnlyItsOwnAlarm()
+    {
+        var report = new PhantomReport("Two rooms");
+        var alarmed = ReportsTests.Make(T0, new double[] { 10, 11, 12, 30 }); // its fourth reading over its high alarm
+        alarmed.Readings[3].ChannelValues[0].MetAlarmThresholds = new[] { new Device.ReadingAlarmThreshold(Device.ReadingAlarmThresholdType.HighLimit, 25, null) };
+        var live = ReportsTests.Make(T0.AddSeconds(30), new double[] { 20, 21, 22 });
+        report.AddDataset(alarmed);
+        report.AddDataset(live);
+        var table = new MTGrid(report);
+
+        live.AddReading(new Device.ReadingValue(new[] { new Device.ReadingData(23, Device.ReadingStatus.OK) }.ToList<Device.ReadingData>(), T0.AddSeconds(210))); // its fourth
+
+        var rows = table.List.OfType<MTDataGridRow>().ToList();
+        Assert.Equal(LORRIRIA.Reports.Alarms.AlarmTypes.High, rows.Single(r => r.Time == T0.AddMinutes(3)).AlarmAggregator.Alarms);
+        Assert.Equal(LORRIRIA.Reports.Alarms.AlarmTypes.None, rows.Single(r => r.Time == T0.AddSeconds(210)).AlarmAggregator.Alarms);
+    }
+
     // the ribbon's Timeslice (GraphCommands.Timeslice, bound in MainWindow.xaml) on a report opened in the main window: its Executed handler
     static void Timeslice(MTReport report)
     {

@@ -1066,8 +1066,7 @@ namespace LORRIRIA.Reports.Grid
                         DBox[] insertValues = new DBox[Children.Count];
                         insertValues[viewIndex] = item;
                         DateTime insertTime = view.Time[index];
-                        var alarmLocations = Children
-                            .Select(a => new ViewStateAlarmLocation(a, index)).ToArray();
+                        var alarmLocations = new[] { new ViewStateAlarmLocation(view, index) };
                         List.Insert(i + 1, new MTDataGridRow(i + 2, insertTime, insertValues,
                             new ReportAlarmAggregator(alarmLocations, insertTime)));
 
@@ -1083,8 +1082,7 @@ namespace LORRIRIA.Reports.Grid
                 DateTime insertTime = view.Time[index];
                 int insertAt = List.TakeWhile(r => !(r is MTDataGridRow) &&
                     r.Time.ToUniversalTime() <= insertTime.ToUniversalTime()).Count();
-                var alarmLocations = Children
-                    .Select(a => new ViewStateAlarmLocation(a, index)).ToArray();
+                var alarmLocations = new[] { new ViewStateAlarmLocation(view, index) };
                 List.Insert(insertAt, new MTDataGridRow(1, insertTime, insertValues,
                     new ReportAlarmAggregator(alarmLocations, insertTime)));
             }
