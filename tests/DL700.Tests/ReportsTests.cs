@@ -279,6 +279,8 @@ public class ReportsTests
         graph.Children.Remove(graph.Children.Single()); // its only channel removed, the view still moves (the stand-in applies no constraint on a set)
         var moved = new DataRect(0, 0, 10, 1);
         Assert.Equal(moved, graph.Chart.Viewport.Constraints.OfType<MTGraph.ScrollHorizontalRestriction>().Single().Apply(graph.Chart.Visible, moved, graph.Chart.Viewport));
+        var panned = new DataRect(-10, 0, 100, 1); // panned left past the start of time: the view stops there and keeps its width
+        Assert.Equal(new DataRect(0, 0, 100, 1), graph.Chart.Viewport.Constraints.OfType<MTGraph.MaxSizeRestrictionMT>().Single().Apply(graph.Chart.Visible, panned, graph.Chart.Viewport));
     }
 
     [Fact]

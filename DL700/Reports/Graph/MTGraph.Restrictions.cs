@@ -70,7 +70,7 @@ namespace LORRIRIA.Reports.Graph
             {
                 if (newDataRect.XMin < LeftBound)
                 {
-                    newDataRect = new System.Windows.Rect(LeftBound, newDataRect.YMin, minWidthTicks, newDataRect.Height);
+                    newDataRect = new System.Windows.Rect(LeftBound, newDataRect.YMin, Math.Max(minWidthTicks, newDataRect.Width), newDataRect.Height);
                 }
 
                 if (newDataRect.YMin > 1.5)
