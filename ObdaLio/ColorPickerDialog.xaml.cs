@@ -32,10 +32,12 @@ namespace ObdaLio
             this.Close();
         }
 
-        public static bool? ShowDialog(Color initialColor)
+        public static bool? ShowDialog(Color initialColor, out Color selectedColor)
         {
             ColorPickerDialog dlg = new ColorPickerDialog(initialColor);
-            return dlg.ShowDialog();
+            bool? result = dlg.ShowDialog();
+            selectedColor = result == true ? dlg.SelectedColor : initialColor;
+            return result;
         }
     }
 }

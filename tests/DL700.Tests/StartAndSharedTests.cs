@@ -275,5 +275,25 @@ namespace DL700.Tests
                 thread.CurrentCulture = culture;
             }
         }
+
+        // ObdaLio's colour dialog through its static helper: OK hands back the colour picked, Cancel the one it began with
+        [Fact]
+        public void ColorDialogHandsBackThePickedColourOrOnCancelTheFirst()
+        {
+            var buttons = System.Xml.Linq.XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "../../../../ObdaLio/ColorPickerDialog.xaml"))
+                .Descendants().Where(e => e.Attribute("Click") != null).ToDictionary(e => (string)e.Attribute("Content"), e => (string)e.Attribute("Click"));
+            System.Windows.Media.Color picked = default, red = System.Windows.Media.Color.FromArgb(255, 200, 0, 0), blue = System.Windows.Media.Color.FromArgb(255, 0, 0, 200);
+            TestRun.WithUser(w =>
+            {
+                var picker = (ActiproSoftware.Windows.Controls.ColorSelection.SpectrumColorPicker)w.GetType().GetField("spectrumColorPicker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
+                picker.SelectedColor = red;
+                TestRun.Call(w, buttons["OK"], w, null);
+            }, () => Assert.True(ObdaLio.ColorPickerDialog.ShowDialog(blue, out picked)));
+            Assert.Equal(red, picked);
+
+            TestRun.WithUser(w => TestRun.Call(w, buttons["Cancel"], w, null),
+                () => Assert.False(ObdaLio.ColorPickerDialog.ShowDialog(blue, out picked)));
+            Assert.Equal(blue, picked);
+        }
     }
 }
