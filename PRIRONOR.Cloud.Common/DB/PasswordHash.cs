@@ -11,7 +11,7 @@ namespace PRIRONOR.Cloud.Common.DB {
         #region "PBKDF2"
         private const int SALT_BYTE_SIZE = 24;
         private const int HASH_BYTE_SIZE = 24;
-        private const int PBKDF2_ITERATIONS = 1000;
+        private const int PBKDF2_ITERATIONS = 100000;
         #endregion
 
         private const string FIELD_DELIM = ":";

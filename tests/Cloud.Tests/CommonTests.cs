@@ -33,6 +33,9 @@ public class CommonTests
         string hash = PasswordHash.CreateHash("s3cret!");
         Assert.True(PasswordHash.ValidatePassword("s3cret!", hash));
         Assert.False(PasswordHash.ValidatePassword("s3cret", hash));
+        Assert.True(int.Parse(hash.Split(':')[0]) >= 100000); // iterations enough to make a stolen hash dear to test
+        var stored = new System.Security.Cryptography.Rfc2898DeriveBytes("s3cret!", new byte[24], 1000); // a hash stored with the earlier 1000
+        Assert.True(PasswordHash.ValidatePassword("s3cret!", "1000:" + System.Convert.ToBase64String(new byte[24]) + ":" + System.Convert.ToBase64String(stored.GetBytes(24))));
     }
 
     [Fact]
