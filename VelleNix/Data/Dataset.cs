@@ -23,11 +23,6 @@ namespace VelleNix
         public IList<Device.ReadingValue> Readings { get; }
     }
 
-    /// <summary>
-    /// The readings of one logger run: the logger (its configuration at the time, channels and units), the reading rate,
-    /// and the readings in time order. Downloaded datasets keep the logger's raw data too (<see cref="GetData"/>).
-    /// </summary>
-    [Serializable]
     /// <summary>Where the readings of a dataset that no logger gave come from.</summary>
     public enum EventType
     {
@@ -35,6 +30,11 @@ namespace VelleNix
         CSV
     }
 
+    /// <summary>
+    /// The readings of one logger run: the logger (its configuration at the time, channels and units), the reading rate,
+    /// and the readings in time order. Downloaded datasets keep the logger's raw data too (<see cref="GetData"/>).
+    /// </summary>
+    [Serializable]
     public class Dataset : IHaveDatabaseKey, ISerializable
     {
         public enum DatasetStatus
