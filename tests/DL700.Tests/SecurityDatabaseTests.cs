@@ -131,7 +131,7 @@ namespace DL700.Tests
             XElement root = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Secure).Assembly.Location), "../../../../DL700", xaml)).Root;
             if (element == null) // the root's own, else its items' (a style's EventSetter)
                 return (string)root.Attribute(handler) ?? (string)root.Descendants().SingleOrDefault(e => (string)e.Attribute("Event") == handler)?.Attribute("Handler");
-            return (string)root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element) && e.Attribute(handler) != null)?.Attribute(handler);
+            return (string)root.Descendants().SingleOrDefault(e => ((string)e.Attribute("Command") == element || (string)e.Attribute("Label") == element || (string)e.Attribute("Content") == element) && e.Attribute(handler) != null)?.Attribute(handler);
         }
 
         [Fact]
@@ -394,7 +394,7 @@ namespace DL700.Tests
                 var dialog = new SecuritySettingsDialog();
                 ((SecuritySettings)dialog.DataContext).LoginAttempts = 7;
                 ((SecuritySettings)dialog.DataContext).LockoutTime = TimeSpan.FromMinutes(12);
-                TestRun.Call(dialog, "OK_Click", dialog, null);
+                TestRun.Call(dialog, XamlHandler("Security/SecuritySettingsDialog.xaml", "Click", "OK"), dialog, null);
                 StartOver();
                 Secure.Settings = new SecuritySettings();
 

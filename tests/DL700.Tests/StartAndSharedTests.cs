@@ -280,18 +280,17 @@ namespace DL700.Tests
         [Fact]
         public void ColorDialogHandsBackThePickedColourOrOnCancelTheFirst()
         {
-            var buttons = System.Xml.Linq.XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "../../../../ObdaLio/ColorPickerDialog.xaml"))
-                .Descendants().Where(e => e.Attribute("Click") != null).ToDictionary(e => (string)e.Attribute("Content"), e => (string)e.Attribute("Click"));
+            string Button(string content) => SecurityDatabaseTests.XamlHandler("../ObdaLio/ColorPickerDialog.xaml", "Click", content);
             System.Windows.Media.Color picked = default, red = System.Windows.Media.Color.FromArgb(255, 200, 0, 0), blue = System.Windows.Media.Color.FromArgb(255, 0, 0, 200);
             TestRun.WithUser(w =>
             {
                 var picker = (ActiproSoftware.Windows.Controls.ColorSelection.SpectrumColorPicker)w.GetType().GetField("spectrumColorPicker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
                 picker.SelectedColor = red;
-                TestRun.Call(w, buttons["OK"], w, null);
+                TestRun.Call(w, Button("OK"), w, null);
             }, () => Assert.True(ObdaLio.ColorPickerDialog.ShowDialog(blue, out picked)));
             Assert.Equal(red, picked);
 
-            TestRun.WithUser(w => TestRun.Call(w, buttons["Cancel"], w, null),
+            TestRun.WithUser(w => TestRun.Call(w, Button("Cancel"), w, null),
                 () => Assert.False(ObdaLio.ColorPickerDialog.ShowDialog(blue, out picked)));
             Assert.Equal(blue, picked);
         }
