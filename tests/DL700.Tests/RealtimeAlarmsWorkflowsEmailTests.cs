@@ -209,11 +209,11 @@ namespace DL700.Tests
             string before = TestRun.PumpUntil(() => dataset.Readings.Count >= 2) ? "2+" : dataset.Readings.Count.ToString();
 
             UsbDriver.Detach(logger); // the logger's realtime poll fails before the search timer notices the logger is gone
-            TestRun.PumpUntil(() => window.Devices.Count == 0);
+            TestRun.PumpUntil(() => window.Devices.Count == 0 && CommProviders.Providers.Count == 0);
             int count = dataset.Readings.Count;
 
-            UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2);
-            CommManager.Search();
+            UsbDriver.Attach(Device.DeviceModel.DLHum, "SIMRT0001", 2); // found by the program's search timer (a search on this thread waits
+            // for the timer's, which waits for this thread to take the main window's Invoke)
             string after = TestRun.PumpUntil(() => dataset.Readings.Count > count + 1) && RealtimeAlarming.RealtimeDatasets.Single().Dataset == dataset ? "more" : "no more";
             window.Devices.Single().StopRealtime(); // as the user stops it before closing
             Func<Dataset, string> values = d => string.Join(" ", d.Readings.Select(a => a.ChannelValues[0].Value));
